@@ -1,0 +1,2 @@
+using System.ComponentModel.Design;
+using System.ComponentModel.Design.Serialization;

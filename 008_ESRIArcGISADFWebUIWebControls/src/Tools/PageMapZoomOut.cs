@@ -1,0 +1,25 @@
+using ESRI.ArcGIS.ADF.Web.UI.WebControls.Layout;
+
+namespace ESRI.ArcGIS.ADF.Web.UI.WebControls.Tools
+{
+    /// <summary>
+    /// Defines a page layout map zoom out tool.
+    /// </summary>
+    public class PageMapZoomOut : IPageServerToolAction
+    {
+        #region IServerToolAction Members
+
+        public void ServerAction(ToolEventArgs args, LayoutImageDataFrameInfo info)
+        {
+            PageLayout layout = args.Control as PageLayout;
+            // Only rectangle arguments carry a screen extent, so a click of any other kind is
+            // silently ignored.
+            RectangleEventArgs pointArgs = args as RectangleEventArgs;
+            // Zoom receives the dragged screen rectangle with false as its second argument.
+            if ((layout != null) && (pointArgs != null))
+                layout.Zoom(pointArgs.ScreenExtent, false);
+        }
+
+        #endregion
+    }
+}
