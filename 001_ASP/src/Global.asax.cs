@@ -48,7 +48,7 @@ namespace ASP
             else if (currentException is InsufficientLicenseLevelException)
             {
                 InsufficientLicenseLevelException ex = (InsufficientLicenseLevelException)currentException;
-                redirectUrl = "~/InsufficientLicenseLevel.aspx?message=" + ex.Message;
+                redirectUrl = "~/InsufficientLicenseLevel.aspx?message=" + System.Web.HttpUtility.UrlEncode(ex.Message);
             }
             else if (currentException is SessionExpiredException)
             {

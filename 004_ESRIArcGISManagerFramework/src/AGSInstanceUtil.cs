@@ -125,7 +125,7 @@ namespace ESRI.ArcGIS.Manager.Framework
         public static string GetServicesPhysicalPath()
         {
             string agsInstPath = GetAGSInstancePhysicalPath();
-            return string.Format(@"{0}{1}\", agsInstPath, AppSettings.ServicesRoot);
+            return string.Format(@"{0}{1}{2}", agsInstPath, AppSettings.ServicesRoot, Path.DirectorySeparatorChar);
         }
         /// <summary>
         /// Gets the KML physical path.
@@ -134,7 +134,7 @@ namespace ESRI.ArcGIS.Manager.Framework
         public static string GetKMLPhysicalPath()
         {
             string agsInstPath = GetAGSInstancePhysicalPath();
-            return string.Format(@"{0}{1}\", agsInstPath, AppSettings.KMLRoot);
+            return string.Format(@"{0}{1}{2}", agsInstPath, AppSettings.KMLRoot, Path.DirectorySeparatorChar);
         }
         /// <summary>
         /// Gets the explorer physical path.
@@ -143,7 +143,7 @@ namespace ESRI.ArcGIS.Manager.Framework
         public static string GetExplorerPhysicalPath()
         {
             string agsInstPath = GetAGSInstancePhysicalPath();
-            return string.Format(@"{0}{1}\", agsInstPath, AppSettings.ExplorerRoot);
+            return string.Format(@"{0}{1}{2}", agsInstPath, AppSettings.ExplorerRoot, Path.DirectorySeparatorChar);
         }
         /// <summary>
         /// Gets the security physical path.
@@ -152,7 +152,7 @@ namespace ESRI.ArcGIS.Manager.Framework
         public static string GetSecurityPhysicalPath()
         {
             string agsInstPath = GetAGSInstancePhysicalPath();
-            return string.Format(@"{0}{1}\", agsInstPath, AppSettings.SecurityRoot);
+            return string.Format(@"{0}{1}{2}", agsInstPath, AppSettings.SecurityRoot, Path.DirectorySeparatorChar);
         }
 
         /// <summary>
@@ -162,7 +162,7 @@ namespace ESRI.ArcGIS.Manager.Framework
         public static string GetRestPhysicalPath()
         {
             string agsInstPath = GetAGSInstancePhysicalPath();
-            return string.Format(@"{0}{1}\", agsInstPath, AppSettings.RestRoot);
+            return string.Format(@"{0}{1}{2}", agsInstPath, AppSettings.RestRoot, Path.DirectorySeparatorChar);
         }
 
         #endregion File System Information
@@ -319,8 +319,8 @@ namespace ESRI.ArcGIS.Manager.Framework
             DirectoryInfo di = new DirectoryInfo(managerAppPath);
             string parentDirName = di.Parent.FullName;
 
-            if (!parentDirName.EndsWith(@"\"))
-                parentDirName = parentDirName + @"\";
+            if (!parentDirName.EndsWith(Path.DirectorySeparatorChar.ToString()))
+                parentDirName = parentDirName + Path.DirectorySeparatorChar;
 
             return parentDirName;
         }

@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Web;
 using System.Xml.Linq;
-using ESRI.ArcGIS.ADF.Web;
 using System.Collections;
 
 namespace ESRI.ArcGIS.Manager.Framework

@@ -123,7 +123,7 @@ namespace ESRI.ArcGIS.Manager.Framework
                     if (assembly.CompareTo("*") == 0)
                         managerModuleProvider = Activator.CreateInstance(Type.GetType(moduleProvider)) as IManagerModuleProvider;
                     else
-                        managerModuleProvider = Activator.CreateInstance(assembly, moduleProvider) as IManagerModuleProvider;
+                        managerModuleProvider = Activator.CreateInstance(assembly, moduleProvider).Unwrap() as IManagerModuleProvider;
 
                     // If the provider type cannot be created, or does not implement
                     // IManagerModuleProvider, the cast gives null and this call throws a
@@ -253,7 +253,7 @@ namespace ESRI.ArcGIS.Manager.Framework
             if (assembly.CompareTo("*") == 0)
                 managerModuleProvider = Activator.CreateInstance(Type.GetType(moduleProvider)) as IManagerModuleProvider;
             else
-                managerModuleProvider = Activator.CreateInstance(assembly, moduleProvider) as IManagerModuleProvider;
+                managerModuleProvider = Activator.CreateInstance(assembly, moduleProvider).Unwrap() as IManagerModuleProvider;
 
             return managerModuleProvider;
         }

@@ -3,7 +3,6 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
-using ESRI.ArcGIS.ADF.Web.UI.WebControls;
 using ESRI.ArcGIS.Manager.Framework;
 
 public partial class DebugConsole : System.Web.UI.Page

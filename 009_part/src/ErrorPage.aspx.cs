@@ -3,7 +3,6 @@ using System.Web;
 using System.Text;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using ESRI.ArcGIS.ADF.Web.UI.WebControls;
 using ESRI.ArcGIS.Manager.Framework;
 
 public partial class ErrorPage : System.Web.UI.Page

@@ -10,8 +10,8 @@ namespace ESRI.ArcGIS.ADF.Manager.Configuration
 		{
 			string path = AGSInstanceUtil.GetServicesPhysicalPath();
 			// Adds the trailing separator so the file name is not glued onto the last folder name.
-			if (!path.EndsWith("\\"))
-				path += "\\";
+			if (!path.EndsWith(System.IO.Path.DirectorySeparatorChar.ToString()))
+				path += System.IO.Path.DirectorySeparatorChar;
 			string configfile = string.Format("{0}{1}", path, AppSettings.ServicesConfigFile);
 			return configfile;
 		}

@@ -1,0 +1,43 @@
+using System;
+using System.IO;
+using System.Web.Hosting;
+using System.Web.SessionState;
+using ESRI.ArcGIS.Manager.Framework;
+
+namespace Probe
+{
+    public static class ProbeLog
+    {
+        public static void Write(string line)
+        {
+            File.AppendAllText(HostingEnvironment.MapPath("~/App_Data/probe.log"), line + Environment.NewLine);
+        }
+    }
+
+    public class ProbeModuleProvider : IManagerModuleProvider
+    {
+        public IManagerModule GetManagerModule(string moduleId, string pathOfModule)
+        {
+            ManagerModule module = new ManagerModule();
+            module.ID = moduleId;
+            module.CleanupUtilityTypeName = typeof(ProbeCleanup).FullName;
+            return module;
+        }
+    }
+
+    public class ProbeCleanup : IModuleResourceRelease
+    {
+        public void ReleaseResources(HttpSessionState session)
+        {
+            ProbeLog.Write("released " + session.SessionID);
+        }
+    }
+
+    public class DisposableEntry : IDisposable
+    {
+        public void Dispose()
+        {
+            ProbeLog.Write("disposed");
+        }
+    }
+}

@@ -1,0 +1,167 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Threading;
+
+namespace Tests
+{
+    /// <summary>
+    /// Serves a web root with start.sh (nginx and fastcgi-mono-server4) on free ports, as a user
+    /// starts the site, and stops it when disposed.
+    /// </summary>
+    public class SiteHost : IDisposable
+    {
+        public static readonly string RepoRoot = FindRepoRoot();
+
+        private readonly Process process;
+
+        public string WebRoot { get; private set; }
+
+        public Uri BaseUri { get; private set; }
+
+        public SiteHost(string webRoot)
+        {
+            WebRoot = webRoot;
+            int port = FreePort(), fcgiPort = FreePort();
+            BaseUri = new Uri("http://127.0.0.1:" + port + "/");
+            ProcessStartInfo info = new ProcessStartInfo("bash", "start.sh")
+            {
+                WorkingDirectory = RepoRoot,
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+            };
+            info.EnvironmentVariables["PORT"] = port.ToString();
+            info.EnvironmentVariables["FCGI_PORT"] = fcgiPort.ToString();
+            info.EnvironmentVariables["WEB_ROOT"] = webRoot;
+            info.EnvironmentVariables["SKIP_BUILD"] = "1";
+            process = Process.Start(info);
+            process.BeginOutputReadLine();
+            process.BeginErrorReadLine();
+            try
+            {
+                WaitUntilServing();
+            }
+            catch
+            {
+                Dispose();
+                throw;
+            }
+        }
+
+        /// <summary>
+        /// A client that keeps cookies and does not follow redirects.
+        /// </summary>
+        public HttpClient CreateClient()
+        {
+            HttpClientHandler handler = new HttpClientHandler { AllowAutoRedirect = false, CookieContainer = new CookieContainer() };
+            return new HttpClient(handler) { BaseAddress = BaseUri, Timeout = TimeSpan.FromSeconds(120) };
+        }
+
+        public string Get(string path)
+        {
+            using (HttpClient client = CreateClient())
+                return client.GetStringAsync(path).Result;
+        }
+
+        /// <summary>
+        /// Copies the Manager's web root and lays the files of tests/data/NAME over it.
+        /// </summary>
+        public static string CopyWebRoot(string name)
+        {
+            string target = Path.Combine(Path.GetTempPath(), "site-" + name + "-" + Guid.NewGuid().ToString("N"));
+            CopyTree(Path.Combine(RepoRoot, "web"), target);
+            CopyTree(Path.Combine(RepoRoot, "tests", "data", name), target);
+            return target;
+        }
+
+        private static void CopyTree(string source, string target)
+        {
+            foreach (string dir in Directory.GetDirectories(source, "*", SearchOption.AllDirectories))
+                Directory.CreateDirectory(dir.Replace(source, target));
+            Directory.CreateDirectory(target);
+            foreach (string file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
+                File.Copy(file, file.Replace(source, target), true);
+        }
+
+        private void WaitUntilServing()
+        {
+            DateTime end = DateTime.Now.AddSeconds(180);
+            while (true)
+            {
+                try
+                {
+                    using (HttpClient client = CreateClient())
+                    {
+                        HttpResponseMessage response = client.GetAsync("ErrorPage.aspx").Result;
+                        if (response.StatusCode == HttpStatusCode.OK)
+                            return;
+                    }
+                }
+                catch (AggregateException)
+                {
+                }
+                if (process.HasExited || DateTime.Now > end)
+                    throw new InvalidOperationException("The site did not start at " + BaseUri);
+                Thread.Sleep(500);
+            }
+        }
+
+        private static int FreePort()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        private static string FindRepoRoot()
+        {
+            string dir = AppDomain.CurrentDomain.BaseDirectory;
+            while (dir != null && !File.Exists(Path.Combine(dir, "start.sh")))
+                dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar));
+            return dir;
+        }
+
+        public void Dispose()
+        {
+            if (!process.HasExited)
+            {
+                Process.Start("kill", "-TERM " + process.Id).WaitForExit();
+                process.WaitForExit(20000);
+            }
+        }
+    }
+
+    /// <summary>
+    /// The Manager's own web root.
+    /// </summary>
+    public class ManagerSite : SiteHost
+    {
+        public ManagerSite() : base(Path.Combine(RepoRoot, "web")) { }
+    }
+
+    /// <summary>
+    /// A copy of the Manager's web root with tests/data/probe laid over it: pages that throw
+    /// chosen exceptions and a module that records how the session ends.
+    /// </summary>
+    public class ProbeSite : SiteHost
+    {
+        public ProbeSite() : base(CopyWebRoot("probe"))
+        {
+        }
+
+        public string ProbeLog
+        {
+            get
+            {
+                string file = Path.Combine(WebRoot, "App_Data", "probe.log");
+                return File.Exists(file) ? File.ReadAllText(file) : string.Empty;
+            }
+        }
+    }
+}
