@@ -31,6 +31,7 @@ namespace ESRI.ArcGIS.Manager.Framework
             string line = string.Format("{0:u}\t{1}\t{2}{3}", DateTime.Now, type, message, Environment.NewLine);
             lock (lockObj)
             {
+                Directory.CreateDirectory(folder);
                 File.AppendAllText(Path.Combine(folder, "Manager.log"), line);
             }
         }
