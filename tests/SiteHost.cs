@@ -1,9 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
+using System.Text.RegularExpressions;
 using System.Threading;
 
 namespace Tests
@@ -65,6 +67,22 @@ namespace Tests
         {
             using (HttpClient client = CreateClient())
                 return client.GetStringAsync(path).Result;
+        }
+
+        /// <summary>
+        /// Posts the sign-in form of Login.aspx with the user and password, as a browser does.
+        /// </summary>
+        public static HttpResponseMessage SignIn(HttpClient client, string user, string password)
+        {
+            string page = client.GetStringAsync("Login.aspx").Result;
+            List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
+            foreach (Match m in Regex.Matches(page, "<input type=\"hidden\" name=\"([^\"]+)\" id=\"[^\"]*\" value=\"([^\"]*)\""))
+                fields.Add(new KeyValuePair<string, string>(m.Groups[1].Value, WebUtility.HtmlDecode(m.Groups[2].Value)));
+            fields.Add(new KeyValuePair<string, string>("Login1$UserName", user));
+            fields.Add(new KeyValuePair<string, string>("Login1$Password", password));
+            fields.Add(new KeyValuePair<string, string>("Login1$txtAGS", ""));
+            fields.Add(new KeyValuePair<string, string>("Login1$LoginButton", "Sign in"));
+            return client.PostAsync("Login.aspx", new FormUrlEncodedContent(fields)).Result;
         }
 
         /// <summary>

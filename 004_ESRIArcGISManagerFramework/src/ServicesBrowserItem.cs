@@ -7,11 +7,6 @@ using ESRI.ArcGIS.Manager.Framework;
 using ESRI.ArcGIS;
 using ESRI.ArcGIS.ADF;
 using ESRI.ArcGIS.ADF.Web;
-using ESRI.ArcGIS.ADF.Web.Geometry;
-using ESRI.ArcGIS.ADF.Web.Display.Drawing;
-using ESRI.ArcGIS.ADF.Web.Display.Symbology;
-using ESRI.ArcGIS.ADF.Web.DataSources.ArcGISServer;
-using ESRI.ArcGIS.ADF.Web.DataSources.Graphics;
 using ESRI.ArcGIS.ADF.Web.DataSources;
 
 namespace ESRI.ArcGIS.Manager.Framework 

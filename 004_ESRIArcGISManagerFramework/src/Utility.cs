@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Web.Script.Serialization;
+using System.Web.UI;
 using System.Xml;
 
 namespace ESRI.ArcGIS.Manager.Framework
@@ -60,6 +61,31 @@ namespace ESRI.ArcGIS.Manager.Framework
                 }
             }
             return sb.ToString();
+        }
+
+        /// <summary>
+        /// Finds a control of the page by its UniqueID.
+        /// </summary>
+        public static Control FindControl(string uniqueId, Page page)
+        {
+            return page == null || string.IsNullOrEmpty(uniqueId) ? null : page.FindControl(uniqueId);
+        }
+
+        /// <summary>
+        /// The help file of the current culture as a path from the application's root, e.g.
+        /// "/Help/en/index.htm".
+        /// </summary>
+        public static string GetHelpFileLocation()
+        {
+            return AppSettings.HelpFilePath.TrimStart('~');
+        }
+
+        /// <summary>
+        /// The version of the web framework that the manager and its applications use.
+        /// </summary>
+        public static string GetADFVersion()
+        {
+            return typeof(ESRI.ArcGIS.ADF.Identity).Assembly.GetName().Version.ToString();
         }
     }
 }

@@ -43,7 +43,7 @@ public partial class Default : System.Web.UI.Page
 
         MigrationStatus status = MigrationManager.GetMigrationStatus();
 
-        if (status == MigrationStatus.Present)
+        if (status == MigrationStatus.MigrationRequired)
         {
             MigrationManager.PerformMigration();
         }

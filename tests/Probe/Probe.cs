@@ -20,7 +20,13 @@ namespace Probe
         {
             ManagerModule module = new ManagerModule();
             module.ID = moduleId;
+            module.PathFromRoot = pathOfModule;
             module.CleanupUtilityTypeName = typeof(ProbeCleanup).FullName;
+            ManagerMenuItem page = new ManagerMenuItem();
+            page.ID = "Page";
+            page.PageToLoad = "Page.aspx";
+            module.MenuItems.Add(page);
+            module.LoginActionTypes.Add(typeof(ProbeModuleLogInAction).FullName);
             return module;
         }
     }
@@ -30,6 +36,24 @@ namespace Probe
         public void ReleaseResources(HttpSessionState session)
         {
             ProbeLog.Write("released " + session.SessionID);
+        }
+    }
+
+    public class ProbeLogInAction : ILogInActions
+    {
+        public bool PerformLogInActions(FIPSCompliantIdentity identity)
+        {
+            ProbeLog.Write("login action " + identity.Domain + "\\" + identity.UserName);
+            return true;
+        }
+    }
+
+    public class ProbeModuleLogInAction : IModuleLogInActions
+    {
+        public bool PerformLogInActions(FIPSCompliantIdentity identity)
+        {
+            ProbeLog.Write("module login action " + identity.UserName);
+            return true;
         }
     }
 

@@ -1,0 +1,101 @@
+// Stand-in for the vendor web framework's ESRI.ArcGIS.ADF.Web.DataSources namespace: saved data
+// source connections and the events of the control that defines one. Only the members that the
+// project's code calls.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Xml;
+
+namespace ESRI.ArcGIS.ADF.Web.DataSources
+{
+    public delegate void DataSourceDefinitionCompletedEventHandler(object sender, EventArgs e);
+
+    public delegate void DataSourceDefinitionCanceledEventHandler(object sender, EventArgs e);
+
+    /// <summary>
+    /// A connection to a data source: its definition (host or url), type and identity.
+    /// </summary>
+    [Serializable]
+    public class DataSourceInfo
+    {
+        private string _dataSourceDefinition;
+        private Identity _identity;
+        private string _dataSourceType;
+
+        public DataSourceInfo(string dataSourceDefinition, Identity identity, string dataSourceType)
+        {
+            _dataSourceDefinition = dataSourceDefinition;
+            _identity = identity;
+            _dataSourceType = dataSourceType;
+        }
+
+        public string DataSourceDefinition
+        {
+            get { return _dataSourceDefinition; }
+        }
+
+        public string DataSourceType
+        {
+            get { return _dataSourceType; }
+        }
+
+        public Identity Identity
+        {
+            get { return _identity; }
+            set { _identity = value; }
+        }
+    }
+
+    /// <summary>
+    /// A list of data source connections kept in an XML file.
+    /// </summary>
+    [Serializable]
+    public class DataSourceInfoCollection : List<DataSourceInfo>
+    {
+        public DataSourceInfoCollection()
+        {
+        }
+
+        /// <summary>
+        /// Reads the connections from the file; a missing file gives an empty list.
+        /// </summary>
+        public DataSourceInfoCollection(string fileName)
+        {
+            if (!File.Exists(fileName))
+                return;
+            XmlDocument doc = new XmlDocument();
+            doc.Load(fileName);
+            foreach (XmlElement element in doc.SelectNodes("/DataSources/DataSource"))
+            {
+                Identity identity = null;
+                if (element.HasAttribute("userName"))
+                    identity = new Identity(element.GetAttribute("userName"), element.GetAttribute("password"), element.GetAttribute("domain"));
+                Add(new DataSourceInfo(element.GetAttribute("definition"), identity, element.GetAttribute("type")));
+            }
+        }
+
+        /// <summary>
+        /// Writes the connections to the file.
+        /// </summary>
+        public void Serialize(string fileName)
+        {
+            XmlDocument doc = new XmlDocument();
+            XmlElement root = doc.CreateElement("DataSources");
+            doc.AppendChild(root);
+            foreach (DataSourceInfo info in this)
+            {
+                XmlElement element = doc.CreateElement("DataSource");
+                element.SetAttribute("definition", info.DataSourceDefinition);
+                element.SetAttribute("type", info.DataSourceType);
+                if (info.Identity != null)
+                {
+                    element.SetAttribute("userName", info.Identity.UserName);
+                    element.SetAttribute("password", info.Identity.Password);
+                    element.SetAttribute("domain", info.Identity.Domain);
+                }
+                root.AppendChild(element);
+            }
+            doc.Save(fileName);
+        }
+    }
+}

@@ -1,0 +1,73 @@
+using System.Net;
+using System.Net.Http;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// Step 2: signing in, the shell and the home page of the Manager as shipped.
+    /// </summary>
+    public class ShellTests : IClassFixture<ManagerSite>
+    {
+        private readonly ManagerSite site;
+
+        public ShellTests(ManagerSite site)
+        {
+            this.site = site;
+        }
+
+        [Fact]
+        public void SignInReachesTheShellAndRefusesBadCredentials()
+        {
+            using (HttpClient client = site.CreateClient())
+            {
+                Assert.Equal(HttpStatusCode.Found, client.GetAsync("Default.aspx").Result.StatusCode);
+
+                string wrong = SiteHost.SignIn(client, "GISLAB\\admin", "wrong").Content.ReadAsStringAsync().Result;
+                Assert.Contains("The user name or password is not correct.", wrong);
+                string otherDomain = SiteHost.SignIn(client, "OTHER\\admin", "admin-pass").Content.ReadAsStringAsync().Result;
+                Assert.Contains("The user name or password is not correct.", otherDomain);
+                HttpResponseMessage empty = SiteHost.SignIn(client, "", "admin-pass");
+                Assert.Equal(HttpStatusCode.OK, empty.StatusCode);
+                Assert.DoesNotContain("The user name or password is not correct.", empty.Content.ReadAsStringAsync().Result);
+                Assert.Equal(HttpStatusCode.Found, client.GetAsync("Default.aspx").Result.StatusCode);
+
+                HttpResponseMessage good = SiteHost.SignIn(client, "admin", "admin-pass");
+                Assert.Equal(HttpStatusCode.Found, good.StatusCode);
+                Assert.Equal("/Default.aspx", good.Headers.Location.OriginalString);
+                Assert.Equal(HttpStatusCode.OK, client.GetAsync("Default.aspx").Result.StatusCode);
+            }
+        }
+
+        [Fact]
+        public void ShellListsModulesMenuItemsHelpTopicsAndLinks()
+        {
+            using (HttpClient client = site.CreateClient())
+            {
+                SiteHost.SignIn(client, "GISLAB\\publisher", "publisher-pass");
+                string shell = client.GetStringAsync("Default.aspx").Result;
+                Assert.Matches("<title>\\s*GIS server manager\\s*</title>", shell);
+                Assert.Matches("AjaxControlToolkit_Accordion_select\\(&#39;MenuAccordion&#39;, 1\\);\">\\s*Applications", shell);
+                Assert.Contains("onclick=\"ManagerApplication.LoadMenuItem(&#39;Applications&#39;,&#39;ManageWebApplications&#39;);return false;\" href=\"#\">Web applications</a>", shell);
+                Assert.Contains("ManagerApplication._showHelpTopic(&#39;Help/index.htm#gis&#39;)", shell);
+                Assert.Contains(">Working with GIS</a>", shell);
+                Assert.Contains("<a id=\"ContactLink\" href=\"about:blank\" target=\"_blank\">Contact us</a>", shell);
+                Assert.Matches("<span id=\"lblDateTime\" class=\"date\">\\w+day, ", shell);
+                Assert.Contains("\"PathFromRoot\":\"/Modules/Applications\"", shell);
+                Assert.DoesNotContain("SOMServerStatus", shell);
+            }
+        }
+
+        [Fact]
+        public void HomePageListsTheModulesLinks()
+        {
+            using (HttpClient client = site.CreateClient())
+            {
+                SiteHost.SignIn(client, "admin", "admin-pass");
+                string home = client.GetStringAsync("Home/Default.aspx").Result;
+                Assert.Contains("<a href=\"#\" onclick=\"top.ManagerApplication.LoadMenuItem('Applications','ManageWebApplications');return false;\"><img alt=\"\" src=\"/Modules/Applications/images/WebApplications.gif\" />Web applications</a>", home);
+                Assert.Contains("top.ManagerApplication.SetPageTitle('Welcome')", home);
+            }
+        }
+    }
+}

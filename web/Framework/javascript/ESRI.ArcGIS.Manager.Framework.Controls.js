@@ -1,0 +1,36 @@
+// Client side of the manager's composite controls: applies the results of a callback.
+var ESRI = window.ESRI || {};
+ESRI.ArcGIS = ESRI.ArcGIS || {};
+ESRI.ArcGIS.Manager = ESRI.ArcGIS.Manager || {};
+ESRI.ArcGIS.Manager.Framework = ESRI.ArcGIS.Manager.Framework || {};
+ESRI.ArcGIS.Manager.Framework.Controls = {
+    // Results are a JSON array of {id, type, action, params}: "javascript" runs params[0],
+    // "content" replaces the element with the HTML params[0].
+    processCallbackResult: function (result, context) {
+        var results = result ? eval('(' + result + ')') : [];
+        for (var i = 0; i < results.length; i++) {
+            var r = results[i];
+            var element = r.id ? document.getElementById(r.id) : null;
+            if (r.action == 'javascript')
+                eval(r.params[0]);
+            else if (r.action == 'content' && element)
+                element.outerHTML = r.params[0];
+        }
+    },
+
+    processCallbackError: function (message, context) {
+        if (window.ClientSideMessageDisplay)
+            ClientSideMessageDisplay.OnServer_ApplicationError(message, {});
+    },
+
+    // Escapes a value for a "name=value&..." callback argument.
+    escapeForCallback: function (value) {
+        return encodeURIComponent(value);
+    }
+};
+
+// Shows or hides an element.
+function expandCollapseElement(image, elementId) {
+    var element = document.getElementById(elementId);
+    element.style.display = element.style.display == 'none' ? '' : 'none';
+}

@@ -1,0 +1,1 @@
+// Style fixes for one old browser; the browsers the manager supports need none.
