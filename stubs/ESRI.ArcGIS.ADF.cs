@@ -50,6 +50,17 @@ namespace ESRI.ArcGIS.ADF
         }
 
         /// <summary>
+        /// Reads the account from the form ToString writes ("domain\user" or "user").
+        /// </summary>
+        public static Identity FromString(string text)
+        {
+            if (string.IsNullOrEmpty(text))
+                return null;
+            int index = text.IndexOf('\\');
+            return index < 0 ? new Identity(text, null, null) : new Identity(text.Substring(index + 1), null, text.Substring(0, index));
+        }
+
+        /// <summary>
         /// The account as "domain\user", or the user name alone where there is no domain.
         /// </summary>
         public override string ToString()

@@ -1,0 +1,356 @@
+// Stand-in for the vendor web framework's map page controls (ESRI.ArcGIS.ADF.Web.UI.WebControls):
+// the controls that the Manager parses a web application's page into and writes back. They hold
+// the properties that the project's code and templates set and read, and render nothing of a map
+// (the framework's renderer cannot be had here).
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+
+namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
+{
+    /// <summary>
+    /// The definition of a resource item: data source type, definition and resource.
+    /// </summary>
+    [Serializable]
+    [TypeConverter(typeof(GISResourceItemDefinitionConverter))]
+    public class GISResourceItemDefinition
+    {
+        public string DataSourceType { get; set; }
+
+        public string DataSourceDefinition { get; set; }
+
+        public string ResourceDefinition { get; set; }
+
+        public string Identity { get; set; }
+
+        public bool DataSourceShared { get; set; }
+
+        /// <summary>
+        /// The definition in the markup form "&lt;Definition DataSourceDefinition=... /&gt;" that
+        /// the Definition attribute of a resource item holds.
+        /// </summary>
+        public override string ToString()
+        {
+            return string.Format("<Definition DataSourceDefinition=\"{0}\" DataSourceType=\"{1}\" Identity=\"{2}\" ResourceDefinition=\"{3}\" DataSourceShared=\"{4}\" />",
+                Escape(DataSourceDefinition), Escape(DataSourceType), Escape(Identity), Escape(ResourceDefinition), DataSourceShared);
+        }
+
+        private static string Escape(string value)
+        {
+            return System.Security.SecurityElement.Escape(value ?? string.Empty);
+        }
+
+        /// <summary>
+        /// Reads the markup form that ToString writes.
+        /// </summary>
+        public static GISResourceItemDefinition Parse(string text)
+        {
+            GISResourceItemDefinition definition = new GISResourceItemDefinition();
+            if (string.IsNullOrEmpty(text))
+                return definition;
+            System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
+            doc.LoadXml(text);
+            System.Xml.XmlElement e = doc.DocumentElement;
+            definition.DataSourceDefinition = e.GetAttribute("DataSourceDefinition");
+            definition.DataSourceType = e.GetAttribute("DataSourceType");
+            definition.Identity = e.GetAttribute("Identity");
+            definition.ResourceDefinition = e.GetAttribute("ResourceDefinition");
+            definition.DataSourceShared = string.Equals(e.GetAttribute("DataSourceShared"), "true", StringComparison.OrdinalIgnoreCase);
+            return definition;
+        }
+    }
+
+    public class GISResourceItemDefinitionConverter : TypeConverter
+    {
+        public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType)
+        {
+            return sourceType == typeof(string) || base.CanConvertFrom(context, sourceType);
+        }
+
+        public override object ConvertFrom(ITypeDescriptorContext context, System.Globalization.CultureInfo culture, object value)
+        {
+            string text = value as string;
+            return text != null ? GISResourceItemDefinition.Parse(text) : base.ConvertFrom(context, culture, value);
+        }
+
+        public override bool CanConvertTo(ITypeDescriptorContext context, Type destinationType)
+        {
+            return destinationType == typeof(string) || base.CanConvertTo(context, destinationType);
+        }
+
+        public override object ConvertTo(ITypeDescriptorContext context, System.Globalization.CultureInfo culture, object value, Type destinationType)
+        {
+            return destinationType == typeof(string) && value != null ? value.ToString() : base.ConvertTo(context, culture, value, destinationType);
+        }
+    }
+
+    /// <summary>
+    /// An item of a resource manager: a named resource and its definition.
+    /// </summary>
+    [Serializable]
+    public class GISResourceItem
+    {
+        private GISResourceItemDefinition definition = new GISResourceItemDefinition();
+
+        public string Name { get; set; }
+
+        public int DisplaySettings { get; set; }
+
+        public GISResourceItemDefinition Definition
+        {
+            get { return definition; }
+            set { definition = value; }
+        }
+    }
+
+    [Serializable]
+    public class MapResourceItem : GISResourceItem
+    {
+    }
+
+    [Serializable]
+    public class GeocodeResourceItem : GISResourceItem
+    {
+    }
+
+    [Serializable]
+    public class GeoprocessingResourceItem : GISResourceItem
+    {
+    }
+
+    /// <summary>
+    /// A control holding resource items, written in markup as &lt;ResourceItems&gt; children.
+    /// </summary>
+    [ParseChildren(true)]
+    [PersistChildren(false)]
+    public class ResourceManager<TItem> : WebControl where TItem : GISResourceItem
+    {
+        private readonly List<TItem> resourceItems = new List<TItem>();
+
+        [PersistenceMode(PersistenceMode.InnerProperty)]
+        public List<TItem> ResourceItems
+        {
+            get { return resourceItems; }
+        }
+    }
+
+    public class MapResourceManager : ResourceManager<MapResourceItem>
+    {
+    }
+
+    public class GeocodeResourceManager : ResourceManager<GeocodeResourceItem>
+    {
+    }
+
+    public class GeoprocessingResourceManager : ResourceManager<GeoprocessingResourceItem>
+    {
+    }
+
+    /// <summary>
+    /// The map: it names its resource manager and primary resource.
+    /// </summary>
+    public class Map : WebControl
+    {
+        public string MapResourceManager { get; set; }
+
+        public string PrimaryMapResource { get; set; }
+
+        /// <summary>
+        /// The resource manager named by MapResourceManager, found on the page.
+        /// </summary>
+        public MapResourceManager MapResourceManagerInstance
+        {
+            get
+            {
+                if (string.IsNullOrEmpty(MapResourceManager) || NamingContainer == null)
+                    return null;
+                return NamingContainer.FindControl(MapResourceManager) as MapResourceManager;
+            }
+        }
+    }
+
+    /// <summary>
+    /// A control that works on a map named by its Map property.
+    /// </summary>
+    public class MapBuddyControl : WebControl
+    {
+        public string Map { get; set; }
+    }
+
+    public class Toc : MapBuddyControl
+    {
+    }
+
+    public class ScaleBar : MapBuddyControl
+    {
+    }
+
+    public class ZoomLevel : MapBuddyControl
+    {
+    }
+
+    public class MapTips : MapBuddyControl
+    {
+    }
+
+    public class Magnifier : MapBuddyControl
+    {
+        public string MagnifierMapResource { get; set; }
+    }
+
+    public class OverviewMap : MapBuddyControl
+    {
+        public string OverviewMapResource { get; set; }
+
+        public bool StaticMode { get; set; }
+    }
+
+    public class MapCopyrightText : MapBuddyControl
+    {
+        public string Text { get; set; }
+
+        public string CalloutWindowTitleText { get; set; }
+    }
+
+    public class ZoomToScale : MapBuddyControl
+    {
+    }
+
+    /// <summary>
+    /// The character that the navigation control shows.
+    /// </summary>
+    [Serializable]
+    public class DisplayCharacter
+    {
+        public int CharacterIndex { get; set; }
+
+        public string FontName { get; set; }
+    }
+
+    public class Navigation : MapBuddyControl
+    {
+        private DisplayCharacter displayCharacter = new DisplayCharacter();
+
+        [PersistenceMode(PersistenceMode.InnerProperty)]
+        public DisplayCharacter DisplayCharacter
+        {
+            get { return displayCharacter; }
+            set { displayCharacter = value; }
+        }
+    }
+
+    /// <summary>
+    /// A task of a task manager.
+    /// </summary>
+    public interface ITask
+    {
+    }
+
+    public class TaskManager : WebControl
+    {
+    }
+
+    public class TaskResults : MapBuddyControl
+    {
+    }
+
+    /// <summary>
+    /// An item of a toolbar.
+    /// </summary>
+    [Serializable]
+    public class ToolbarItem
+    {
+        public string Name { get; set; }
+
+        public string Text { get; set; }
+
+        public string ToolTip { get; set; }
+    }
+
+    /// <summary>
+    /// A toolbar item with images and a client or server action.
+    /// </summary>
+    [Serializable]
+    public class InteractiveImageToolbarItem : ToolbarItem
+    {
+        public string ClientAction { get; set; }
+
+        public string DefaultImage { get; set; }
+
+        public string HoverImage { get; set; }
+
+        public string SelectedImage { get; set; }
+
+        public string DisabledImage { get; set; }
+
+        public string ServerActionAssembly { get; set; }
+
+        public string ServerActionClass { get; set; }
+
+        public string BuddyItem { get; set; }
+
+        public bool Disabled { get; set; }
+    }
+
+    [Serializable]
+    public class Tool : InteractiveImageToolbarItem
+    {
+        public string Cursor { get; set; }
+    }
+
+    [Serializable]
+    public class Command : InteractiveImageToolbarItem
+    {
+    }
+
+    /// <summary>
+    /// A control that a toolbar works on.
+    /// </summary>
+    [Serializable]
+    public class BuddyControl
+    {
+        public string Name { get; set; }
+    }
+
+    [ParseChildren(true)]
+    [PersistChildren(false)]
+    public class Toolbar : WebControl
+    {
+        private readonly List<ToolbarItem> toolbarItems = new List<ToolbarItem>();
+        private readonly List<BuddyControl> buddyControls = new List<BuddyControl>();
+
+        [PersistenceMode(PersistenceMode.InnerProperty)]
+        public List<ToolbarItem> ToolbarItems
+        {
+            get { return toolbarItems; }
+        }
+
+        [PersistenceMode(PersistenceMode.InnerProperty)]
+        public List<BuddyControl> BuddyControls
+        {
+            get { return buddyControls; }
+        }
+    }
+
+    /// <summary>
+    /// Docks a control at a side of another.
+    /// </summary>
+    public class DockExtender : Control
+    {
+        public string Alignment { get; set; }
+
+        public string DockControlId { get; set; }
+
+        public string TargetControlID { get; set; }
+    }
+
+    /// <summary>
+    /// Expands a control when the pointer is over it.
+    /// </summary>
+    public class HoverExpandExtender : Control
+    {
+        public string TargetControlID { get; set; }
+    }
+}
