@@ -48,9 +48,9 @@ namespace AjaxControlToolkit
             base.OnPreRender(e);
             Page.ClientScript.RegisterClientScriptBlock(typeof(Accordion), "select",
                 "function AjaxControlToolkit_Accordion_select(id, index) {" +
-                " var panes = document.getElementById(id).childNodes, n = 0;" +
-                " for (var i = 0; i < panes.length; i++) { if (panes[i].nodeType != 1) continue;" +
-                " panes[i].lastChild.style.display = (n == index) ? '' : 'none'; panes[i].className = (n == index) ? 'accordionPane selected' : 'accordionPane'; n++; } }", true);
+                " var panes = document.getElementById(id).children;" +
+                " for (var i = 0; i < panes.length; i++) {" +
+                " panes[i].children[1].style.display = (i == index) ? '' : 'none'; panes[i].className = (i == index) ? 'accordionPane selected' : 'accordionPane'; } }", true);
         }
 
         protected override void RenderContents(HtmlTextWriter writer)
