@@ -41,6 +41,28 @@ namespace ESRI.ArcGIS.ADF
         }
 
         /// <summary>
+        /// Reads an identity from its configuration text, "name=value" pairs joined by ';'
+        /// (user or username, pwd or password, domain); other names are ignored.
+        /// </summary>
+        public static Identity FromString(string text)
+        {
+            Identity identity = new Identity();
+            foreach (string pair in (text ?? string.Empty).Split(';'))
+            {
+                int equals = pair.IndexOf('=');
+                string name = equals < 0 ? string.Empty : pair.Substring(0, equals).Trim().ToLowerInvariant();
+                string value = equals < 0 ? null : pair.Substring(equals + 1);
+                if (name == "user" || name == "username")
+                    identity.UserName = value;
+                else if (name == "pwd" || name == "password")
+                    identity.Password = value;
+                else if (name == "domain")
+                    identity.Domain = value;
+            }
+            return identity;
+        }
+
+        /// <summary>
         /// The account as "domain\user", or the user name alone where there is no domain.
         /// </summary>
         public override string ToString()

@@ -168,7 +168,7 @@ namespace ESRI.ArcGIS.ADF.Web.DataSources.VirtualEarthService
 
         public void Dispose()
         {
-            _initialized = true;
+            _initialized = false;
         }
 
 		[System.Xml.Serialization.XmlIgnore]    
@@ -242,6 +242,7 @@ namespace ESRI.ArcGIS.ADF.Web.DataSources.VirtualEarthService
             MapResource testMap = new GISDataSource("vetest", DataSourceDefinition).CreateResource(
                  new ResourceInfo(MapResource.ToResourceDefinition(MapResource.DefaultMapStyle, null, false), ResourceType.MapResource, true, true),
                  "vetestresource") as MapResource;
+            if ( !string.IsNullOrEmpty( Identity ) ) { testMap.DataSource.Identity = Identity; }
             ESRI.ArcGIS.ADF.Identity id = ESRI.ArcGIS.ADF.Identity.FromString(testMap.DataSource.Identity);
             if (string.IsNullOrEmpty(id.Password))
             {

@@ -325,7 +325,7 @@ namespace ESRI.ArcGIS.ADF.Web.DataSources.VirtualEarthService
         }
 
         [XmlIgnore]
-        public WebControl WebControl
+        public System.Web.UI.WebControls.WebControl WebControl
         {
             get
             {

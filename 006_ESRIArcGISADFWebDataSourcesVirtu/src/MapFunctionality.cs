@@ -1,0 +1,17 @@
+using System;
+
+namespace ESRI.ArcGIS.ADF.Web.DataSources.VirtualEarthService
+{
+    /// <summary>
+    /// The map functionality of a map resource. The map is drawn on the client from the tiles
+    /// that <see cref="TileFunctionality"/> hands out, so it adds nothing to the base.
+    /// </summary>
+    [Serializable]
+    public class MapFunctionality : GISFunctionality, IMapFunctionality
+    {
+        public MapFunctionality(string name, MapResource resource)
+            : base(name, resource)
+        {
+        }
+    }
+}

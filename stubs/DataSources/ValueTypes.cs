@@ -1,0 +1,202 @@
+// Stand-in for the vendor web framework's data-source value types (ESRI.ArcGIS.ADF.Web.DataSources):
+// resource collections, tile cache levels, display settings, address values and the discovery
+// helpers, with the members that the libraries call.
+using System;
+using System.Collections.ObjectModel;
+using System.Globalization;
+using ESRI.ArcGIS.ADF.Web.Geometry;
+using ESRI.ArcGIS.ADF.Web.UI.WebControls;
+
+namespace ESRI.ArcGIS.ADF.Web.DataSources
+{
+    /// <summary>
+    /// The resources of a data source.
+    /// </summary>
+    [Serializable]
+    public class GISResourceCollection : Collection<IGISResource>
+    {
+    }
+
+    /// <summary>
+    /// How often a resource checks its service.
+    /// </summary>
+    public enum ValidationInterval
+    {
+        Always,
+        SessionStartup
+    }
+
+    /// <summary>
+    /// The layout of a tile cache: tile size, resolution, origin (upper left) and levels.
+    /// </summary>
+    [Serializable]
+    public class TileCacheInfo
+    {
+        public TileCacheInfo(int width, int height, int dpi, Point origin, LodInfo[] levels)
+        {
+            Width = width;
+            Height = height;
+            Dpi = dpi;
+            Origin = origin;
+            Levels = levels;
+        }
+
+        /// <summary>Tile width in pixels.</summary>
+        public int Width { get; private set; }
+
+        /// <summary>Tile height in pixels.</summary>
+        public int Height { get; private set; }
+
+        /// <summary>Dots per inch that the scales assume.</summary>
+        public int Dpi { get; private set; }
+
+        /// <summary>The map point of the upper left corner of tile row 0, column 0.</summary>
+        public Point Origin { get; private set; }
+
+        /// <summary>The levels of detail.</summary>
+        public LodInfo[] Levels { get; private set; }
+    }
+
+    /// <summary>
+    /// One level of a tile cache.
+    /// </summary>
+    [Serializable]
+    public class LodInfo
+    {
+        public LodInfo(int levelID, double resolution, double scale, int columns, int rows, double tileExtentWidth, double tileExtentHeight)
+        {
+            LevelID = levelID;
+            Resolution = resolution;
+            Scale = scale;
+            Columns = columns;
+            Rows = rows;
+            TileExtentWidth = tileExtentWidth;
+            TileExtentHeight = tileExtentHeight;
+        }
+
+        public int LevelID { get; private set; }
+
+        /// <summary>Map units per pixel.</summary>
+        public double Resolution { get; private set; }
+
+        /// <summary>Scale denominator.</summary>
+        public double Scale { get; private set; }
+
+        /// <summary>Tiles per row of the level.</summary>
+        public int Columns { get; private set; }
+
+        /// <summary>Tiles per column of the level.</summary>
+        public int Rows { get; private set; }
+
+        /// <summary>Width of one tile in map units.</summary>
+        public double TileExtentWidth { get; private set; }
+
+        /// <summary>Height of one tile in map units.</summary>
+        public double TileExtentHeight { get; private set; }
+    }
+
+    /// <summary>
+    /// How a map resource's images are made; its text form ("Dpi=96") survives state storage.
+    /// </summary>
+    [Serializable]
+    public class DisplaySettings
+    {
+        public DisplaySettings()
+        {
+            ImageDescriptor = new ImageDescriptor();
+        }
+
+        /// <summary>
+        /// Reads the settings from the text that ToString gave.
+        /// </summary>
+        public DisplaySettings(string settings)
+            : this()
+        {
+            foreach (string pair in settings.Split(';'))
+            {
+                string[] parts = pair.Split('=');
+                if (parts.Length == 2 && parts[0] == "Dpi")
+                {
+                    ImageDescriptor.Dpi = int.Parse(parts[1], CultureInfo.InvariantCulture);
+                }
+            }
+        }
+
+        public ImageDescriptor ImageDescriptor { get; set; }
+
+        public override string ToString()
+        {
+            return "Dpi=" + ImageDescriptor.Dpi.ToString(CultureInfo.InvariantCulture);
+        }
+    }
+
+    /// <summary>
+    /// One value of an address, by field.
+    /// </summary>
+    [Serializable]
+    public class AddressValue
+    {
+        public AddressValue(string fieldID, string value)
+        {
+            FieldID = fieldID;
+            Value = value;
+        }
+
+        public string FieldID { get; set; }
+
+        public string Value { get; set; }
+    }
+
+    /// <summary>
+    /// A field of a geocoder's address.
+    /// </summary>
+    [Serializable]
+    public class Field
+    {
+        public string Name { get; set; }
+
+        public string AliasName { get; set; }
+
+        public string Description { get; set; }
+    }
+
+    /// <summary>
+    /// A script that the details HTML of a resource needs.
+    /// </summary>
+    public class ScriptTag
+    {
+    }
+
+    /// <summary>
+    /// The images of the discovery tree.
+    /// </summary>
+    public enum DataSourceDiscoveryImage
+    {
+        Folder,
+        Map,
+        Geocode
+    }
+
+    /// <summary>
+    /// Helpers that data sources use to fill the discovery tree and the details view.
+    /// </summary>
+    public static class DataSourceDiscoveryUtility
+    {
+        /// <summary>
+        /// The URL of the tree image of the given kind.
+        /// </summary>
+        public static string GetImage(DataSourceDiscoveryImage image, WebResourceLocation webResourceLocation)
+        {
+            return "images/" + image.ToString().ToLowerInvariant() + ".png";
+        }
+
+        /// <summary>
+        /// The details HTML of a resource: the data source's own HTML in a block; no scripts.
+        /// </summary>
+        public static string GetResourceDetails(IDataSourceDiscovery dataSource, ResourceInfo resourceInfo, string html, WebResourceLocation webResourceLocation, out ScriptTag[] scriptsRequiredByHtml)
+        {
+            scriptsRequiredByHtml = new ScriptTag[0];
+            return "<div class=\"resourceDetails\">" + html + "</div>";
+        }
+    }
+}

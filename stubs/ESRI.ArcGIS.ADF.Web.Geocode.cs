@@ -1,0 +1,8 @@
+// Stand-in for the vendor web framework's ESRI.ArcGIS.ADF.Web.Geocode namespace. The libraries
+// import it but call nothing in it; the namespace exists so that the import compiles.
+namespace ESRI.ArcGIS.ADF.Web.Geocode
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
