@@ -14,6 +14,7 @@ namespace ESRI.ArcGIS.ADF.Web.DataSources.VirtualEarthService.Services
     /// <summary>
     /// The imagery service: where the tiles of a map style are and which levels exist.
     /// </summary>
+    [System.Web.Services.WebServiceBinding(Name = "BasicHttpBinding_IImageryService", Namespace = "urn:imagery")]
     public class BasicHttpBinding_IImageryService : SoapHttpClientProtocol
     {
         /// <summary>
@@ -54,13 +55,15 @@ namespace ESRI.ArcGIS.ADF.Web.DataSources.VirtualEarthService.Services
     /// <summary>
     /// The geocode service over the made-up address table.
     /// </summary>
+    [System.Web.Services.WebServiceBinding(Name = "BasicHttpBinding_IGeocodeService", Namespace = "urn:geocode")]
     public class BasicHttpBinding_IGeocodeService : SoapHttpClientProtocol
     {
         /// <summary>
         /// The addresses that the free-text query names, best first. Each address part (street
         /// line, locality, district, postal code, country) matches when all its words are in the
-        /// query; the street line weighs two. A weight of 3 or more is High confidence, 2 Medium,
-        /// 1 Low. The options' minimum confidence and count are honoured.
+        /// query; the whole street line weighs two, the street without its number one. A weight
+        /// of 3 or more is High confidence, 2 Medium, 1 Low. The options' minimum confidence and
+        /// count are honoured.
         /// </summary>
         public GeocodeResponse Geocode(GeocodeRequest request)
         {
@@ -88,6 +91,10 @@ namespace ESRI.ArcGIS.ADF.Web.DataSources.VirtualEarthService.Services
                     if (AddressTable.Words(row[part]).All(words.Contains))
                     {
                         weight += part == 0 ? 2 : 1;
+                    }
+                    else if (part == 0 && AddressTable.Words(row[0]).Skip(1).All(words.Contains))
+                    {
+                        weight += 1;
                     }
                 }
                 if (weight > 0 && AddressTable.ConfidenceOf(weight) <= minimum)

@@ -13,6 +13,7 @@ namespace ESRI.ArcGIS.ADF.Web.DataSources.VirtualEarthService.TokenService
     /// <summary>
     /// The token service.
     /// </summary>
+    [System.Web.Services.WebServiceBinding(Name = "CommonServiceSoap", Namespace = "urn:token")]
     public class CommonService : SoapHttpClientProtocol
     {
         /// <summary>
