@@ -11,13 +11,15 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The Manager's host serving the web-service data source's example page once.
+    /// The host serving the web-service data source's example page once. Its Manager root is a
+    /// copy, so that it does not compile the same folder at the same time as the other fixtures.
     /// </summary>
-    public class DataSourcesWebExample : ManagerSite
+    public class DataSourcesWebExample : SiteHost
     {
         public readonly string Page;
 
         public DataSourcesWebExample()
+            : base(CopyWebRoot("probe"))
         {
             Page = WebUtility.HtmlDecode(Get("examples/DataSourcesWeb.aspx"));
         }
