@@ -1,6 +1,6 @@
 // Stand-in for the vendor web framework's ESRI.ArcGIS.ADF.Web.DataSources namespace: saved data
-// source connections and the events of the control that defines one. Only the members that the
-// project's code calls.
+// source connections, the events of the control that defines one, and the resource descriptions
+// and discovery tree that data sources list. Only the members that the project's code calls.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -97,5 +97,80 @@ namespace ESRI.ArcGIS.ADF.Web.DataSources
             }
             doc.Save(fileName);
         }
+    }
+
+    /// <summary>
+    /// The kinds of resource.
+    /// </summary>
+    public enum ResourceType
+    {
+        MapResource,
+        GeocodeResource
+    }
+
+    /// <summary>
+    /// A resource as the discovery tree lists it: its definition and type.
+    /// </summary>
+    [Serializable]
+    public class ResourceInfo
+    {
+        public ResourceInfo(string resourceDefinition, ResourceType type, bool isFolder, bool isSelectable)
+        {
+            ResourceDefinition = resourceDefinition;
+            Type = type;
+        }
+
+        public string ResourceDefinition { get; set; }
+
+        public ResourceType Type { get; set; }
+    }
+
+    /// <summary>
+    /// A node of the discovery tree.
+    /// </summary>
+    public class TreeNode<T>
+    {
+        public TreeNode()
+        {
+            Nodes = new List<TreeNode<T>>();
+        }
+
+        public T Data { get; set; }
+
+        public string Text { get; set; }
+
+        public string CollapsedImage { get; set; }
+
+        public string ExpandedImage { get; set; }
+
+        public List<TreeNode<T>> Nodes { get; private set; }
+    }
+
+    /// <summary>
+    /// A folder of the discovery tree.
+    /// </summary>
+    public class FolderNode<T> : TreeNode<T>
+    {
+    }
+
+    /// <summary>
+    /// The root of a data source's discovery tree, holding its resources.
+    /// </summary>
+    public class DataSourceInfoTree
+    {
+        public DataSourceInfoTree()
+        {
+            Nodes = new List<TreeNode<ResourceInfo>>();
+        }
+
+        public DataSourceInfo Data { get; set; }
+
+        public string Text { get; set; }
+
+        public string CollapsedImage { get; set; }
+
+        public string ExpandedImage { get; set; }
+
+        public List<TreeNode<ResourceInfo>> Nodes { get; private set; }
     }
 }

@@ -50,14 +50,25 @@ namespace ESRI.ArcGIS.ADF
         }
 
         /// <summary>
-        /// Reads the account from the form ToString writes ("domain\user" or "user").
+        /// Reads an identity from its configuration text, "name=value" pairs joined by ';'
+        /// (user or username, pwd or password, domain); other names are ignored.
         /// </summary>
         public static Identity FromString(string text)
         {
-            if (string.IsNullOrEmpty(text))
-                return null;
-            int index = text.IndexOf('\\');
-            return index < 0 ? new Identity(text, null, null) : new Identity(text.Substring(index + 1), null, text.Substring(0, index));
+            Identity identity = new Identity();
+            foreach (string pair in (text ?? string.Empty).Split(';'))
+            {
+                int equals = pair.IndexOf('=');
+                string name = equals < 0 ? string.Empty : pair.Substring(0, equals).Trim().ToLowerInvariant();
+                string value = equals < 0 ? null : pair.Substring(equals + 1);
+                if (name == "user" || name == "username")
+                    identity.UserName = value;
+                else if (name == "pwd" || name == "password")
+                    identity.Password = value;
+                else if (name == "domain")
+                    identity.Domain = value;
+            }
+            return identity;
         }
 
         /// <summary>

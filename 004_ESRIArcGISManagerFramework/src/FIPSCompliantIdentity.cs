@@ -31,7 +31,7 @@ namespace ESRI.ArcGIS.Manager.Framework
         /// Restores an identity from the string that ToString gave, or returns null when the
         /// string is empty or not of that form.
         /// </summary>
-        public static FIPSCompliantIdentity FromString(string encoded)
+        public static new FIPSCompliantIdentity FromString(string encoded)
         {
             if (string.IsNullOrEmpty(encoded))
                 return null;
