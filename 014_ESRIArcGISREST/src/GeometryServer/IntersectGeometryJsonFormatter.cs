@@ -37,9 +37,8 @@ namespace ESRI.ArcGIS.REST.GeometryServer
                 {
                     json.StartObjectIndented();
 
-                    // Takes the type from the first result, so this throws when results is null or
-                    // empty, before the null-array branch below can write anything.
-                    json.WritePropertyIndented("geometryType", Enum.GetName(
+                    // Takes the type from the first result; without results there is no type.
+                    json.WritePropertyIndented("geometryType", results == null || results.Length == 0 ? null : Enum.GetName(
                         typeof(esriGeometryType), RestUtils.GetGeometryType(results[0]).Value));
 
                     json.StartAppendPropertyIndented("geometries");

@@ -197,11 +197,10 @@ namespace ESRI.ArcGIS.REST.GeometryServer
                         Enum.Parse(typeof(esriGeometryType), typeStr);
                 }
 
-                // The error names "geometries" although the missing key is "geometry".
                 if (!geomJson.Keys.Contains("geometry"))
                     throw new System.ArgumentException(
                         String.Format(GetString("Rest_UnspecifiedPropertyValue"),
-                        "geometries"));
+                        "geometry"));
 
                 SpatialReference geomSR = null;
                 if (geomJson.ContainsKey("spatialReference"))

@@ -1,0 +1,55 @@
+// Part of the GIS server stand-in: its administration and who may connect. Accounts are checked
+// against the users of the made-up file stubs/Server/users.xml (copied beside Stubs.dll); an
+// identity without a user name is the host's own account and is let in.
+using System;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using ESRI.ArcGIS.ADF;
+using ESRI.ArcGIS.Server;
+
+namespace Stubs.Server
+{
+    public partial class GisServer
+    {
+        /// <summary>The server's administration.</summary>
+        public IServerObjectAdmin4 Admin
+        {
+            get { return new GisServerAdmin(this); }
+        }
+
+        /// <summary>Checks an account; throws UnauthorizedAccessException for a wrong one.</summary>
+        public void Authenticate(Identity identity)
+        {
+            if (identity == null || string.IsNullOrEmpty(identity.UserName))
+                return;
+            if (FindUser(identity.UserName, identity.Password) == null)
+                throw new UnauthorizedAccessException("Invalid user name or password.");
+        }
+
+        /// <summary>The user with the name ("domain\user" or "user") and password, or null.</summary>
+        public XElement FindUser(string userName, string password)
+        {
+            string name = userName.Substring(userName.IndexOf('\\') + 1);
+            string path = Path.Combine(Path.GetDirectoryName(CatalogPath), "users.xml");
+            return XDocument.Load(path).Root.Elements("user")
+                .FirstOrDefault(u => string.Equals((string)u.Attribute("name"), name, StringComparison.OrdinalIgnoreCase) && (string)u.Attribute("password") == password);
+        }
+    }
+
+    /// <summary>The server's administration.</summary>
+    internal class GisServerAdmin : IServerObjectAdmin4
+    {
+        private readonly GisServer server;
+
+        public GisServerAdmin(GisServer server)
+        {
+            this.server = server;
+        }
+
+        public bool IsSecurityEnabled
+        {
+            get { return (bool?)server.Catalog.Attribute("securityEnabled") ?? false; }
+        }
+    }
+}
