@@ -359,4 +359,54 @@ namespace ESRI.ArcGIS.ADF.ArcGISServer
             }).ToArray();
         }
     }
+
+    /// <summary>Proxy of a geoprocessing service over the tasks of its toolbox.</summary>
+    public class GPServerProxy : ServiceProxy
+    {
+        public GPServerProxy(string url) : base(url)
+        {
+        }
+
+        /// <summary>How the service runs its tasks: asynchronously when any of its tasks does.</summary>
+        public esriExecutionType GetExecutionType()
+        {
+            return Tasks.Any(t => (string)t.Attribute("execution") == "Asynchronous")
+                ? esriExecutionType.esriExecutionTypeAsynchronous : esriExecutionType.esriExecutionTypeSynchronous;
+        }
+
+        /// <summary>The task's tool; throws ArgumentException for an unknown task.</summary>
+        public GPToolInfo GetToolInfo(string toolName)
+        {
+            System.Xml.Linq.XElement task = Tasks.FirstOrDefault(t => (string)t.Attribute("name") == toolName);
+            if (task == null)
+                throw new ArgumentException("No task " + toolName);
+            return new GPToolInfo
+            {
+                Name = toolName,
+                DisplayName = (string)task.Attribute("displayName"),
+                Category = (string)task.Attribute("category"),
+                Help = (string)task.Attribute("help"),
+                ParameterInfo = task.Elements("param").Select(p => new GPParameterInfo
+                {
+                    Name = (string)p.Attribute("name"),
+                    DisplayName = (string)p.Attribute("displayName"),
+                    DataType = (string)p.Attribute("dataType"),
+                    Direction = (esriGPParameterDirection)Enum.Parse(typeof(esriGPParameterDirection), "esriGPParameterDirection" + (string)p.Attribute("direction")),
+                    ParamType = (esriGPParameterType)Enum.Parse(typeof(esriGPParameterType), "esriGPParameterType" + (string)p.Attribute("type")),
+                    Category = (string)p.Attribute("category") ?? "",
+                    Value = (string)p.Attribute("value"),
+                    ChoiceList = p.Attribute("choices") == null ? null : ((string)p.Attribute("choices")).Split(',')
+                }).ToArray()
+            };
+        }
+
+        private IEnumerable<System.Xml.Linq.XElement> Tasks
+        {
+            get
+            {
+                string toolbox = Service["toolbox"];
+                return GisServer.Current.Catalog.Elements("toolbox").First(t => (string)t.Attribute("name") == toolbox).Elements("task");
+            }
+        }
+    }
 }

@@ -348,6 +348,68 @@ namespace ESRI.ArcGIS.ADF.ArcGISServer
 
     #endregion
 
+    #region Geoprocessing
+
+    /// <summary>How a geoprocessing service runs its tasks.</summary>
+    public enum esriExecutionType
+    {
+        esriExecutionTypeSynchronous,
+        esriExecutionTypeAsynchronous
+    }
+
+    /// <summary>Whether a parameter goes into or comes out of a task.</summary>
+    public enum esriGPParameterDirection
+    {
+        esriGPParameterDirectionInput,
+        esriGPParameterDirectionOutput
+    }
+
+    /// <summary>Whether a parameter must be given.</summary>
+    public enum esriGPParameterType
+    {
+        esriGPParameterTypeRequired,
+        esriGPParameterTypeOptional,
+        esriGPParameterTypeDerived
+    }
+
+    /// <summary>A parameter of a geoprocessing task.</summary>
+    public class GPParameterInfo
+    {
+        public string Name { get; set; }
+
+        public string DisplayName { get; set; }
+
+        public string DataType { get; set; }
+
+        public esriGPParameterDirection Direction { get; set; }
+
+        public esriGPParameterType ParamType { get; set; }
+
+        public string Category { get; set; }
+
+        /// <summary>The default value, or null.</summary>
+        public object Value { get; set; }
+
+        /// <summary>The values allowed, or null for any.</summary>
+        public string[] ChoiceList { get; set; }
+    }
+
+    /// <summary>A geoprocessing task's tool.</summary>
+    public class GPToolInfo
+    {
+        public string Name { get; set; }
+
+        public string DisplayName { get; set; }
+
+        public string Category { get; set; }
+
+        public string Help { get; set; }
+
+        public GPParameterInfo[] ParameterInfo { get; set; }
+    }
+
+    #endregion
+
     #region Images
 
     /// <summary>A span of time.</summary>

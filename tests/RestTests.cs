@@ -141,5 +141,38 @@ namespace Tests
             Assert.Equal("{\"error\":{\"code\":400,\"message\":\"Invalid format.\",\"details\":[]}}", Get("services/World/FeatureServer?f=xml", HttpStatusCode.BadRequest));
             Assert.StartsWith("{\"feature\":", Get("services/World/MapServer/2/2?f=json"));
         }
+    
+        [Fact]
+        public void GeoprocessingTaskPage()
+        {
+            string html = Get("services/Tools/GPServer/BufferPoints");
+            Assert.Contains("<b>Execution Type:</b> esriExecutionTypeAsynchronous", html);
+            Assert.Contains("<a target=\"_blank\" href=\"http://localhost/help/BufferPoints.htm\">http://localhost/help/BufferPoints.htm</a>", html);
+            Assert.Contains("<li>Flat</li>", html);
+            Assert.Contains("Task &#39;Nope&#39; is not available.", Get("services/Tools/GPServer/Nope", HttpStatusCode.NotFound));
+        }
+
+        [Fact]
+        public void LoginSetsTheTokenAndKeepsTheRedirectOnThisHost()
+        {
+            HttpResponseMessage ok = Send(site, "login", new Dictionary<string, string>
+            {
+                { "username", "viewer" }, { "password", "View#2010" }, { "redirect", "http://elsewhere.invalid/x" }
+            });
+            Assert.Equal(HttpStatusCode.Found, ok.StatusCode);
+            Assert.Equal("/rest/services", ok.Headers.Location.OriginalString);
+            Assert.Contains(ok.Headers.GetValues("Set-Cookie"), c => c.StartsWith("agstoken=") && c.Contains("HttpOnly"));
+            string failed = Body(Send(site, "login?redirect=/rest/services/World/MapServer", new Dictionary<string, string>
+            {
+                { "username", "viewer" }, { "password", "wrong" }
+            }), HttpStatusCode.OK);
+            Assert.Contains("Invalid user name or password.", failed);
+            Assert.Contains("name=\"redirect\" value=\"/rest/services/World/MapServer\"", failed);
+            Assert.Equal(HttpStatusCode.Found, Send(site, "admin/login", new Dictionary<string, string> { { "username", "gisadmin" }, { "password", "Admin#2010" } }).StatusCode);
+            Assert.Contains("Invalid user name or password.", Body(Send(site, "admin/login", new Dictionary<string, string>
+            {
+                { "username", "viewer" }, { "password", "View#2010" }
+            }), HttpStatusCode.OK));
+        }
     }
 }

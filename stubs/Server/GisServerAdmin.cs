@@ -27,13 +27,24 @@ namespace Stubs.Server
                 throw new UnauthorizedAccessException("Invalid user name or password.");
         }
 
+        /// <summary>Whether the user ("domain\user" or "user") has the role.</summary>
+        public bool IsInRole(string userName, string role)
+        {
+            string name = userName.Substring(userName.IndexOf('\\') + 1);
+            return Users().Any(u => string.Equals((string)u.Attribute("name"), name, StringComparison.OrdinalIgnoreCase)
+                && ((string)u.Attribute("roles") ?? "").Split(',').Contains(role));
+        }
+
+        private static System.Collections.Generic.IEnumerable<XElement> Users()
+        {
+            return XDocument.Load(Path.Combine(Path.GetDirectoryName(CatalogPath), "users.xml")).Root.Elements("user");
+        }
+
         /// <summary>The user with the name ("domain\user" or "user") and password, or null.</summary>
         public XElement FindUser(string userName, string password)
         {
             string name = userName.Substring(userName.IndexOf('\\') + 1);
-            string path = Path.Combine(Path.GetDirectoryName(CatalogPath), "users.xml");
-            return XDocument.Load(path).Root.Elements("user")
-                .FirstOrDefault(u => string.Equals((string)u.Attribute("name"), name, StringComparison.OrdinalIgnoreCase) && (string)u.Attribute("password") == password);
+            return Users().FirstOrDefault(u => string.Equals((string)u.Attribute("name"), name, StringComparison.OrdinalIgnoreCase) && (string)u.Attribute("password") == password);
         }
     }
 

@@ -4,7 +4,9 @@ using System.Net;
 using System.Web;
 using ESRI.ArcGIS.REST.FeatureServer;
 using ESRI.ArcGIS.REST.GeometryServer;
+using ESRI.ArcGIS.REST.GPServer;
 using ESRI.ArcGIS.REST.MapServer;
+using ESRI.ArcGIS.REST.Security;
 
 namespace ESRI.ArcGIS.REST
 {
@@ -106,6 +108,10 @@ namespace ESRI.ArcGIS.REST
         /// <summary>Handlers of logins; null when the path is not one.</summary>
         private RequestHandler CreateSecurityHandler(string[] s)
         {
+            if (s.Length == 1 && Is(s[0], "login"))
+                return new LoginRequestHandler(context, false);
+            if (s.Length == 2 && Is(s[0], "admin") && Is(s[1], "login"))
+                return new LoginRequestHandler(context, true);
             return null;
         }
 
@@ -118,6 +124,8 @@ namespace ESRI.ArcGIS.REST
         /// <summary>Handlers of image and geoprocessing services.</summary>
         private RequestHandler CreateOtherHandler(string type, string folder, string name, string[] rest)
         {
+            if (type == "GPServer" && rest.Length == 1)
+                return new GPTaskRequestHandler(context, folder, name, rest[0]);
             return null;
         }
 

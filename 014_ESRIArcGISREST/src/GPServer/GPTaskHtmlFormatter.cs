@@ -47,7 +47,7 @@ namespace ESRI.ArcGIS.REST.GPServer
 
             WritePropertyLoc("Rest_DisplayName", handler.ToolInfo.DisplayName);
             WritePropertyLoc("Rest_Category", handler.ToolInfo.Category);
-            WritePropertyLoc("Rest_HelpURL", string.Format("<a target=\"_blank\" href=\"{0}\">{0}<a/>", handler.ToolInfo.Help));
+            WritePropertyLoc("Rest_HelpURL", string.Format("<a target=\"_blank\" href=\"{0}\">{0}</a>", handler.ToolInfo.Help));
             WritePropertyLoc("Rest_ExecutionType", Enum.GetName(typeof(esriExecutionType), handler.ExecutionType));
 
             WritePropertyLoc("Rest_Parameters", "");

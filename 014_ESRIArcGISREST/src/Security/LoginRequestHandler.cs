@@ -25,6 +25,7 @@ namespace ESRI.ArcGIS.REST.Security
         public LoginRequestHandler(HttpContext context, bool isAdminLogin)
             : base(context, null)
         {
+            _isAdminLogin = isAdminLogin;
           // Check for SSL Connection.
             if (RestConfig.UseSslForLoginAndAdmin && context.Request.Url.Scheme != "https")
             {
@@ -47,7 +48,6 @@ namespace ESRI.ArcGIS.REST.Security
             }
             else
             {
-                _isAdminLogin = isAdminLogin;
                 _username = context.Request.Form["username"];
                 _password = context.Request.Form["password"];
                 // Admin logins without a redirect fall back to AdminPath; other logins default to
