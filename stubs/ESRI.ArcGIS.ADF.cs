@@ -149,7 +149,7 @@ namespace ESRI.ArcGIS.ADF
             return false;
         }
 
-        private static string UsersFile
+        internal static string UsersFile
         {
             get
             {

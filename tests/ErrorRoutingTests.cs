@@ -10,7 +10,8 @@ namespace Tests
     /// Application_Error's branches by exception type, and Session_End, driven through probe
     /// pages in a copy of the web root.
     /// </summary>
-    public class ErrorRoutingTests : IClassFixture<ProbeSite>
+    [Collection("Probe site")]
+    public class ErrorRoutingTests
     {
         private readonly ProbeSite site;
 

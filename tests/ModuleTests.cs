@@ -8,7 +8,8 @@ namespace Tests
     /// Step 2's rules, through the probe copy of the web root: module loading, help topic
     /// mapping, login actions, resuming the remembered page and the module page base.
     /// </summary>
-    public class ModuleTests : IClassFixture<ProbeSite>
+    [Collection("Probe site")]
+    public class ModuleTests
     {
         private readonly ProbeSite site;
 

@@ -7,7 +7,8 @@ namespace Tests
     /// <summary>
     /// Step 2: signing in, the shell and the home page of the Manager as shipped.
     /// </summary>
-    public class ShellTests : IClassFixture<ManagerSite>
+    [Collection("Manager site")]
+    public class ShellTests
     {
         private readonly ManagerSite site;
 

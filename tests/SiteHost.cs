@@ -6,6 +6,7 @@ using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
 using System.Text.RegularExpressions;
+using Xunit;
 using System.Threading;
 
 namespace Tests
@@ -154,6 +155,16 @@ namespace Tests
             }
         }
     }
+
+    /// <summary>
+    /// The test classes that share one served copy of a web root: one runtime per folder, since
+    /// two on the same folder share its compilation folder.
+    /// </summary>
+    [CollectionDefinition("Manager site")]
+    public class ManagerSiteCollection : Xunit.ICollectionFixture<ManagerSite> { }
+
+    [CollectionDefinition("Probe site")]
+    public class ProbeSiteCollection : Xunit.ICollectionFixture<ProbeSite> { }
 
     /// <summary>
     /// The Manager's own web root.

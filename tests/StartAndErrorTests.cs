@@ -10,7 +10,8 @@ namespace Tests
     /// <summary>
     /// Step 1: the site starts, routes its errors and shows the messages of its error pages.
     /// </summary>
-    public class StartAndErrorTests : IClassFixture<ManagerSite>
+    [Collection("Manager site")]
+    public class StartAndErrorTests
     {
         private readonly ManagerSite site;
 
