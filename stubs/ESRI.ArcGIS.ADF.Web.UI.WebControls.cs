@@ -160,14 +160,20 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
         /// <summary>
         /// The resource manager named by MapResourceManager, found on the page.
         /// </summary>
+        private MapResourceManager mapResourceManagerInstance;
+
+        [Browsable(false)]
         public MapResourceManager MapResourceManagerInstance
         {
             get
             {
+                if (mapResourceManagerInstance != null)
+                    return mapResourceManagerInstance;
                 if (string.IsNullOrEmpty(MapResourceManager) || NamingContainer == null)
                     return null;
                 return NamingContainer.FindControl(MapResourceManager) as MapResourceManager;
             }
+            set { mapResourceManagerInstance = value; }
         }
     }
 
@@ -303,6 +309,7 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
     [Serializable]
     public class Command : InteractiveImageToolbarItem
     {
+        public string Configuration { get; set; }
     }
 
     /// <summary>
@@ -339,7 +346,7 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
     /// </summary>
     public class DockExtender : Control
     {
-        public string Alignment { get; set; }
+        public System.Drawing.ContentAlignment Alignment { get; set; }
 
         public string DockControlId { get; set; }
 
@@ -352,5 +359,33 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
     public class HoverExpandExtender : Control
     {
         public string TargetControlID { get; set; }
+    }
+
+    /// <summary>
+    /// A control that configures a task in the application builder.
+    /// </summary>
+    public interface IWebConfigurator
+    {
+    }
+
+    /// <summary>
+    /// A task user control that can configure itself with default values.
+    /// </summary>
+    public interface IDefaultWebConfiguration
+    {
+    }
+
+    /// <summary>
+    /// Names the configurator type of a task.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Class)]
+    public class WebConfiguratorAttribute : Attribute
+    {
+        public WebConfiguratorAttribute(Type webConfiguratorType)
+        {
+            WebConfiguratorType = webConfiguratorType;
+        }
+
+        public Type WebConfiguratorType { get; private set; }
     }
 }

@@ -411,10 +411,9 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager
                 string[] directories = Directory.GetDirectories(directoryPath);
                 foreach (string directoryThisName in directories)
                 {
-                    int indexOfLastSlash = directoryThisName.LastIndexOf('\\');
                     // The name is wrapped in backslashes so it can be joined directly to the site
                     // and backup paths.
-                    string directoryName = ("\\" + directoryThisName.Substring(indexOfLastSlash + 1) + "\\");
+                    string directoryName = ("\\" + Path.GetFileName(directoryThisName) + "\\");
 
                     // check to make sure this folder isn't the folder that contains the folder
                     // that we are copying to; if it is skip it
@@ -450,8 +449,7 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager
             string[] filesInDirectory = Directory.GetFiles(sourceDir);
             foreach (string file in filesInDirectory)
             {
-                int indexOfLastSlash = file.LastIndexOf('\\');
-                string fileName = file.Substring(indexOfLastSlash + 1);
+                string fileName = Path.GetFileName(file);
                 // For example, "default.aspx" becomes "default.aspx.bak" in destDir.
                 string destFileName = destDir + fileName + ".bak";
                 System.IO.File.Move(file, destFileName);
@@ -465,8 +463,7 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager
                 {
                     foreach (string directoryThisName in subDirectories)
                     {
-                        int indexOfLastSlash = directoryThisName.LastIndexOf('\\');
-                        string directoryName = (directoryThisName.Substring(indexOfLastSlash + 1) + "\\");
+                        string directoryName = (Path.GetFileName(directoryThisName) + "\\");
 
                         // Create a subdirectory with the same name in the target directory so that the files can be copied back over.
                         Directory.CreateDirectory(destDir + directoryName);

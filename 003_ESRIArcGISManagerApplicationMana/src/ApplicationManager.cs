@@ -14,7 +14,9 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager
   public enum WizardMode
   {
     New,
-    Edit
+    Edit,
+    CreatingNewApplication = New,
+    EditingExistingApplication = Edit
   };
   /// <summary>
   /// Defines the types of Actions that can specified in a Site's ManualSyncData XML
@@ -26,9 +28,10 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager
     /// </summary>
     DEFAULT,
     /// <summary>
-    /// Not Used at this time
+    /// Run when the application is saved: the wizard's task control copies and deletes
     /// </summary>
-    USER_CONTROL_TASKS_SYNC 
+    USER_CONTROL_TASKS_SYNC,
+    OnConfigureFinish = USER_CONTROL_TASKS_SYNC
   };
   
   /// <summary>

@@ -23,10 +23,7 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager
 
       foreach (string file in files)
       {
-        // Splits on backslash only, so paths with forward slashes keep their full text as the file
-        // name.
-        int slashIndex = file.LastIndexOf('\\');
-        string filename = file.Substring(slashIndex + 1);
+        string filename = Path.GetFileName(file);
 
         if (overwriteFiles && File.Exists(Path.Combine(destDir, filename)))
           File.Delete(Path.Combine(destDir, filename));
@@ -38,10 +35,9 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager
         if (dirs.Length > 0)
           foreach (string dir in dirs)
           {
-            int slashIndex = dir.LastIndexOf('\\');
             // The child path is built by plain concatenation, so destDir must already end in a
             // backslash or the names run together.
-            string dirname = dir.Substring(slashIndex + 1) + "\\";
+            string dirname = Path.GetFileName(dir) + "\\";
             Directory.CreateDirectory(destDir + dirname);
             // Nested copies always pass overwriteFiles as false, even when the top-level call
             // overwrites.

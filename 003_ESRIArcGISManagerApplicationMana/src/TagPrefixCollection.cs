@@ -214,6 +214,7 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager
 			// Any previous entries are discarded. The reader is expected to sit on the wrapper
 			// element's start tag.
 			_tagPrefixes = new List<TagPrefix>();
+			if (reader.IsEmptyElement) { reader.Read(); return; }
 			while (reader.Read())
 			{
 				// The wrapper's end tag ends the list. The extra Read moves past it so the next

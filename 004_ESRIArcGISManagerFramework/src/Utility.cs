@@ -1,3 +1,5 @@
+using System.IO;
+using System.Text.RegularExpressions;
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -86,6 +88,57 @@ namespace ESRI.ArcGIS.Manager.Framework
         public static string GetADFVersion()
         {
             return typeof(ESRI.ArcGIS.ADF.Identity).Assembly.GetName().Version.ToString();
+        }
+
+        /// <summary>
+        /// The version (major.minor) of the web controls that a web application's page registers,
+        /// from the page's Register directives or else its web.config; the manager's own version
+        /// when neither names one.
+        /// </summary>
+        public static string GetVersionOfAdfInWebApplication(string webSitePhysicalPath, string aspxFileName)
+        {
+            string text = File.Exists(Path.Combine(webSitePhysicalPath, aspxFileName)) ? File.ReadAllText(Path.Combine(webSitePhysicalPath, aspxFileName)) : string.Empty;
+            string webConfig = Path.Combine(webSitePhysicalPath, "web.config");
+            if (File.Exists(webConfig))
+                text += File.ReadAllText(webConfig);
+            Match match = Regex.Match(text, @"ESRI\.ArcGIS\.ADF\.Web\.UI\.WebControls\s*,\s*Version\s*=\s*(\d+\.\d+)", RegexOptions.IgnoreCase);
+            if (match.Success)
+                return match.Groups[1].Value;
+            Version version = new Version(GetADFVersion());
+            return string.Format("{0}.{1}", version.Major, version.Minor);
+        }
+
+        /// <summary>
+        /// The language of a web application's page (its Page directive), C# when it names none.
+        /// </summary>
+        public static string GetLanguageUsedInWebApplication(string webSitePhysicalPath, string aspxFileName)
+        {
+            string aspx = Path.Combine(webSitePhysicalPath, aspxFileName);
+            if (File.Exists(aspx))
+            {
+                Match match = Regex.Match(File.ReadAllText(aspx), @"<%@\s*Page[^>]*\sLanguage\s*=\s*""([^""]*)""", RegexOptions.IgnoreCase);
+                if (match.Success)
+                    return match.Groups[1].Value;
+            }
+            return "C#";
+        }
+
+        /// <summary>
+        /// The name of a web application's images folder as it is spelled on disk; "images" when
+        /// it has none.
+        /// </summary>
+        public static string GetImagesSubFolder(string webSitePhysicalPath)
+        {
+            if (Directory.Exists(webSitePhysicalPath))
+            {
+                foreach (string folder in Directory.GetDirectories(webSitePhysicalPath))
+                {
+                    string name = Path.GetFileName(folder);
+                    if (string.Equals(name, "images", StringComparison.OrdinalIgnoreCase))
+                        return name;
+                }
+            }
+            return "images";
         }
     }
 }

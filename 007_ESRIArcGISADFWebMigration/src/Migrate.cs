@@ -642,11 +642,13 @@ namespace ESRI.ArcGIS.ADF.Web.Migration
                 }
             }
 
+            // The resource name is the assembly's default namespace plus embeddedName; a name
+            // that is not embedded leaves the site's file as it is.
+            IO.Stream inStream = Assembly.GetExecutingAssembly().GetManifestResourceStream("ESRI.ArcGIS.ADF.Web.Migration." + embeddedName);
+            if (inStream == null)
+                return;
             using (IO.FileStream outStream = new IO.FileStream(m_WebPath + @"\" + output, IO.FileMode.Create))
             {
-                // The resource name is the assembly's default namespace plus embeddedName. A wrong
-                // name makes GetManifestResourceStream return null, and ReadByte then throws.
-                IO.Stream inStream = Assembly.GetExecutingAssembly().GetManifestResourceStream("ESRI.ArcGIS.ADF.Web.Migration." + embeddedName);
                 int singleByte;
                 do
                 {

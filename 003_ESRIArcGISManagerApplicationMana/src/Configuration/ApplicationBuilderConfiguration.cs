@@ -5,7 +5,6 @@ using System.Xml.Serialization;
 using System.Web;
 
 using ESRI.ArcGIS.Manager.Framework;
-using ESRI.ArcGIS.ADF.Web.Xml;
 
 namespace ESRI.ArcGIS.Manager.ApplicationManager.Configuration
 {

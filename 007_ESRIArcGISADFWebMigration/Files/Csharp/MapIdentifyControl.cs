@@ -1,0 +1,1 @@
+// Placeholder for the identify control's server code.

@@ -1,0 +1,1 @@
+// Placeholder for the web map application script of 9.3 applications.
