@@ -30,7 +30,9 @@ namespace ESRI.ArcGIS.ADF
                 if (string.IsNullOrEmpty(root))
                     root = "App_Data/WebApplications";
                 string appRoot = System.Web.HttpRuntime.AppDomainAppPath ?? AppDomain.CurrentDomain.BaseDirectory;
-                root = Path.GetFullPath(Path.Combine(appRoot, root.TrimStart('~', '/')));
+                if (root.StartsWith("~"))
+                    root = root.Substring(1).TrimStart('/');
+                root = Path.GetFullPath(Path.Combine(appRoot, root));
                 Directory.CreateDirectory(root);
                 return root;
             }

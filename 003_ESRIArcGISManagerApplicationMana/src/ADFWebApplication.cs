@@ -396,9 +396,9 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager
 			// disappear.
 			Themes.Clear();
 			string appthemeFolder = WebsitePhysicalPath;
-			// Normalizes the path so "C:\\site" and "C:\\site\\" both give "C:\\site\\App_themes".
+			// Normalizes the path so "C:\\site" and "C:\\site\\" both give "C:\\site\\App_Themes".
 			if (!appthemeFolder.EndsWith("\\")) appthemeFolder += "\\";
-			appthemeFolder = String.Format("{0}App_themes", appthemeFolder);
+			appthemeFolder = String.Format("{0}App_Themes", appthemeFolder);
 			if (Directory.Exists(appthemeFolder))
 			{
 				DirectoryInfo appthemeInfo = new DirectoryInfo(appthemeFolder);

@@ -72,7 +72,7 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager
 			doc.XmlResolver = null;
 			doc.LoadXml(AspxXmlHelper.GetValidXmlStringForWebFormText(text, prefixes, "ADFWebPage", leadingText, true));
 			ADFWebPageMerger.MergeADFWebPageIntoXmlDocument(page, doc, esriTagPrefix, esriNamespace, prefixes);
-			WritePage(aspxPath, leadingText + AspxFileScrubber.DeScrubWebFormText(doc.DocumentElement.InnerXml));
+			WritePage(aspxPath, leadingText + AspxXmlHelper.GetWebFormTextFromXmlDocument(doc));
 		}
 
 		/// <summary>

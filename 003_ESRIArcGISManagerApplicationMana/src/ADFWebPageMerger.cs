@@ -306,7 +306,7 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager
 			List<XmlElement> sourceChildren = GetElementChildren(source);
 			for (int i = 0; i < sourceChildren.Count; i++)
 			{
-				if (i < targetChildren.Count && targetChildren[i].LocalName == sourceChildren[i].LocalName && targetChildren[i].NamespaceURI == sourceChildren[i].NamespaceURI)
+				if (i < targetChildren.Count && targetChildren[i].LocalName == sourceChildren[i].LocalName && (sourceChildren[i].Prefix.Length == 0 || targetChildren[i].NamespaceURI == sourceChildren[i].NamespaceURI))
 					UpdateElement(targetChildren[i], sourceChildren[i]);
 				else if (i < targetChildren.Count)
 					target.ReplaceChild(ImportElement(target.OwnerDocument, sourceChildren[i], target.GetNamespaceOfPrefix(string.Empty)), targetChildren[i]);

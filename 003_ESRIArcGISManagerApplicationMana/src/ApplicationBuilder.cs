@@ -605,7 +605,7 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager
             string adfVersion = Utility.GetADFVersion();
 
             // update register prefix
-            string indexPagePath = String.Format(@"{0}\default.aspx", webApplicationPath);
+            string indexPagePath = String.Format(@"{0}\Default.aspx", webApplicationPath);
             if (File.Exists(indexPagePath))
             {
                 UpdateRegisterTagPrefixVersionInFile(indexPagePath, adfVersion);

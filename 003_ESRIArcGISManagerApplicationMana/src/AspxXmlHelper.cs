@@ -85,6 +85,20 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager
 		}
 
 		/// <summary>
+		/// The web form text of an XML form: the content of its root, with the wrappers of the
+		/// server expressions and comments undone (the root's own namespace declarations are not
+		/// repeated on its children, as the content alone would repeat them).
+		/// </summary>
+		public static string GetWebFormTextFromXmlDocument(XmlDocument xDoc)
+		{
+			string outer = xDoc.DocumentElement.OuterXml;
+			if (outer.EndsWith("/>") && !xDoc.DocumentElement.HasChildNodes)
+				return string.Empty;
+			int start = outer.IndexOf('>') + 1;
+			return AspxFileScrubber.DeScrubWebFormText(outer.Substring(start, outer.LastIndexOf("</") - start));
+		}
+
+		/// <summary>
 		/// A namespace manager that knows the prefixes the document's root declares.
 		/// </summary>
 		public static XmlNamespaceManager CreateNsMgr(XmlDocument xDoc)

@@ -71,6 +71,7 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager
                 {
                     // Map element comments are marked without CDATA so their body can be read as
                     // XML.
+                    meat = meat.Substring(1, meat.Length - 3).Replace("MAP_ELEMENT_COMMENT", string.Empty);
                     startStr = "<esriComment><esriMapElementComment>";
                     endStr = "</esriMapElementComment></esriComment>";
                 }

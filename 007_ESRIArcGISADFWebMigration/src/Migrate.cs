@@ -427,9 +427,9 @@ namespace ESRI.ArcGIS.ADF.Web.Migration
         /// </summary>
         private void ModifyWebConfig()
         {
-            if (!IO.File.Exists(m_WebPath + @"\web.config"))
+            if (!IO.File.Exists(m_WebPath + @"\Web.config"))
             {
-                WriteLogMessage("Configuration file '" + m_WebPath + @"\web.config" + "' not found.");
+                WriteLogMessage("Configuration file '" + m_WebPath + @"\Web.config" + "' not found.");
                 return;
             }
 
@@ -437,7 +437,7 @@ namespace ESRI.ArcGIS.ADF.Web.Migration
             // With no resolver, DTDs and external entities in web.config are not fetched while
             // loading.
             doc.XmlResolver = null;
-            IO.StreamReader sr = new IO.StreamReader(m_WebPath + @"\web.config", System.Text.Encoding.UTF8);
+            IO.StreamReader sr = new IO.StreamReader(m_WebPath + @"\Web.config", System.Text.Encoding.UTF8);
             doc.Load(sr);
             sr.Close();
             // This assumes web.config has an assemblies section. If it is missing, root is null
@@ -467,7 +467,7 @@ namespace ESRI.ArcGIS.ADF.Web.Migration
             if (found == true)
             {
                 WriteLogMessage(@"Backing up 'web.config' to '\_93upgradebackup'\web.config.bak");
-                CopyFile(m_WebPath + @"\web.config", m_WebPath + @"\_93upgradebackup\web.config.bak");
+                CopyFile(m_WebPath + @"\Web.config", m_WebPath + @"\_93upgradebackup\web.config.bak");
 
                 // add assemblies           
                 WriteLogMessage("Adding System.Web.Extensions assembly to web.config.");
@@ -509,7 +509,7 @@ namespace ESRI.ArcGIS.ADF.Web.Migration
                 }
             }
 
-            doc.Save(m_WebPath + @"\web.config");
+            doc.Save(m_WebPath + @"\Web.config");
         }
         
         /// <summary>
@@ -694,7 +694,7 @@ namespace ESRI.ArcGIS.ADF.Web.Migration
                 return false;
             }
 
-            if (!System.IO.File.Exists(physicalPath + @"\web.config"))
+            if (!System.IO.File.Exists(physicalPath + @"\Web.config"))
             {
                 return false;
             }
@@ -708,7 +708,7 @@ namespace ESRI.ArcGIS.ADF.Web.Migration
 
             XmlDocument doc = new XmlDocument();
             doc.XmlResolver = null;
-            IO.StreamReader sr = new IO.StreamReader(physicalPath + @"\web.config", Encoding.UTF8);
+            IO.StreamReader sr = new IO.StreamReader(physicalPath + @"\Web.config", Encoding.UTF8);
             doc.Load(sr);
             sr.Close();
 
@@ -746,14 +746,14 @@ namespace ESRI.ArcGIS.ADF.Web.Migration
         /// <returns>true if 9.2</returns>
         public static bool is92Migration(string physicalPath)
         {
-            if (!System.IO.File.Exists(physicalPath + @"\web.config"))
+            if (!System.IO.File.Exists(physicalPath + @"\Web.config"))
             {
                 return false;
             }
 
             XmlDocument doc = new XmlDocument();
             doc.XmlResolver = null;
-            IO.StreamReader sr = new IO.StreamReader(physicalPath + @"\web.config", Encoding.UTF8);
+            IO.StreamReader sr = new IO.StreamReader(physicalPath + @"\Web.config", Encoding.UTF8);
             doc.Load(sr);
             sr.Close();
 

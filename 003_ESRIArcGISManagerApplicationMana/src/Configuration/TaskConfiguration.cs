@@ -187,7 +187,7 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager.Configuration
         /// </summary>
         public static void TaskInfoToFile(string file)
         {
-            XmlSerializer ser = new XmlSerializer(typeof(List<TaskInfo>));
+            XmlSerializer ser = new XmlSerializer(typeof(List<TaskInfo>), getXmlAttributeOverrides());
             XmlSerializerNamespaces ns = new XmlSerializerNamespaces();
             ns.Add("", "");
 
@@ -207,7 +207,7 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager.Configuration
 
         public static string TaskInfoToXml()
         {
-            XmlSerializer ser = new XmlSerializer(typeof(List<TaskInfo>));
+            XmlSerializer ser = new XmlSerializer(typeof(List<TaskInfo>), getXmlAttributeOverrides());
             XmlSerializerNamespaces ns = new XmlSerializerNamespaces();
             ns.Add("", "");
 
