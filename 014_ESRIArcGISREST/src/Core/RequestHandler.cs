@@ -232,6 +232,8 @@ namespace ESRI.ArcGIS.REST
             finally
             {
                 JsonWriter.PrependString = null;
+                // Where a flush of the output stream does not send the headers yet (Mono), they go now.
+                ApplyHeaders();
                 Context.ApplicationInstance.PreSendRequestHeaders -= headers;
             }
         }

@@ -5,6 +5,7 @@ using System.Web;
 using ESRI.ArcGIS.REST.FeatureServer;
 using ESRI.ArcGIS.REST.GeometryServer;
 using ESRI.ArcGIS.REST.GPServer;
+using ESRI.ArcGIS.REST.ImageServer;
 using ESRI.ArcGIS.REST.MapServer;
 using ESRI.ArcGIS.REST.Security;
 
@@ -124,8 +125,19 @@ namespace ESRI.ArcGIS.REST
         /// <summary>Handlers of image and geoprocessing services.</summary>
         private RequestHandler CreateOtherHandler(string type, string folder, string name, string[] rest)
         {
+            int id;
             if (type == "GPServer" && rest.Length == 1)
                 return new GPTaskRequestHandler(context, folder, name, rest[0]);
+            if (type != "ImageServer" || rest.Length > 1)
+                return null;
+            if (rest.Length == 0)
+                return new ImageServerRequestHandler(context, folder, name);
+            if (Is(rest[0], "exportImage"))
+                return new ExportImageRequestHandler(context, folder, name);
+            if (Is(rest[0], "download"))
+                return new RasterFileRequestHandler(context, folder, name);
+            if (int.TryParse(rest[0], out id))
+                return new RasterCatalogItemRequestHandler(context, folder, name, id);
             return null;
         }
 

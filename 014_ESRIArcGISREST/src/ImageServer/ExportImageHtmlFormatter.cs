@@ -59,7 +59,6 @@ namespace ESRI.ArcGIS.REST.ImageServer
             WriteLine(string.Format("<form action=\"{0}/{1}\">",
                 handler.ServicesPath, handler.RawRestUriEncoded));
             WriteLine("<table style=\"border:1px solid #000000;\">");
-            WriteLine("</tr>");
 
             WriteLine("<tr valign=\"top\">");
             WriteLine("<td>");
@@ -244,6 +243,7 @@ namespace ESRI.ArcGIS.REST.ImageServer
             Write(string.Format("<td><textarea  name=\"{0}\" rows=\"5\" cols=\"55\">", "mosaicRule"));
             Write(RestUtils.EscapeFormat(handler.InMosaicRuleString));
             WriteLine("</textarea></td>");
+            WriteLine("</tr>");
 
             WriteLine("<tr valign=\"top\">");
             WriteLine("<td>");
@@ -252,6 +252,7 @@ namespace ESRI.ArcGIS.REST.ImageServer
             Write(string.Format("<td><textarea  name=\"{0}\" rows=\"5\" cols=\"55\">", "renderingRule"));
             Write(RestUtils.EscapeFormat(handler.InRenderingRuleString));
             WriteLine("</textarea></td>");
+            WriteLine("</tr>");
 
             WriteLine("<tr>");
             Write("<td>");

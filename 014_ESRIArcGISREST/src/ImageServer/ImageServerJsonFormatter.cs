@@ -56,16 +56,13 @@ namespace ESRI.ArcGIS.REST.ImageServer
                 json.AppendPropertyIndented("copyrightText", handler.CopyrightText);
                 json.AppendPropertyIndented("serviceDataType", Enum.GetName(
                     typeof(esriImageServiceDataType), handler.ServiceDataType));
-                // All four statistics arrays are gated on MinValues being non-null, so MaxValues,
-                // MeanValues and StandardVariationValues are assumed present whenever MinValues
-                // is.
                 json.AppendArrayProperty<double>("minValues", handler.MinValues == null ?
                     null : new List<double>(handler.MinValues), false);
-                json.AppendArrayProperty<double>("maxValues", handler.MinValues == null ?
+                json.AppendArrayProperty<double>("maxValues", handler.MaxValues == null ?
                     null : new List<double>(handler.MaxValues), false);
-                json.AppendArrayProperty<double>("meanValues", handler.MinValues == null ?
+                json.AppendArrayProperty<double>("meanValues", handler.MeanValues == null ?
                     null : new List<double>(handler.MeanValues), false);
-                json.AppendArrayProperty<double>("stdvValues", handler.MinValues == null ?
+                json.AppendArrayProperty<double>("stdvValues", handler.StandardVariationValues == null ?
                     null : new List<double>(handler.StandardVariationValues), false);
                 json.AppendPropertyIndented("objectIdField",
                     handler.ImageServiceRestInfo.ObjectIDFieldName);

@@ -78,11 +78,10 @@ namespace ESRI.ArcGIS.REST.ImageServer
                 }
             }
             json.EndObjectIndented();//end attributes object
-            // The separator is added even without geometry, leaving a trailing comma before the
-            // object end.
-            json.AddSeparator();
-            if (geomtryIndex != -1)
+            object geometry = geomtryIndex == -1 ? null : ((object[])record.Values)[geomtryIndex];
+            if (geometry is PointN || geometry is PolylineN || geometry is PolygonN)
             {
+                json.AddSeparator();
                 // Only point, polyline and polygon geometries are written; other types produce no
                 // geometry property.
                 if (((object[])record.Values)[geomtryIndex] is PointN)

@@ -1,0 +1,72 @@
+using System.Net;
+using System.Net.Http;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The REST handler's image service jobs at /rest over the stand-in's raster: the service's
+    /// description, exported images, catalog items and raster files.
+    /// </summary>
+    [Collection("Manager site")]
+    public class RestImageTests
+    {
+        private const string Service = "services/Samples/Elevation/ImageServer";
+
+        private readonly ManagerSite site;
+
+        public RestImageTests(ManagerSite site)
+        {
+            this.site = site;
+        }
+
+        private string Get(string path, HttpStatusCode status = HttpStatusCode.OK)
+        {
+            return RestTests.Body(RestTests.Send(site, path), status);
+        }
+
+        [Fact]
+        public void ServiceStatisticsComeFromThePixels()
+        {
+            string json = Get(Service + "?f=json");
+            Assert.Contains("\"bandCount\":1,\"pixelType\":\"PT_UCHAR\"", json);
+            Assert.Contains("\"minValues\":[10],\"maxValues\":[96],\"meanValues\":[40.3492063492063", json);
+            Assert.Contains("<a href=\"/rest/services/Samples/Elevation/ImageServer/exportImage?bbox=0,0,80,80&pixelType=PT_UCHAR\">", Get(Service));
+        }
+
+        [Fact]
+        public void ExportedImageHasTheAskedSizeAndTheWidenedExtent()
+        {
+            string json = Get(Service + "/exportImage?bbox=0,0,80,40&size=100,100&f=json");
+            Assert.Contains("\"width\":100,\"height\":100,\"extent\":{\"xmin\":0,\"ymin\":-20,\"xmax\":80,\"ymax\":60", json);
+            string href = json.Substring(json.IndexOf("http://"), json.IndexOf(".png") + 4 - json.IndexOf("http://"));
+            using (HttpClient client = new HttpClient())
+                Assert.Equal("image/png", client.GetAsync(href).Result.Content.Headers.ContentType.MediaType);
+            HttpResponseMessage image = RestTests.Send(site, Service + "/exportImage?bbox=0,0,80,80&size=30,20&format=jpg&f=image");
+            Assert.Equal("image/jpeg", image.Content.Headers.ContentType.MediaType);
+            Assert.Contains("<img src=\"http://", Get(Service + "/exportImage?bbox=0,0,80,80"));
+            Assert.Contains("Invalid value of parameter &#39;bbox&#39;.", Get(Service + "/exportImage?bbox=5,a,3"));
+            Assert.Contains("\"code\":400", Get(Service + "/exportImage?bbox=80,0,0,80&f=json", HttpStatusCode.BadRequest));
+        }
+
+        [Fact]
+        public void PixelTypeIsTakenByNameOrCode()
+        {
+            Assert.Contains("<option value=\"F32\" selected='true'>", Get(Service + "/exportImage?bbox=0,0,80,80&pixelType=PT_FLOAT"));
+            Assert.Contains("<option value=\"S16\" selected='true'>", Get(Service + "/exportImage?bbox=0,0,80,80&pixelType=S16"));
+            Assert.Contains("Invalid value of parameter &#39;pixelType&#39;.", Get(Service + "/exportImage?bbox=0,0,80,80&pixelType=PT_BOGUS"));
+        }
+
+        [Fact]
+        public void CatalogItemAndItsFile()
+        {
+            Assert.Equal("{\"attributes\":{\"OBJECTID\":2,\"Name\":\"South\"},\"geometry\":{\"rings\":[[[0,0],[0,40],[80,40],[80,0],[0,0]]],\"spatialReference\":{\"wkid\":4326}}}",
+                Get(Service + "/2?f=json"));
+            Get(Service + "/9?f=json", HttpStatusCode.NotFound);
+            HttpResponseMessage file = RestTests.Send(site, Service + "/download?rasterId=1");
+            Assert.Equal("image/tiff", file.Content.Headers.ContentType.MediaType);
+            Assert.Contains("attachment; filename=\"north.tif\"", string.Join(",", file.Content.Headers.GetValues("Content-Disposition")));
+            Assert.Equal((byte)'I', file.Content.ReadAsByteArrayAsync().Result[0]);
+        }
+    }
+}
