@@ -5,8 +5,8 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The REST handler's image service jobs at /rest over the stand-in's raster: the service's
-    /// description, exported images, catalog items and raster files.
+    /// The REST handler's image service jobs at /rest over the stand-in's raster (the service's
+    /// description, exported images, catalog items and raster files) and its extension calls.
     /// </summary>
     [Collection("Manager site")]
     public class RestImageTests
@@ -67,6 +67,23 @@ namespace Tests
             Assert.Equal("image/tiff", file.Content.Headers.ContentType.MediaType);
             Assert.Contains("attachment; filename=\"north.tif\"", string.Join(",", file.Content.Headers.GetValues("Content-Disposition")));
             Assert.Equal((byte)'I', file.Content.ReadAsByteArrayAsync().Result[0]);
+        }
+
+        [Fact]
+        public void ExtensionSchemaResourcesAndOperations()
+        {
+            const string Soe = "services/World/MapServer/exts/Calculator";
+            Assert.StartsWith("{\"name\":\"Calculator\",\"isCollection\":false,\"operations\":[", Get(Soe + "?f=schema"));
+            Assert.Equal("{\"id\":2,\"name\":\"Countries\",\"featureCount\":2}", Get(Soe + "/layers/2?f=json"));
+            Assert.Equal("{\"sum\":5.5}", Get(Soe + "/sum?a=2&b=3.5&f=json"));
+            Assert.Contains("<pre>{&quot;sum&quot;:3}</pre>", Get(Soe + "/sum?a=1&b=2"));
+            Assert.Contains("<a href=\"/rest/services/World/MapServer/exts/Calculator/layers\">layers</a>", Get(Soe));
+            Assert.Contains("POST http method only", Get(Soe + "/buffer?x=1&y=1&distance=2&f=json", HttpStatusCode.MethodNotAllowed));
+            Assert.Contains("\"area\":12.", RestTests.Body(RestTests.Send(site, Soe + "/buffer", new System.Collections.Generic.Dictionary<string, string>
+            {
+                { "x", "1" }, { "y", "1" }, { "distance", "2" }, { "f", "json" }
+            }), HttpStatusCode.OK));
+            Assert.Contains("Invalid URL", Get(Soe + "/layers/2/nope?f=json", HttpStatusCode.BadRequest));
         }
     }
 }

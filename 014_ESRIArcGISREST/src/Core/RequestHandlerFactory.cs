@@ -8,6 +8,7 @@ using ESRI.ArcGIS.REST.GPServer;
 using ESRI.ArcGIS.REST.ImageServer;
 using ESRI.ArcGIS.REST.MapServer;
 using ESRI.ArcGIS.REST.Security;
+using ESRI.ArcGIS.REST.SOE;
 
 namespace ESRI.ArcGIS.REST
 {
@@ -119,7 +120,7 @@ namespace ESRI.ArcGIS.REST
         /// <summary>Handlers of server object extensions.</summary>
         private RequestHandler CreateExtensionHandler(string folder, string serviceType, string name, string extension)
         {
-            return null;
+            return new SOERESTRequestHandler(context, folder, serviceType, name, extension);
         }
 
         /// <summary>Handlers of image and geoprocessing services.</summary>

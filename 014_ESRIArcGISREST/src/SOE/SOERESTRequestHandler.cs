@@ -58,6 +58,7 @@ namespace ESRI.ArcGIS.REST.SOE
                 string requestUrl = Context.Request.Url.AbsoluteUri.TrimEnd('/');
                 soeSchema = proxy.GetSchema();
                 urlMatchResults = URITemplates.Match(new Uri(requestUrl));
+                SchemaUtil.CompleteMatches(urlMatchResults);
                 if (urlMatchResults.Count == 0)
                 {
                     throw new RestException("Invalid URL", null, 
