@@ -186,3 +186,17 @@ namespace AjaxControlToolkit
         }
     }
 }
+
+namespace AjaxControlToolkit
+{
+    /// <summary>
+    /// A container of tabs: a div holding its markup content.
+    /// </summary>
+    public class TabContainer : WebControl
+    {
+        protected override HtmlTextWriterTag TagKey
+        {
+            get { return HtmlTextWriterTag.Div; }
+        }
+    }
+}

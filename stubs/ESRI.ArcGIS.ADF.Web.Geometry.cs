@@ -72,6 +72,16 @@ namespace ESRI.ArcGIS.ADF.Web.Geometry
 
         public double YMax { get; set; }
 
+        public double Width
+        {
+            get { return XMax - XMin; }
+        }
+
+        public double Height
+        {
+            get { return YMax - YMin; }
+        }
+
         public override string ToString()
         {
             return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} {1} {2} {3}", XMin, YMin, XMax, YMax);

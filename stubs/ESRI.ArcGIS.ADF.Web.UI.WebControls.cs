@@ -108,6 +108,11 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
     [Serializable]
     public class MapResourceItem : GISResourceItem
     {
+        /// <summary>
+        /// The resource that the manager created from the definition.
+        /// </summary>
+        [NonSerialized]
+        public ESRI.ArcGIS.ADF.Web.DataSources.IGISResource Resource;
     }
 
     [Serializable]
@@ -138,6 +143,43 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
 
     public class MapResourceManager : ResourceManager<MapResourceItem>
     {
+        /// <summary>
+        /// Creates the item's resource: a data source of the definition's type, over its
+        /// definition and identity, that creates the named resource.
+        /// </summary>
+        public void CreateResource(MapResourceItem item)
+        {
+            GISResourceItemDefinition definition = item.Definition;
+            ESRI.ArcGIS.ADF.Web.DataSources.IGISDataSource dataSource = (ESRI.ArcGIS.ADF.Web.DataSources.IGISDataSource)Activator.CreateInstance(Type.GetType(definition.DataSourceType, true));
+            dataSource.Name = item.Name;
+            dataSource.DataSourceDefinition = definition.DataSourceDefinition;
+            dataSource.Identity = definition.Identity;
+            item.Resource = dataSource.CreateResource(definition.ResourceDefinition, item.Name);
+        }
+
+        /// <summary>
+        /// Creates the resources of the items that have none.
+        /// </summary>
+        public void CreateResources()
+        {
+            foreach (MapResourceItem item in ResourceItems)
+            {
+                if (item.Resource == null)
+                    CreateResource(item);
+            }
+        }
+
+        /// <summary>
+        /// Initializes the items' resources.
+        /// </summary>
+        public void Initialize()
+        {
+            foreach (MapResourceItem item in ResourceItems)
+            {
+                if (item.Resource != null && !item.Resource.Initialized)
+                    item.Resource.Initialize();
+            }
+        }
     }
 
     public class GeocodeResourceManager : ResourceManager<GeocodeResourceItem>

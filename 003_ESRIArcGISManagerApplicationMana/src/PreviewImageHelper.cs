@@ -86,7 +86,7 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager
         {
             try
             {
-                LodInfo lod = info.LodInfos[matchingLevelIndex];
+                LodInfo lod = info.Levels[matchingLevelIndex];
                 ESRI.ArcGIS.ADF.Web.Geometry.Point origin = info.Origin;
                 extent = NavigationUtility.AdjustExtent(extent, imageDescriptor.Width, imageDescriptor.Height);
                 double dMinX = extent.XMin;

@@ -12,7 +12,7 @@ namespace ESRI.ArcGIS.Manager.Framework
     /// <summary>
     /// Helper methods shared by the manager's pages and classes.
     /// </summary>
-    public static class Utility
+    public static partial class Utility
     {
         /// <summary>
         /// Returns the value of the node's attribute, or an empty string when the node does not have it.

@@ -13,5 +13,22 @@ namespace ESRI.ArcGIS.ADF.Web.DataSources.VirtualEarthService
             : base(name, resource)
         {
         }
+
+        /// <summary>
+        /// The display settings of the map resource.
+        /// </summary>
+        public DisplaySettings DisplaySettings
+        {
+            get { return MapResource.DisplaySettings; }
+            set { MapResource.DisplaySettings = value; }
+        }
+
+        /// <summary>
+        /// The map is drawn on the client from tiles only: a server image is not supported.
+        /// </summary>
+        public MapImage DrawExtent(ESRI.ArcGIS.ADF.Web.Geometry.Envelope extent)
+        {
+            throw new NotSupportedException();
+        }
     }
 }

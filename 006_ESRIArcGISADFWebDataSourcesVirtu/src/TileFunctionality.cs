@@ -53,5 +53,13 @@ namespace ESRI.ArcGIS.ADF.Web.DataSources.VirtualEarthService
         {
             return MapResource.GetJavaScriptMapMethod();
         }
+
+        /// <summary>
+        /// Tiles are fetched by the client from their URLs (GetTileUrl); they are not drawn here.
+        /// </summary>
+        public MapImage Draw(string mapFunctionalityName, int column, int row, int level)
+        {
+            throw new NotSupportedException();
+        }
     }
 }

@@ -11,7 +11,6 @@ using ESRI.ArcGIS.ADF.Web.UI.WebControls;
 using System.Collections.Generic;
 using ESRI.ArcGIS.ADF.Web.Geometry;
 using ESRI.ArcGIS.Manager.ApplicationManager.Configuration;
-using ESRI.ArcGIS.Manager.Web.Resources;
 using System.Security.Principal;
 
 public partial class Applications_WebApplicationWizard : ManagerWebPageBase 

@@ -163,6 +163,12 @@ namespace ESRI.ArcGIS.ADF.Web.DataSources
     /// </summary>
     public interface IMapFunctionality : IGISFunctionality
     {
+        DisplaySettings DisplaySettings { get; set; }
+
+        /// <summary>
+        /// Draws the map at the extent with the display settings' image descriptor.
+        /// </summary>
+        MapImage DrawExtent(Envelope extent);
     }
 
     /// <summary>
@@ -186,6 +192,11 @@ namespace ESRI.ArcGIS.ADF.Web.DataSources
         /// A client script function (level, column, row) that returns a tile's URL.
         /// </summary>
         string GetTileUrlFunction();
+
+        /// <summary>
+        /// The tile of the map functionality at the column, row and level.
+        /// </summary>
+        MapImage Draw(string mapFunctionalityName, int column, int row, int level);
     }
 
     /// <summary>

@@ -5,7 +5,7 @@ ESRI.ArcGIS.Manager = ESRI.ArcGIS.Manager || {};
 ESRI.ArcGIS.Manager.Framework = ESRI.ArcGIS.Manager.Framework || {};
 ESRI.ArcGIS.Manager.Framework.Controls = {
     // Results are a JSON array of {id, type, action, params}: "javascript" runs params[0],
-    // "content" replaces the element with the HTML params[0].
+    // "content" replaces the element with the HTML params[0], "innercontent" its content.
     processCallbackResult: function (result, context) {
         var results = result ? eval('(' + result + ')') : [];
         for (var i = 0; i < results.length; i++) {
@@ -15,6 +15,8 @@ ESRI.ArcGIS.Manager.Framework.Controls = {
                 eval(r.params[0]);
             else if (r.action == 'content' && element)
                 element.outerHTML = r.params[0];
+            else if (r.action == 'innercontent' && element)
+                element.innerHTML = r.params[0];
         }
     },
 

@@ -1,1 +1,2 @@
 // Style fixes for one old browser; the browsers the manager supports need none.
+function cssFix() { }

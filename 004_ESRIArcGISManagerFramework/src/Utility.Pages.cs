@@ -1,0 +1,30 @@
+using System.Web.UI.WebControls;
+
+namespace ESRI.ArcGIS.Manager.Framework
+{
+    public static partial class Utility
+    {
+        /// <summary>
+        /// Selects the list's first item whose text is the given text; the selection stays as it
+        /// is when there is none.
+        /// </summary>
+        public static void SelectDropDownListItemByText(DropDownList list, string text)
+        {
+            ListItem item = list.Items.FindByText(text);
+            if (item != null)
+                list.SelectedIndex = list.Items.IndexOf(item);
+        }
+
+        /// <summary>
+        /// Clamps a zero-based page number to the pages that the item count fills: a page past
+        /// the end becomes the last page, and no items or a negative number give page 0.
+        /// </summary>
+        public static int EnsureCorrectPagination(int itemCount, int pageSize, int pageNumber)
+        {
+            int lastPage = itemCount == 0 ? 0 : (itemCount - 1) / pageSize;
+            if (pageNumber > lastPage)
+                return lastPage;
+            return pageNumber < 0 ? 0 : pageNumber;
+        }
+    }
+}

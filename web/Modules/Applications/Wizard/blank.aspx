@@ -1,0 +1,3 @@
+<%@ Page Language="C#" %>
+<!DOCTYPE html>
+<html><head><title></title></head><body></body></html>
