@@ -806,7 +806,7 @@ public partial class Applications_ManageWebApplications : ManagerWebPageBase, IR
                         bool securityEnabled = _securityHelper.IsSecurityEnabled(site);
                         button.CallbackResults.Add(CallbackResult.CreateJavaScript(string.Format("SiteManager._onUpgradeClearDialog();showPermissionsModalDialog('{0}', '{1}', 'false', '{2}');", Utility.MakeStringJavascriptSafe(site.Name), Utility.MakeStringJavascriptSafe(siteID), securityEnabled ? 1 : 0)));
                     } else {
-                        button.CallbackResults.Add(CallbackResult.CreateJavaScript("SiteManager.UpgradeOnSuccess('{0}');"));
+                        button.CallbackResults.Add(CallbackResult.CreateJavaScript(string.Format("SiteManager.UpgradeOnSuccess('{0}');", Utility.MakeStringJavascriptSafe(siteID))));
                     }
                 } catch (UnauthorizedAccessException) {
                     button.CallbackResults.Add(CallbackResult.CreateJavaScript(string.Format("SiteManager.UpgradeOnError('{0}');", Resources.ManagerResources.InsufficientPrivilegesToMigrate)));

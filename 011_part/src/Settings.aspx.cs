@@ -65,8 +65,9 @@ public partial class Modules_Applications_Settings : ManagerWebPageBase
             applicationBuilderSettings.DefaultHost = txtHostName.Text;
             applicationBuilderSettings.DefaultHttpScheme = httpScheme.SelectedValue;
             applicationBuilderSettings.DefaultInternetHost = txtInternetHostName.Text;
-            int testPortNum = 80; // default val
-            Int32.TryParse(txtPortNum.Text, out testPortNum);
+            int testPortNum;
+            if (!Int32.TryParse(txtPortNum.Text, out testPortNum))
+                testPortNum = 80; // default val
             applicationBuilderSettings.DefaultPort = testPortNum;
             ApplicationBuilderConfiguration.SaveApplicationBuilderSettings(applicationBuilderSettings);
 

@@ -107,7 +107,6 @@ public partial class Applications_WebApplicationWizard : ManagerWebPageBase
                         WebApplicationModel.Website.Port = appBuildSettings.DefaultPort;
                         WebApplicationModel.Website.HttpScheme = appBuildSettings.DefaultHttpScheme;
                         WebApplicationModel.Website.InternetHost = appBuildSettings.DefaultInternetHost;
-                        WebApplicationModel.Website.InternetHost = Convert.ToString(appBuildSettings.DefaultPort);
                     }
                 }
                 string script1 =
@@ -135,7 +134,7 @@ public partial class Applications_WebApplicationWizard : ManagerWebPageBase
             }
             catch (System.UnauthorizedAccessException)
             {
-                Response.Redirect("~/InsufficientPrivileges.aspx?resource=ManagerResources&msgid=CannotCreateWebApplications");
+                Response.Redirect("~/InsufficientPrivileges.aspx?resource=ManagerResources&msgid=UnableToCreateWebApplications");
             }
         }
     }

@@ -304,7 +304,7 @@ public partial class Modules_Applications_Wizard_NewWebSiteStep : ApplicationBui
             {
                 string error = string.Format("{0}\r\n{1}", e.Message, e.StackTrace);
                 LogManager.LogMessage(error);
-                Response.Redirect("~/InsufficientPrivileges.aspx?msgid=CannotCreateWebApplications");
+                Response.Redirect("~/InsufficientPrivileges.aspx?msgid=UnableToCreateWebApplications");
             }
         }
     }
