@@ -11,7 +11,6 @@ using ESRI.ArcGIS.ADF.Web.UI.WebControls;
 using System.Collections.Generic;
 using ESRI.ArcGIS.ADF.Web.Geometry;
 using ESRI.ArcGIS.Manager.ApplicationManager.Configuration;
-using ESRI.ArcGIS.Manager.Web.Resources;
 using System.Security.Principal;
 
 public partial class Applications_WebApplicationWizard : ManagerWebPageBase 
@@ -108,7 +107,6 @@ public partial class Applications_WebApplicationWizard : ManagerWebPageBase
                         WebApplicationModel.Website.Port = appBuildSettings.DefaultPort;
                         WebApplicationModel.Website.HttpScheme = appBuildSettings.DefaultHttpScheme;
                         WebApplicationModel.Website.InternetHost = appBuildSettings.DefaultInternetHost;
-                        WebApplicationModel.Website.InternetHost = Convert.ToString(appBuildSettings.DefaultPort);
                     }
                 }
                 string script1 =
@@ -136,7 +134,7 @@ public partial class Applications_WebApplicationWizard : ManagerWebPageBase
             }
             catch (System.UnauthorizedAccessException)
             {
-                Response.Redirect("~/InsufficientPrivileges.aspx?resource=ManagerResources&msgid=CannotCreateWebApplications");
+                Response.Redirect("~/InsufficientPrivileges.aspx?resource=ManagerResources&msgid=UnableToCreateWebApplications");
             }
         }
     }
