@@ -14,7 +14,11 @@ namespace Tests
     {
         static string MakeOldApplication(string version)
         {
-            string path = Path.Combine(Path.GetTempPath(), "migrate-" + Guid.NewGuid().ToString("N"));
+            return MakeOldApplication(version, Path.Combine(Path.GetTempPath(), "migrate-" + Guid.NewGuid().ToString("N")));
+        }
+
+        internal static string MakeOldApplication(string version, string path)
+        {
             string assembly = "ESRI.ArcGIS.ADF.Web.UI.WebControls, Version=" + version + ", Culture=neutral, PublicKeyToken=8fc3cc631e44ad86";
             Directory.CreateDirectory(Path.Combine(path, "App_Themes", "Blue"));
             File.WriteAllText(Path.Combine(path, "Default.aspx"), "<%@ Page Language=\"C#\" %>\r\n<%@ Register Assembly=\"" + assembly

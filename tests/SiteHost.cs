@@ -97,7 +97,7 @@ namespace Tests
             return target;
         }
 
-        private static void CopyTree(string source, string target)
+        protected static void CopyTree(string source, string target)
         {
             foreach (string dir in Directory.GetDirectories(source, "*", SearchOption.AllDirectories))
                 Directory.CreateDirectory(dir.Replace(source, target));

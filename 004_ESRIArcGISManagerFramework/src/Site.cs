@@ -19,7 +19,7 @@ namespace ESRI.ArcGIS.Manager.Framework
         private int _port;
         private string _path;
         private string _physicalPath;
-        private string _id;
+        private string _id = Guid.NewGuid().ToString().Replace("-", "");
         private string _author;
         private DateTime _lastModified;
         private string _description;
@@ -81,7 +81,7 @@ namespace ESRI.ArcGIS.Manager.Framework
         }
 
         /// <summary>
-        /// Id of the site on the web server.
+        /// Id of the site; a new site gets a new one.
         /// </summary>
         public string ID
         {
@@ -135,7 +135,8 @@ namespace ESRI.ArcGIS.Manager.Framework
         }
 
         /// <summary>
-        /// Takes every value of another site; the members only a Site has are taken when it is one.
+        /// Takes every value of another site but its ID, so that a copy registers as a site of its
+        /// own; the members only a Site has are taken when it is one.
         /// </summary>
         public void CopyFromSite(ISite site)
         {
@@ -148,7 +149,6 @@ namespace ESRI.ArcGIS.Manager.Framework
             if (other != null)
             {
                 PhysicalPath = other.PhysicalPath;
-                ID = other.ID;
                 Author = other.Author;
                 LastModified = other.LastModified;
                 Description = other.Description;
@@ -170,7 +170,9 @@ namespace ESRI.ArcGIS.Manager.Framework
         /// </summary>
         public void GetFromJSON(string json)
         {
-            CopyFromSite(new JavaScriptSerializer().Deserialize<Site>(json));
+            Site site = new JavaScriptSerializer().Deserialize<Site>(json);
+            CopyFromSite(site);
+            ID = site.ID;
         }
 
         #region IXmlSerializable Members
