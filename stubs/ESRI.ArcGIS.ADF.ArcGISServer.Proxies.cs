@@ -17,7 +17,7 @@ namespace ESRI.ArcGIS.ADF.ArcGISServer
     /// <summary>
     /// Base of the proxies: the service URL and the service of the server that it names.
     /// </summary>
-    public abstract class ServiceProxy : IDisposable
+    public abstract partial class ServiceProxy : IDisposable
     {
         protected ServiceProxy(string url)
         {
@@ -278,7 +278,7 @@ namespace ESRI.ArcGIS.ADF.ArcGISServer
     }
 
     /// <summary>Proxy of a map service.</summary>
-    public class MapServerProxy : ServiceProxy
+    public partial class MapServerProxy : ServiceProxy
     {
         public MapServerProxy(string url) : base(url)
         {
@@ -291,7 +291,7 @@ namespace ESRI.ArcGIS.ADF.ArcGISServer
         }
 
         /// <summary>The map's extent, coordinate system and layers.</summary>
-        public MapServerInfo GetServerInfo(string mapName)
+        public virtual MapServerInfo GetServerInfo(string mapName)
         {
             GisMap map = GisServer.Current.FindMap(mapName);
             return new MapServerInfo
@@ -361,7 +361,7 @@ namespace ESRI.ArcGIS.ADF.ArcGISServer
     }
 
     /// <summary>Proxy of a geoprocessing service over the tasks of its toolbox.</summary>
-    public class GPServerProxy : ServiceProxy
+    public partial class GPServerProxy : ServiceProxy
     {
         public GPServerProxy(string url) : base(url)
         {

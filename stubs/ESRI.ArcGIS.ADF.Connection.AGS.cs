@@ -10,7 +10,7 @@ namespace ESRI.ArcGIS.ADF.Connection.AGS
     /// <summary>
     /// A connection to a GIS server as an account.
     /// </summary>
-    public class AGSServerConnection : IDisposable
+    public partial class AGSServerConnection : IDisposable
     {
         public AGSServerConnection(string host, Identity identity, bool connect)
         {

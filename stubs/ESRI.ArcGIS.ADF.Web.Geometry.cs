@@ -20,7 +20,7 @@ namespace ESRI.ArcGIS.ADF.Web.Geometry
     /// A point.
     /// </summary>
     [Serializable]
-    public class Point : Geometry
+    public partial class Point : Geometry
     {
         /// <summary>
         /// Creates the point at x, y.
@@ -51,7 +51,7 @@ namespace ESRI.ArcGIS.ADF.Web.Geometry
     /// A rectangle parallel to the axes.
     /// </summary>
     [Serializable]
-    public class Envelope : Geometry
+    public partial class Envelope : Geometry
     {
         /// <summary>
         /// Creates the rectangle with the given bounds.

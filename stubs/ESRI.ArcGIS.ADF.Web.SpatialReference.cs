@@ -8,7 +8,7 @@ namespace ESRI.ArcGIS.ADF.Web.SpatialReference
     /// A coordinate system named by its well-known ID and its definition text.
     /// </summary>
     [Serializable]
-    public class SpatialReference
+    public partial class SpatialReference
     {
         /// <summary>
         /// Creates the reference with the given well-known ID and definition (either may be empty).

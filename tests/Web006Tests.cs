@@ -28,7 +28,8 @@ namespace Tests
     /// <summary>
     /// Step 10: the web-service data source (006) as its example page drives it.
     /// </summary>
-    public class Web006ExampleTests : IClassFixture<DataSourcesWebExample>
+    [Collection("Examples site")]
+    public class Web006ExampleTests
     {
         private readonly string page;
 

@@ -8,6 +8,8 @@ using ESRI.ArcGIS.ADF.ArcGISServer;
 
 namespace ESRI.ArcGIS.REST
 {
+    using Geometry = ESRI.ArcGIS.ADF.ArcGISServer.Geometry;
+
     /// <summary>
     /// Base of the HTML pages: title, breadcrumbs, header, the errors, the body (left out when there
     /// are errors unless <see cref="emptyBodyIfErrors"/> is false) and the help link. A

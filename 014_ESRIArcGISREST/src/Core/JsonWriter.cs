@@ -9,6 +9,8 @@ using ESRI.ArcGIS.ADF.ArcGISServer;
 
 namespace ESRI.ArcGIS.REST
 {
+    using Geometry = ESRI.ArcGIS.ADF.ArcGISServer.Geometry;
+
     /// <summary>
     /// Writes JSON into a buffer that goes to the response when the writer is disposed. "Write"
     /// members start a value or property without a separator, "Append" members put a comma first;

@@ -10,6 +10,8 @@ using ESRI.ArcGIS.ADF.ArcGISServer;
 
 namespace ESRI.ArcGIS.REST
 {
+    using Geometry = ESRI.ArcGIS.ADF.ArcGISServer.Geometry;
+
     /// <summary>
     /// Helpers of the REST handler: localized strings, JSON and geometry parsing, HTML escaping.
     /// </summary>

@@ -5,6 +5,8 @@ using System.Net;
 
 namespace ESRI.ArcGIS.REST.GeometryServer
 {
+    using Geometry = ESRI.ArcGIS.ADF.ArcGISServer.Geometry;
+
     /// <summary>
     /// Formats results of the intersect operation as Json.
     /// </summary>

@@ -7,6 +7,8 @@ using System.ServiceModel.Web;
 
 namespace ESRI.ArcGIS.REST.GeometryServer
 {
+    using Geometry = ESRI.ArcGIS.ADF.ArcGISServer.Geometry;
+
     /// <summary>
     /// Request handler for intersect operation.
     /// </summary>

@@ -6,6 +6,8 @@ using ESRI.ArcGIS.ADF.ArcGISServer;
 
 namespace ESRI.ArcGIS.REST.GeometryServer
 {
+    using Geometry = ESRI.ArcGIS.ADF.ArcGISServer.Geometry;
+
     /// <summary>
     /// Request handler for the reshape operation: a target polyline or polygon
     /// ({"geometryType", "geometry"}) reshaped by a polyline ({"paths"}).

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="true" EnableSessionState="True" Inherits="Examples.DataSourcesLocalPage" %>
