@@ -102,8 +102,7 @@ namespace ESRI.ArcGIS.ADF.Web.DataSources.ArcGISServer
         {
             if (_state == null)
                 _state = new Hashtable();
-            AGSServerConnection connection = Connection;
-            _initialized = true;
+            _initialized = Connection.IsConnected;
         }
 
         public Hashtable SaveState()
