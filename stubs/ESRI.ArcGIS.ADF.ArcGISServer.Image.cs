@@ -114,7 +114,7 @@ namespace ESRI.ArcGIS.ADF.ArcGISServer
     }
 
     /// <summary>Proxy of an image service.</summary>
-    public class ImageServerProxy : ServiceProxy
+    public partial class ImageServerProxy : ServiceProxy
     {
         public ImageServerProxy(string url) : base(url)
         {

@@ -9,19 +9,6 @@ using ESRI.ArcGIS.ADF.Web.Geometry;
 namespace ESRI.ArcGIS.ADF.Web
 {
     /// <summary>
-    /// The image formats a map can be drawn in.
-    /// </summary>
-    public enum ImageFormat
-    {
-        Png8,
-        Png24,
-        Png32,
-        Jpg,
-        Gif,
-        Bmp
-    }
-
-    /// <summary>
     /// Image bytes with their format.
     /// </summary>
     [Serializable]
@@ -72,20 +59,6 @@ namespace ESRI.ArcGIS.ADF.Web
     /// </summary>
     public partial class ImageDescriptor
     {
-        public ImageDescriptor(ImageFormat imageFormat, int width, int height)
-            : this()
-        {
-            ImageFormat = imageFormat;
-            Width = width;
-            Height = height;
-        }
-
-        public ImageFormat ImageFormat { get; set; }
-
-        public int Width { get; set; }
-
-        public int Height { get; set; }
-
         public bool TransparentBackground { get; set; }
 
         public Color TransparentColor { get; set; }
@@ -141,11 +114,11 @@ namespace ESRI.ArcGIS.ADF.Web.DataSources
         {
             switch (format)
             {
-                case ImageFormat.Jpg:
+                case ImageFormat.JPG:
                     return System.Drawing.Imaging.ImageFormat.Jpeg;
-                case ImageFormat.Gif:
+                case ImageFormat.GIF:
                     return System.Drawing.Imaging.ImageFormat.Gif;
-                case ImageFormat.Bmp:
+                case ImageFormat.BMP:
                     return System.Drawing.Imaging.ImageFormat.Bmp;
                 default:
                     return System.Drawing.Imaging.ImageFormat.Png;

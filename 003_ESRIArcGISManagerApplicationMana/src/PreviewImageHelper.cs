@@ -239,7 +239,7 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager
                     extent = res.MapInformation.FullExtent;
 
                 // now let's create 
-                ESRI.ArcGIS.ADF.Web.ImageDescriptor descriptor = new ImageDescriptor(ImageFormat.Png8, 150, 135);
+                ESRI.ArcGIS.ADF.Web.ImageDescriptor descriptor = new ImageDescriptor(ImageFormat.PNG8, 150, 135);
                 descriptor.TransparentBackground = false;
                 descriptor.TransparentColor = Color.Transparent;
 
