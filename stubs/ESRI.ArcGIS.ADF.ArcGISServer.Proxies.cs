@@ -278,7 +278,7 @@ namespace ESRI.ArcGIS.ADF.ArcGISServer
     }
 
     /// <summary>Proxy of a map service.</summary>
-    public class MapServerProxy : ServiceProxy
+    public partial class MapServerProxy : ServiceProxy
     {
         public MapServerProxy(string url) : base(url)
         {

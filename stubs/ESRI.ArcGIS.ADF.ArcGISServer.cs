@@ -313,7 +313,7 @@ namespace ESRI.ArcGIS.ADF.ArcGISServer
     }
 
     /// <summary>A map of a map service.</summary>
-    public class MapServerInfo
+    public partial class MapServerInfo
     {
         public string Name { get; set; }
 

@@ -105,7 +105,9 @@ namespace ESRI.ArcGIS.ADF.Web.DataSources
     public enum ResourceType
     {
         MapResource,
-        GeocodeResource
+        GeocodeResource,
+        ImageResource,
+        Any
     }
 
     /// <summary>
@@ -144,6 +146,12 @@ namespace ESRI.ArcGIS.ADF.Web.DataSources
         public string ExpandedImage { get; set; }
 
         public List<TreeNode<T>> Nodes { get; private set; }
+
+        /// <summary>The child node with the text, or null.</summary>
+        public TreeNode<T> FindNode(string text)
+        {
+            return Nodes.Find(n => n.Text == text);
+        }
     }
 
     /// <summary>
@@ -151,6 +159,8 @@ namespace ESRI.ArcGIS.ADF.Web.DataSources
     /// </summary>
     public class FolderNode<T> : TreeNode<T>
     {
+        /// <summary>Whether the folder's resources have been listed.</summary>
+        public bool Populated { get; set; }
     }
 
     /// <summary>
@@ -172,5 +182,33 @@ namespace ESRI.ArcGIS.ADF.Web.DataSources
         public string ExpandedImage { get; set; }
 
         public List<TreeNode<ResourceInfo>> Nodes { get; private set; }
+
+        /// <summary>The top node with the text, or null.</summary>
+        public TreeNode<ResourceInfo> FindNode(string text)
+        {
+            return Nodes.Find(n => n.Text == text);
+        }
+
+        /// <summary>
+        /// The folder with the name, or null; index is where a new folder of that name goes:
+        /// after the folders that sort before it, folders ahead of the other nodes.
+        /// </summary>
+        public FolderNode<ResourceInfo> FindFolderNode(string name, out int index)
+        {
+            index = 0;
+            foreach (TreeNode<ResourceInfo> node in Nodes)
+            {
+                FolderNode<ResourceInfo> folder = node as FolderNode<ResourceInfo>;
+                if (folder == null)
+                    break;
+                int order = string.Compare(folder.Text, name, StringComparison.OrdinalIgnoreCase);
+                if (order == 0)
+                    return folder;
+                if (order > 0)
+                    break;
+                index++;
+            }
+            return null;
+        }
     }
 }

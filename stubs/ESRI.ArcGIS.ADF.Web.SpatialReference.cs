@@ -30,6 +30,14 @@ namespace ESRI.ArcGIS.ADF.Web.SpatialReference
         public string Definition { get; private set; }
 
         /// <summary>
+        /// The coordinate system as text: the definition, else the well-known ID.
+        /// </summary>
+        public string CoordinateSystem
+        {
+            get { return string.IsNullOrEmpty(Definition) ? "WKID=" + WKID : Definition; }
+        }
+
+        /// <summary>
         /// True when the other reference names the same system: the same ID where both have one,
         /// else the same definition.
         /// </summary>

@@ -13,6 +13,8 @@ namespace ESRI.ArcGIS.ADF.Web
         {
             { "WebUtilityExceptionUrl", "url" },
             { "WebUtilityExceptionUrlCannotBeNull", "The url cannot be null." },
+            { "DatasourceDiscoveryExceptionWhileGettingResourceInformation", "An error occurred while getting the resources of the data source: {0}" },
+            { "TokenRequestException", "A token could not be obtained for the data source." },
         };
 
         /// <summary>

@@ -67,6 +67,11 @@ namespace Resources
             get { return ResourceManager.GetString("ArcGISServerServicesBrowserCancel", resourceCulture); }
         }
 
+        public static string ArcGISServerServicesBrowserDataSourceExists
+        {
+            get { return ResourceManager.GetString("ArcGISServerServicesBrowserDataSourceExists", resourceCulture); }
+        }
+
         public static string ArcGISServerServicesBrowserIdentityOptionalLabel
         {
             get { return ResourceManager.GetString("ArcGISServerServicesBrowserIdentityOptionalLabel", resourceCulture); }

@@ -13,6 +13,7 @@ namespace ESRI.ArcGIS.Manager.Framework
     using ESRI.ArcGIS.ADF.Web.Geometry;
 
     using ESRI.ArcGIS.ADF.Web.SpatialReference;
+    using ESRI.ArcGIS.ADF.Web.UI.WebControls;
 
     using ESRI.ArcGIS.Manager.Framework.Controls;
     public static class ArcGISServerServicesDiscovery
@@ -204,14 +205,10 @@ namespace ESRI.ArcGIS.Manager.Framework
                                 codeBuilder.AppendFormat(" if (selectedIndex == {0})", i + 1);
 
                             codeBuilder.AppendFormat("contents.innerHTML = \"");
-                            // A double quote becomes backslash, backslash, quote in the C# string.
-                            // Inside the JavaScript string literal that reads as an escaped
-                            // backslash followed by a quote that ends the literal, so a fragment
-                            // holding a double quote would not assign as one string. The fragments
-                            // built here use single quotes for attributes to keep double quotes
-                            // out, except the onclick handlers on the spatial reference and full
-                            // extent images.
-                            string newCode = code[i].Replace("\"", "\\\\\"");
+                            // A double quote is escaped for the double-quoted JavaScript string
+                            // literal. The fragments use single quotes for attributes, except the
+                            // onclick handlers on the spatial reference and full extent images.
+                            string newCode = code[i].Replace("\"", "\\\"");
                             codeBuilder.Append(newCode);
 
                             codeBuilder.Append("\";");

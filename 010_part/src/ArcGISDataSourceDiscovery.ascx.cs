@@ -13,6 +13,8 @@ using ESRI.ArcGIS.Manager.Framework.HelperClasses;
 using System.Resources;
 using ESRI.ArcGIS.ADF.Web.DataSources;
 using AjaxControlToolkit;
+using ASP;
+using CompositeControl = ESRI.ArcGIS.Manager.Framework.Controls.CompositeControl;
 
 
 /// <summary>

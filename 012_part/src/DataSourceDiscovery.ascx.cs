@@ -10,7 +10,8 @@ using ESRI.ArcGIS.Manager.Framework;
 using AjaxControlToolkit;
 using System.Web.Security;
 using System.Web.Profile;
-using CompositeControl = ESRI.ArcGIS.ADF.Web.UI.WebControls.CompositeControl;
+using ESRI.ArcGIS.Manager.Framework.Controls;
+using CompositeControl = ESRI.ArcGIS.Manager.Framework.Controls.CompositeControl;
 
 public class Manager_Framework_DataSourceDiscovery : UserControl
 {

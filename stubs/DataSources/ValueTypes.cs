@@ -165,6 +165,27 @@ namespace ESRI.ArcGIS.ADF.Web.DataSources
     /// </summary>
     public class ScriptTag
     {
+        public ScriptTag()
+        {
+        }
+
+        /// <summary>A script with its id and language, its source URL or its text.</summary>
+        public ScriptTag(string id, string language, string src, string text, string type, string charset, string defer)
+        {
+            Id = id;
+            Language = language;
+            Src = src;
+            Text = text;
+        }
+
+        public string Id { get; set; }
+
+        public string Language { get; set; }
+
+        public string Src { get; set; }
+
+        /// <summary>The script's code, where it is given inline.</summary>
+        public string Text { get; set; }
     }
 
     /// <summary>

@@ -22,9 +22,13 @@ namespace ESRI.ArcGIS.Manager.Framework.Controls
         {
             base.Add(node);
             node.setParent(parent);
-            node.setTreeViewPlus(treeViewPlus);
-            if (treeViewPlus != null)
-                treeViewPlus.OnNodeAdded(new TreeViewPlusNodeEventArgs(node));
+            // A node's collection made before the node joined the tree has no tree of its own.
+            TreeViewPlus tree = treeViewPlus;
+            if (tree == null && parent is TreeViewPlusNode)
+                tree = ((TreeViewPlusNode)parent).TreeViewPlus;
+            node.setTreeViewPlus(tree);
+            if (tree != null)
+                tree.OnNodeAdded(new TreeViewPlusNodeEventArgs(node));
         }
 
         /// <summary>

@@ -29,8 +29,10 @@ ESRI.ArcGIS.Manager.Framework.Controls = {
     }
 };
 
-// Shows or hides an element.
-function expandCollapseElement(image, elementId) {
+// Shows or hides an element; the image, where given, shows the collapse or the expand picture.
+function expandCollapseElement(image, elementId, expandImage, collapseImage) {
     var element = document.getElementById(elementId);
     element.style.display = element.style.display == 'none' ? '' : 'none';
+    if (image)
+        document.getElementById(image).src = element.style.display == 'none' ? expandImage : collapseImage;
 }

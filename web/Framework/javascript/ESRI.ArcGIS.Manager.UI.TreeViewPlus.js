@@ -86,6 +86,10 @@ ESRI.ADF.UI.TreeViewPlus.prototype = {
     }
 };
 
+// The server removes a cleared node with element.removeNode(true), which only some browsers have.
+if (!Element.prototype.removeNode)
+    Element.prototype.removeNode = function () { this.parentNode.removeChild(this); };
+
 ESRI.ADF.UI.TreeViewPlus.registerClass('ESRI.ADF.UI.TreeViewPlus', Sys.UI.Control);
 
 if (typeof (Sys) !== 'undefined')
