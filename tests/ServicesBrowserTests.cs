@@ -90,6 +90,16 @@ namespace Tests
         }
 
         [Fact]
+        public void SavedConnectionsComeBackWithTheirAccount()
+        {
+            using (Visit visit = new Visit(site))
+            {
+                string node = Visit.NodeId(visit.Page, "http://localhost/arcgis/services/ - ArcGIS Server Internet (GISLAB\\viewer)");
+                Assert.Contains("Sketch", visit.Callback(Browser + "$tree", "EventArg=expanded&Value=true&nodeID=" + node));
+            }
+        }
+
+        [Fact]
         public void RemovesAConnection()
         {
             using (Visit visit = new Visit(site))
