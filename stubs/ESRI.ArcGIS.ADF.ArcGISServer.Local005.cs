@@ -18,8 +18,14 @@ namespace ESRI.ArcGIS.ADF.ArcGISServer
 
     public partial class MapServerInfo
     {
-        /// <summary>How the server shows the map unless told otherwise.</summary>
-        public MapDescription DefaultMapDescription { get; set; }
+        private MapDescription defaultMapDescription;
+
+        /// <summary>How the server shows the map unless told otherwise: by default the whole map at its full extent.</summary>
+        public MapDescription DefaultMapDescription
+        {
+            get { return defaultMapDescription ?? new MapDescription { Name = Name, MapArea = new MapExtent { Extent = FullExtent } }; }
+            set { defaultMapDescription = value; }
+        }
     }
 
     /// <summary>The part of a map to show.</summary>
@@ -61,10 +67,12 @@ namespace ESRI.ArcGIS.ADF.ArcGISServer
         public int ImageHeight { get; set; }
     }
 
-    /// <summary>What image to make.</summary>
+    /// <summary>What image to make, and how it comes back.</summary>
     public class ImageDescription
     {
         public ImageDisplay ImageDisplay { get; set; }
+
+        public ImageType ImageType { get; set; }
     }
 
     /// <summary>A drawn map: PNG bytes, size and the extent shown.</summary>
@@ -148,13 +156,17 @@ namespace ESRI.ArcGIS.ADF.ArcGISServer
             IImageDescription description = (IImageDescription)context.CreateObject("esriCarto.ImageDescription");
             description.Display = (IImageDisplay)Converter.ValueObjectToComObject(imageDescription.ImageDisplay, context);
             IMapImage image = ((IMapServer)context.ServerObject).ExportMapImage((IMapDescription)Converter.ValueObjectToComObject(mapDescription, context), description);
-            return new MapImage
+            MapImage result = new MapImage
             {
                 ImageData = image.MimeData,
                 ImageWidth = description.Display.Width,
                 ImageHeight = description.Display.Height,
                 Extent = (Envelope)Converter.ComObjectToValueObject(image.Extent)
             };
+            // An image asked for by URL comes back as a data URL, so that no output folder has to be served.
+            if (imageDescription.ImageType != null && imageDescription.ImageType.ImageReturnType == esriImageReturnType.esriImageReturnURL)
+                result.ImageURL = "data:image/png;base64," + Convert.ToBase64String(result.ImageData);
+            return result;
         }
     }
 
@@ -299,7 +311,7 @@ namespace ESRI.ArcGIS.ADF.ArcGISServer
     /// Converts between the value objects and the objects of a server context, and from the web
     /// framework's geometry to the value objects.
     /// </summary>
-    public class Converter
+    public partial class Converter
     {
         public static MultipointN FromAdfMultipoint(ESRI.ArcGIS.ADF.Web.Geometry.Multipoint multipoint)
         {

@@ -55,6 +55,11 @@ namespace ESRI.ArcGIS.ADF.Web.SpatialReference
         }
 
         public int ID { get; private set; }
+
+        public override string ToString()
+        {
+            return "WKID=" + ID;
+        }
     }
 
     /// <summary>A coordinate system by its definition text.</summary>
@@ -67,5 +72,10 @@ namespace ESRI.ArcGIS.ADF.Web.SpatialReference
         }
 
         public string Definition { get; private set; }
+
+        public override string ToString()
+        {
+            return Definition;
+        }
     }
 }

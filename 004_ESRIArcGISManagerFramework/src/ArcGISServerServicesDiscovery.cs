@@ -13,6 +13,7 @@ namespace ESRI.ArcGIS.Manager.Framework
     using ESRI.ArcGIS.ADF.Web.Geometry;
 
     using ESRI.ArcGIS.ADF.Web.SpatialReference;
+    using ESRI.ArcGIS.ADF.Web.UI.WebControls;
 
     using ESRI.ArcGIS.Manager.Framework.Controls;
     public static class ArcGISServerServicesDiscovery
@@ -204,14 +205,10 @@ namespace ESRI.ArcGIS.Manager.Framework
                                 codeBuilder.AppendFormat(" if (selectedIndex == {0})", i + 1);
 
                             codeBuilder.AppendFormat("contents.innerHTML = \"");
-                            // A double quote becomes backslash, backslash, quote in the C# string.
-                            // Inside the JavaScript string literal that reads as an escaped
-                            // backslash followed by a quote that ends the literal, so a fragment
-                            // holding a double quote would not assign as one string. The fragments
-                            // built here use single quotes for attributes to keep double quotes
-                            // out, except the onclick handlers on the spatial reference and full
-                            // extent images.
-                            string newCode = code[i].Replace("\"", "\\\\\"");
+                            // A double quote is escaped for the double-quoted JavaScript string
+                            // literal. The fragments use single quotes for attributes, except the
+                            // onclick handlers on the spatial reference and full extent images.
+                            string newCode = code[i].Replace("\"", "\\\"");
                             codeBuilder.Append(newCode);
 
                             codeBuilder.Append("\";");
@@ -302,7 +299,7 @@ namespace ESRI.ArcGIS.Manager.Framework
 
                         if (!populateFolders)
                         {
-                            string messageVersion = Converter.GetMessageVersion(catalog).ToString();
+                            string messageVersion = ESRI.ArcGIS.ADF.ArcGISServer.Converter.GetMessageVersion(catalog).ToString();
                             // The flag is set for the listed older message versions and when
                             // folders are populated. In both cases the flat GetServiceDescriptions
                             // list is used instead of the lazy per-folder listing.
@@ -605,7 +602,7 @@ namespace ESRI.ArcGIS.Manager.Framework
                     imageDescription.ImageDisplay = imageDisplay;
                     imageDescription.ImageType = imageType;
 
-                    MapImage mapImage = server.ExportMapImage(mapDescription, imageDescription);
+                    ESRI.ArcGIS.ADF.ArcGISServer.MapImage mapImage = server.ExportMapImage(mapDescription, imageDescription);
 
                     if (mapImage != null)
                     {
@@ -620,7 +617,7 @@ namespace ESRI.ArcGIS.Manager.Framework
                     //spatial reference
                     if (info.SpatialReference != null)
                     {
-                        ESRI.ArcGIS.ADF.Web.SpatialReference.SpatialReference sr = Converter.ToAdfSpatialReference(info.SpatialReference);
+                        ESRI.ArcGIS.ADF.Web.SpatialReference.SpatialReference sr = ESRI.ArcGIS.ADF.ArcGISServer.Converter.ToAdfSpatialReference(info.SpatialReference);
 
                         if (sr != null)
                         {
@@ -632,7 +629,7 @@ namespace ESRI.ArcGIS.Manager.Framework
                     //full extent
                     if (info.FullExtent != null)
                     {
-                        ESRI.ArcGIS.ADF.Web.Geometry.Envelope fullExtent = Converter.ToAdfEnvelope(info.FullExtent as EnvelopeN);
+                        ESRI.ArcGIS.ADF.Web.Geometry.Envelope fullExtent = ESRI.ArcGIS.ADF.ArcGISServer.Converter.ToAdfEnvelope(info.FullExtent as EnvelopeN);
 
                         if (fullExtent != null)
                         {
