@@ -21,6 +21,12 @@ namespace ESRI.ArcGIS.ADF
 
         public void Dispose()
         {
+            Dispose(true);
+        }
+
+        /// <summary>Releases the managed objects (nothing to do in process).</summary>
+        protected virtual void Dispose(bool disposing)
+        {
         }
     }
 }

@@ -54,7 +54,7 @@ namespace ESRI.ArcGIS.ADF.Web
     }
 
     /// <summary>Helpers of the web framework that its data sources build on.</summary>
-    public class Utility
+    public partial class Utility
     {
     }
 }

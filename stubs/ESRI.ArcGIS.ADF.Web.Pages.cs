@@ -12,7 +12,7 @@ namespace ESRI.ArcGIS.ADF.Web
     /// Image bytes with their format.
     /// </summary>
     [Serializable]
-    public class MimeData
+    public partial class MimeData
     {
         public MimeData(byte[] bytes, System.Drawing.Imaging.ImageFormat format)
         {
@@ -67,7 +67,7 @@ namespace ESRI.ArcGIS.ADF.Web
     /// <summary>
     /// Extent arithmetic of map navigation.
     /// </summary>
-    public static class NavigationUtility
+    public static partial class NavigationUtility
     {
         /// <summary>
         /// Grows the extent around its center to the width/height ratio of the image.
@@ -90,7 +90,7 @@ namespace ESRI.ArcGIS.ADF
     /// <summary>
     /// Conversion of images to bytes.
     /// </summary>
-    public static class Converter
+    public static partial class Converter
     {
         public static byte[] ToByteArray(Image image, System.Drawing.Imaging.ImageFormat format)
         {
@@ -108,7 +108,7 @@ namespace ESRI.ArcGIS.ADF.Web.DataSources
     /// <summary>
     /// Conversion of the framework's image formats to System.Drawing's.
     /// </summary>
-    public static class Converter
+    public static partial class Converter
     {
         public static System.Drawing.Imaging.ImageFormat ToMicrosoftImageFormat(ImageFormat format)
         {

@@ -24,7 +24,8 @@ namespace ESRI.ArcGIS.Carto
         esriImageGIF,
         esriImageSVG,
         esriImageSVGZ,
-        esriImagePNG32
+        esriImagePNG32,
+        esriImageJPGPNG
     }
 
     /// <summary>Whether an image comes back as bytes or as a URL.</summary>
@@ -37,12 +38,13 @@ namespace ESRI.ArcGIS.Carto
     /// <summary>The part of a map to show.</summary>
     public interface IMapArea
     {
+        IEnvelope Extent { get; }
     }
 
     /// <summary>A map area given by its extent.</summary>
     public interface IMapExtent : IMapArea
     {
-        IEnvelope Extent { get; set; }
+        new IEnvelope Extent { get; set; }
     }
 
     /// <summary>How one layer is shown.</summary>
@@ -69,6 +71,8 @@ namespace ESRI.ArcGIS.Carto
         IMapArea MapArea { get; set; }
 
         ILayerDescriptions LayerDescriptions { get; set; }
+
+        double MapRotation { get; set; }
     }
 
     /// <summary>The size and resolution of an image in pixels.</summary>
@@ -101,6 +105,10 @@ namespace ESRI.ArcGIS.Carto
         byte[] MimeData { get; }
 
         IEnvelope Extent { get; }
+
+        double MapScale { get; }
+
+        ILongArray VisibleLayers { get; }
     }
 
     /// <summary>A map of a map server.</summary>
@@ -111,6 +119,10 @@ namespace ESRI.ArcGIS.Carto
         IEnvelope FullExtent { get; }
 
         IMapDescription DefaultMapDescription { get; }
+
+        IEnvelope Extent { get; }
+
+        IMapLayerInfos MapLayerInfos { get; }
     }
 
     /// <summary>
@@ -132,6 +144,10 @@ namespace ESRI.ArcGIS.Carto
         IPointCollection ToMapPoints(IMapDescription mapDescription, IImageDisplay imageDisplay, ILongArray screenXValues, ILongArray screenYValues);
 
         void FromMapPoints(IMapDescription mapDescription, IImageDisplay imageDisplay, IPointCollection mapPoints, ref ILongArray screenXValues, ref ILongArray screenYValues);
+
+        esriImageReturnType GetSupportedImageReturnTypes();
+
+        IMapServerLegendInfos GetLegendInfo(string mapName, ILongArray layerIds, IMapServerLegendPatch patch, IImageType imageType);
     }
 
     /// <summary>The map server's own description, which a client may replace.</summary>
@@ -140,6 +156,10 @@ namespace ESRI.ArcGIS.Carto
         void ApplyMapDescription(IMapDescription mapDescription, IImageDisplay imageDisplay);
 
         void RefreshServerObjects();
+
+        IPageLayout PageLayout { get; }
+
+        IMap get_Map(string mapName);
     }
 
     /// <summary>An image server object.</summary>
@@ -174,6 +194,8 @@ namespace ESRI.ArcGIS.Carto
         public IMapArea MapArea { get; set; }
 
         public ILayerDescriptions LayerDescriptions { get; set; }
+
+        public double MapRotation { get; set; }
     }
 
     public class ImageDisplay : IImageDisplay

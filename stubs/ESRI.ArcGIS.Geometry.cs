@@ -67,7 +67,23 @@ namespace ESRI.ArcGIS.Geometry
 
         double Height { get; }
 
+        bool IsEmpty { get; }
+
+        IPoint UpperLeft { get; }
+
+        IPoint UpperRight { get; }
+
+        IPoint LowerLeft { get; }
+
+        IPoint LowerRight { get; }
+
         void PutCoords(double xmin, double ymin, double xmax, double ymax);
+
+        void CenterAt(IPoint center);
+
+        void Expand(double dx, double dy, bool asRatio);
+
+        void Offset(double dx, double dy);
     }
 
     /// <summary>Points in order.</summary>
@@ -140,7 +156,7 @@ namespace ESRI.ArcGIS.Geometry
         }
     }
 
-    public class Envelope : IEnvelope
+    public partial class Envelope : IEnvelope
     {
         public ISpatialReference SpatialReference { get; set; }
 

@@ -28,5 +28,10 @@ namespace ESRI.ArcGIS.Server
         void RemoveAll();
 
         void ReleaseContext();
+
+        /// <summary>The object as text, which LoadObject turns back into a copy.</summary>
+        string SaveObject(object obj);
+
+        object LoadObject(string text);
     }
 }

@@ -19,6 +19,7 @@ using ESRI.ArcGIS.Server;
 using ESRI.ArcGIS.Carto;
 using Image = System.Drawing.Image;
 using Point = System.Drawing.Point;
+using StateManager = ESRI.ArcGIS.Manager.Framework.Controls.StateManager;
 
 namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
 {
@@ -2223,7 +2224,7 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
 								MimeData md = null;
 								CartoImage ci = null;
 								imageBytes = imageResult.MimeData;
-								WebImageFormat webFormat = WebImageFormat.gif;
+								WebImageFormat webFormat = WebImageFormat.GIF;
 								md = new MimeData(imageBytes, string.Format("image/{0}", webFormat.ToString().ToLower()));
 								ci = new CartoImage(md);
 								TocSymbol tocSymbol = new TocSymbol(
@@ -2651,44 +2652,40 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
 			switch (format)
 			{
 					
-				case ESRI.ArcGIS.ADF.Web.ImageFormat.ai:
+				case ESRI.ArcGIS.ADF.Web.ImageFormat.AI:
 					esriFormat = esriImageFormat.esriImageAI;
 					break;
-				case ESRI.ArcGIS.ADF.Web.ImageFormat.bmp:
+				case ESRI.ArcGIS.ADF.Web.ImageFormat.BMP:
 					esriFormat = esriImageFormat.esriImageBMP;
 					break;
-				case ESRI.ArcGIS.ADF.Web.ImageFormat.eps:
+				case ESRI.ArcGIS.ADF.Web.ImageFormat.PS:
 					esriFormat = esriImageFormat.esriImagePS;
 					break;
-				case ESRI.ArcGIS.ADF.Web.ImageFormat.emf:
+				case ESRI.ArcGIS.ADF.Web.ImageFormat.EMF:
 					esriFormat = esriImageFormat.esriImageEMF;
 					break;
-				case ESRI.ArcGIS.ADF.Web.ImageFormat.gif:
+				case ESRI.ArcGIS.ADF.Web.ImageFormat.GIF:
 					esriFormat = esriImageFormat.esriImageGIF;
 					break;
-				case ESRI.ArcGIS.ADF.Web.ImageFormat.jpg:
-				case ESRI.ArcGIS.ADF.Web.ImageFormat.gsd:
+				case ESRI.ArcGIS.ADF.Web.ImageFormat.JPG:
 					esriFormat = esriImageFormat.esriImageJPG;
 					break;
-				case ESRI.ArcGIS.ADF.Web.ImageFormat.pdf:
+				case ESRI.ArcGIS.ADF.Web.ImageFormat.PDF:
 					esriFormat = esriImageFormat.esriImagePDF;
 					break;
-				case ESRI.ArcGIS.ADF.Web.ImageFormat.png:
+				case ESRI.ArcGIS.ADF.Web.ImageFormat.PNG:
 					esriFormat = esriImageFormat.esriImagePNG;
 					break;
-				case ESRI.ArcGIS.ADF.Web.ImageFormat.svg:
+				case ESRI.ArcGIS.ADF.Web.ImageFormat.SVG:
 					esriFormat = esriImageFormat.esriImageSVG;
 					break;
-				case ESRI.ArcGIS.ADF.Web.ImageFormat.tif:
+				case ESRI.ArcGIS.ADF.Web.ImageFormat.TIFF:
 					esriFormat = esriImageFormat.esriImageTIFF;
 					break;
-				case ESRI.ArcGIS.ADF.Web.ImageFormat.png24:
+				case ESRI.ArcGIS.ADF.Web.ImageFormat.PNG24:
 					esriFormat = esriImageFormat.esriImagePNG24;
 					break;
-				case ESRI.ArcGIS.ADF.Web.ImageFormat.jpgpng:
-					esriFormat = esriImageFormat.esriImageJPGPNG;
-					break;
-				case ESRI.ArcGIS.ADF.Web.ImageFormat.png32:
+				case ESRI.ArcGIS.ADF.Web.ImageFormat.PNG32:
 					esriFormat = esriImageFormat.esriImagePNG32;
 					break;
 				default:

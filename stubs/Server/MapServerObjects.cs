@@ -142,7 +142,7 @@ namespace Stubs.Server
     }
 
     /// <summary>A context: one server object, and the objects the client creates in it.</summary>
-    public class ServerContext : IServerContext
+    public partial class ServerContext : IServerContext
     {
         private static readonly Dictionary<string, Func<object>> classes = new Dictionary<string, Func<object>>
         {
@@ -161,6 +161,12 @@ namespace Stubs.Server
             { "esriCarto.ImageDisplay", () => new ImageDisplay() },
             { "esriCarto.ImageType", () => new ImageType() },
             { "esriCarto.ImageDescription", () => new ImageDescription() },
+            { "esriCarto.MapServerLegendPatch", () => new MapServerLegendPatch() },
+            { "esriCarto.AreaPatch", () => new MapServerLegendPatch() },
+            { "esriDisplay.RgbColor", () => new object() },
+            { "esriGeometry.Line", () => new ESRI.ArcGIS.Geometry.Line() },
+            { "esriSystem.XMLSerializer", () => new XMLSerializer() },
+            { "esriSystem.XMLFlags", () => new XMLFlags() },
         };
 
         private readonly IServerObject serverObject;
@@ -252,7 +258,7 @@ namespace Stubs.Server
     /// place at RefreshServerObjects. Pixels and map coordinates relate through the description's
     /// extent widened to the image's aspect, centred, with y growing downwards on the image.
     /// </summary>
-    public class MapServerObject : ServerObject, IMapServer, IMapServerObjects
+    public partial class MapServerObject : ServerObject, IMapServer, IMapServerObjects
     {
         private readonly GisMap map;
         private IMapDescription current;
@@ -286,7 +292,7 @@ namespace Stubs.Server
         {
             if (mapName != map.Name)
                 throw new ArgumentException("No map " + mapName);
-            return new MapServerInfo { Name = map.Name, FullExtent = ToEnvelope(map.Extent), DefaultMapDescription = Copy(current) };
+            return new MapServerInfo { Name = map.Name, FullExtent = ToEnvelope(map.Extent), DefaultMapDescription = Copy(current), Extent = ((IMapExtent)current.MapArea).Extent, MapLayerInfos = LayerInfos() };
         }
 
         public IMapImage ExportMapImage(IMapDescription mapDescription, IImageDescription imageDescription)
@@ -342,14 +348,14 @@ namespace Stubs.Server
             }
         }
 
-        private IMapDescription DefaultDescription()
+        internal IMapDescription DefaultDescription()
         {
             LayerDescriptions layers = new LayerDescriptions();
             layers.AddRange(map.Tables.Where(t => t.ShapeType != null).Select(t => (ILayerDescription)new LayerDescription { ID = t.Id, Visible = true }));
             return new MapDescription { Name = map.Name, MapArea = new MapExtent { Extent = ToEnvelope(map.Extent) }, LayerDescriptions = layers };
         }
 
-        private static IMapDescription Copy(IMapDescription d)
+        internal static IMapDescription Copy(IMapDescription d)
         {
             IEnvelope e = ((IMapExtent)d.MapArea).Extent;
             LayerDescriptions layers = null;
@@ -359,7 +365,7 @@ namespace Stubs.Server
                 for (int i = 0; i < d.LayerDescriptions.Count; i++)
                     layers.Add(new LayerDescription { ID = d.LayerDescriptions.get_Element(i).ID, Visible = d.LayerDescriptions.get_Element(i).Visible });
             }
-            return new MapDescription { Name = d.Name, MapArea = new MapExtent { Extent = ToEnvelope(new Envelope(e.XMin, e.XMax, e.YMin, e.YMax)) }, LayerDescriptions = layers };
+            return new MapDescription { Name = d.Name, MapArea = new MapExtent { Extent = ToEnvelope(new Envelope(e.XMin, e.XMax, e.YMin, e.YMax)) }, LayerDescriptions = layers, MapRotation = d.MapRotation };
         }
 
         /// <summary>The description's extent widened about its centre to the display's aspect.</summary>
@@ -388,13 +394,21 @@ namespace Stubs.Server
             public IEnvelope FullExtent { get; set; }
 
             public IMapDescription DefaultMapDescription { get; set; }
+
+            public IEnvelope Extent { get; set; }
+
+            public IMapLayerInfos MapLayerInfos { get; set; }
         }
 
-        private class MapImage : IMapImage
+        internal class MapImage : IMapImage
         {
             public byte[] MimeData { get; set; }
 
             public IEnvelope Extent { get; set; }
+
+            public double MapScale { get; set; }
+
+            public ILongArray VisibleLayers { get; set; }
         }
     }
 }

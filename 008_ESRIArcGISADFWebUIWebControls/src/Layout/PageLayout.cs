@@ -24,6 +24,7 @@ using System.Web.UI.Design;
 using System.Reflection;
 using System.Web.UI.HtmlControls;
 using Point = System.Drawing.Point;
+using CallbackUtility = ESRI.ArcGIS.Manager.Framework.Controls.CallbackUtility;
 namespace ESRI.ArcGIS.ADF.Web.UI.WebControls.Layout
 {
     [Serializable]
