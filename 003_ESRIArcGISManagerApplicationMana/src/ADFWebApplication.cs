@@ -377,13 +377,13 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager
 			this.esriNamespace = esriNamespace;
 
 			// Step 2: Get ADF Version
-			ADFVersion = Utility.GetVersionOfAdfInWebApplication(WebsitePhysicalPath, aspxFileName);
+			ADFVersion = ESRI.ArcGIS.Manager.Framework.Utility.GetVersionOfAdfInWebApplication(WebsitePhysicalPath, aspxFileName);
 
 			// Step 3: Get language used
-			LanguageUsed = Utility.GetLanguageUsedInWebApplication(WebsitePhysicalPath, aspxFileName);
+			LanguageUsed = ESRI.ArcGIS.Manager.Framework.Utility.GetLanguageUsedInWebApplication(WebsitePhysicalPath, aspxFileName);
 
             // Step 4: Get image folder
-            ImagesSubFolder = Utility.GetImagesSubFolder(WebsitePhysicalPath);
+            ImagesSubFolder = ESRI.ArcGIS.Manager.Framework.Utility.GetImagesSubFolder(WebsitePhysicalPath);
 		}
 
 		/// <summary>

@@ -602,7 +602,7 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager
 
         private static void MigrateWebApplicationToCurrentVersion(string webApplicationPath)
         {
-            string adfVersion = Utility.GetADFVersion();
+            string adfVersion = ESRI.ArcGIS.Manager.Framework.Utility.GetADFVersion();
 
             // update register prefix
             string indexPagePath = String.Format(@"{0}\Default.aspx", webApplicationPath);

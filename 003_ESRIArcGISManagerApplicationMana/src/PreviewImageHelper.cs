@@ -198,7 +198,7 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager
                 // Only the DPI metadata is changed here; the pixel size was already set by the
                 // resize to the descriptor.
                 oBitmap.SetResolution(imageDescriptor.Dpi, imageDescriptor.Dpi);//set the dpi. Also change the Image size in pixel
-                ESRI.ArcGIS.ADF.Web.MimeData mimeData = new ESRI.ArcGIS.ADF.Web.MimeData(ESRI.ArcGIS.ADF.Converter.ToByteArray(oBitmap, Converter.ToMicrosoftImageFormat(imageDescriptor.ImageFormat)), Converter.ToMicrosoftImageFormat(imageDescriptor.ImageFormat));
+                ESRI.ArcGIS.ADF.Web.MimeData mimeData = new ESRI.ArcGIS.ADF.Web.MimeData(ESRI.ArcGIS.ADF.Converter.ToByteArray(oBitmap, ESRI.ArcGIS.ADF.Web.DataSources.Converter.ToMicrosoftImageFormat(imageDescriptor.ImageFormat)), ESRI.ArcGIS.ADF.Web.DataSources.Converter.ToMicrosoftImageFormat(imageDescriptor.ImageFormat));
                 MapImage mapImage = new MapImage(mimeData);
                 mapImage.ImageExtent = extent;
                 mapImage.ImageScale = dScale;

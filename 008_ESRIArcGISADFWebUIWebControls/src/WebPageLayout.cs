@@ -2570,7 +2570,7 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
 
 				m_setImageDescriptor =
 					new ImageDescriptor(m_imageDescriptor.ImageFormat, m_imageDescriptor.Width,
-					m_imageDescriptor.Height);
+					m_imageDescriptor.Height) { Dpi = m_imageDescriptor.Dpi };
 			}
 		}
 

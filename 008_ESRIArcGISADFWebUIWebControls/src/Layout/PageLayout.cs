@@ -2234,11 +2234,12 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls.Layout
             PointEventArgs pointArgs = new PointEventArgs(self, mode, minX, minY);
             RectangleEventArgs rectangleArgs = new RectangleEventArgs(self, mode, drawRectangle);
 
-            // validIndex is true only when the image has at least one data frame. The map branches
+            // validIndex is true only when the image has a data frame at the index. The map branches
             // below check it before acting.
-            if (LayoutImage.Maps.Count > 0)
+            if (LayoutImage.Maps != null && mapIndex >= 0 && mapIndex < LayoutImage.Maps.Count)
                 validIndex = true;
-            info = LayoutImage.Maps[mapIndex];
+            if (validIndex)
+                info = LayoutImage.Maps[mapIndex];
             // A server tool action always receives the rectangle arguments here, whatever the
             // client action is. It runs before the built-in zoom and pan handling below.
             if (performServerAction)
@@ -2289,7 +2290,7 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls.Layout
                     }
 
                     if (this.StateManager.IsOnPage)
-                            this.OnDragRectangle(rectangleArgs, info);
+                            this.OnMapDragRectangle(rectangleArgs, info);
                     break;
 
                 case "dragimage":
@@ -2317,7 +2318,7 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls.Layout
                     }
 
                     if (this.StateManager.IsOnPage)
-                            this.OnDragImage(pointArgs, info);
+                            this.OnMapDragImage(pointArgs, info);
                     break;
                 case "Point":
                     if (performServerAction == true && validIndex)
