@@ -46,7 +46,7 @@ namespace ESRI.ArcGIS.REST
             if (handler != null || !Is(s[0], "services"))
                 return handler;
             // services/name/Type/... or services/folder/name/Type/...
-            int typeIndex = Array.FindIndex(s, 2, t => serviceTypes.Contains(t));
+            int typeIndex = s.Length > 2 ? Array.FindIndex(s, 2, t => serviceTypes.Contains(t)) : -1;
             if (typeIndex < 2 || typeIndex > 3)
                 return null;
             string folder = typeIndex == 3 ? s[1] : null;
