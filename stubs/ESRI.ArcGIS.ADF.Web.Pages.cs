@@ -12,7 +12,7 @@ namespace ESRI.ArcGIS.ADF.Web
     /// Image bytes with their format.
     /// </summary>
     [Serializable]
-    public class MimeData
+    public partial class MimeData
     {
         public MimeData(byte[] bytes, System.Drawing.Imaging.ImageFormat format)
         {

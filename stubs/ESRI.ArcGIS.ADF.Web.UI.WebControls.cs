@@ -90,7 +90,7 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
     /// An item of a resource manager: a named resource and its definition.
     /// </summary>
     [Serializable]
-    public class GISResourceItem
+    public partial class GISResourceItem
     {
         private GISResourceItemDefinition definition = new GISResourceItemDefinition();
 
@@ -106,7 +106,7 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
     }
 
     [Serializable]
-    public class MapResourceItem : GISResourceItem
+    public partial class MapResourceItem : GISResourceItem
     {
         /// <summary>
         /// The resource that the manager created from the definition.

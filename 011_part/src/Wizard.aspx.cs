@@ -124,7 +124,7 @@ public partial class Applications_WebApplicationWizard : ManagerWebPageBase
                                 ApplicationBuilderWizard.WizardStepMapElementsCaption = '{10}';
                                 ApplicationBuilderWizard.WizardStepSummaryCaption = '{11}';                                                                   
                                 ",
-                    editMode, WebApplicationModel.Website.GetAsJSON(), physicalPath.Replace(@"\", @"\\"), Request.ApplicationPath, 
+                    editMode, WebApplicationModel.Website.GetAsJSON(), physicalPath.Replace(@"\", @"\\"), Request.ApplicationPath.TrimEnd('/'), 
                     Resources.ManagerResources.NewWebApplication, Resources.ManagerResources.WizardStepApplicationCaption,
                     Resources.ManagerResources.WizardStepLayersCaption, Resources.ManagerResources.WizardStepTasksCaption,
                     Resources.ManagerResources.WizardStepLocalServersCaption, Resources.ManagerResources.WizardStepPagePropertiesCaption,

@@ -115,7 +115,7 @@ public partial class Modules_Applications_Wizard_LocalServersStep : ApplicationB
         if (String.IsNullOrEmpty(appIdentity.ToString()))
         {
             bool isHostRemote = (String.Compare(WizardState.Current.ApplicationModel.Website.Host, Environment.MachineName, true) != 0);
-            WindowsVistaImpersonation imp = new WindowsVistaImpersonation();
+            WindowsVistaImpersonation imp = new WindowsVistaImpersonation(isHostRemote);
             try
             {
                 imp.Impersonate();

@@ -267,7 +267,7 @@ public partial class Modules_Applications_Wizard_NewWebSiteStep : ApplicationBui
                     txtInternetHostName.Text = appBldrSettings.DefaultInternetHost;
                 txtHostName.Enabled = true;
                 txtSiteName.Enabled = true;
-                txtSiteName.Enabled = true;
+                txtPortNum.Enabled = true;
                 //if it is a new app, remove whatever description comes from the template.
                 txtDescription.Text = string.Empty;
                 int defaultPort = appBldrSettings.DefaultHttpScheme == "http://" ? 
