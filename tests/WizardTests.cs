@@ -1,0 +1,171 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Text;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The application wizard (steps 4 and 5) on a copy of the web root with made-up applications
+    /// (AppsSite): the shell, the first steps' callbacks and page methods, Finish and Cancel.
+    /// </summary>
+    public class WizardTests : IClassFixture<AppsSite>
+    {
+        private const string Wizard = "Modules/Applications/Wizard.aspx";
+        private const string Steps = "Modules/Applications/Wizard/";
+        private readonly AppsSite site;
+
+        public WizardTests(AppsSite site)
+        {
+            this.site = site;
+        }
+
+        private HttpClient SignedIn()
+        {
+            HttpClient client = site.CreateClient();
+            SiteHost.SignIn(client, "admin", "admin-pass");
+            return client;
+        }
+
+        /// <summary>
+        /// Posts the callback of a button of the page with the hidden fields of its HTML (a new
+        /// GET of the wizard page would start the wizard again).
+        /// </summary>
+        private static string Callback(HttpClient client, string page, string html, string button, string arguments)
+        {
+            List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
+            foreach (Match m in Regex.Matches(html, "<input type=\"hidden\" name=\"([^\"]+)\" id=\"[^\"]*\" value=\"([^\"]*)\""))
+                fields.Add(new KeyValuePair<string, string>(m.Groups[1].Value, WebUtility.HtmlDecode(m.Groups[2].Value)));
+            fields.Add(new KeyValuePair<string, string>("__CALLBACKID", button));
+            fields.Add(new KeyValuePair<string, string>("__CALLBACKPARAM", arguments));
+            return client.PostAsync(page, new FormUrlEncodedContent(fields)).Result.Content.ReadAsStringAsync().Result;
+        }
+
+        private static HttpResponseMessage PageMethod(HttpClient client, string page, string method, string json)
+        {
+            return client.PostAsync(page + "/" + method, new StringContent(json, Encoding.UTF8, "application/json")).Result;
+        }
+
+        private static string Validate(HttpClient client, string host, string port, string name)
+        {
+            string args = string.Format("hostName={0}&portNum={1}&virtualDir={2}&templateLanguage=MapViewer&templateLoaded=false", host, port, Uri.EscapeDataString(name));
+            string page = Steps + "NewWebSiteStep.aspx";
+            return Callback(client, page, client.GetStringAsync(page).Result, "btnValidate", args);
+        }
+
+        private static string Finish(HttpClient client, string shell, string siteJson, string templateDir)
+        {
+            return Callback(client, Wizard, shell, "btnFinishWizard", "website=" + Uri.EscapeDataString(siteJson) + "&templateDir=" + Uri.EscapeDataString(templateDir) + "&opensite=true");
+        }
+
+        [Fact]
+        public void NewApplicationIsValidatedAndCancelClearsTheWizard()
+        {
+            Directory.CreateDirectory(Path.Combine(site.AppsRoot, "Taken"));
+            using (HttpClient client = SignedIn())
+            {
+                string shell = client.GetStringAsync(Wizard).Result;
+                Assert.Contains("ApplicationBuilderWizard.IsEditMode = false;", shell);
+                Assert.Contains("value=\"8080\"", client.GetStringAsync(Steps + "NewWebSiteStep.aspx").Result);
+                Assert.Contains("ValidationOnReturn(\\u0027webServerError::", Validate(client, "localhost", "x", "Wz0"));
+                Assert.Contains("ValidationOnReturn(\\u0027webServerError::", Validate(client, "elsewhere", "8080", "Wz0"));
+                Assert.Contains("ValidationOnReturn(\\u0027appNameError::", Validate(client, "localhost", "8080", ""));
+                Assert.Contains("ValidationOnReturn(\\u0027appNameError::", Validate(client, "localhost", "8080", "Wz0/Inner"));
+                Assert.Contains("ValidationOnReturn(\\u0027appNameError::", Validate(client, "localhost", "8080", "Taken"));
+                Assert.Contains("ValidationOnReturn(\\u0027success::", Validate(client, "localhost", "8080", "Wz0"));
+                Assert.Equal(HttpStatusCode.OK, PageMethod(client, Wizard, "IsWebApplicationInValidState", "{\"randomNumber\":\"1\"}").StatusCode);
+
+                Assert.Contains("ApplicationBuilderWizard.CancelWizard_OnReturn();", Callback(client, Wizard, shell, "btnCancelWizard", ""));
+                Assert.NotEqual(HttpStatusCode.OK, PageMethod(client, Wizard, "IsWebApplicationInValidState", "{\"randomNumber\":\"1\"}").StatusCode);
+            }
+        }
+
+        [Fact]
+        public void CreatesAnApplicationWithItsIdentityTitleThemeAndLinks()
+        {
+            using (HttpClient client = SignedIn())
+            {
+                string shell = client.GetStringAsync(Wizard).Result;
+                Match ok = Regex.Match(Validate(client, "localhost", "8080", "Wz1"), "success::(.*?)::(.*?)\\\\u0027");
+                Assert.True(ok.Success);
+                string physical = ok.Groups[1].Value.Replace("\\\\", "\\"), template = ok.Groups[2].Value.Replace("\\\\", "\\");
+
+                string local = Steps + "LocalServersStep.aspx";
+                client.GetStringAsync(local).Wait();
+                PageMethod(client, local, "ChangeApplicationIdentity", "{\"usernameText\":\"GISLAB\\\\svc\",\"password\":\"pw\",\"randomNumber\":\"1\"}");
+                Assert.Contains("GISLAB\\\\svc", PageMethod(client, local, "GetWebApplicationUserIdentityUserName", "{\"randomNumber\":\"1\"}").Content.ReadAsStringAsync().Result);
+                PageMethod(client, local, "EnableCacheTimeOut", "{\"cacheEnabled\":true}");
+                Assert.Contains("checked=\"checked\"", client.GetStringAsync(local).Result);
+
+                string props = Steps + "SelectPagePropertiesStep.aspx";
+                string html = client.GetStringAsync(props).Result;
+                Assert.Contains("SetWebSiteTheme(&#39;Blue_Bridge&#39;", html.Replace("'", "&#39;"));
+                Assert.Equal(HttpStatusCode.OK, client.GetAsync(Steps + Regex.Match(html, "MimeData\\.ashx\\?key=[^\"]+").Value).Result.StatusCode);
+                PageMethod(client, props, "SetWebApplicationPageTitle", "{\"titleText\":\"Wizard Title\",\"randomNumber\":\"1\"}");
+                Assert.Contains("false", PageMethod(client, props, "SetWebApplicationTheme", "{\"themeName\":\"..\",\"randomNumber\":\"1\"}").Content.ReadAsStringAsync().Result);
+                PageMethod(client, props, "UpdateWebSiteLink", "{\"index\":-1,\"newText\":\"Gone\",\"newUrl\":\"http://gone.example/\",\"randomNumber\":\"1\"}");
+                PageMethod(client, props, "UpdateWebSiteLink", "{\"index\":1,\"newText\":\"Home\",\"newUrl\":\"http://example.org/\",\"randomNumber\":\"1\"}");
+                PageMethod(client, props, "UpdateWebSiteLink", "{\"index\":-1,\"newText\":\"Gone\",\"newUrl\":\"http://gone.example/\",\"randomNumber\":\"1\"}");
+                PageMethod(client, props, "DeleteWebSiteLinkRow", "{\"index\":2,\"randomNumber\":\"1\"}");
+                Assert.Contains("value=\"Home\"", client.GetStringAsync(props).Result);
+
+                string json = "{\"Name\":\"Wz1\",\"HttpScheme\":\"http://\",\"Host\":\"localhost\",\"Port\":8080,\"Path\":\"Wz1\",\"PhysicalPath\":" + Json(physical) + ",\"Description\":\"First\",\"InternetHost\":\"localhost\"}";
+                string done = Finish(client, shell, json, template);
+                Assert.Contains("ApplicationBuilderWizard.OnSuccessfulPublish();window.open(\\u0027http://localhost:8080/Wz1/default.aspx\\u0027);", done);
+            }
+            string page = File.ReadAllText(Path.Combine(site.AppsRoot, "Wz1", "Default.aspx"));
+            Assert.Contains("<title>Wizard Title</title>", page);
+            Assert.Contains("Text=\"Home\" NavigateUrl=\"http://example.org/\"", page);
+            Assert.DoesNotContain("Gone", page);
+            Assert.Contains("theme=\"Blue_Bridge\"", File.ReadAllText(Path.Combine(site.AppsRoot, "Wz1", "web.config")));
+            Assert.Contains("<Name>Wz1</Name>", site.SitesXml);
+            Assert.Contains("<Description>First</Description>", site.SitesXml);
+        }
+
+        [Fact]
+        public void EditsAnApplicationAndUploadsAnImage()
+        {
+            using (HttpClient client = SignedIn())
+            {
+                string shell = client.GetStringAsync(Wizard + "?siteID=p1").Result;
+                Assert.Contains("ApplicationBuilderWizard.IsEditMode = true;", shell);
+                string json = Regex.Match(shell, "ApplicationBuilderWizard.WebSite = (\\{.*?\\});").Groups[1].Value;
+                Assert.Contains("disabled=\"disabled\"", client.GetStringAsync(Steps + "NewWebSiteStep.aspx").Result);
+                client.GetStringAsync(Steps + "SelectPagePropertiesStep.aspx").Wait();
+                PageMethod(client, Steps + "SelectPagePropertiesStep.aspx", "SetWebApplicationPageTitle", "{\"titleText\":\"Edited Title\",\"randomNumber\":\"1\"}");
+                Assert.Contains("OnSuccessfulPublish", Finish(client, shell, Regex.Replace(json, "\"Description\":(null|\"\")", "\"Description\":\"Edited\""), ""));
+
+                string upload = Steps + "MapPageElements/ImageUpload.aspx";
+                string folder = Path.Combine(site.AppsRoot, "Parcels");
+                Assert.Contains("UploadSuccess(\\u0027arrow.png\\u0027);".Replace("\\u0027", "'"), Upload(client, upload, folder, "arrow.png", Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADElEQVR4nGNgYGAAAAAEAAH2FzhVAAAAAElFTkSuQmCC")));
+                Assert.True(File.Exists(Path.Combine(folder, "images", "arrow.png")));
+                Assert.Contains("UploadFailure(", Upload(client, upload, folder, "notes.txt", Encoding.ASCII.GetBytes("text")));
+                Assert.False(File.Exists(Path.Combine(folder, "images", "notes.txt")));
+            }
+            Assert.Contains("<title>Edited Title</title>", File.ReadAllText(Path.Combine(site.AppsRoot, "Parcels", "Default.aspx")));
+            Assert.Contains("<Description>Edited</Description>", site.SitesXml);
+        }
+
+        private static string Upload(HttpClient client, string page, string folder, string fileName, byte[] bytes)
+        {
+            string html = client.GetStringAsync(page).Result;
+            MultipartFormDataContent form = new MultipartFormDataContent();
+            foreach (Match m in Regex.Matches(html, "<input type=\"hidden\" name=\"(__[^\"]+)\" id=\"[^\"]*\" value=\"([^\"]*)\""))
+                form.Add(new StringContent(WebUtility.HtmlDecode(m.Groups[2].Value)), m.Groups[1].Value);
+            form.Add(new StringContent(folder), "directoryPhysicalPath");
+            form.Add(new StringContent("images"), "imagesSubFolder");
+            form.Add(new StringContent("Upload"), "btnUpload");
+            form.Add(new ByteArrayContent(bytes), "uploadImage", fileName);
+            return client.PostAsync(page, form).Result.Content.ReadAsStringAsync().Result;
+        }
+
+        private static string Json(string value)
+        {
+            return "\"" + value.Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"";
+        }
+    }
+}
