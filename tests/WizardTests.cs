@@ -116,6 +116,8 @@ namespace Tests
                 string json = "{\"Name\":\"Wz1\",\"HttpScheme\":\"http://\",\"Host\":\"localhost\",\"Port\":8080,\"Path\":\"Wz1\",\"PhysicalPath\":" + Json(physical) + ",\"Description\":\"First\",\"InternetHost\":\"localhost\"}";
                 string done = Finish(client, shell, json, template);
                 Assert.Contains("ApplicationBuilderWizard.OnSuccessfulPublish();window.open(\\u0027http://localhost:8080/Wz1/default.aspx\\u0027);", done);
+                string list = "Modules/Applications/ManageWebApplications.aspx";
+                Assert.Contains("Wz1", Callback(client, list, client.GetStringAsync(list).Result, "btnSwitchPageNumber", "pagenumber=0&sortexpression=Name,DESC"));
             }
             string page = File.ReadAllText(Path.Combine(site.AppsRoot, "Wz1", "Default.aspx"));
             Assert.Contains("<title>Wizard Title</title>", page);
