@@ -687,7 +687,7 @@ namespace ESRI.ArcGIS.ADF.Web.Geometry
 
         public Envelope Clone()
         {
-            return new Envelope(XMin, YMin, XMax, YMax);
+            return (Envelope)MemberwiseClone();
         }
     }
 }

@@ -124,7 +124,7 @@ public partial class Applications_WebApplicationWizard : ManagerWebPageBase
                                 ApplicationBuilderWizard.WizardStepMapElementsCaption = '{10}';
                                 ApplicationBuilderWizard.WizardStepSummaryCaption = '{11}';                                                                   
                                 ",
-                    editMode, WebApplicationModel.Website.GetAsJSON(), physicalPath.Replace(@"\", @"\\"), Request.ApplicationPath, 
+                    editMode, WebApplicationModel.Website.GetAsJSON(), physicalPath.Replace(@"\", @"\\"), Request.ApplicationPath.TrimEnd('/'), 
                     Resources.ManagerResources.NewWebApplication, Resources.ManagerResources.WizardStepApplicationCaption,
                     Resources.ManagerResources.WizardStepLayersCaption, Resources.ManagerResources.WizardStepTasksCaption,
                     Resources.ManagerResources.WizardStepLocalServersCaption, Resources.ManagerResources.WizardStepPagePropertiesCaption,
@@ -219,7 +219,7 @@ public partial class Applications_WebApplicationWizard : ManagerWebPageBase
                 if (newSite)
                 {
                     s.ID = System.Guid.NewGuid().ToString().Replace("-", "");
-                    s.ADFVersion = Utility.GetADFVersion();
+                    s.ADFVersion = ESRI.ArcGIS.Manager.Framework.Utility.GetADFVersion();
                     SiteConfiguration.AddSite(s);
                 }
                 else
@@ -261,7 +261,7 @@ public partial class Applications_WebApplicationWizard : ManagerWebPageBase
             status = string.IsNullOrEmpty(status) ? "Unknown error " : status;
 
             string statusMessage = ex.Message + " " + status;
-            statusMessage = Utility.MakeStringJavascriptSafe(statusMessage);
+            statusMessage = ESRI.ArcGIS.Manager.Framework.Utility.MakeStringJavascriptSafe(statusMessage);
             statusMsg = string.Format("ApplicationBuilderWizard.OnPublishFail('{0}');", statusMessage); 
         }
         finally
