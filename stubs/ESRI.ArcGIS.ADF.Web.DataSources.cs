@@ -128,42 +128,6 @@ namespace ESRI.ArcGIS.ADF.Web.DataSources
     }
 
     /// <summary>
-    /// A node of the discovery tree.
-    /// </summary>
-    public class TreeNode<T>
-    {
-        public TreeNode()
-        {
-            Nodes = new List<TreeNode<T>>();
-        }
-
-        public T Data { get; set; }
-
-        public string Text { get; set; }
-
-        public string CollapsedImage { get; set; }
-
-        public string ExpandedImage { get; set; }
-
-        public List<TreeNode<T>> Nodes { get; private set; }
-
-        /// <summary>The child node with the text, or null.</summary>
-        public TreeNode<T> FindNode(string text)
-        {
-            return Nodes.Find(n => n.Text == text);
-        }
-    }
-
-    /// <summary>
-    /// A folder of the discovery tree.
-    /// </summary>
-    public class FolderNode<T> : TreeNode<T>
-    {
-        /// <summary>Whether the folder's resources have been listed.</summary>
-        public bool Populated { get; set; }
-    }
-
-    /// <summary>
     /// The root of a data source's discovery tree, holding its resources.
     /// </summary>
     public class DataSourceInfoTree
@@ -210,5 +174,47 @@ namespace ESRI.ArcGIS.ADF.Web.DataSources
             }
             return null;
         }
+    }
+}
+
+// The discovery tree's nodes are of the framework's ESRI.ArcGIS.ADF.Web namespace.
+namespace ESRI.ArcGIS.ADF.Web
+{
+    using System.Collections.Generic;
+
+    /// <summary>
+    /// A node of the discovery tree.
+    /// </summary>
+    public class TreeNode<T>
+    {
+        public TreeNode()
+        {
+            Nodes = new List<TreeNode<T>>();
+        }
+
+        public T Data { get; set; }
+
+        public string Text { get; set; }
+
+        public string CollapsedImage { get; set; }
+
+        public string ExpandedImage { get; set; }
+
+        public List<TreeNode<T>> Nodes { get; private set; }
+
+        /// <summary>The child node with the text, or null.</summary>
+        public TreeNode<T> FindNode(string text)
+        {
+            return Nodes.Find(n => n.Text == text);
+        }
+    }
+
+    /// <summary>
+    /// A folder of the discovery tree.
+    /// </summary>
+    public class FolderNode<T> : TreeNode<T>
+    {
+        /// <summary>Whether the folder's resources have been listed.</summary>
+        public bool Populated { get; set; }
     }
 }

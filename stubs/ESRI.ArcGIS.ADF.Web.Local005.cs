@@ -20,7 +20,9 @@ namespace ESRI.ArcGIS.ADF.Web
         AI,
         SVG,
         SVGZ,
-        IMAGE
+        IMAGE,
+        WBMP,
+        KMZ
     }
 
     /// <summary>Units of a scale bar.</summary>

@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Web.UI;
 using System.Web.UI.WebControls;
+using ESRI.ArcGIS.ADF.Web.DataSources;
 
 namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
 {
@@ -96,8 +97,6 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
 
         public string Name { get; set; }
 
-        public int DisplaySettings { get; set; }
-
         public GISResourceItemDefinition Definition
         {
             get { return definition; }
@@ -108,11 +107,98 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
     [Serializable]
     public class MapResourceItem : GISResourceItem
     {
+        private DisplaySettings displaySettings = new DisplaySettings();
+
         /// <summary>
         /// The resource that the manager created from the definition.
         /// </summary>
         [NonSerialized]
-        public ESRI.ArcGIS.ADF.Web.DataSources.IGISResource Resource;
+        public IGISResource Resource;
+
+        public DisplaySettings DisplaySettings
+        {
+            get { return displaySettings; }
+            set { displaySettings = value; }
+        }
+
+        /// <summary>Whether the last InitializeResource failed; InitializationFailure says why.</summary>
+        [Browsable(false)]
+        public bool FailedToInitialize { get; private set; }
+
+        [Browsable(false)]
+        public Exception InitializationFailure { get; private set; }
+
+        /// <summary>The layers of the resource's map, with their formats, once read.</summary>
+        [Browsable(false)]
+        public LayerDefinitionCollection LayerDefinitions { get; set; }
+
+        /// <summary>
+        /// Creates the resource where there is none and initializes it; a failure is recorded
+        /// rather than thrown.
+        /// </summary>
+        public void InitializeResource()
+        {
+            try
+            {
+                if (Resource == null)
+                    MapResourceManager.CreateResourceOf(this);
+                if (!Resource.Initialized)
+                    Resource.Initialize();
+                FailedToInitialize = false;
+                InitializationFailure = null;
+            }
+            catch (Exception ex)
+            {
+                FailedToInitialize = true;
+                InitializationFailure = ex;
+            }
+        }
+
+        public void DisposeResource()
+        {
+            if (Resource != null)
+                Resource.Dispose();
+            Resource = null;
+        }
+
+        /// <summary>
+        /// A copy with its own definition and settings that shares the resource.
+        /// </summary>
+        public object Clone()
+        {
+            MapResourceItem copy = new MapResourceItem();
+            copy.Name = Name;
+            copy.Definition = GISResourceItemDefinition.Parse(Definition.ToString());
+            copy.DisplaySettings = new DisplaySettings(DisplaySettings.ToString());
+            copy.DisplaySettings.ImageDescriptor.TransparentColor = DisplaySettings.ImageDescriptor.TransparentColor;
+            copy.Resource = Resource;
+            copy.LayerDefinitions = LayerDefinitions;
+            return copy;
+        }
+
+        /// <summary>
+        /// Reads the layers of the resource's map into LayerDefinitions, keeping the formats of
+        /// layers already there.
+        /// </summary>
+        public void UpdateLayerDefinitions()
+        {
+            InitializeResource();
+            if (FailedToInitialize)
+                throw InitializationFailure;
+            LayerDefinitionCollection layers = new LayerDefinitionCollection();
+            ESRI.ArcGIS.ADF.Web.DataSources.ArcGISServer.MapResourceBase map = Resource as ESRI.ArcGIS.ADF.Web.DataSources.ArcGISServer.MapResourceBase;
+            if (map != null && map.MapServerInfo.MapLayerInfos != null)
+            {
+                foreach (ESRI.ArcGIS.ADF.ArcGISServer.MapLayerInfo info in map.MapServerInfo.MapLayerInfos)
+                {
+                    TreeNode<LayerDefinition> old = LayerDefinitions == null ? null : LayerDefinitions.FindNode(info.Name);
+                    LayerDefinition definition = old != null && old.Data != null ? old.Data : new LayerDefinition { LayerID = info.LayerID.ToString(), Name = info.Name };
+                    layers.Nodes.Add(new TreeNode<LayerDefinition> { Text = info.Name, Data = definition });
+                }
+            }
+            layers.Updated = true;
+            LayerDefinitions = layers;
+        }
     }
 
     [Serializable]
@@ -126,35 +212,130 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
     }
 
     /// <summary>
-    /// A control holding resource items, written in markup as &lt;ResourceItems&gt; children.
+    /// Resource items in their order; Move shifts one to another place.
+    /// </summary>
+    [Serializable]
+    public class ResourceItemCollection<TItem> : List<TItem>
+    {
+        public void Move(int from, int to)
+        {
+            TItem item = this[from];
+            RemoveAt(from);
+            Insert(to, item);
+        }
+    }
+
+    /// <summary>
+    /// The session state of a control on a page: one value per control and page, kept across
+    /// callbacks.
+    /// </summary>
+    public class ControlSessionState
+    {
+        private readonly Control control;
+
+        public ControlSessionState(Control control)
+        {
+            this.control = control;
+        }
+
+        private string Key
+        {
+            get { return "ControlState:" + control.Page.AppRelativeVirtualPath + ":" + control.UniqueID; }
+        }
+
+        private static System.Web.SessionState.HttpSessionState Session
+        {
+            get { return System.Web.HttpContext.Current == null ? null : System.Web.HttpContext.Current.Session; }
+        }
+
+        /// <summary>The stored value, or the value given, which is then stored.</summary>
+        public T Restore<T>(T value) where T : class
+        {
+            if (Session == null || control.Page == null)
+                return value;
+            T stored = Session[Key] as T;
+            if (stored != null)
+                return stored;
+            Session[Key] = value;
+            return value;
+        }
+
+        /// <summary>Forgets the stored value.</summary>
+        public void RemoveAllSessionState(bool includeChildren)
+        {
+            if (Session != null && control.Page != null)
+                Session.Remove(Key);
+        }
+    }
+
+    /// <summary>
+    /// A control holding resource items, written in markup as &lt;ResourceItems&gt; children. On a
+    /// page the items are kept in the session across requests.
     /// </summary>
     [ParseChildren(true)]
     [PersistChildren(false)]
     public class ResourceManager<TItem> : WebControl where TItem : GISResourceItem
     {
-        private readonly List<TItem> resourceItems = new List<TItem>();
+        private ResourceItemCollection<TItem> resourceItems = new ResourceItemCollection<TItem>();
 
         [PersistenceMode(PersistenceMode.InnerProperty)]
-        public List<TItem> ResourceItems
+        public ResourceItemCollection<TItem> ResourceItems
         {
             get { return resourceItems; }
+        }
+
+        [Browsable(false)]
+        public ControlSessionState StateManager
+        {
+            get { return new ControlSessionState(this); }
+        }
+
+        protected override void OnInit(EventArgs e)
+        {
+            base.OnInit(e);
+            resourceItems = StateManager.Restore(resourceItems);
+        }
+
+        protected override void Render(HtmlTextWriter writer)
+        {
         }
     }
 
     public class MapResourceManager : ResourceManager<MapResourceItem>
     {
         /// <summary>
+        /// The data source class of the server's connection types; the internet type reaches the
+        /// same server stand-in by the host of its URL.
+        /// </summary>
+        private const string LocalDataSourceType = "ESRI.ArcGIS.ADF.Web.DataSources.ArcGISServer.GISDataSourceLocal, DataSourcesLocal";
+
+        /// <summary>
         /// Creates the item's resource: a data source of the definition's type, over its
         /// definition and identity, that creates the named resource.
         /// </summary>
         public void CreateResource(MapResourceItem item)
         {
+            CreateResourceOf(item);
+        }
+
+        internal static void CreateResourceOf(MapResourceItem item)
+        {
             GISResourceItemDefinition definition = item.Definition;
-            ESRI.ArcGIS.ADF.Web.DataSources.IGISDataSource dataSource = (ESRI.ArcGIS.ADF.Web.DataSources.IGISDataSource)Activator.CreateInstance(Type.GetType(definition.DataSourceType, true));
+            string typeName = definition.DataSourceType;
+            string source = definition.DataSourceDefinition;
+            string resource = definition.ResourceDefinition;
+            Uri url;
+            if (typeName == "ArcGIS Server Internet" && resource != null && resource.IndexOf('@') < 0)
+                resource = "(default)@" + resource;
+            if (typeName == "ArcGIS Server Local" || typeName == "ArcGIS Server Internet")
+                typeName = LocalDataSourceType;
+            if (Uri.TryCreate(source, UriKind.Absolute, out url) && url.Scheme.StartsWith("http"))
+                source = url.Host;
+            IGISDataSource dataSource = (IGISDataSource)Activator.CreateInstance(Type.GetType(typeName, true));
             dataSource.Name = item.Name;
-            dataSource.DataSourceDefinition = definition.DataSourceDefinition;
+            dataSource.DataSourceDefinition = source;
             dataSource.Identity = definition.Identity;
-            item.Resource = dataSource.CreateResource(definition.ResourceDefinition, item.Name);
+            item.Resource = dataSource.CreateResource(resource, item.Name);
         }
 
         /// <summary>
@@ -188,35 +369,6 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
 
     public class GeoprocessingResourceManager : ResourceManager<GeoprocessingResourceItem>
     {
-    }
-
-    /// <summary>
-    /// The map: it names its resource manager and primary resource.
-    /// </summary>
-    public class Map : WebControl
-    {
-        public string MapResourceManager { get; set; }
-
-        public string PrimaryMapResource { get; set; }
-
-        /// <summary>
-        /// The resource manager named by MapResourceManager, found on the page.
-        /// </summary>
-        private MapResourceManager mapResourceManagerInstance;
-
-        [Browsable(false)]
-        public MapResourceManager MapResourceManagerInstance
-        {
-            get
-            {
-                if (mapResourceManagerInstance != null)
-                    return mapResourceManagerInstance;
-                if (string.IsNullOrEmpty(MapResourceManager) || NamingContainer == null)
-                    return null;
-                return NamingContainer.FindControl(MapResourceManager) as MapResourceManager;
-            }
-            set { mapResourceManagerInstance = value; }
-        }
     }
 
     /// <summary>
@@ -294,6 +446,24 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
     /// </summary>
     public interface ITask
     {
+        /// <summary>The resource items of the page that the task needs.</summary>
+        List<GISResourceItemDependency> GetGISResourceItemDependencies();
+    }
+
+    /// <summary>
+    /// A resource item that a task needs: the type of its manager and its name.
+    /// </summary>
+    public class GISResourceItemDependency
+    {
+        public GISResourceItemDependency(Type managerType, string itemName)
+        {
+            ManagerType = managerType;
+            ItemName = itemName;
+        }
+
+        public Type ManagerType { get; private set; }
+
+        public string ItemName { get; private set; }
     }
 
     public class TaskManager : WebControl

@@ -16,6 +16,17 @@ namespace ESRI.ArcGIS.Manager.Framework
         }
 
         /// <summary>
+        /// Selects the list's first item whose value is the given value; the selection stays as
+        /// it is when there is none.
+        /// </summary>
+        public static void SelectDropDownListItemByValue(DropDownList list, string value)
+        {
+            ListItem item = list.Items.FindByValue(value);
+            if (item != null)
+                list.SelectedIndex = list.Items.IndexOf(item);
+        }
+
+        /// <summary>
         /// Clamps a zero-based page number to the pages that the item count fills: a page past
         /// the end becomes the last page, and no items or a negative number give page 0.
         /// </summary>

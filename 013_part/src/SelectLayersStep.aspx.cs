@@ -9,8 +9,11 @@ using System.Security;
 using System.Security.AccessControl;
 using ESRI.ArcGIS.ADF.Web.DataSources;
 using ESRI.ArcGIS.ADF.Web.UI.WebControls;
+using ESRI.ArcGIS.Manager.Framework.Controls;
+using CallbackButton = ESRI.ArcGIS.ADF.Web.UI.WebControls.CallbackButton;
+using CallbackResult = ESRI.ArcGIS.ADF.Web.UI.WebControls.CallbackResult;
+using CallbackResultCollection = ESRI.ArcGIS.ADF.Web.UI.WebControls.CallbackResultCollection;
 using ESRI.ArcGIS.Manager.ApplicationManager;
-using ESRI.ArcGIS.Manager.ApplicationManager.ApplicationBuilder.CodeGeneration;
 using ESRI.ArcGIS.Manager.ApplicationManager.Controls;
 using ESRI.ArcGIS.Manager.Framework;
 using ADFWeb = ESRI.ArcGIS.ADF.Web;
@@ -65,7 +68,7 @@ public partial class Modules_Applications_Wizard_SelectLayersStep : ApplicationB
                 }
                 catch(Exception ex)
                 {
-                    LogManager.LogMessage("Failed to init resource" + ex.Message + "\r\n" + ex.StackTrace, LogType.WARNING);
+                    LogManager.LogMessage("Failed to init resource" + ex.Message + "\r\n" + ex.StackTrace, LogType.Warning);
                 }
                 if (initRS)
                 {

@@ -268,7 +268,7 @@ public partial class Modules_Applications_Wizard_SelectLayersStep {
     /// <summary>
     /// SelectedMapServicesTree control.
     /// </summary>
-    protected ESRI.ArcGIS.ADF.Web.UI.WebControls.TreeViewPlus SelectedMapServicesTree;
+    protected ESRI.ArcGIS.Manager.Framework.Controls.TreeViewPlus SelectedMapServicesTree;
 
     /// <summary>
     /// btnUp control.

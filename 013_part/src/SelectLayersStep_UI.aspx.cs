@@ -4,6 +4,10 @@ using System.Linq;
 using ESRI.ArcGIS.Manager.ApplicationManager.Controls;
 using ESRI.ArcGIS.ADF.Web.DataSources;
 using ESRI.ArcGIS.ADF.Web.UI.WebControls;
+using ESRI.ArcGIS.Manager.Framework.Controls;
+using CallbackButton = ESRI.ArcGIS.ADF.Web.UI.WebControls.CallbackButton;
+using CallbackResult = ESRI.ArcGIS.ADF.Web.UI.WebControls.CallbackResult;
+using CallbackResultCollection = ESRI.ArcGIS.ADF.Web.UI.WebControls.CallbackResultCollection;
 using ESRI.ArcGIS.Manager.ApplicationManager;
 using ESRI.ArcGIS.Manager.Framework;
 using ADFWeb = ESRI.ArcGIS.ADF.Web;
@@ -332,7 +336,7 @@ public partial class Modules_Applications_Wizard_SelectLayersStep : ApplicationB
                     {
                         try
                         {
-                            LogManager.LogMessage(ex.Message + "\r\n" + ex.StackTrace, LogType.ERROR);
+                            LogManager.LogMessage(ex.Message + "\r\n" + ex.StackTrace, LogType.Error);
                         }
                         catch
                         {

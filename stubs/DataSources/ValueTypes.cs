@@ -96,14 +96,18 @@ namespace ESRI.ArcGIS.ADF.Web.DataSources
     }
 
     /// <summary>
-    /// How a map resource's images are made; its text form ("Dpi=96") survives state storage.
+    /// How a map resource's images are made and shown; its text form
+    /// ("Dpi=96;Visible=True;Transparency=0;ImageFormat=PNG8;...") is the markup attribute of a
+    /// resource item and survives state storage.
     /// </summary>
     [Serializable]
+    [System.ComponentModel.TypeConverter(typeof(DisplaySettingsConverter))]
     public class DisplaySettings
     {
         public DisplaySettings()
         {
             ImageDescriptor = new ImageDescriptor();
+            Visible = true;
         }
 
         /// <summary>
@@ -115,18 +119,51 @@ namespace ESRI.ArcGIS.ADF.Web.DataSources
             foreach (string pair in settings.Split(';'))
             {
                 string[] parts = pair.Split('=');
-                if (parts.Length == 2 && parts[0] == "Dpi")
+                if (parts.Length != 2)
+                    continue;
+                switch (parts[0])
                 {
-                    ImageDescriptor.Dpi = int.Parse(parts[1], CultureInfo.InvariantCulture);
+                    case "Dpi": ImageDescriptor.Dpi = int.Parse(parts[1], CultureInfo.InvariantCulture); break;
+                    case "Visible": Visible = bool.Parse(parts[1]); break;
+                    case "Transparency": Transparency = float.Parse(parts[1], CultureInfo.InvariantCulture); break;
+                    case "ImageFormat": ImageDescriptor.ImageFormat = (ImageFormat)Enum.Parse(typeof(ImageFormat), parts[1]); break;
+                    case "TransparentBackground": ImageDescriptor.TransparentBackground = bool.Parse(parts[1]); break;
+                    case "EnableDynamicTiling": EnableDynamicTiling = bool.Parse(parts[1]); break;
                 }
             }
         }
 
         public ImageDescriptor ImageDescriptor { get; set; }
 
+        public bool Visible { get; set; }
+
+        /// <summary>Transparency in percent (0 opaque).</summary>
+        public float Transparency { get; set; }
+
+        public bool? EnableDynamicTiling { get; set; }
+
         public override string ToString()
         {
-            return "Dpi=" + ImageDescriptor.Dpi.ToString(CultureInfo.InvariantCulture);
+            string text = string.Format(CultureInfo.InvariantCulture, "Dpi={0};Visible={1};Transparency={2};ImageFormat={3};TransparentBackground={4}",
+                ImageDescriptor.Dpi, Visible, Transparency, ImageDescriptor.ImageFormat, ImageDescriptor.TransparentBackground);
+            return EnableDynamicTiling.HasValue ? text + ";EnableDynamicTiling=" + EnableDynamicTiling.Value : text;
+        }
+    }
+
+    /// <summary>
+    /// Converts display settings to and from their text form.
+    /// </summary>
+    public class DisplaySettingsConverter : System.ComponentModel.TypeConverter
+    {
+        public override bool CanConvertFrom(System.ComponentModel.ITypeDescriptorContext context, Type sourceType)
+        {
+            return sourceType == typeof(string) || base.CanConvertFrom(context, sourceType);
+        }
+
+        public override object ConvertFrom(System.ComponentModel.ITypeDescriptorContext context, CultureInfo culture, object value)
+        {
+            string text = value as string;
+            return text != null ? new DisplaySettings(text) : base.ConvertFrom(context, culture, value);
         }
     }
 

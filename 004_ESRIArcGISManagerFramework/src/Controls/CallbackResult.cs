@@ -29,6 +29,14 @@ namespace ESRI.ArcGIS.Manager.Framework.Controls
             return new CallbackResult(null, null, "javascript", new object[] { script });
         }
 
+        /// <summary>
+        /// A result of the web framework's controls (map, callback button) as one of these.
+        /// </summary>
+        public static implicit operator CallbackResult(ESRI.ArcGIS.ADF.Web.UI.WebControls.CallbackResult result)
+        {
+            return new CallbackResult(result.ControlType, result.ControlID, result.EventArg, result.Parameters);
+        }
+
         public string ControlType
         {
             get { return _controlType; }

@@ -20,6 +20,26 @@ namespace ESRI.ArcGIS.Manager.Framework.Controls
         /// <summary>
         /// The results ordered by priority as a JSON array of {id,type,action,params}.
         /// </summary>
+        /// <summary>
+        /// Adds the results of one of the web framework's controls.
+        /// </summary>
+        public void CopyFrom(ESRI.ArcGIS.ADF.Web.UI.WebControls.CallbackResultCollection results)
+        {
+            foreach (ESRI.ArcGIS.ADF.Web.UI.WebControls.CallbackResult result in results)
+                Add(result);
+        }
+
+        /// <summary>
+        /// The results as a collection of the web framework's controls.
+        /// </summary>
+        public static implicit operator ESRI.ArcGIS.ADF.Web.UI.WebControls.CallbackResultCollection(CallbackResultCollection results)
+        {
+            ESRI.ArcGIS.ADF.Web.UI.WebControls.CallbackResultCollection converted = new ESRI.ArcGIS.ADF.Web.UI.WebControls.CallbackResultCollection();
+            foreach (CallbackResult result in results)
+                converted.Add(new ESRI.ArcGIS.ADF.Web.UI.WebControls.CallbackResult(result.ControlType, result.ControlClientID, result.EventArg, result.Parameters));
+            return converted;
+        }
+
         public override string ToString()
         {
             List<CallbackResult> ordered = new List<CallbackResult>(this);

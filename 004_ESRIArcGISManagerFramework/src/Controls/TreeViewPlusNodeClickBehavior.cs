@@ -12,6 +12,9 @@ namespace ESRI.ArcGIS.Manager.Framework.Controls
 		Selectable = 1,
     ExpandCollapse = 2,
     Click = 3,
-    None = 4
+    None = 4,
+    SelectNode = Selectable,
+    ToggleExpand = ExpandCollapse,
+    NoAction = None
 	}
 }

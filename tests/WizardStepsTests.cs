@@ -1,0 +1,107 @@
+using System;
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Http;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The wizard's map services step, signed in, opened after the probe put the template's
+    /// model into the wizard state, driven by its callbacks as its script sends them.
+    /// </summary>
+    [Collection("Probe site")]
+    public class WizardStepsTests
+    {
+        private const string Step = "Modules/Applications/Wizard/SelectLayersStep.aspx";
+        private const string Browser = "dataSourceDiscovery$ServicesBrowser";
+        private readonly ProbeSite site;
+
+        public WizardStepsTests(ProbeSite site)
+        {
+            this.site = site;
+        }
+
+        /// <summary>One visit of the step: its hidden fields and session, and its callbacks.</summary>
+        private class Visit : IDisposable
+        {
+            private readonly HttpClient client;
+            private readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
+
+            public Visit(ProbeSite site)
+            {
+                client = site.CreateClient();
+                SiteHost.SignIn(client, "GISLAB\\admin", "admin-pass");
+                client.GetStringAsync("Probe/Wizard.aspx").Wait();
+                Page = client.GetStringAsync(Step).Result;
+                foreach (Match m in Regex.Matches(Page, "<input type=\"hidden\" name=\"([^\"]+)\" id=\"[^\"]*\" value=\"([^\"]*)\""))
+                    fields.Add(new KeyValuePair<string, string>(m.Groups[1].Value, WebUtility.HtmlDecode(m.Groups[2].Value)));
+                // The client posts the form with each callback, the checked radio buttons too.
+                foreach (Match m in Regex.Matches(Page, "<input id=\"[^\"]*\" type=\"radio\" name=\"([^\"]+)\" value=\"([^\"]*)\" checked"))
+                    fields.Add(new KeyValuePair<string, string>(m.Groups[1].Value, m.Groups[2].Value));
+            }
+
+            public string Page { get; private set; }
+
+            public string Callback(string target, string argument)
+            {
+                List<KeyValuePair<string, string>> form = new List<KeyValuePair<string, string>>(fields);
+                form.Add(new KeyValuePair<string, string>("__CALLBACKID", target));
+                form.Add(new KeyValuePair<string, string>("__CALLBACKPARAM", argument));
+                return Regex.Unescape(client.PostAsync(Step, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result);
+            }
+
+            /// <summary>The callback of a callback button with its arguments.</summary>
+            public string Click(string button, string arguments = "")
+            {
+                return Callback(button, arguments);
+            }
+
+            /// <summary>Selects the node of the selected services tree with the text.</summary>
+            public string Select(string text, string html = null)
+            {
+                return Callback("SelectedMapServicesTree", "EventArg=nodeClicked&nodeID=" + NodeId(html ?? Page, text));
+            }
+
+            /// <summary>Picks a service of the local server in the services browser.</summary>
+            public string Add(string service)
+            {
+                string connections = Callback(Browser + "$localDefiner", "EventArg=ok&definition=localhost") + Page;
+                string tree = Callback(Browser + "$tree", "EventArg=expanded&Value=true&nodeID=" + NodeId(connections, "localhost - ArcGIS Server Local"));
+                Callback(Browser + "$tree", "EventArg=nodeClicked&nodeID=" + NodeId(tree, service));
+                return Callback(Browser, "EventArg=pick");
+            }
+
+            public string Save(string name)
+            {
+                return client.GetStringAsync("Probe/Wizard.aspx?save=" + name).Result;
+            }
+
+            public static string NodeId(string html, string text)
+            {
+                Match m = Regex.Match(html, "id=\"(tvn\\d+)_textCell\"[^>]*>\\s*" + Regex.Escape(text) + "\\s*<");
+                Assert.True(m.Success, text + " not listed");
+                return m.Groups[1].Value;
+            }
+
+            public void Dispose()
+            {
+                client.Dispose();
+            }
+        }
+
+        [Fact]
+        public void AddsAServiceWithItsLayers()
+        {
+            using (Visit visit = new Visit(site))
+            {
+                Assert.Contains("World", visit.Page);
+                string added = visit.Add("Towns");
+                Assert.Contains("onMapResourceAdded(\"Towns\")", added);
+                string expanded = visit.Callback("SelectedMapServicesTree", "EventArg=expanded&Value=true&nodeID=" + Visit.NodeId(added, "Towns"));
+                Assert.Contains("Parcels", expanded);
+            }
+        }
+    }
+}
