@@ -64,7 +64,7 @@ namespace ESRI.ArcGIS.ADF.Web.DataSources.ArcGISServer
     /// copy of the server's default one.
     /// </summary>
     [Serializable]
-    public abstract class MapResourceBase : GISResourceBase
+    public abstract partial class MapResourceBase : GISResourceBase
     {
         private string dataFrame;
         [NonSerialized]

@@ -391,9 +391,11 @@ namespace ESRI.ArcGIS.ADF.Web.DataSources
     }
 
     /// <summary>
-    /// The layers of a map resource as a tree; Updated says that they were read again.
+    /// The layers of a map resource as a tree; Updated says that they were read again. Its text
+    /// form, the markup attribute of a resource item, is the JSON of the layers' formats.
     /// </summary>
     [Serializable]
+    [TypeConverter(typeof(LayerDefinitionCollectionConverter))]
     public class LayerDefinitionCollection
     {
         public LayerDefinitionCollection()
@@ -408,6 +410,50 @@ namespace ESRI.ArcGIS.ADF.Web.DataSources
         public TreeNode<LayerDefinition> FindNode(string text)
         {
             return Nodes.Find(n => n.Text == text);
+        }
+
+        /// <summary>The formats of the layers that have one, by layer name, as JSON.</summary>
+        public override string ToString()
+        {
+            List<object> layers = new List<object>();
+            foreach (TreeNode<LayerDefinition> node in Nodes)
+            {
+                if (node.Data == null || (node.Data.LayerFormat.Title == null && node.Data.LayerFormat.Contents == null))
+                    continue;
+                Dictionary<string, object> layer = new JavaScriptSerializer().DeserializeObject(node.Data.LayerFormat.ToJson()) as Dictionary<string, object>;
+                layer["name"] = node.Text;
+                layer["contents"] = node.Data.LayerFormat.Contents;
+                layers.Add(layer);
+            }
+            return new JavaScriptSerializer().Serialize(layers);
+        }
+
+        /// <summary>Reads the text that ToString gave.</summary>
+        public static LayerDefinitionCollection Parse(string text)
+        {
+            LayerDefinitionCollection collection = new LayerDefinitionCollection();
+            object[] layers = new JavaScriptSerializer().DeserializeObject(text) as object[];
+            foreach (Dictionary<string, object> layer in layers ?? new object[0])
+            {
+                LayerDefinition definition = new LayerDefinition { Name = layer["name"] as string };
+                definition.LayerFormat.FromJson(layer);
+                collection.Nodes.Add(new TreeNode<LayerDefinition> { Text = definition.Name, Data = definition });
+            }
+            return collection;
+        }
+    }
+
+    public class LayerDefinitionCollectionConverter : TypeConverter
+    {
+        public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType)
+        {
+            return sourceType == typeof(string) || base.CanConvertFrom(context, sourceType);
+        }
+
+        public override object ConvertFrom(ITypeDescriptorContext context, System.Globalization.CultureInfo culture, object value)
+        {
+            string text = value as string;
+            return text != null ? LayerDefinitionCollection.Parse(text) : base.ConvertFrom(context, culture, value);
         }
     }
 

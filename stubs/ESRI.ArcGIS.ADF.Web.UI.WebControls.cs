@@ -129,7 +129,6 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
         public Exception InitializationFailure { get; private set; }
 
         /// <summary>The layers of the resource's map, with their formats, once read.</summary>
-        [Browsable(false)]
         public LayerDefinitionCollection LayerDefinitions { get; set; }
 
         /// <summary>
@@ -293,6 +292,15 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
         protected override void OnInit(EventArgs e)
         {
             base.OnInit(e);
+            resourceItems = StateManager.Restore(resourceItems);
+        }
+
+        /// <summary>
+        /// Keeps the items again where the page forgot them while it ran.
+        /// </summary>
+        protected override void OnPreRender(EventArgs e)
+        {
+            base.OnPreRender(e);
             resourceItems = StateManager.Restore(resourceItems);
         }
 

@@ -103,5 +103,69 @@ namespace Tests
                 Assert.Contains("Parcels", expanded);
             }
         }
+
+        [Fact]
+        public void OrdersRemovesAndSetsThePrimaryService()
+        {
+            using (Visit visit = new Visit(site))
+            {
+                visit.Select("Towns", visit.Add("Towns"));
+                Assert.Equal("0|[]", visit.Click("btnDownCallback"));
+                Assert.Matches("Towns.*World", Regex.Replace(visit.Click("btnUpCallback"), "\\s+", " "));
+                Assert.Equal("0|[]", visit.Click("btnUpCallback"));
+                Assert.Contains("mapImage.src='data:image/png", visit.Click("btnSetPrimaryMapResource", "primarymapresource=Towns"));
+                Assert.Contains("PrimaryMapResource=\"Towns\"", visit.Save("primary"));
+                Assert.Contains("onMapResourceRemoved(\"Towns\")", visit.Click("btnDelete"));
+                string saved = visit.Save("removed");
+                Assert.DoesNotContain("Towns", saved);
+                Assert.Contains("Name=\"World\"", saved);
+            }
+        }
+
+        [Fact]
+        public void ChangesServicePropertiesAndLayerFormats()
+        {
+            using (Visit visit = new Visit(site))
+            {
+                string added = visit.Add("Towns");
+                Assert.Contains("\"id\":\"Visibility\",\"kind\":\"boolean\"", visit.Select("Towns", added));
+                visit.Callback("MapServicesPropertiesPanel", "EventArg=propertyChange&id=Visibility&value=False");
+                visit.Callback("MapServicesPropertiesPanel", "EventArg=propertyChange&id=Transparency&value=40");
+                visit.Callback("MapServicesPropertiesPanel", "EventArg=propertyChange&id=ImageFormat&value=JPG");
+                visit.Callback("MapServicesPropertiesPanel", "EventArg=propertyChange&id=DynamicTiling&value=True");
+                Assert.Contains("RenameMapResource(\"Towns\", \"Parcels map\")", visit.Callback("MapServicesPropertiesPanel", "EventArg=propertyChange&id=Name&value=Parcels+map"));
+                string layers = visit.Callback("SelectedMapServicesTree", "EventArg=expanded&Value=true&nodeID=" + Visit.NodeId(added, "Towns"));
+                Assert.Contains("g_isSubLayerSelected = true", visit.Select("Parcels", layers));
+                Assert.Contains("FinishWizardAfterLayerFormatSave", visit.Click("btnSaveLayerFormatBeforeFinish",
+                    "layerFormatAsJSON=" + Uri.EscapeDataString("{\"title\":\"Parcel\",\"contents\":\"Owner {OWNER} __amp__ area\"}")));
+                string saved = visit.Save("properties");
+                Assert.Contains("Name=\"Parcels map\"", saved);
+                Assert.Contains("DisplaySettings=\"Dpi=96;Visible=False;Transparency=40;ImageFormat=JPG;TransparentBackground=False;EnableDynamicTiling=True\"", saved);
+                Assert.Contains("LayerDefinitions=\"[{&quot;title&quot;:&quot;Parcel&quot;,&quot;contents&quot;:&quot;Owner {OWNER} &amp; area&quot;", saved);
+            }
+        }
+
+        [Fact]
+        public void SetsClearsAndResetsExtentsOnThePreviewMap()
+        {
+            using (Visit visit = new Visit(site))
+            {
+                Assert.Contains("<img id=\"Map2_image\" alt=\"\" src=\"data:image/png;base64,", visit.Page);
+                string set = visit.Click("btnSetMapCustomExtent", "minXString=10&minYString=20&maxXString=60&maxYString=70&extentType=initial");
+                Assert.Contains("OnSetMapExtentSuccess();", set);
+                visit.Click("btnSetMapCustomExtent", "minXString=0&minYString=0&maxXString=100&maxYString=x&extentType=full");
+                Assert.Contains("DisplayPreviewMap();", visit.Click("btnDisplayPreviewMap", "extentType=initial"));
+                string saved = visit.Save("extents");
+                Assert.Contains("Extent=\"10,20,60,70\"", saved);
+                Assert.Contains("Configuration=\"0,0,100,0\"", saved);
+                visit.Click("btnClearMapExtent");
+                visit.Click("btnClearMapFullExtent");
+                Assert.DoesNotContain("Extent=", visit.Save("cleared"));
+                Assert.DoesNotContain("ShowCoOrdinateSystemChangedWarningMessage", visit.Click("btnSetPrimaryMapResource", "primarymapresource=World"));
+                Assert.Contains("mapImage.src='data:image/png", visit.Click("btnResetMapExtent"));
+                visit.Click("btnSetMapCustomExtent", "minXString=10&minYString=20&maxXString=60&maxYString=70&extentType=initial");
+                Assert.Contains("ShowCoOrdinateSystemChangedWarningMessage();", visit.Click("btnSetPrimaryMapResource", "primarymapresource=World"));
+            }
+        }
     }
 }

@@ -14,10 +14,11 @@
             WizardState.Current.ApplicationModel.Website = new ESRI.ArcGIS.Manager.Framework.Site { Name = "probe" };
             return;
         }
-        string target = Server.MapPath("~/App_Data/" + Request["save"]);
+        string target = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "wizard-" + Request["save"] + "-" + Guid.NewGuid().ToString("N"));
         string status;
         ApplicationBuilderFactory.GetApplicationBuilder().CopyWebsiteContentFiles(target, template, out status);
         WizardState.Current.SaveToPhysicalPath(target);
         Response.Write(System.IO.File.ReadAllText(System.IO.Path.Combine(target, "Default.aspx")));
+        System.IO.Directory.Delete(target, true);
     }
 </script>
