@@ -11,17 +11,4 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
         {
         }
     }
-
-    public partial class MapResourceItem
-    {
-        /// <summary>
-        /// Disposes the map resource created from the definition and forgets it.
-        /// </summary>
-        public override void DisposeResource()
-        {
-            if (Resource != null)
-                Resource.Dispose();
-            Resource = null;
-        }
-    }
 }

@@ -4,6 +4,10 @@ using System.Linq;
 using ESRI.ArcGIS.Manager.ApplicationManager.Controls;
 using ESRI.ArcGIS.ADF.Web.DataSources;
 using ESRI.ArcGIS.ADF.Web.UI.WebControls;
+using ESRI.ArcGIS.Manager.Framework.Controls;
+using CallbackButton = ESRI.ArcGIS.ADF.Web.UI.WebControls.CallbackButton;
+using CallbackResult = ESRI.ArcGIS.ADF.Web.UI.WebControls.CallbackResult;
+using CallbackResultCollection = ESRI.ArcGIS.ADF.Web.UI.WebControls.CallbackResultCollection;
 using ESRI.ArcGIS.Manager.ApplicationManager;
 using ESRI.ArcGIS.Manager.Framework;
 using ADFWeb = ESRI.ArcGIS.ADF.Web;
@@ -324,7 +328,7 @@ public partial class Modules_Applications_Wizard_SelectLayersStep : ApplicationB
                         else
                         {
                             string message = string.Format(Resources.ManagerResources.ResourceInitFailed,ex.Message);
-                            message = Utility.MakeStringJavascriptSafe(message);
+                            message = ESRI.ArcGIS.Manager.Framework.Utility.MakeStringJavascriptSafe(message);
                             sender.CallbackResults.Add(CallbackResult.CreateJavaScript(string.Format("showServiceAddFailedMessage('{0}');", message)));
                         }
                     }
@@ -332,14 +336,14 @@ public partial class Modules_Applications_Wizard_SelectLayersStep : ApplicationB
                     {
                         try
                         {
-                            LogManager.LogMessage(ex.Message + "\r\n" + ex.StackTrace, LogType.ERROR);
+                            LogManager.LogMessage(ex.Message + "\r\n" + ex.StackTrace, LogType.Error);
                         }
                         catch
                         {
 
                         }
                         string message = string.Format(Resources.ManagerResources.ResourceInitFailed,ex.Message);
-                        message = Utility.MakeStringJavascriptSafe(message);
+                        message = ESRI.ArcGIS.Manager.Framework.Utility.MakeStringJavascriptSafe(message);
                         sender.CallbackResults.Add(CallbackResult.CreateJavaScript(string.Format("showServiceAddFailedMessage('{0}');", message)));
                     }
                 }
@@ -351,7 +355,7 @@ public partial class Modules_Applications_Wizard_SelectLayersStep : ApplicationB
                     if (mrItem.FailedToInitialize)
                     {
                         string message = string.Format(Resources.ManagerResources.ResourceInitFailed,mrItem.InitializationFailure.Message);
-                        message = Utility.MakeStringJavascriptSafe(message);
+                        message = ESRI.ArcGIS.Manager.Framework.Utility.MakeStringJavascriptSafe(message);
                         sender.CallbackResults.Add(CallbackResult.CreateJavaScript(string.Format("showServiceAddFailedMessage('{0}');", message)));
                         success = false;
                     }
@@ -984,7 +988,7 @@ public partial class Modules_Applications_Wizard_SelectLayersStep : ApplicationB
         }
         catch(Exception ex)
         {
-            string message = Utility.MakeStringJavascriptSafe(ex.Message);
+            string message = ESRI.ArcGIS.Manager.Framework.Utility.MakeStringJavascriptSafe(ex.Message);
             string msg = string.Format(Resources.ManagerResources.RetrieveLayersFailed, message);
             string jsStr = string.Format("alert('{0}');", msg);
 
