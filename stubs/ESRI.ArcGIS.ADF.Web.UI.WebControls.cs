@@ -389,10 +389,30 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
 
     public class Toc : MapBuddyControl
     {
+        public string BuddyControl { get; set; }
+
+        public int ExpandDepth { get; set; }
+
+        public bool ShowLayerCheckBoxes { get; set; }
+
+        public bool ShowResourceCheckBoxes { get; set; }
+
+        public TocType TocType { get; set; }
     }
 
     public class ScaleBar : MapBuddyControl
     {
+        public System.Drawing.Color BarColor { get; set; }
+
+        public int BarHeight { get; set; }
+
+        public string LabelText { get; set; }
+
+        public ScaleBarStyle ScaleBarStyle { get; set; }
+
+        public ScaleBarUnitConversionGroup ScaleBarUnitConversionGroup { get; set; }
+
+        public int SignificantDigits { get; set; }
     }
 
     public class ZoomLevel : MapBuddyControl
@@ -406,11 +426,15 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
     public class Magnifier : MapBuddyControl
     {
         public string MagnifierMapResource { get; set; }
+
+        public string MapResourceManager { get; set; }
     }
 
     public class OverviewMap : MapBuddyControl
     {
         public string OverviewMapResource { get; set; }
+
+        public string MapResourceManager { get; set; }
 
         public bool StaticMode { get; set; }
     }
@@ -420,6 +444,8 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
         public string Text { get; set; }
 
         public string CalloutWindowTitleText { get; set; }
+
+        public string CopyrightText { get; set; }
     }
 
     public class ZoomToScale : MapBuddyControl
@@ -447,6 +473,10 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
             get { return displayCharacter; }
             set { displayCharacter = value; }
         }
+
+        public string DisplayImageUrl { get; set; }
+
+        public int Size { get; set; }
     }
 
     /// <summary>

@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using System.Web.Script.Serialization;
+using System.Web.UI;
 using System.Web.UI.WebControls;
 
 namespace ESRI.ArcGIS.Manager.Framework
@@ -36,6 +39,18 @@ namespace ESRI.ArcGIS.Manager.Framework
             if (pageNumber > lastPage)
                 return lastPage;
             return pageNumber < 0 ? 0 : pageNumber;
+        }
+
+        /// <summary>
+        /// The client IDs of the controls as a JSON object keyed by their server IDs, for the
+        /// client components that look their elements up.
+        /// </summary>
+        public static string GetWebControlsClientIDs_JSON(List<Control> controls)
+        {
+            Dictionary<string, string> ids = new Dictionary<string, string>();
+            foreach (Control control in controls)
+                ids[control.ID] = control.ClientID;
+            return new JavaScriptSerializer().Serialize(ids);
         }
     }
 }

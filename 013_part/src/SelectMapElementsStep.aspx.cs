@@ -12,10 +12,9 @@ using ESRI.ArcGIS.ADF.Web.UI.WebControls;
 using ESRI.ArcGIS.Manager.ApplicationManager;
 using ESRI.ArcGIS.Manager.Framework;
 using ESRI.ArcGIS.Manager.ApplicationManager.Controls;
-using ESRI.ArcGIS.SM.Modules.Applications.UserControls;
 using System.Web.Script.Serialization;
 using System.Web.Services;
-using CompositeControl = ESRI.ArcGIS.ADF.Web.UI.WebControls.CompositeControl;
+using CompositeControl = ESRI.ArcGIS.Manager.Framework.Controls.CompositeControl;
 public partial class Modules_Applications_Wizard_SelectMapElementsStep : ApplicationBuilderWizardStepBase
 {
     #region Member Variables
@@ -30,18 +29,18 @@ public partial class Modules_Applications_Wizard_SelectMapElementsStep : Applica
     ZoomToScaleConfigurator zscfg = null;
     #endregion
     #region Properties
-    protected new DefaultProfile Profile
+    protected new System.Web.Profile.DefaultProfile Profile
     {
         get
         {
-            return Context.Profile as DefaultProfile;
+            return Context.Profile as System.Web.Profile.DefaultProfile;
         }
     }
-    protected new global_asax ApplicationInstance
+    protected new ASP.global_asax ApplicationInstance
     {
         get
         {
-            return this.Context.ApplicationInstance as global_asax;
+            return this.Context.ApplicationInstance as ASP.global_asax;
         }
     }
     #endregion
@@ -215,7 +214,7 @@ public partial class Modules_Applications_Wizard_SelectMapElementsStep : Applica
                         // The message goes inside a single-quoted JavaScript alert, so it is
                         // escaped first to keep quotes in the failure text from breaking the
                         // script.
-                        newMessage = Utility.MakeStringJavascriptSafe(newMessage);
+                        newMessage = ESRI.ArcGIS.Manager.Framework.Utility.MakeStringJavascriptSafe(newMessage);
                         sender.CallbackResults.Add(CallbackResult.CreateJavaScript(string.Format("alert('{0}');", newMessage)));
                     }
                     else
@@ -237,7 +236,7 @@ public partial class Modules_Applications_Wizard_SelectMapElementsStep : Applica
                     Console.WriteLine(ex.Message + "\r\n" + ex.StackTrace);
                     LogManager.LogMessage(ex.Message + "\r\n" + ex.StackTrace, LogType.Error);
                     newMessage = string.Format(Resources.ManagerResources.ResourceInitFailed, ex.Message);
-                    newMessage = Utility.MakeStringJavascriptSafe(newMessage);
+                    newMessage = ESRI.ArcGIS.Manager.Framework.Utility.MakeStringJavascriptSafe(newMessage);
                     sender.CallbackResults.Add(CallbackResult.CreateJavaScript(string.Format("alert('{0}');", newMessage)));
                 }
             }
@@ -327,7 +326,7 @@ public partial class Modules_Applications_Wizard_SelectMapElementsStep : Applica
     private void OverviewMapResourcesLoad(object sender, out List<string> mapResourceNames, out string selectedOvMapResource, out bool usingResourceFromMap, out ESRI.ArcGIS.ADF.Web.ImageFormat resourceImageFormat)
     {
         selectedOvMapResource = string.Empty;
-        resourceImageFormat = ESRI.ArcGIS.ADF.Web.ImageFormat.png24;
+        resourceImageFormat = ESRI.ArcGIS.ADF.Web.ImageFormat.PNG24;
         if (CurrentWebPage.OverviewMap != null && CurrentWebPage.OverviewMap.OverviewMapResource != null)
         {
             selectedOvMapResource = CurrentWebPage.OverviewMap.OverviewMapResource;
@@ -643,7 +642,7 @@ public partial class Modules_Applications_Wizard_SelectMapElementsStep : Applica
         dataSourceDiscovery.DataSourceAdd += new Manager_Framework_DataSourceDiscovery.DataSource_OnAdd(dataSourceDiscovery_DataSourceAdd);
         dataSourceDiscovery.DataSourceRemove += new Manager_Framework_DataSourceDiscovery.DataSource_OnRemove(dataSourceDiscovery_DataSourceRemove);
         dataSourceDiscovery.ServicePicked += new Manager_Framework_DataSourceDiscovery.DataSource_OnServicePicked(dataSourceDiscovery_ServicePicked);
-        this.dataSourceDiscovery.ResourceTypes = new ResourceType[] { ResourceType.Map };
+        this.dataSourceDiscovery.ResourceTypes = new ResourceType[] { ResourceType.MapResource };
     }
 
     /// <summary>
@@ -877,8 +876,7 @@ public partial class Modules_Applications_Wizard_SelectMapElementsStep : Applica
                     currentWebPage.ZoomLevel.Visible = isVisible;
                     ZoomLevel zoomlevel = currentWebPage.ZoomLevel;
                     zoomlevel.Map = string.IsNullOrEmpty(currentWebPage.Map.ID) ? "Map1" : CurrentWebPage.Map.ID;
-                    // This registers "Map" under ScaleBar rather than ZoomLevel.
-                    CurrentWebPage.SetProperties.AddADFWebControlProperty(typeof(ScaleBar), 0, "Map");
+                    CurrentWebPage.SetProperties.AddADFWebControlProperty(typeof(ZoomLevel), 0, "Map");
 
                 }
                 else
@@ -897,8 +895,7 @@ public partial class Modules_Applications_Wizard_SelectMapElementsStep : Applica
                     currentWebPage.MapCopyrightText.Visible = isVisible;
                     MapCopyrightText mapCopyrightText = currentWebPage.MapCopyrightText;
                     mapCopyrightText.Map = string.IsNullOrEmpty(currentWebPage.Map.ID) ? "Map1" : CurrentWebPage.Map.ID;
-                    // This registers "Map" under ScaleBar rather than MapCopyrightText.
-                    CurrentWebPage.SetProperties.AddADFWebControlProperty(typeof(ScaleBar), 0, "Map");
+                    CurrentWebPage.SetProperties.AddADFWebControlProperty(typeof(MapCopyrightText), 0, "Map");
 
                 }
                 else

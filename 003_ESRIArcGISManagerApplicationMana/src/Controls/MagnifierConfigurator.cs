@@ -10,7 +10,9 @@ using ESRI.ArcGIS.ADF.Web;
 using ESRI.ArcGIS.ADF.Web.UI.WebControls;
 using ESRI.ArcGIS.Manager.Framework;
 using System.Text;
-using CompositeControl = ESRI.ArcGIS.ADF.Web.UI.WebControls.CompositeControl;
+using ESRI.ArcGIS.Manager.Framework.Controls;
+using CompositeControl = ESRI.ArcGIS.Manager.Framework.Controls.CompositeControl;
+using CallbackResult = ESRI.ArcGIS.Manager.Framework.Controls.CallbackResult;
 
 namespace ESRI.ArcGIS.Manager.ApplicationManager.Controls
 {
@@ -110,7 +112,7 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager.Controls
     /// </summary>
     public override string GetCallbackResult()
     {
-      NameValueCollection parms = ESRI.ArcGIS.ADF.Web.UI.WebControls.CallbackUtility.ParseStringIntoNameValueCollection(base.CallbackEventArgument);
+      NameValueCollection parms = CallbackUtility.ParseStringIntoNameValueCollection(base.CallbackEventArgument);
       string strEventArg = parms["EventArg"];
 
       switch (strEventArg)
@@ -200,7 +202,7 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager.Controls
 
     private string ControlsToClientID_JSON()
     {
-      return Utility.GetWebControlsClientIDs_JSON(new List<Control>() { magnifierResourcesList } );
+      return ESRI.ArcGIS.Manager.Framework.Utility.GetWebControlsClientIDs_JSON(new List<Control>() { magnifierResourcesList } );
     }
 
     private string MagnifierToJSON(Magnifier magnifier)

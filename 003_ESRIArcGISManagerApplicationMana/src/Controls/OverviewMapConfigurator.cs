@@ -12,7 +12,9 @@ using System.Web.Script.Serialization;
 using ESRI.ArcGIS.ADF.Web;
 using ESRI.ArcGIS.ADF.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
-using CompositeControl = ESRI.ArcGIS.ADF.Web.UI.WebControls.CompositeControl;
+using ESRI.ArcGIS.Manager.Framework.Controls;
+using CompositeControl = ESRI.ArcGIS.Manager.Framework.Controls.CompositeControl;
+using CallbackResult = ESRI.ArcGIS.Manager.Framework.Controls.CallbackResult;
 
 namespace ESRI.ArcGIS.Manager.ApplicationManager.Controls
 {
@@ -255,12 +257,12 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager.Controls
       imageFormats.ID = "imageFormats";
       // The items come from WebImageFormat names, but callbacks parse into ImageFormat, so the two
       // enums must share member names for Enum.Parse to succeed.
-      imageFormats.DataSource = Enum.GetNames(typeof(WebImageFormat));
+      imageFormats.DataSource = Enum.GetNames(typeof(ESRI.ArcGIS.ADF.Web.WebImageFormat));
       imageFormats.DataBind();
       imageFormats.Width = 135;
       // PNG24 is selected before any data loads; the load callback replaces this choice on the
       // client.
-      Utility.SelectDropDownListItemByText(imageFormats, WebImageFormat.PNG24.ToString());
+      ESRI.ArcGIS.Manager.Framework.Utility.SelectDropDownListItemByText(imageFormats, ESRI.ArcGIS.ADF.Web.WebImageFormat.PNG24.ToString());
       innerCell.Controls.Add(imageFormats);
       innerCell = new TableCell();
       innerRow.Cells.Add(innerCell);
@@ -341,7 +343,7 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager.Controls
 
     public override string GetCallbackResult()
     {
-      NameValueCollection parms = ESRI.ArcGIS.ADF.Web.UI.WebControls.CallbackUtility.ParseStringIntoNameValueCollection(base.CallbackEventArgument);
+      NameValueCollection parms = CallbackUtility.ParseStringIntoNameValueCollection(base.CallbackEventArgument);
       string strEventArg = parms["EventArg"];
 
       switch (strEventArg)
@@ -455,7 +457,7 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager.Controls
     {
       // The client reaches these controls by their position and ID in this list, so changing the
       // set means updating the client script as well.
-      return Utility.GetWebControlsClientIDs_JSON(
+      return ESRI.ArcGIS.Manager.Framework.Utility.GetWebControlsClientIDs_JSON(
         new List<Control>() { ovMapResourcesList, rdoUseResourceFromMap, rdoUseSeperateResource, 
                               imgShowServicesBrowser, txtSeperateResourceName, imageFormats,
                               rdoStaticMode, rdoInteractiveMode});
