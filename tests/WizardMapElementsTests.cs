@@ -37,7 +37,7 @@ namespace Tests
             System.Func<string, string, string> callback = (target, argument) =>
             {
                 List<KeyValuePair<string, string>> form = new List<KeyValuePair<string, string>>(fields);
-                form.Add(new KeyValuePair<string, string>("__CALLBACKID", "pageElementsConfigurator$" + target));
+                form.Add(new KeyValuePair<string, string>("__CALLBACKID", target));
                 form.Add(new KeyValuePair<string, string>("__CALLBACKPARAM", argument));
                 return Regex.Unescape(client.PostAsync(Step, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result);
             };
