@@ -486,6 +486,12 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
     {
         /// <summary>The resource items of the page that the task needs.</summary>
         List<GISResourceItemDependency> GetGISResourceItemDependencies();
+
+        /// <summary>The task's place in the task tree.</summary>
+        string NavigationPath { get; set; }
+
+        /// <summary>The task's title.</summary>
+        string Title { get; set; }
     }
 
     /// <summary>
@@ -616,6 +622,48 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
     /// </summary>
     public interface IWebConfigurator
     {
+        /// <summary>The other controls of the page, which the configured control may use.</summary>
+        ControlCollection AdditionalControls { get; set; }
+
+        /// <summary>The control that is configured.</summary>
+        Control ControlToConfigure { get; set; }
+
+        /// <summary>Whether the page has the resources that the control needs, with a message if not.</summary>
+        bool ValidateResources(out string message);
+
+        event WebConfigurationCompleteEventHandler WebConfigurationCompleted;
+
+        event WebConfigurationCanceledEventHandler WebConfigurationCanceled;
+    }
+
+    public delegate void WebConfigurationCompleteEventHandler(object sender, WebConfigurationCompleteEventArgs args);
+
+    public delegate void WebConfigurationCanceledEventHandler(object sender, EventArgs args);
+
+    /// <summary>
+    /// The configured control and the markup tag that the configuration gives it.
+    /// </summary>
+    public class WebConfigurationCompleteEventArgs : EventArgs
+    {
+        public WebConfigurationCompleteEventArgs(Control configuredWebControl, string designTimeTag)
+        {
+            ConfiguredWebControl = configuredWebControl;
+            DesignTimeTag = designTimeTag;
+        }
+
+        public Control ConfiguredWebControl { get; private set; }
+
+        public string DesignTimeTag { get; private set; }
+    }
+
+    /// <summary>
+    /// Thrown when a control needs a service of a kind that the page does not have.
+    /// </summary>
+    public class SupportingServiceRequiredException : Exception
+    {
+        public SupportingServiceRequiredException(string message) : base(message)
+        {
+        }
     }
 
     /// <summary>

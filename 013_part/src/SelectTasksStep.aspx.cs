@@ -14,8 +14,10 @@ using ESRI.ArcGIS.ADF;
 using ESRI.ArcGIS.ADF.Web;
 using ESRI.ArcGIS.ADF.Web.UI.WebControls;
 using ESRI.ArcGIS.ADF.Web.DataSources;
-using CompositeControl = ESRI.ArcGIS.ADF.Web.UI.WebControls.CompositeControl;
-using WebControl = ESRI.ArcGIS.ADF.Web.UI.WebControls.WebControl;
+using CompositeControl = ESRI.ArcGIS.Manager.Framework.Controls.CompositeControl;
+using WebControl = System.Web.UI.WebControls.WebControl;
+using ESRI.ArcGIS.Manager.Framework.Controls;
+using CallbackResult = ESRI.ArcGIS.Manager.Framework.Controls.CallbackResult;
 
 // ArcGIS Server Manager core namespaces
 using ESRI.ArcGIS.Manager.ApplicationManager;
@@ -864,7 +866,7 @@ public partial class Modules_Applications_Wizard_SelectTasksStep : ApplicationBu
     }
 
     // User picked a new service, add it to 'selected services' list
-    protected void AddServiceToSelectedList(ESRI.ArcGIS.ADF.Web.UI.WebControls.CompositeControl sender, ResourceInfo rsInfo, string resourceName, DataSourceInfo dsInfo)
+    protected void AddServiceToSelectedList(CompositeControl sender, ResourceInfo rsInfo, string resourceName, DataSourceInfo dsInfo)
     {
         if (!IsNodeInCurrentNodes(rsInfo))
         {
@@ -1676,7 +1678,7 @@ public partial class Modules_Applications_Wizard_SelectTasksStep : ApplicationBu
         {
             btnSender.CallbackResults.Add(
                 CallbackResult.CreateJavaScript(string.Format("alert('{0}');",
-                                                    Resources.ManagerResources.GeocodeServiceMinMatchScoreOutOfRange + ": " + 
+                                                    Resources.ManagerResources.GeocodeServiceMinCandidateScoreOutOfRange + ": " + 
                                                     Resources.ManagerResources.GeocodeServiceMinCandidateScoreRange)));
         }
         else
