@@ -5,7 +5,8 @@ using System.Text;
 
 /// <summary>
 /// Hidden div panel for the zoom-to-scale tool; it shows a description and a note that no
-/// properties exist, and creates its client-side component at page init.
+/// properties exist, and creates its client-side component at page init. Subclasses serve other
+/// elements the same way, with the description and client component named after the class.
 /// </summary>
 public class ZoomToScaleConfigurator : WebControl
 {
@@ -24,7 +25,7 @@ public class ZoomToScaleConfigurator : WebControl
         cell.Style[HtmlTextWriterStyle.PaddingBottom] = "6px";
         Label label = new Label();
         cell.Controls.Add(label);
-        label.Text = Resources.ManagerResources.ZoomToScaleDescription;
+        label.Text = Resources.ManagerResources.ResourceManager.GetString(GetType().Name.Replace("Configurator", "Description"), Resources.ManagerResources.Culture);
 
         row = new TableRow();
         mytable.Rows.Add(row);
@@ -76,7 +77,7 @@ public class ZoomToScaleConfigurator : WebControl
     {
         StringBuilder sb = new StringBuilder();
 
-        sb.AppendFormat("$create(ESRI.ADF.UI.ZoomToScaleConfigurator,{{}}, null, null, $get('{0}'));", ClientID);
+        sb.AppendFormat("$create(ESRI.ADF.UI.{1},{{}}, null, null, $get('{0}'));", ClientID, GetType().Name);
         return sb.ToString();
     }
 }
