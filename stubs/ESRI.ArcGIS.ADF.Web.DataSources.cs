@@ -106,6 +106,7 @@ namespace ESRI.ArcGIS.ADF.Web.DataSources
     {
         MapResource,
         GeocodeResource,
+        GeoprocessingResource,
         ImageResource,
         Any
     }

@@ -20,7 +20,6 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
     {
         private readonly CallbackResultCollection callbackResults = new CallbackResultCollection();
         private NameValueCollection callbackArguments = new NameValueCollection();
-        private string callbackReference;
 
         /// <summary>
         /// Text of the button.
@@ -53,13 +52,22 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
             get { return HtmlTextWriterTag.Input; }
         }
 
+        /// <summary>
+        /// The click script is in Attributes["onclick"] from the load on, where the page's own
+        /// scripts can take it.
+        /// </summary>
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            string callbackReference = Page.ClientScript.GetCallbackEventReference(this, "argument", "ESRI.ArcGIS.Manager.Framework.Controls.processCallbackResult", "context",
+                "ESRI.ArcGIS.Manager.Framework.Controls.processCallbackError", true);
+            Attributes["onclick"] = "var argument=this.getAttribute('callbackArguments')||'';var context=null;" + callbackReference + ";return false;";
+        }
+
         protected override void OnPreRender(EventArgs e)
         {
             base.OnPreRender(e);
             Page.ClientScript.RegisterClientScriptInclude(typeof(CallbackButton), "Controls", ResolveClientUrl("~/Framework/javascript/ESRI.ArcGIS.Manager.Framework.Controls.js"));
-            // Asked for before rendering, so that the page registers its callback start-up script.
-            callbackReference = Page.ClientScript.GetCallbackEventReference(this, "argument", "ESRI.ArcGIS.Manager.Framework.Controls.processCallbackResult", "context",
-                "ESRI.ArcGIS.Manager.Framework.Controls.processCallbackError", true);
         }
 
         protected override void AddAttributesToRender(HtmlTextWriter writer)
@@ -67,7 +75,6 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
             base.AddAttributesToRender(writer);
             writer.AddAttribute(HtmlTextWriterAttribute.Type, "button");
             writer.AddAttribute(HtmlTextWriterAttribute.Value, Text ?? string.Empty);
-            writer.AddAttribute(HtmlTextWriterAttribute.Onclick, "var argument=this.getAttribute('callbackArguments')||'';var context=null;" + callbackReference + ";return false;");
         }
 
         public void RaiseCallbackEvent(string eventArgument)

@@ -102,12 +102,6 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
             get { return definition; }
             set { definition = value; }
         }
-    }
-
-    [Serializable]
-    public partial class MapResourceItem : GISResourceItem
-    {
-        private DisplaySettings displaySettings = new DisplaySettings();
 
         /// <summary>
         /// The resource that the manager created from the definition.
@@ -115,21 +109,12 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
         [NonSerialized]
         public IGISResource Resource;
 
-        public DisplaySettings DisplaySettings
-        {
-            get { return displaySettings; }
-            set { displaySettings = value; }
-        }
-
         /// <summary>Whether the last InitializeResource failed; InitializationFailure says why.</summary>
         [Browsable(false)]
         public bool FailedToInitialize { get; private set; }
 
         [Browsable(false)]
         public Exception InitializationFailure { get; private set; }
-
-        /// <summary>The layers of the resource's map, with their formats, once read.</summary>
-        public LayerDefinitionCollection LayerDefinitions { get; set; }
 
         /// <summary>
         /// Creates the resource where there is none and initializes it; a failure is recorded
@@ -153,12 +138,27 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
             }
         }
 
-        public override void DisposeResource()
+        public virtual void DisposeResource()
         {
             if (Resource != null)
                 Resource.Dispose();
             Resource = null;
         }
+    }
+
+    [Serializable]
+    public partial class MapResourceItem : GISResourceItem
+    {
+        private DisplaySettings displaySettings = new DisplaySettings();
+
+        public DisplaySettings DisplaySettings
+        {
+            get { return displaySettings; }
+            set { displaySettings = value; }
+        }
+
+        /// <summary>The layers of the resource's map, with their formats, once read.</summary>
+        public LayerDefinitionCollection LayerDefinitions { get; set; }
 
         /// <summary>
         /// A copy with its own definition and settings that shares the resource.
@@ -203,6 +203,25 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
     [Serializable]
     public class GeocodeResourceItem : GISResourceItem
     {
+        private int minCandidateScore = -1;
+        private int minMatchScore = -1;
+
+        /// <summary>The lowest score of the candidates listed; -1 leaves the service's own.</summary>
+        public int MinCandidateScore
+        {
+            get { return minCandidateScore; }
+            set { minCandidateScore = value; }
+        }
+
+        /// <summary>The lowest score of a match; -1 leaves the service's own.</summary>
+        public int MinMatchScore
+        {
+            get { return minMatchScore; }
+            set { minMatchScore = value; }
+        }
+
+        /// <summary>Whether every candidate is listed rather than the best match.</summary>
+        public bool ShowAllCandidates { get; set; }
     }
 
     [Serializable]
@@ -304,6 +323,39 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
             resourceItems = StateManager.Restore(resourceItems);
         }
 
+        /// <summary>
+        /// Creates the item's resource: a data source of the definition's type, over its
+        /// definition and identity, that creates the named resource.
+        /// </summary>
+        public void CreateResource(TItem item)
+        {
+            MapResourceManager.CreateResourceOf(item);
+        }
+
+        /// <summary>
+        /// Creates the resources of the items that have none.
+        /// </summary>
+        public void CreateResources()
+        {
+            foreach (TItem item in ResourceItems)
+            {
+                if (item.Resource == null)
+                    CreateResource(item);
+            }
+        }
+
+        /// <summary>
+        /// Initializes the items' resources.
+        /// </summary>
+        public void Initialize()
+        {
+            foreach (TItem item in ResourceItems)
+            {
+                if (item.Resource != null && !item.Resource.Initialized)
+                    item.Resource.Initialize();
+            }
+        }
+
         protected override void Render(HtmlTextWriter writer)
         {
         }
@@ -317,23 +369,14 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
         /// </summary>
         private const string LocalDataSourceType = "ESRI.ArcGIS.ADF.Web.DataSources.ArcGISServer.GISDataSourceLocal, DataSourcesLocal";
 
-        /// <summary>
-        /// Creates the item's resource: a data source of the definition's type, over its
-        /// definition and identity, that creates the named resource.
-        /// </summary>
-        public void CreateResource(MapResourceItem item)
-        {
-            CreateResourceOf(item);
-        }
-
-        internal static void CreateResourceOf(MapResourceItem item)
+        internal static void CreateResourceOf(GISResourceItem item)
         {
             GISResourceItemDefinition definition = item.Definition;
             string typeName = definition.DataSourceType;
             string source = definition.DataSourceDefinition;
             string resource = definition.ResourceDefinition;
             Uri url;
-            if (typeName == "ArcGIS Server Internet" && resource != null && resource.IndexOf('@') < 0)
+            if (item is MapResourceItem && typeName == "ArcGIS Server Internet" && resource != null && resource.IndexOf('@') < 0)
                 resource = "(default)@" + resource;
             if (typeName == "ArcGIS Server Local" || typeName == "ArcGIS Server Internet")
                 typeName = LocalDataSourceType;
@@ -344,30 +387,6 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
             dataSource.DataSourceDefinition = source;
             dataSource.Identity = definition.Identity;
             item.Resource = dataSource.CreateResource(resource, item.Name);
-        }
-
-        /// <summary>
-        /// Creates the resources of the items that have none.
-        /// </summary>
-        public void CreateResources()
-        {
-            foreach (MapResourceItem item in ResourceItems)
-            {
-                if (item.Resource == null)
-                    CreateResource(item);
-            }
-        }
-
-        /// <summary>
-        /// Initializes the items' resources.
-        /// </summary>
-        public void Initialize()
-        {
-            foreach (MapResourceItem item in ResourceItems)
-            {
-                if (item.Resource != null && !item.Resource.Initialized)
-                    item.Resource.Initialize();
-            }
         }
     }
 
@@ -516,6 +535,8 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
 
     public class TaskResults : MapBuddyControl
     {
+        /// <summary>How many times a result that is a point is zoomed in to.</summary>
+        public double ZoomToPointFactor { get; set; }
     }
 
     /// <summary>

@@ -16,5 +16,13 @@ namespace ESRI.ArcGIS.ADF.Web.UI
         {
             return text == null ? null : SecurityElement.Escape(text);
         }
+
+        /// <summary>
+        /// Turns the escapes that Encode writes back into their characters.
+        /// </summary>
+        public string Decode(string text)
+        {
+            return text == null ? null : text.Replace("&lt;", "<").Replace("&gt;", ">").Replace("&quot;", "\"").Replace("&apos;", "'").Replace("&amp;", "&");
+        }
     }
 }

@@ -143,6 +143,22 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager
 		}
 
 		/// <summary>
+		/// The page's map, resource managers and task results in one collection, for the
+		/// configurators of its tasks.
+		/// </summary>
+		public System.Web.UI.ControlCollection GetADFControlsCollection()
+		{
+			System.Web.UI.ControlCollection controls = new System.Web.UI.ControlCollection(new System.Web.UI.Control());
+			foreach (System.Web.UI.Control control in new System.Web.UI.Control[] { Map, GeocodeResourceManager, GeoprocessingResourceManager, TaskResults })
+				if (control != null)
+					controls.Add(control);
+			foreach (MapResourceManager manager in MapResourceManagers)
+				if (manager != null)
+					controls.Add(manager);
+			return controls;
+		}
+
+		/// <summary>
 		/// True when a task of the page uses the user control at the given site-relative path.
 		/// </summary>
 		public bool IsTaskControlInUse(string taskControlSiteRelativePath)

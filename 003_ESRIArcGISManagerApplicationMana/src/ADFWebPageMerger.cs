@@ -135,8 +135,12 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager
 				{
 					if (String.IsNullOrEmpty(task.Tag))
 						continue;
+					// The task's prefix takes the namespace that the page declares for it.
+					TagPrefixCollection prefixes = new TagPrefixCollection();
+					if (!String.IsNullOrEmpty(task.TagPrefix) && !String.IsNullOrEmpty(root.GetNamespaceOfPrefix(task.TagPrefix)))
+						prefixes.AddTagPrefix(new TagPrefix(task.TagPrefix, root.GetNamespaceOfPrefix(task.TagPrefix), null));
 					XmlDocument tag = new XmlDocument();
-					tag.LoadXml(AspxXmlHelper.GetValidXmlStringForWebFormText(task.Tag, null, "TaskInfo", null, false));
+					tag.LoadXml(AspxXmlHelper.GetValidXmlStringForWebFormText(task.Tag, prefixes, "TaskInfo", null, false));
 					foreach (XmlNode child in tag.DocumentElement.ChildNodes)
 						if (child is XmlElement)
 							element.AppendChild(ImportElement(root.OwnerDocument, (XmlElement)child, string.Empty));

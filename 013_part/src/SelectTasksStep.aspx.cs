@@ -15,9 +15,11 @@ using ESRI.ArcGIS.ADF.Web;
 using ESRI.ArcGIS.ADF.Web.UI.WebControls;
 using ESRI.ArcGIS.ADF.Web.DataSources;
 using CompositeControl = ESRI.ArcGIS.Manager.Framework.Controls.CompositeControl;
-using WebControl = System.Web.UI.WebControls.WebControl;
+using WebControl = ESRI.ArcGIS.ADF.Web.UI.WebControls.CallbackButton;
 using ESRI.ArcGIS.Manager.Framework.Controls;
-using CallbackResult = ESRI.ArcGIS.Manager.Framework.Controls.CallbackResult;
+using CallbackButton = ESRI.ArcGIS.ADF.Web.UI.WebControls.CallbackButton;
+using CallbackResult = ESRI.ArcGIS.ADF.Web.UI.WebControls.CallbackResult;
+using XmlHelper = ESRI.ArcGIS.ADF.Web.UI.XmlHelper;
 
 // ArcGIS Server Manager core namespaces
 using ESRI.ArcGIS.Manager.ApplicationManager;
@@ -880,7 +882,7 @@ public partial class Modules_Applications_Wizard_SelectTasksStep : ApplicationBu
             string imageUrl = String.Empty;
 
             TreeViewPlusNode newNode = null;
-            if (rsInfo.Type == ResourceType.Geocode)
+            if (rsInfo.Type == ResourceType.GeocodeResource)
             {
                 GeocodeResourceItem newRi = resourceItem as GeocodeResourceItem;
                 
@@ -1248,7 +1250,7 @@ public partial class Modules_Applications_Wizard_SelectTasksStep : ApplicationBu
         dataSourceDiscovery.ServicePicked += new Manager_Framework_DataSourceDiscovery.DataSource_OnServicePicked(dataSourceDiscovery_ServicePicked);
         dataSourceDiscovery.ServicePickCancelled += new Manager_Framework_DataSourceDiscovery.DataSource_OnServicePickCancelled(dataSourceDiscovery_ServicePickCancelled);
         // Restricts discovery to the two resource types this step can add.
-        dataSourceDiscovery.ResourceTypes = new ResourceType[] { ResourceType.Geocode, ResourceType.Geoprocessing };
+        dataSourceDiscovery.ResourceTypes = new ResourceType[] { ResourceType.GeocodeResource, ResourceType.GeoprocessingResource };
     }
 
     private ControlCollection GetADFControlsCollectionFromModel()

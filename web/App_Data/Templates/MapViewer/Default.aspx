@@ -20,6 +20,12 @@
                 <esri:MapResourceItem Name="World" Definition="&lt;Definition DataSourceDefinition=&quot;localhost&quot; DataSourceType=&quot;ArcGIS Server Internet&quot; Identity=&quot;&quot; ResourceDefinition=&quot;World&quot; DataSourceShared=&quot;True&quot; /&gt;" />
             </ResourceItems>
         </esri:MapResourceManager>
+        <esri:GeocodeResourceManager ID="GeocodeResourceManager1" runat="server">
+            <ResourceItems>
+                <esri:GeocodeResourceItem Name="Addresses" Definition="&lt;Definition DataSourceDefinition=&quot;localhost&quot; DataSourceType=&quot;ArcGIS Server Internet&quot; Identity=&quot;&quot; ResourceDefinition=&quot;Addresses&quot; DataSourceShared=&quot;True&quot; /&gt;" />
+            </ResourceItems>
+        </esri:GeocodeResourceManager>
+        <esri:GeoprocessingResourceManager ID="GeoprocessingResourceManager1" runat="server" />
         <esri:Toolbar ID="Toolbar1" runat="server" Width="300px" Height="32px">
             <ToolbarItems>
                 <esri:Tool Name="MapZoomIn" Text="Zoom In" ToolTip="Zoom In" ClientAction="DragRectangle" DefaultImage="~/images/zoom-in.png" ServerActionAssembly="ESRI.ArcGIS.ADF.Web.UI.WebControls" ServerActionClass="ESRI.ArcGIS.ADF.Web.UI.WebControls.Tools.MapZoomIn" />
@@ -31,6 +37,8 @@
         </esri:Toolbar>
         <esri:Toc ID="Toc1" runat="server" Map="Map1" Width="200px" Height="400px" />
         <esri:Map ID="Map1" runat="server" MapResourceManager="MapResourceManager1" Width="600px" Height="400px" />
+        <esri:TaskManager ID="TaskManager1" runat="server" />
+        <esri:TaskResults ID="TaskResults1" runat="server" Map="Map1" ZoomToPointFactor="4" />
         <%-- The map page of a web application made by the Manager. --%>
     </form>
 </body>
