@@ -1,6 +1,6 @@
 // Stand-in for the vendor's task library (ESRI.ArcGIS.ADF.Tasks): the attribute search task that
 // the Manager's task catalog (web/App_Data/tasks.xml) lists, and the configurator that the
-// wizard's tasks step shows for it. The task here only carries its settings; the search itself
+// wizard's tasks step shows for it; and the task that hosts a user control task. The task here only carries its settings; the search itself
 // runs in the applications the Manager makes, which are not hosted here.
 using System;
 using System.Collections.Generic;
@@ -30,6 +30,31 @@ namespace ESRI.ArcGIS.ADF.Tasks
             if (!string.IsNullOrEmpty(SearchResource))
                 dependencies.Add(new GISResourceItemDependency(typeof(MapResourceManager), SearchResource));
             return dependencies;
+        }
+    }
+
+    /// <summary>
+    /// A task made of a user control, which the task loads from TaskControl.
+    /// </summary>
+    public class UserControlTask : System.Web.UI.WebControls.WebControl, ITask
+    {
+        public string NavigationPath { get; set; }
+
+        public string Title { get; set; }
+
+        /// <summary>The virtual path of the task's user control.</summary>
+        public string TaskControl { get; set; }
+
+        protected override void CreateChildControls()
+        {
+            if (!string.IsNullOrEmpty(TaskControl))
+                Controls.Add(Page.LoadControl(TaskControl));
+        }
+
+        /// <summary>A user control task names no resource items of its own.</summary>
+        public List<GISResourceItemDependency> GetGISResourceItemDependencies()
+        {
+            return new List<GISResourceItemDependency>();
         }
     }
 

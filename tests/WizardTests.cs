@@ -129,6 +129,33 @@ namespace Tests
         }
 
         [Fact]
+        public void CreatesAnApplicationWithAUserControlTask()
+        {
+            using (HttpClient client = SignedIn())
+            {
+                string shell = client.GetStringAsync(Wizard).Result;
+                Match ok = Regex.Match(Validate(client, "localhost", "8080", "Wz2"), "success::(.*?)::(.*?)\\\\u0027");
+                string physical = ok.Groups[1].Value.Replace("\\\\", "\\"), template = ok.Groups[2].Value.Replace("\\\\", "\\");
+                string tasks = Steps + "SelectTasksStep.aspx";
+                string html = client.GetStringAsync(tasks).Result;
+                Callback(client, tasks, html, "AvailableTasks", "EventArg=nodeClicked&nodeID=" + Regex.Match(html, "id=\"(tvn\\d+)_textCell\"[^>]*>\\s*Find Place\\s*<").Groups[1].Value);
+                Callback(client, tasks, html, "btnAddTask", "");
+                List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
+                foreach (Match m in Regex.Matches(html, "<input type=\"hidden\" name=\"([^\"]+)\" id=\"[^\"]*\" value=\"([^\"]*)\""))
+                    fields.Add(new KeyValuePair<string, string>(m.Groups[1].Value, WebUtility.HtmlDecode(m.Groups[2].Value)));
+                fields.Add(new KeyValuePair<string, string>("btnConfigure", "Configure"));
+                html = client.PostAsync(tasks, new FormUrlEncodedContent(fields)).Result.Content.ReadAsStringAsync().Result;
+                Assert.Contains("Where is", Callback(client, tasks, html, "taskConfigurator$ok", "title=Where+is"));
+
+                string json = "{\"Name\":\"Wz2\",\"HttpScheme\":\"http://\",\"Host\":\"localhost\",\"Port\":8080,\"Path\":\"Wz2\",\"PhysicalPath\":" + Json(physical) + ",\"Description\":\"\",\"InternetHost\":\"localhost\"}";
+                Assert.Contains("OnSuccessfulPublish", Finish(client, shell, json, template));
+            }
+            Assert.Contains("<esriTasks:UserControlTask runat=\"server\" TaskControl=\"~/UserControlTasks/FindPlace/FindPlace.ascx\" Title=\"Where is\"",
+                File.ReadAllText(Path.Combine(site.AppsRoot, "Wz2", "Default.aspx")));
+            Assert.True(File.Exists(Path.Combine(site.AppsRoot, "Wz2", "UserControlTasks", "FindPlace", "FindPlace.ascx")));
+        }
+
+        [Fact]
         public void EditsAnApplicationAndUploadsAnImage()
         {
             using (HttpClient client = SignedIn())

@@ -63,7 +63,12 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager
 		public override bool Execute(string websitePath, out string message)
 		{
 			message = string.Empty;
-			string target = Path.Combine(websitePath, _siteRelativeDirectory.TrimStart('~', '/', '\\'));
+			// A task's control file stands for the folder it is in.
+			string relative = _siteRelativeDirectory.TrimStart('~', '/', '\\');
+			if (Path.HasExtension(relative))
+				relative = Path.GetDirectoryName(relative);
+			string source = File.Exists(_sourceDirectory) ? Path.GetDirectoryName(_sourceDirectory) : _sourceDirectory;
+			string target = Path.Combine(websitePath, relative);
 			try
 			{
 				if (_delete)
@@ -74,7 +79,7 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager
 				else
 				{
 					Directory.CreateDirectory(target);
-					IOHelper.CopyDirectoryContents(_sourceDirectory, target + Path.DirectorySeparatorChar, true, true);
+					IOHelper.CopyDirectoryContents(source, target + Path.DirectorySeparatorChar, true, true);
 				}
 				return true;
 			}
