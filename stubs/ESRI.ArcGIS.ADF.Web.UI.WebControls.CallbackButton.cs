@@ -14,7 +14,8 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
 {
     /// <summary>
     /// A button that raises Click in a client callback. Script sets the element's
-    /// "callbackArguments" attribute ("name=value&amp;...") before clicking it.
+    /// "callbackArguments" attribute ("name=value&amp;...") before clicking it; the form's
+    /// client-only inputs go with them by id.
     /// </summary>
     public class CallbackButton : WebControl, ICallbackEventHandler
     {
@@ -61,7 +62,12 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
             base.OnLoad(e);
             string callbackReference = Page.ClientScript.GetCallbackEventReference(this, "argument", "ESRI.ArcGIS.Manager.Framework.Controls.processCallbackResult", "context",
                 "ESRI.ArcGIS.Manager.Framework.Controls.processCallbackError", true);
-            Attributes["onclick"] = "var argument=this.getAttribute('callbackArguments')||'';var context=null;" + callbackReference + ";return false;";
+            // The arguments are the button's own, then the values of the form's inputs that have
+            // an id and no name (client-only fields that the form's post data leaves out).
+            Attributes["onclick"] = "var button=document.getElementById('" + ClientID + "');var argument=button.getAttribute('callbackArguments')||'';"
+                + "var inputs=button.form?button.form.elements:[];for(var i=0;i<inputs.length;i++){var input=inputs[i];"
+                + "if(input.id&&!input.name&&input.type!='button'&&('&'+argument).indexOf('&'+input.id+'=')<0)argument+=(argument?'&':'')+input.id+'='+encodeURIComponent(input.value);}"
+                + "var context=null;" + callbackReference + ";return false;";
         }
 
         protected override void OnPreRender(EventArgs e)
