@@ -216,6 +216,30 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
     [Serializable]
     public class ResourceItemCollection<TItem> : List<TItem>
     {
+        /// <summary>Whether a manager on a page holds the items, whose maps are drawn together.</summary>
+        internal bool OnPage;
+
+        /// <summary>
+        /// Appends the item; on a page, a map resource in another spatial reference than the
+        /// resources already here is refused after it was appended. Insert does not check.
+        /// </summary>
+        public new void Add(TItem item)
+        {
+            int? wkid = WkidOf(item);
+            bool conflict = OnPage && wkid != null && Exists(delegate(TItem other) { int? w = WkidOf(other); return w != null && w != wkid; });
+            base.Add(item);
+            if (conflict)
+                throw new SpatialReferenceNotSupportedException(((GISResourceItem)(object)item).Name);
+        }
+
+        /// <summary>The spatial reference of the item's initialized map resource, read from the server; else null.</summary>
+        private static int? WkidOf(TItem item)
+        {
+            MapResourceItem mapItem = item as MapResourceItem;
+            ESRI.ArcGIS.ADF.Web.DataSources.ArcGISServer.MapResourceBase map = mapItem == null ? null : mapItem.Resource as ESRI.ArcGIS.ADF.Web.DataSources.ArcGISServer.MapResourceBase;
+            return map == null || !map.Initialized ? (int?)null : map.MapServerInfo.SpatialReference.WKID;
+        }
+
         public void Move(int from, int to)
         {
             TItem item = this[from];
@@ -293,6 +317,7 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
         {
             base.OnInit(e);
             resourceItems = StateManager.Restore(resourceItems);
+            resourceItems.OnPage = true;
         }
 
         /// <summary>

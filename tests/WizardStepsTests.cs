@@ -105,6 +105,18 @@ namespace Tests
         }
 
         [Fact]
+        public void RefusesAServiceOfAnotherSpatialReferenceOnceThePrimaryIsSet()
+        {
+            using (Visit visit = new Visit(site))
+            {
+                visit.Click("btnSetPrimaryMapResource", "primarymapresource=World");
+                string added = visit.Add("Towns");
+                Assert.Contains("showServiceAddFailedMessage(", added);
+                Assert.DoesNotContain("onMapResourceAdded", added);
+            }
+        }
+
+        [Fact]
         public void OrdersRemovesAndSetsThePrimaryService()
         {
             using (Visit visit = new Visit(site))
