@@ -161,7 +161,8 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
         public LayerDefinitionCollection LayerDefinitions { get; set; }
 
         /// <summary>
-        /// A copy with its own definition and settings that shares the resource.
+        /// A copy with its own definition and settings, without the resource (resources belong
+        /// to the manager that created them).
         /// </summary>
         public object Clone()
         {
@@ -170,7 +171,6 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
             copy.Definition = GISResourceItemDefinition.Parse(Definition.ToString());
             copy.DisplaySettings = new DisplaySettings(DisplaySettings.ToString());
             copy.DisplaySettings.ImageDescriptor.TransparentColor = DisplaySettings.ImageDescriptor.TransparentColor;
-            copy.Resource = Resource;
             copy.LayerDefinitions = LayerDefinitions;
             return copy;
         }
@@ -302,11 +302,18 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
             return value;
         }
 
-        /// <summary>Forgets the stored value.</summary>
+        /// <summary>Forgets the stored value, and the resources of the items it holds.</summary>
         public void RemoveAllSessionState(bool includeChildren)
         {
             if (Session != null && control.Page != null)
+            {
+                System.Collections.IEnumerable items = Session[Key] as System.Collections.IEnumerable;
+                if (items != null)
+                    foreach (object item in items)
+                        if (item is GISResourceItem)
+                            ((GISResourceItem)item).Resource = null;
                 Session.Remove(Key);
+            }
         }
     }
 

@@ -73,6 +73,12 @@ namespace Tests
                 return Callback(Browser, "EventArg=pick");
             }
 
+            /// <summary>Opens the step again, as the wizard does when the user comes back to it.</summary>
+            public string Reopen()
+            {
+                return client.GetStringAsync(Step).Result;
+            }
+
             public string Save(string name)
             {
                 return client.GetStringAsync("Probe/Wizard.aspx?save=" + name).Result;
@@ -101,6 +107,7 @@ namespace Tests
                 Assert.Contains("onMapResourceAdded(\"Towns\")", added);
                 string expanded = visit.Callback("SelectedMapServicesTree", "EventArg=expanded&Value=true&nodeID=" + Visit.NodeId(added, "Towns"));
                 Assert.Contains("Parcels", expanded);
+                Assert.DoesNotContain("Towns (", visit.Reopen());
             }
         }
 
