@@ -40,6 +40,8 @@ namespace Tests
             List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
             foreach (Match m in Regex.Matches(html, "<input type=\"hidden\" name=\"([^\"]+)\" id=\"[^\"]*\" value=\"([^\"]*)\""))
                 fields.Add(new KeyValuePair<string, string>(m.Groups[1].Value, WebUtility.HtmlDecode(m.Groups[2].Value)));
+            foreach (Match m in Regex.Matches(html, "<input id=\"[^\"]*\" type=\"radio\" name=\"([^\"]+)\" value=\"([^\"]*)\" checked"))
+                fields.Add(new KeyValuePair<string, string>(m.Groups[1].Value, m.Groups[2].Value));
             fields.Add(new KeyValuePair<string, string>("__CALLBACKID", button));
             fields.Add(new KeyValuePair<string, string>("__CALLBACKPARAM", arguments));
             return client.PostAsync(page, new FormUrlEncodedContent(fields)).Result.Content.ReadAsStringAsync().Result;
@@ -129,15 +131,24 @@ namespace Tests
         }
 
         [Fact]
-        public void CreatesAnApplicationWithAUserControlTask()
+        public void CreatesAnApplicationWithAServiceAndAUserControlTask()
         {
             using (HttpClient client = SignedIn())
             {
                 string shell = client.GetStringAsync(Wizard).Result;
                 Match ok = Regex.Match(Validate(client, "localhost", "8080", "Wz2"), "success::(.*?)::(.*?)\\\\u0027");
                 string physical = ok.Groups[1].Value.Replace("\\\\", "\\"), template = ok.Groups[2].Value.Replace("\\\\", "\\");
+                string layers = Steps + "SelectLayersStep.aspx", browser = "dataSourceDiscovery$ServicesBrowser";
+                string html = client.GetStringAsync(layers).Result;
+                Func<string, string, string> pick = (target, arguments) => Regex.Unescape(Callback(client, layers, html, target, arguments));
+                Func<string, string, string> node = (text, answer) => Regex.Match(answer, "id=\"(tvn\\d+)_textCell\"[^>]*>\\s*" + text + "\\s*<").Groups[1].Value;
+                string connections = pick(browser + "$localDefiner", "EventArg=ok&definition=localhost") + html;
+                string tree = pick(browser + "$tree", "EventArg=expanded&Value=true&nodeID=" + node("localhost - ArcGIS Server Local", connections));
+                pick(browser + "$tree", "EventArg=nodeClicked&nodeID=" + node("Towns", tree));
+                Assert.Contains("onMapResourceAdded", pick(browser, "EventArg=pick"));
+
                 string tasks = Steps + "SelectTasksStep.aspx";
-                string html = client.GetStringAsync(tasks).Result;
+                html = client.GetStringAsync(tasks).Result;
                 Callback(client, tasks, html, "AvailableTasks", "EventArg=nodeClicked&nodeID=" + Regex.Match(html, "id=\"(tvn\\d+)_textCell\"[^>]*>\\s*Find Place\\s*<").Groups[1].Value);
                 Callback(client, tasks, html, "btnAddTask", "");
                 List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
@@ -153,6 +164,8 @@ namespace Tests
             Assert.Contains("<esriTasks:UserControlTask runat=\"server\" TaskControl=\"~/UserControlTasks/FindPlace/FindPlace.ascx\" Title=\"Where is\"",
                 File.ReadAllText(Path.Combine(site.AppsRoot, "Wz2", "Default.aspx")));
             Assert.True(File.Exists(Path.Combine(site.AppsRoot, "Wz2", "UserControlTasks", "FindPlace", "FindPlace.ascx")));
+            string page = File.ReadAllText(Path.Combine(site.AppsRoot, "Wz2", "Default.aspx"));
+            Assert.InRange(page.IndexOf("Name=\"World\""), 0, page.IndexOf("Name=\"Towns\""));
         }
 
         [Fact]
