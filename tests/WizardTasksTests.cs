@@ -99,7 +99,13 @@ namespace Tests
             string saved = Save("tasks");
             Assert.Contains("<esriTasks:SearchAttributesTask runat=\"server\" Title=\"Find parcels\" NavigationPath=\"Finders\" SearchResource=\"World\" /></esri:TaskManager>", saved);
 
-            Assert.Contains("g_tasksNodeCnt = 1", Post("btnDeleteTask", ""));
+            tree = Post("btnReArrangeSelectedTasks", "reArrangeSelectedTaskType=moveLeft");
+            Assert.Contains("EnableDisableReArrangeSelectedTaskButtons(true,false,false,false,false)", tree);
+            Assert.Contains("NavigationPath=\"\"", Save("outside"));
+            Select("SelectedTasks", tree, "Finders");
+            Assert.Contains("folderNodeRemoved(", Post("btnReArrangeSelectedTasks", "reArrangeSelectedTaskType=deleteFolder"));
+            Select("SelectedTasks", tree, "Find parcels");
+            Assert.Contains("g_tasksNodeCnt = 0", Post("btnDeleteTask", ""));
             Assert.DoesNotContain("SearchAttributesTask", Save("removed"));
         }
 

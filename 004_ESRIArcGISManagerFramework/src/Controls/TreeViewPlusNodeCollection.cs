@@ -32,6 +32,16 @@ namespace ESRI.ArcGIS.Manager.Framework.Controls
         }
 
         /// <summary>
+        /// Inserts the node at the index under this collection's parent.
+        /// </summary>
+        public new void Insert(int index, TreeViewPlusNode node)
+        {
+            base.Insert(index, node);
+            node.setParent(parent);
+            node.setTreeViewPlus(treeViewPlus ?? (parent is TreeViewPlusNode ? ((TreeViewPlusNode)parent).TreeViewPlus : null));
+        }
+
+        /// <summary>
         /// Removes the node unless a NodeRemoving handler cancels; returns whether it was removed.
         /// </summary>
         public new bool Remove(TreeViewPlusNode node)
