@@ -1,7 +1,8 @@
 // Stand-in for the vendor's task library (ESRI.ArcGIS.ADF.Tasks): the attribute search task that
-// the Manager's task catalog (web/App_Data/tasks.xml) lists, and the configurator that the
-// wizard's tasks step shows for it; and the task that hosts a user control task. The task here only carries its settings; the search itself
-// runs in the applications the Manager makes, which are not hosted here.
+// the Manager's task catalog (web/App_Data/tasks.xml) lists, the configurator that the wizard's
+// tasks step shows for it, and the task that hosts a user control task. The tasks here only carry
+// their settings; the search itself runs in the applications the Manager makes, which are not
+// hosted here.
 using System;
 using System.Collections.Generic;
 using System.Security;

@@ -138,7 +138,7 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
             }
         }
 
-        public virtual void DisposeResource()
+        public void DisposeResource()
         {
             if (Resource != null)
                 Resource.Dispose();

@@ -21,12 +21,7 @@ namespace ESRI.ArcGIS.Manager.Framework.Controls
         public new void Add(TreeViewPlusNode node)
         {
             base.Add(node);
-            node.setParent(parent);
-            // A node's collection made before the node joined the tree has no tree of its own.
-            TreeViewPlus tree = treeViewPlus;
-            if (tree == null && parent is TreeViewPlusNode)
-                tree = ((TreeViewPlusNode)parent).TreeViewPlus;
-            node.setTreeViewPlus(tree);
+            TreeViewPlus tree = Adopt(node);
             if (tree != null)
                 tree.OnNodeAdded(new TreeViewPlusNodeEventArgs(node));
         }
@@ -37,8 +32,21 @@ namespace ESRI.ArcGIS.Manager.Framework.Controls
         public new void Insert(int index, TreeViewPlusNode node)
         {
             base.Insert(index, node);
+            Adopt(node);
+        }
+
+        /// <summary>
+        /// Gives the node this collection's parent and tree; returns the tree.
+        /// </summary>
+        private TreeViewPlus Adopt(TreeViewPlusNode node)
+        {
             node.setParent(parent);
-            node.setTreeViewPlus(treeViewPlus ?? (parent is TreeViewPlusNode ? ((TreeViewPlusNode)parent).TreeViewPlus : null));
+            // A node's collection made before the node joined the tree has no tree of its own.
+            TreeViewPlus tree = treeViewPlus;
+            if (tree == null && parent is TreeViewPlusNode)
+                tree = ((TreeViewPlusNode)parent).TreeViewPlus;
+            node.setTreeViewPlus(tree);
+            return tree;
         }
 
         /// <summary>
