@@ -79,9 +79,7 @@ namespace Tests
             {
                 SiteHost.SignIn(client, "admin", "admin-pass");
                 string page = client.GetStringAsync(ListPage).Result;
-                List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
-                foreach (Match m in Regex.Matches(page, "<input type=\"hidden\" name=\"([^\"]+)\" id=\"[^\"]*\" value=\"([^\"]*)\""))
-                    fields.Add(new KeyValuePair<string, string>(m.Groups[1].Value, WebUtility.HtmlDecode(m.Groups[2].Value)));
+                List<KeyValuePair<string, string>> fields = SiteHost.FormFields(page);
                 fields.Add(new KeyValuePair<string, string>("__CALLBACKID", button));
                 fields.Add(new KeyValuePair<string, string>("__CALLBACKPARAM", arguments));
                 return client.PostAsync(ListPage, new FormUrlEncodedContent(fields)).Result.Content.ReadAsStringAsync().Result;

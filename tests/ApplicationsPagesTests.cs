@@ -22,20 +22,12 @@ namespace Tests
             this.site = site;
         }
 
-        private static List<KeyValuePair<string, string>> HiddenFields(string page)
-        {
-            List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
-            foreach (Match m in Regex.Matches(page, "<input type=\"hidden\" name=\"([^\"]+)\" id=\"[^\"]*\" value=\"([^\"]*)\""))
-                fields.Add(new KeyValuePair<string, string>(m.Groups[1].Value, WebUtility.HtmlDecode(m.Groups[2].Value)));
-            return fields;
-        }
-
         /// <summary>
         /// Posts the client callback of the button with the arguments, as the page's script does.
         /// </summary>
         private static string Callback(HttpClient client, string button, string arguments)
         {
-            List<KeyValuePair<string, string>> fields = HiddenFields(client.GetStringAsync(ListPage).Result);
+            List<KeyValuePair<string, string>> fields = SiteHost.FormFields(client.GetStringAsync(ListPage).Result);
             fields.Add(new KeyValuePair<string, string>("__CALLBACKID", button));
             fields.Add(new KeyValuePair<string, string>("__CALLBACKPARAM", arguments));
             return client.PostAsync(ListPage, new FormUrlEncodedContent(fields)).Result.Content.ReadAsStringAsync().Result;
@@ -73,7 +65,7 @@ namespace Tests
                 {
                     SiteHost.SignIn(client, "GISLAB\\admin", "admin-pass");
                     const string settingsPage = "Modules/Applications/Settings.aspx";
-                    List<KeyValuePair<string, string>> fields = HiddenFields(client.GetStringAsync(settingsPage).Result);
+                    List<KeyValuePair<string, string>> fields = SiteHost.FormFields(client.GetStringAsync(settingsPage).Result);
                     fields.Add(new KeyValuePair<string, string>("txtHostName", "gishost"));
                     fields.Add(new KeyValuePair<string, string>("txtPortNum", "eighty"));
                     fields.Add(new KeyValuePair<string, string>("httpScheme", "https://"));

@@ -38,8 +38,7 @@ namespace Tests
             {
                 client = site.CreateClient();
                 Page = client.GetStringAsync("Probe/Browser.aspx").Result;
-                foreach (Match m in Regex.Matches(Page, "<input type=\"hidden\" name=\"([^\"]+)\" id=\"[^\"]*\" value=\"([^\"]*)\""))
-                    fields.Add(new KeyValuePair<string, string>(m.Groups[1].Value, WebUtility.HtmlDecode(m.Groups[2].Value)));
+                fields.AddRange(SiteHost.FormFields(Page));
             }
 
             public string Page { get; private set; }

@@ -71,14 +71,25 @@ namespace Tests
         }
 
         /// <summary>
+        /// The fields a browser posts with the page's form: its hidden inputs and checked radio
+        /// buttons.
+        /// </summary>
+        public static List<KeyValuePair<string, string>> FormFields(string html)
+        {
+            List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
+            foreach (Match m in Regex.Matches(html, "<input type=\"hidden\" name=\"([^\"]+)\" id=\"[^\"]*\" value=\"([^\"]*)\""))
+                fields.Add(new KeyValuePair<string, string>(m.Groups[1].Value, WebUtility.HtmlDecode(m.Groups[2].Value)));
+            foreach (Match m in Regex.Matches(html, "<input id=\"[^\"]*\" type=\"radio\" name=\"([^\"]+)\" value=\"([^\"]*)\" checked"))
+                fields.Add(new KeyValuePair<string, string>(m.Groups[1].Value, m.Groups[2].Value));
+            return fields;
+        }
+
+        /// <summary>
         /// Posts the sign-in form of Login.aspx with the user and password, as a browser does.
         /// </summary>
         public static HttpResponseMessage SignIn(HttpClient client, string user, string password)
         {
-            string page = client.GetStringAsync("Login.aspx").Result;
-            List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
-            foreach (Match m in Regex.Matches(page, "<input type=\"hidden\" name=\"([^\"]+)\" id=\"[^\"]*\" value=\"([^\"]*)\""))
-                fields.Add(new KeyValuePair<string, string>(m.Groups[1].Value, WebUtility.HtmlDecode(m.Groups[2].Value)));
+            List<KeyValuePair<string, string>> fields = FormFields(client.GetStringAsync("Login.aspx").Result);
             fields.Add(new KeyValuePair<string, string>("Login1$UserName", user));
             fields.Add(new KeyValuePair<string, string>("Login1$Password", password));
             fields.Add(new KeyValuePair<string, string>("Login1$txtAGS", ""));

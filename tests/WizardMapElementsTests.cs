@@ -31,9 +31,7 @@ namespace Tests
             client.GetStringAsync("Probe/Wizard.aspx").Wait();
             string page = client.GetStringAsync(Step).Result;
             Assert.Contains("$create(ESRI.ADF.UI.ScaleBarConfigurator", page);
-            List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
-            foreach (Match m in Regex.Matches(page, "<input type=\"hidden\" name=\"([^\"]+)\" id=\"[^\"]*\" value=\"([^\"]*)\""))
-                fields.Add(new KeyValuePair<string, string>(m.Groups[1].Value, WebUtility.HtmlDecode(m.Groups[2].Value)));
+            List<KeyValuePair<string, string>> fields = SiteHost.FormFields(page);
             System.Func<string, string, string> callback = (target, argument) =>
             {
                 List<KeyValuePair<string, string>> form = new List<KeyValuePair<string, string>>(fields);

@@ -35,11 +35,8 @@ namespace Tests
                 SiteHost.SignIn(client, "GISLAB\\admin", "admin-pass");
                 client.GetStringAsync("Probe/Wizard.aspx").Wait();
                 Page = client.GetStringAsync(Step).Result;
-                foreach (Match m in Regex.Matches(Page, "<input type=\"hidden\" name=\"([^\"]+)\" id=\"[^\"]*\" value=\"([^\"]*)\""))
-                    fields.Add(new KeyValuePair<string, string>(m.Groups[1].Value, WebUtility.HtmlDecode(m.Groups[2].Value)));
                 // The client posts the form with each callback, the checked radio buttons too.
-                foreach (Match m in Regex.Matches(Page, "<input id=\"[^\"]*\" type=\"radio\" name=\"([^\"]+)\" value=\"([^\"]*)\" checked"))
-                    fields.Add(new KeyValuePair<string, string>(m.Groups[1].Value, m.Groups[2].Value));
+                fields.AddRange(SiteHost.FormFields(Page));
             }
 
             public string Page { get; private set; }

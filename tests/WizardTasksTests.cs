@@ -39,11 +39,7 @@ namespace Tests
         /// </summary>
         private string Keep(string page)
         {
-            fields = new List<KeyValuePair<string, string>>();
-            foreach (Match m in Regex.Matches(page, "<input type=\"hidden\" name=\"([^\"]+)\" id=\"[^\"]*\" value=\"([^\"]*)\""))
-                fields.Add(new KeyValuePair<string, string>(m.Groups[1].Value, WebUtility.HtmlDecode(m.Groups[2].Value)));
-            foreach (Match m in Regex.Matches(page, "<input id=\"[^\"]*\" type=\"radio\" name=\"([^\"]+)\" value=\"([^\"]*)\" checked"))
-                fields.Add(new KeyValuePair<string, string>(m.Groups[1].Value, m.Groups[2].Value));
+            fields = SiteHost.FormFields(page);
             return page;
         }
 

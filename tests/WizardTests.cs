@@ -37,11 +37,7 @@ namespace Tests
         /// </summary>
         private static string Callback(HttpClient client, string page, string html, string button, string arguments)
         {
-            List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
-            foreach (Match m in Regex.Matches(html, "<input type=\"hidden\" name=\"([^\"]+)\" id=\"[^\"]*\" value=\"([^\"]*)\""))
-                fields.Add(new KeyValuePair<string, string>(m.Groups[1].Value, WebUtility.HtmlDecode(m.Groups[2].Value)));
-            foreach (Match m in Regex.Matches(html, "<input id=\"[^\"]*\" type=\"radio\" name=\"([^\"]+)\" value=\"([^\"]*)\" checked"))
-                fields.Add(new KeyValuePair<string, string>(m.Groups[1].Value, m.Groups[2].Value));
+            List<KeyValuePair<string, string>> fields = SiteHost.FormFields(html);
             fields.Add(new KeyValuePair<string, string>("__CALLBACKID", button));
             fields.Add(new KeyValuePair<string, string>("__CALLBACKPARAM", arguments));
             return client.PostAsync(page, new FormUrlEncodedContent(fields)).Result.Content.ReadAsStringAsync().Result;
@@ -151,9 +147,7 @@ namespace Tests
                 html = client.GetStringAsync(tasks).Result;
                 Callback(client, tasks, html, "AvailableTasks", "EventArg=nodeClicked&nodeID=" + Regex.Match(html, "id=\"(tvn\\d+)_textCell\"[^>]*>\\s*Find Place\\s*<").Groups[1].Value);
                 Callback(client, tasks, html, "btnAddTask", "");
-                List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
-                foreach (Match m in Regex.Matches(html, "<input type=\"hidden\" name=\"([^\"]+)\" id=\"[^\"]*\" value=\"([^\"]*)\""))
-                    fields.Add(new KeyValuePair<string, string>(m.Groups[1].Value, WebUtility.HtmlDecode(m.Groups[2].Value)));
+                List<KeyValuePair<string, string>> fields = SiteHost.FormFields(html);
                 fields.Add(new KeyValuePair<string, string>("btnConfigure", "Configure"));
                 html = client.PostAsync(tasks, new FormUrlEncodedContent(fields)).Result.Content.ReadAsStringAsync().Result;
                 Assert.Contains("Where is", Callback(client, tasks, html, "taskConfigurator$ok", "title=Where+is"));
