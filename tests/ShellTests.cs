@@ -41,6 +41,28 @@ namespace Tests
         }
 
         [Fact]
+        public void EndedSessionLeadsBackToLoginAndSignInWorksAgain()
+        {
+            CookieContainer cookies = new CookieContainer(), kept = new CookieContainer();
+            using (HttpClient client = site.CreateClient(cookies))
+                SiteHost.SignIn(client, "admin", "admin-pass");
+            foreach (Cookie cookie in cookies.GetCookies(site.BaseUri))
+                if (cookie.Name != "ASP.NET_SessionId")
+                    kept.Add(site.BaseUri, cookie);
+            using (HttpClient client = site.CreateClient(kept))
+            {
+                foreach (string page in new[] { "Default.aspx", "Modules/Applications/ManageWebApplications.aspx" })
+                {
+                    HttpResponseMessage ended = client.GetAsync(page).Result;
+                    Assert.Equal(HttpStatusCode.Found, ended.StatusCode);
+                    Assert.Equal("/Login.aspx", ended.Headers.Location.OriginalString);
+                }
+                SiteHost.SignIn(client, "admin", "admin-pass");
+                Assert.Equal(HttpStatusCode.OK, client.GetAsync("Default.aspx").Result.StatusCode);
+            }
+        }
+
+        [Fact]
         public void ShellListsModulesMenuItemsHelpTopicsAndLinks()
         {
             using (HttpClient client = site.CreateClient())

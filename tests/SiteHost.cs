@@ -56,11 +56,11 @@ namespace Tests
         }
 
         /// <summary>
-        /// A client that keeps cookies and does not follow redirects.
+        /// A client that keeps cookies (in the given container, if any) and does not follow redirects.
         /// </summary>
-        public HttpClient CreateClient()
+        public HttpClient CreateClient(CookieContainer cookies = null)
         {
-            HttpClientHandler handler = new HttpClientHandler { AllowAutoRedirect = false, CookieContainer = new CookieContainer() };
+            HttpClientHandler handler = new HttpClientHandler { AllowAutoRedirect = false, CookieContainer = cookies ?? new CookieContainer() };
             return new HttpClient(handler) { BaseAddress = BaseUri, Timeout = TimeSpan.FromSeconds(120) };
         }
 

@@ -31,6 +31,10 @@ namespace ESRI.ArcGIS.Manager.Framework
     {
       // call base class implementation
       base.OnInit(e);
+
+      // The sign-in stores the user in the session; without it the session has ended.
+      if (Session["LoggedInUser"] == null)
+        throw new SessionExpiredException("The session has ended.");
       
       // register client scripts if we are not making an async postback
       if (!this.IsAsyncPostback)

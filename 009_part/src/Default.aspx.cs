@@ -38,6 +38,8 @@ public partial class Default : System.Web.UI.Page
     /// </summary>
     protected void Page_Load(object sender, EventArgs e)
     {
+        if (Session["LoggedInUser"] == null)
+            throw new SessionExpiredException("The session has ended.");
         if (IsPostBack || this.Page.IsCallback || ScriptManager1.IsInAsyncPostBack)
             return;
 
