@@ -81,7 +81,9 @@ namespace Tests
                 string page = client.GetStringAsync(ListPage).Result;
                 List<KeyValuePair<string, string>> fields = SiteHost.FormFields(page);
                 fields.Add(new KeyValuePair<string, string>("__CALLBACKID", button));
-                fields.Add(new KeyValuePair<string, string>("__CALLBACKPARAM", arguments));
+                // {0} in the arguments stands for the template picked in the upgrade dialog's list.
+                string template = Regex.Match(page, "id=\"lstAvailableTemplates\">\\s*<option selected=\"selected\" value=\"([^\"]*)\"").Groups[1].Value;
+                fields.Add(new KeyValuePair<string, string>("__CALLBACKPARAM", string.Format(arguments, Uri.EscapeDataString(WebUtility.HtmlDecode(template)))));
                 return client.PostAsync(ListPage, new FormUrlEncodedContent(fields)).Result.Content.ReadAsStringAsync().Result;
             }
         }
@@ -125,7 +127,7 @@ namespace Tests
         [Fact]
         public void UpgradesWithTheTemplateAndMigratesOldApplications()
         {
-            Assert.Contains("SiteManager.UpgradeOnSuccess(\\u0027p1\\u0027);", Callback("btnUpgradeSite", "siteID=p1&templateLanguage=C#&isApplyingSecurity=false"));
+            Assert.Contains("SiteManager.UpgradeOnSuccess(\\u0027p1\\u0027);", Callback("btnUpgradeSite", "siteID=p1&templateLanguage={0}&isApplyingSecurity=false"));
             Assert.Contains("ZoomToScale1", File.ReadAllText(Path.Combine(site.AppsRoot, "Parcels", "Default.aspx")));
             Assert.True(Directory.Exists(Path.Combine(site.AppsRoot, "Parcels", "92ManagerBackupUpgrade")));
 

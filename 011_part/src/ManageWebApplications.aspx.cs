@@ -136,7 +136,7 @@ public partial class Applications_ManageWebApplications : ManagerWebPageBase, IR
             try {
                 lstAvailableTemplates.DataSource = TemplateConfiguration.GetTemplates();
                 lstAvailableTemplates.DataTextField = "Name";
-                lstAvailableTemplates.DataValueField = "Name";
+                lstAvailableTemplates.DataValueField = "Language";
                 lstAvailableTemplates.DataBind();
                 Utility.SelectDropDownListItemByText(lstAvailableTemplates, TemplateConfiguration.GetActiveTemplateName());
 
@@ -283,8 +283,8 @@ public partial class Applications_ManageWebApplications : ManagerWebPageBase, IR
         Template template = TemplateConfiguration.GetTemplate(templateLanguage);
         string location = template.Location;
         // A location containing no backslash is taken to be virtual and is mapped to a physical
-        // path. Anything containing a backslash is used as it stands. A template name that is not
-        // found is not guarded against here.
+        // path. Anything containing a backslash is used as it stands. A template language that is
+        // not found is not guarded against here.
         if (location.IndexOf('\\') == -1)
             location = HttpContext.Current.Server.MapPath(location);
         return location;
