@@ -131,9 +131,11 @@ namespace Tests
             Assert.Contains("ZoomToScale1", File.ReadAllText(Path.Combine(site.AppsRoot, "Parcels", "Default.aspx")));
             Assert.True(Directory.Exists(Path.Combine(site.AppsRoot, "Parcels", "92ManagerBackupUpgrade")));
 
-            Callback("btnMigrateAllSites", "");
+            string report = Callback("btnMigrateAllSites", "");
             string old = Path.Combine(site.AppsRoot, "Old93");
             Assert.DoesNotContain("9.3.0.1770", File.ReadAllText(Path.Combine(old, "Default.aspx")));
+            Assert.DoesNotContain("9.3.0.1770", File.ReadAllText(Path.Combine(old, "web.config")));
+            Assert.DoesNotContain("does not exist", report);
             Assert.True(File.Exists(Path.Combine(old, "_93upgradebackup", "log.txt")));
         }
     }

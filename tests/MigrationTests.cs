@@ -24,7 +24,7 @@ namespace Tests
             File.WriteAllText(Path.Combine(path, "Default.aspx"), "<%@ Page Language=\"C#\" %>\r\n<%@ Register Assembly=\"" + assembly
                 + "\" Namespace=\"ESRI.ArcGIS.ADF.Web.UI.WebControls\" TagPrefix=\"esri\" %>\r\n<html><body><esri:Map ID=\"Map1\" runat=\"server\" /></body></html>");
             File.WriteAllText(Path.Combine(path, "App_Themes", "Blue", "Default.skin"), "<%@ Register Assembly=\"" + assembly + "\" Namespace=\"ESRI.ArcGIS.ADF.Web.UI.WebControls\" TagPrefix=\"esri\" %>");
-            File.WriteAllText(Path.Combine(path, "Web.config"), "<configuration><system.web><compilation><assemblies><add assembly=\"" + assembly
+            File.WriteAllText(Path.Combine(path, "web.config"), "<configuration><system.web><compilation><assemblies><add assembly=\"" + assembly
                 + "\" /></assemblies></compilation><pages><controls><add tagPrefix=\"esri\" namespace=\"ESRI.ArcGIS.ADF.Web.UI.WebControls\" assembly=\"" + assembly
                 + "\" /></controls></pages></system.web></configuration>");
             return path;

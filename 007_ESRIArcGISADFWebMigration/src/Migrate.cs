@@ -94,7 +94,7 @@ namespace ESRI.ArcGIS.ADF.Web.Migration
                     WriteLogMessage("Backing up 'web.config' to '\\_93upgradebackup");
                     // This backup is taken before any change. ModifyWebConfig may overwrite it
                     // again with the same, still unchanged, file.
-                    CopyFile(IO.Path.Combine(m_WebPath, "Web.config"), IO.Path.Combine(m_WebPath + backupDir, "web.config.bak"));
+                    CopyFile(IO.Path.Combine(m_WebPath, "web.config"), IO.Path.Combine(m_WebPath + backupDir, "web.config.bak"));
 
                     // checks if it is a migration from 9.2.
                     is92 = is92Migration(m_WebPath);
@@ -156,16 +156,16 @@ namespace ESRI.ArcGIS.ADF.Web.Migration
                     CopyFile(IO.Path.Combine(m_WebPath, "Default.aspx"), IO.Path.Combine(m_WebPath + backupDir, "Default.aspx.bak"));
 
                     // update the version number in all the pages that is 9.2.
-                    WriteLogMessage("Update version number in Default.aspx and Web.config.");
+                    WriteLogMessage("Update version number in Default.aspx and web.config.");
                     // The target version is taken from the ADF assembly this tool is linked
                     // against. Every reference is therefore rewritten to match the installed ADF.
                     Assembly adfCoreAssembly = System.Reflection.Assembly.GetAssembly(typeof(ESRI.ArcGIS.ADF.Web.UI.WebControls.Map));
                     var adfVersion = adfCoreAssembly.GetName().Version.ToString();
                     ReplaceVersionNumber(IO.Path.Combine(m_WebPath, "Default.aspx"), "ESRI.ArcGIS.ADF", adfVersion);
-                    ReplaceVersionNumber(IO.Path.Combine(m_WebPath, "Web.config"), "ESRI.ArcGIS.ADF", adfVersion);
-                    ReplaceVersionNumber(IO.Path.Combine(m_WebPath, "Web.config"), "System.Web.Extensions", "3.5.0.0");
-                    ReplaceVersionNumber(IO.Path.Combine(m_WebPath, "Web.config"), "System.Web.Extensions.Design", "3.5.0.0");
-                    ReplaceVersionNumber(IO.Path.Combine(m_WebPath, "Web.config"), "AjaxControlToolkit", "3.0.30930.28736");
+                    ReplaceVersionNumber(IO.Path.Combine(m_WebPath, "web.config"), "ESRI.ArcGIS.ADF", adfVersion);
+                    ReplaceVersionNumber(IO.Path.Combine(m_WebPath, "web.config"), "System.Web.Extensions", "3.5.0.0");
+                    ReplaceVersionNumber(IO.Path.Combine(m_WebPath, "web.config"), "System.Web.Extensions.Design", "3.5.0.0");
+                    ReplaceVersionNumber(IO.Path.Combine(m_WebPath, "web.config"), "AjaxControlToolkit", "3.0.30930.28736");
 
                     if (IO.Directory.Exists(IO.Path.Combine(m_WebPath, "App_Themes")))
                     {
@@ -188,7 +188,7 @@ namespace ESRI.ArcGIS.ADF.Web.Migration
 
                     // remove ArcWebServices from Web.config
                     WriteLogMessage("Removing ArcWeb Services.");
-                    string modifyFile = IO.Path.Combine(m_WebPath, "Web.config");
+                    string modifyFile = IO.Path.Combine(m_WebPath, "web.config");
                     DeleteElement(modifyFile, "configuration/system.web/compilation/assemblies", "add", "assembly", "ESRI.ArcGIS.ADF.ArcWebService");
                     DeleteElement(modifyFile, "configuration/system.web/compilation/assemblies", "add", "assembly", "ESRI.ArcGIS.ADF.Web.DataSources.ArcWebService");
 
@@ -200,7 +200,7 @@ namespace ESRI.ArcGIS.ADF.Web.Migration
 
                     // add support assemblies for 64 bit
                     WriteLogMessage("updating for 64 bit support.");
-                    modifyFile = IO.Path.Combine(m_WebPath, "Web.config");
+                    modifyFile = IO.Path.Combine(m_WebPath, "web.config");
                     // Each Local companion is added only when its base assembly is listed.
                     // Matching on the name plus a comma keeps, for example, "ESRI.ArcGIS.ADF,"
                     // from matching "ESRI.ArcGIS.ADF.Web...".
@@ -259,7 +259,7 @@ namespace ESRI.ArcGIS.ADF.Web.Migration
                     }
 
                     // update ADF Connection and Core
-                    modifyFile = IO.Path.Combine(m_WebPath, "Web.config");
+                    modifyFile = IO.Path.Combine(m_WebPath, "web.config");
                     // The find value is the full name with the new version, so this must run after
                     // ReplaceVersionNumber has rewritten the versions in web.config. Otherwise no
                     // exact match is found and nothing is replaced.
@@ -271,7 +271,7 @@ namespace ESRI.ArcGIS.ADF.Web.Migration
                     // Core entry is added anyway.
                     UpdateElement(modifyFile, "configuration/system.web/compilation/assemblies", "add", "assembly", find_Connection, namedValue, true);
 
-                    modifyFile = IO.Path.Combine(m_WebPath, "Web.config");
+                    modifyFile = IO.Path.Combine(m_WebPath, "web.config");
                     string find_ADF = string.Format("ESRI.ArcGIS.ADF, Version={0}, Culture=neutral, PublicKeyToken=8fc3cc631e44ad86", adfVersion);
                     namedValue.Clear();
                     namedValue.Add("assembly", string.Format("ESRI.ArcGIS.ADF.Core, Version={0}, Culture=neutral, PublicKeyToken=8fc3cc631e44ad86", adfVersion));
@@ -427,9 +427,9 @@ namespace ESRI.ArcGIS.ADF.Web.Migration
         /// </summary>
         private void ModifyWebConfig()
         {
-            if (!IO.File.Exists(m_WebPath + @"\Web.config"))
+            if (!IO.File.Exists(m_WebPath + @"\web.config"))
             {
-                WriteLogMessage("Configuration file '" + m_WebPath + @"\Web.config" + "' not found.");
+                WriteLogMessage("Configuration file '" + m_WebPath + @"\web.config" + "' not found.");
                 return;
             }
 
@@ -437,7 +437,7 @@ namespace ESRI.ArcGIS.ADF.Web.Migration
             // With no resolver, DTDs and external entities in web.config are not fetched while
             // loading.
             doc.XmlResolver = null;
-            IO.StreamReader sr = new IO.StreamReader(m_WebPath + @"\Web.config", System.Text.Encoding.UTF8);
+            IO.StreamReader sr = new IO.StreamReader(m_WebPath + @"\web.config", System.Text.Encoding.UTF8);
             doc.Load(sr);
             sr.Close();
             // This assumes web.config has an assemblies section. If it is missing, root is null
@@ -467,7 +467,7 @@ namespace ESRI.ArcGIS.ADF.Web.Migration
             if (found == true)
             {
                 WriteLogMessage(@"Backing up 'web.config' to '\_93upgradebackup'\web.config.bak");
-                CopyFile(m_WebPath + @"\Web.config", m_WebPath + @"\_93upgradebackup\web.config.bak");
+                CopyFile(m_WebPath + @"\web.config", m_WebPath + @"\_93upgradebackup\web.config.bak");
 
                 // add assemblies           
                 WriteLogMessage("Adding System.Web.Extensions assembly to web.config.");
@@ -509,7 +509,7 @@ namespace ESRI.ArcGIS.ADF.Web.Migration
                 }
             }
 
-            doc.Save(m_WebPath + @"\Web.config");
+            doc.Save(m_WebPath + @"\web.config");
         }
         
         /// <summary>
@@ -694,7 +694,7 @@ namespace ESRI.ArcGIS.ADF.Web.Migration
                 return false;
             }
 
-            if (!System.IO.File.Exists(physicalPath + @"\Web.config"))
+            if (!System.IO.File.Exists(physicalPath + @"\web.config"))
             {
                 return false;
             }
@@ -708,7 +708,7 @@ namespace ESRI.ArcGIS.ADF.Web.Migration
 
             XmlDocument doc = new XmlDocument();
             doc.XmlResolver = null;
-            IO.StreamReader sr = new IO.StreamReader(physicalPath + @"\Web.config", Encoding.UTF8);
+            IO.StreamReader sr = new IO.StreamReader(physicalPath + @"\web.config", Encoding.UTF8);
             doc.Load(sr);
             sr.Close();
 
@@ -746,14 +746,14 @@ namespace ESRI.ArcGIS.ADF.Web.Migration
         /// <returns>true if 9.2</returns>
         public static bool is92Migration(string physicalPath)
         {
-            if (!System.IO.File.Exists(physicalPath + @"\Web.config"))
+            if (!System.IO.File.Exists(physicalPath + @"\web.config"))
             {
                 return false;
             }
 
             XmlDocument doc = new XmlDocument();
             doc.XmlResolver = null;
-            IO.StreamReader sr = new IO.StreamReader(physicalPath + @"\Web.config", Encoding.UTF8);
+            IO.StreamReader sr = new IO.StreamReader(physicalPath + @"\web.config", Encoding.UTF8);
             doc.Load(sr);
             sr.Close();
 
