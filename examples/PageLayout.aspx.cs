@@ -122,8 +122,10 @@ namespace Examples
                 if (frame != null)
                 {
                     int x = frame.VisibleLocationOnImage.Left + 20, y = frame.VisibleLocationOnImage.Top + 30;
-                    IPoint mapPoint = layout.ToMapPoint(frame, layout.MapDescription(frame), x, y);
+                    // The layout converts pixels within the frame.
+                    IPoint mapPoint = layout.ToMapPoint(frame, layout.MapDescription(frame), 20, 30);
                     System.Drawing.Point mapBack = layout.FromMapPoint(frame, layout.MapDescription(frame), mapPoint);
+                    mapBack.Offset(frame.VisibleLocationOnImage.Location);
                     map = string.Format(CultureInfo.InvariantCulture, "; map ({0},{1}) -&gt; {2:0.###} {3:0.###} -&gt; ({4},{5})", x, y, mapPoint.X, mapPoint.Y, mapBack.X, mapBack.Y);
                 }
                 Result.Text += string.Format(CultureInfo.InvariantCulture, "<p id=\"points\">page (100,200) -&gt; {0:0.###} {1:0.###} -&gt; ({2},{3}){4}</p>", page.X, page.Y, back.X, back.Y, map);

@@ -1,7 +1,7 @@
 // Client side of the page-layout control: the objects and functions that its startup script and
 // the example's toolbar call. A tool's gesture on the page image (a dragged box, a drag, inside a
-// map frame for the map tools) is sent to the control as a callback; the answer's "set" result
-// brings the new image and frames.
+// map frame for the map tools, in the frame's pixels) is sent to the control as a callback; the
+// answer's "set" result brings the new image and frames.
 if (typeof Sys === "undefined") {
     var Sys = { Application: { add_init: function (f) { window.addEventListener("load", f); } } };
     var $get = function (id) { return document.getElementById(id); };
@@ -34,10 +34,12 @@ ESRI.ADF.UI.Page.prototype.frameAt = function (x, y) {
 ESRI.ADF.UI.Page.prototype.gesture = function (a, b) {
     var map = this.action.indexOf("Map") === 0, frame = this.frameAt(a[0], a[1]), arg;
     if (map && !frame) return;
+    // The map tools take pixels within the frame, with the frame's centre as the pan's centre.
+    var box = map ? frame : { left: 0, top: 0, width: this.props.width, height: this.props.height };
     if (this.action.indexOf("DragImage") >= 0)
-        arg = "minx=" + Math.round(this.props.width / 2 - (b[0] - a[0])) + "&miny=" + Math.round(this.props.height / 2 - (b[1] - a[1])) + "&maxx=0&maxy=0";
+        arg = "minx=" + Math.round(box.width / 2 - (b[0] - a[0])) + "&miny=" + Math.round(box.height / 2 - (b[1] - a[1])) + "&maxx=0&maxy=0";
     else
-        arg = "minx=" + Math.min(a[0], b[0]) + "&miny=" + Math.min(a[1], b[1]) + "&maxx=" + Math.max(a[0], b[0]) + "&maxy=" + Math.max(a[1], b[1]);
+        arg = "minx=" + (Math.min(a[0], b[0]) - box.left) + "&miny=" + (Math.min(a[1], b[1]) - box.top) + "&maxx=" + (Math.max(a[0], b[0]) - box.left) + "&maxy=" + (Math.max(a[1], b[1]) - box.top);
     this.callback("EventArg=" + this.action.toLowerCase() + "&" + arg + "&dataframeIndex=" + (frame ? frame.index : 0) + "&" + this.id + "_mode=" + this.mode);
 };
 ESRI.ADF.UI.Page.prototype.callback = function (argument) {

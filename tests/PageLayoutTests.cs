@@ -61,7 +61,7 @@ namespace Tests
             return Regex.Match(text.Replace("\\u0027", "'"), @"DataFrameObject\('PageLayout1',0,(\d+,\d+,\d+,\d+)").Groups[1].Value;
         }
 
-        /// <summary>The map coordinates that the frame's point (50, 98) converts to.</summary>
+        /// <summary>The map coordinates that the image's point (50, 98) converts to.</summary>
         private string MapPoint()
         {
             return Regex.Match(Send(HttpMethod.Get, Url, null), @"map \(\d+,\d+\) -&gt; ([-\d.]+ [-\d.]+)").Groups[1].Value;
@@ -98,16 +98,31 @@ namespace Tests
             Assert.Equal("51,0,349,500", Frame(Postback("FullSize")));
         }
 
+        /// <summary>The colour of the page image at the frame's middle, image pixel (200, 238).</summary>
+        private int FrameMiddle()
+        {
+            using (Bitmap image = Image(Regex.Match(Send(HttpMethod.Get, Url, null), "\"imageUrl\":\"([^\"]+)\"").Groups[1].Value))
+                return image.GetPixel(200, 238).ToArgb();
+        }
+
         [Fact]
         public void ZoomsPansAndResetsTheMapInItsFrame()
         {
+            // Pixels within the frame (at 30,68 on the image, 340 x 341), as the page's script sends
+            // them; a drag sends the frame's centre less the drag. Cities are red dots.
+            int city = Color.FromArgb(192, 0, 0).ToArgb();
             string full = MapPoint();
-            Drag("mapdragrectangle", "PageMapZoomIn", 30, 68, 200, 238);
-            string zoomed = MapPoint();
-            Assert.NotEqual(full, zoomed);
-            Drag("mapdragrectangle", "PageMapZoomOut", 30, 68, 200, 238);
-            Drag("mapdragimage", "PageMapPan", 100, 150, 0, 0);
-            Assert.NotEqual(zoomed, MapPoint());
+            // Avon, at image pixel (97,306), dragged to the frame's middle.
+            Drag("mapdragimage", "PageMapPan", 67, 239, 0, 0);
+            Assert.Equal(city, FrameMiddle());
+            Postback("MapFullExtent");
+            // A box around Corde, at image pixel (268,204.5): Corde comes to the frame's middle.
+            Drag("mapdragrectangle", "PageMapZoomIn", 218, 116, 258, 157);
+            Assert.Equal(city, FrameMiddle());
+            // A map-center click without drag, then a zoom out, keep it there.
+            Drag("mapdragimage", "PageMapPan", 170, 171, 0, 0);
+            Drag("mapdragrectangle", "PageMapZoomOut", 85, 85, 255, 256);
+            Assert.Equal(city, FrameMiddle());
             Postback("MapFullExtent");
             Assert.Equal(full, MapPoint());
         }
@@ -132,8 +147,8 @@ namespace Tests
         [Fact]
         public void ConvertsPageAndMapPointsBothWays()
         {
-            Assert.Contains("page (100,200) -&gt; 2.05 6.6 -&gt; (100,200); map (50,98) -&gt; ", page);
-            Assert.Matches(@"map \(50,98\) -&gt; [-\d.]+ [-\d.]+ -&gt; \(50,98\)", page);
+            // The frame is at (30,68) and shows the map from x 0 at 3.4 pixels a unit.
+            Assert.Contains("page (100,200) -&gt; 2.05 6.6 -&gt; (100,200); map (50,98) -&gt; 5.882 91.324 -&gt; (50,98)", page);
         }
 
         [Fact]
