@@ -43,7 +43,8 @@ namespace Examples
             ResourceInfo mapInfo = tree.Nodes[0].Data;
             Dictionary<string, UIParameter> parameters = dataSource.GetResourceConfigParameters(mapInfo);
             Item("Culture", parameters["Culture"].DefaultValue + " of " + String.Join(" | ", parameters["Culture"].Choices));
-            parameters["Culture"].DefaultValue = CultureInfo.GetCultureInfo(Request.QueryString["culture"] ?? "fr-FR").DisplayName;
+            CultureInfo culture = CultureInfo.GetCultureInfo(Request.QueryString["culture"] ?? "fr-FR");
+            parameters["Culture"].DefaultValue = culture.DisplayName;
             dataSource.ApplyResourceConfiguration(mapInfo, parameters);
             Item("Configured", mapInfo.ResourceDefinition);
             ScriptTag[] scripts;
@@ -53,7 +54,7 @@ namespace Examples
             MapResource road = null;
             foreach (string style in new string[] { "Road", "Aerial" })
             {
-                MapResource map = (MapResource)dataSource.CreateResource(new ResourceInfo("{\"MapStyle\":\"" + style + "\",\"Culture\":\"en-US\"}", ResourceType.MapResource, true, true), style);
+                MapResource map = (MapResource)dataSource.CreateResource(new ResourceInfo("{\"MapStyle\":\"" + style + "\",\"Culture\":\"" + culture.Name + "\"}", ResourceType.MapResource, true, true), style);
                 map.Initialize();
                 IMapInformation information = map.MapInformation;
                 TileCacheInfo tiles = information.TileCacheInfo;
@@ -79,9 +80,13 @@ namespace Examples
             List<AddressValue> address = new List<AddressValue>();
             address.Add(new AddressValue("Location", Request.QueryString["address"] ?? "12 Harbour Road, Northport"));
             DataTable candidates = geocoder.FindAddressCandidates(address, false, true);
-            foreach (DataRow candidate in candidates.Rows)
+            // An empty location gives no table.
+            if (candidates != null)
             {
-                Item("Candidate", String.Format("{0} ({1}, {2}) at {3}", candidate["FormattedAddress"], candidate["Confidence"], candidate["CalculationMethod"], candidate["ADF Geometry"]));
+                foreach (DataRow candidate in candidates.Rows)
+                {
+                    Item("Candidate", String.Format("{0} ({1}, {2}) at {3}", candidate["FormattedAddress"], candidate["Confidence"], candidate["CalculationMethod"], candidate["ADF Geometry"]));
+                }
             }
             Point best = geocoder.GeocodeAddress(address);
             Item("Best match", best == null ? "none" : best.ToString());
@@ -110,7 +115,7 @@ namespace Examples
             road.SaveState();
             GISDataSource restored = new GISDataSource("Web maps", "key=" + key, String.Empty);
             restored.LoadState(dataSource.SaveState());
-            MapResource again = (MapResource)restored.CreateResource(new ResourceInfo("{\"MapStyle\":\"Road\",\"Culture\":\"en-US\"}", ResourceType.MapResource, true, true), "Road");
+            MapResource again = (MapResource)restored.CreateResource(new ResourceInfo("{\"MapStyle\":\"Road\",\"Culture\":\"" + culture.Name + "\"}", ResourceType.MapResource, true, true), "Road");
             Item("Restored dpi", again.DisplaySettings.ImageDescriptor.Dpi.ToString());
             Item("Restored levels", again.MapInformation.TileCacheInfo.Levels.Length.ToString());
             road.Dispose();

@@ -31,10 +31,12 @@ namespace Tests
     [Collection("Examples site")]
     public class Web006ExampleTests
     {
+        private readonly DataSourcesWebExample site;
         private readonly string page;
 
         public Web006ExampleTests(DataSourcesWebExample site)
         {
+            this.site = site;
             page = site.Page;
         }
 
@@ -63,8 +65,9 @@ namespace Tests
         [Fact]
         public void TileFunctionalityGivesTileUrls()
         {
-            Shows("Level 3 row 2 column 5", "http://t3.tiles.example.invalid/tiles/r121.png?mkt=en-US&token=example-key");
-            Assert.Contains("new ESRI.ADF.Layers.VirtualEarth(\"http://{subdomain}.tiles.example.invalid/tiles/r{quadkey}.png?mkt=en-US&token=example-key\",[\"t0\",\"t1\",\"t2\",\"t3\"])", page);
+            // In the culture that the page configures (fr-FR unless the query names another).
+            Shows("Level 3 row 2 column 5", "http://t3.tiles.example.invalid/tiles/r121.png?mkt=fr-FR&token=example-key");
+            Assert.Contains("new ESRI.ADF.Layers.VirtualEarth(\"http://{subdomain}.tiles.example.invalid/tiles/r{quadkey}.png?mkt=fr-FR&token=example-key\",[\"t0\",\"t1\",\"t2\",\"t3\"])", page);
         }
 
         [Fact]
@@ -75,6 +78,14 @@ namespace Tests
             Assert.Contains("<dt>Best match</dt><dd>-13914.93", page);
             Shows("Reverse AddressLine", "12 Harbour Road");
             Shows("Reverse Confidence", "High");
+        }
+
+        [Fact]
+        public void AnEmptyAddressGivesNoCandidates()
+        {
+            string empty = site.Get("examples/DataSourcesWeb.aspx?address=");
+            Assert.Contains("<dt>Best match</dt><dd>none</dd>", empty);
+            Assert.DoesNotContain("<dt>Candidate</dt>", empty);
         }
 
         [Fact]
