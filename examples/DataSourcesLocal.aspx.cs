@@ -71,6 +71,8 @@ namespace Examples
             Section("frames", "Data frames");
             Item("World", String.Join(", ", MapResourceLocal.GetDataFrames("localhost", "World")));
             Item("Samples/Towns", String.Join(", ", MapResourceLocal.GetDataFrames("localhost", "Samples/Towns")));
+            // A frame other than the service's first, drawn by name at the extent asked of World.
+            Draw(dataSource, "World@Samples/Towns", extent, width, height).Dispose();
 
             Section("services", "Geocoding, geoprocessing and images");
             GeocodeResourceLocal geocoder = (GeocodeResourceLocal)dataSource.CreateResource("Addresses", "Geocode");
@@ -115,9 +117,10 @@ namespace Examples
             map.DisplaySettings.ImageDescriptor.Height = height;
             ESRI.ArcGIS.ADF.Web.MapImage image = map.DrawExtent(extent);
             Envelope drawn = image.ImageExtent;
-            Item(resource.Service + " pooled", resource.ServerContextInfo.IsServerContextPooled.ToString());
-            Item(resource.Service + " extent", Text(new EnvelopeN { XMin = drawn.XMin, YMin = drawn.YMin, XMax = drawn.XMax, YMax = drawn.YMax }));
-            Image(resource.Service + " image", image.MimeData.Bytes);
+            string label = definition.Replace("(default)@", String.Empty);
+            Item(label + " pooled", resource.ServerContextInfo.IsServerContextPooled.ToString());
+            Item(label + " extent", Text(new EnvelopeN { XMin = drawn.XMin, YMin = drawn.YMin, XMax = drawn.XMax, YMax = drawn.YMax }));
+            Image(label + " image", image.MimeData.Bytes);
             return resource;
         }
 

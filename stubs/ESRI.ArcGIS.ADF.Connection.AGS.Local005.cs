@@ -62,7 +62,7 @@ namespace ESRI.ArcGIS.ADF.Connection.AGS
         /// </summary>
         public string[] GetDataFramesFromMapServerObject(string serverObjectName, bool forOneDataFrameReturnNameAsDefault)
         {
-            string[] maps = new[] { GisServer.Current.FindService(serverObjectName + "/MapServer")["map"] };
+            string[] maps = GisServer.Current.FindService(serverObjectName + "/MapServer").Maps;
             return forOneDataFrameReturnNameAsDefault && maps.Length == 1 ? new[] { "(default)" } : maps;
         }
     }

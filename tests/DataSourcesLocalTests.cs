@@ -75,10 +75,12 @@ namespace Tests
         }
 
         [Fact]
-        public void ListsDataFrames()
+        public void ListsAndDrawsDataFrames()
         {
             Shows("World", "World");
-            Shows("Samples/Towns", "Towns");
+            Shows("Samples/Towns", "Towns, World");
+            // The World frame of Samples/Towns, drawn by name: the city Avon at (20, 30).
+            Assert.Equal(Color.FromArgb(0xC0, 0, 0).ToArgb(), Pixel("World@Samples/Towns image", 80, 80).ToArgb());
         }
 
         [Fact]

@@ -151,6 +151,12 @@ namespace Stubs.Server
             get { return (string)Element.Attribute(setting); }
         }
 
+        /// <summary>The maps (data frames) of a map service: its "maps" setting, else its one map.</summary>
+        public string[] Maps
+        {
+            get { return (this["maps"] ?? this["map"]).Split(','); }
+        }
+
         public bool HasCapability(string capability)
         {
             return Capabilities.Split(',').Contains(capability);

@@ -264,6 +264,7 @@ namespace Stubs.Server
         private IMapDescription current;
         private IMapDescription applied;
         private IImageDisplay appliedDisplay;
+        private readonly Dictionary<string, IMapDescription> otherMaps = new Dictionary<string, IMapDescription>();
 
         public MapServerObject(GisService service) : base(service)
         {
@@ -278,20 +279,31 @@ namespace Stubs.Server
 
         public int MapCount
         {
-            get { return 1; }
+            get { return Service.Maps.Length; }
         }
 
         public string get_MapName(int index)
         {
-            if (index != 0)
+            if (index < 0 || index >= MapCount)
                 throw new ArgumentOutOfRangeException("index");
-            return map.Name;
+            return Service.Maps[index];
         }
 
+        /// <summary>
+        /// The information of one of the service's maps, with its current description: the one
+        /// applied last for that map, else its default.
+        /// </summary>
         public IMapServerInfo GetServerInfo(string mapName)
         {
             if (mapName != map.Name)
-                throw new ArgumentException("No map " + mapName);
+            {
+                if (!Service.Maps.Contains(mapName))
+                    throw new ArgumentException("No map " + mapName);
+                MapServerObject frame = new MapServerObject(Service, GisServer.Current.FindMap(mapName));
+                IMapDescription kept;
+                frame.current = otherMaps.TryGetValue(mapName, out kept) ? kept : frame.DefaultDescription();
+                return frame.GetServerInfo(mapName);
+            }
             return new MapServerInfo { Name = map.Name, FullExtent = ToEnvelope(map.Extent), DefaultMapDescription = Copy(current), Extent = ((IMapExtent)current.MapArea).Extent, MapLayerInfos = LayerInfos() };
         }
 
@@ -301,7 +313,8 @@ namespace Stubs.Server
             Envelope extent = Fit(mapDescription, display);
             ILayerDescriptions layers = mapDescription.LayerDescriptions;
             int[] visible = layers == null ? null : Enumerable.Range(0, layers.Count).Select(layers.get_Element).Where(l => l.Visible).Select(l => l.ID).ToArray();
-            return new MapImage { MimeData = map.Draw(extent, display.Width, display.Height, visible), Extent = ToEnvelope(extent) };
+            GisMap drawn = Service.Maps.Contains(mapDescription.Name) ? GisServer.Current.FindMap(mapDescription.Name) : map;
+            return new MapImage { MimeData = drawn.Draw(extent, display.Width, display.Height, visible), Extent = ToEnvelope(extent) };
         }
 
         public IPointCollection ToMapPoints(IMapDescription mapDescription, IImageDisplay imageDisplay, ILongArray screenXValues, ILongArray screenYValues)
@@ -344,7 +357,10 @@ namespace Stubs.Server
             {
                 if (appliedDisplay == null)
                     throw new InvalidOperationException("An image display is needed to refresh the server objects.");
-                current = applied;
+                if (applied.Name == null || applied.Name == map.Name)
+                    current = applied;
+                else
+                    otherMaps[applied.Name] = applied;
             }
         }
 
