@@ -20,7 +20,8 @@ namespace Examples
     /// server-side description of a non-pooled service, screen/map conversion, the scale bar,
     /// data frames, geocoding, geoprocessing and an image service, and the release of the
     /// session's non-pooled contexts. The query may set extent ("xmin ymin xmax ymax"), width,
-    /// height, x, y (a screen point), street, city and zip.
+    /// height, x, y (a screen point), street, city, zip, country (the task's input), and
+    /// imageextent, imagewidth and imageheight (the image service's request).
     /// </summary>
     public class DataSourcesLocalPage : Page
     {
@@ -85,11 +86,14 @@ namespace Examples
             }
             GeoprocessingResourceLocal tools = (GeoprocessingResourceLocal)dataSource.CreateResource("Tools", "Tools");
             tools.Initialize();
-            PropertySet outputs = tools.GPServerProxy.Execute("CountCities", new PropertySet { PropertyArray = new[] { Property("Country", "Westland") } });
-            Item("Cities in Westland", Convert.ToString(outputs.PropertyArray[0].Value, CultureInfo.InvariantCulture));
+            string country = Request.QueryString["country"] ?? "Westland";
+            PropertySet outputs = tools.GPServerProxy.Execute("CountCities", new PropertySet { PropertyArray = new[] { Property("Country", country) } });
+            Item("Cities in " + country, Convert.ToString(outputs.PropertyArray[0].Value, CultureInfo.InvariantCulture));
             ImageResourceLocal elevation = (ImageResourceLocal)dataSource.CreateResource("Samples/Elevation", "Elevation");
             elevation.Initialize();
-            ImageResult raster = elevation.ImageServerProxy.ExportImage(new EnvelopeN { XMin = 0, YMin = 0, XMax = 80, YMax = 80 }, 80, 80);
+            string[] imageBounds = (Request.QueryString["imageextent"] ?? "0 0 80 80").Split(' ');
+            EnvelopeN imageExtent = new EnvelopeN { XMin = Number(imageBounds[0]), YMin = Number(imageBounds[1]), XMax = Number(imageBounds[2]), YMax = Number(imageBounds[3]) };
+            ImageResult raster = elevation.ImageServerProxy.ExportImage(imageExtent, Int32.Parse(Request.QueryString["imagewidth"] ?? "80"), Int32.Parse(Request.QueryString["imageheight"] ?? "80"));
             Image("Elevation image", raster.ImageData);
 
             Section("release", "Release of the session's non-pooled contexts");

@@ -23,9 +23,11 @@ namespace Tests
     public class LocalExampleTests
     {
         private static string page;
+        private readonly DataSourcesWebExample site;
 
         public LocalExampleTests(DataSourcesWebExample site)
         {
+            this.site = site;
             page = page ?? WebUtility.HtmlDecode(site.Get("examples/DataSourcesLocal.aspx"));
         }
 
@@ -34,10 +36,15 @@ namespace Tests
             Assert.Contains("<dt>" + name + "</dt><dd>" + value + "</dd>", page);
         }
 
+        private static Bitmap Picture(string html, string image)
+        {
+            string data = Regex.Match(html, "alt=\"" + image + "\" src=\"data:image/png;base64,([^\"]+)\"").Groups[1].Value;
+            return new Bitmap(new MemoryStream(Convert.FromBase64String(data)));
+        }
+
         private Color Pixel(string image, int x, int y)
         {
-            string data = Regex.Match(page, "alt=\"" + image + "\" src=\"data:image/png;base64,([^\"]+)\"").Groups[1].Value;
-            using (Bitmap bitmap = new Bitmap(new MemoryStream(Convert.FromBase64String(data))))
+            using (Bitmap bitmap = Picture(page, image))
                 return bitmap.GetPixel(x, y);
         }
 
@@ -90,6 +97,20 @@ namespace Tests
             Shows("Geocode Shape", "35 15");
             Shows("Cities in Westland", "2");
             Assert.Equal(Color.White.ToArgb(), Pixel("Elevation image", 55, 35).ToArgb());
+        }
+
+        [Fact]
+        public void TakesTheTaskInputAndTheImageRequestFromTheQuery()
+        {
+            string other = site.Get("examples/DataSourcesLocal.aspx?country=Eastland&imageextent=0+40+40+80&imagewidth=40&imageheight=20");
+            Assert.Contains("<dt>Cities in Eastland</dt><dd>1</dd>", other);
+            // The raster's north-west quarter at 40 x 20: its cell at column 3, row 3 is at
+            // (35, 17), where the whole raster at 80 x 80 has it at (35, 35).
+            using (Bitmap image = Picture(other, "Elevation image"))
+            {
+                Assert.Equal(new Size(40, 20), image.Size);
+                Assert.Equal(Pixel("Elevation image", 35, 35), image.GetPixel(35, 17));
+            }
         }
 
         [Fact]
