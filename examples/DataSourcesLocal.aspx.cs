@@ -20,7 +20,8 @@ namespace Examples
     /// server-side description of a non-pooled service, screen/map conversion, the scale bar,
     /// data frames, geocoding, geoprocessing and an image service, and the release of the
     /// session's non-pooled contexts. The query may set extent ("xmin ymin xmax ymax"), width,
-    /// height, x, y (a screen point), street, city and zip.
+    /// height, x, y (a screen point), street, city, zip, country (the task's input), and
+    /// imageextent, imagewidth and imageheight (the image service's request).
     /// </summary>
     public class DataSourcesLocalPage : Page
     {
@@ -71,6 +72,8 @@ namespace Examples
             Section("frames", "Data frames");
             Item("World", String.Join(", ", MapResourceLocal.GetDataFrames("localhost", "World")));
             Item("Samples/Towns", String.Join(", ", MapResourceLocal.GetDataFrames("localhost", "Samples/Towns")));
+            // A frame other than the service's first, drawn by name at the extent asked of World.
+            Draw(dataSource, "World@Samples/Towns", extent, width, height).Dispose();
 
             Section("services", "Geocoding, geoprocessing and images");
             GeocodeResourceLocal geocoder = (GeocodeResourceLocal)dataSource.CreateResource("Addresses", "Geocode");
@@ -83,11 +86,14 @@ namespace Examples
             }
             GeoprocessingResourceLocal tools = (GeoprocessingResourceLocal)dataSource.CreateResource("Tools", "Tools");
             tools.Initialize();
-            PropertySet outputs = tools.GPServerProxy.Execute("CountCities", new PropertySet { PropertyArray = new[] { Property("Country", "Westland") } });
-            Item("Cities in Westland", Convert.ToString(outputs.PropertyArray[0].Value, CultureInfo.InvariantCulture));
+            string country = Request.QueryString["country"] ?? "Westland";
+            PropertySet outputs = tools.GPServerProxy.Execute("CountCities", new PropertySet { PropertyArray = new[] { Property("Country", country) } });
+            Item("Cities in " + country, Convert.ToString(outputs.PropertyArray[0].Value, CultureInfo.InvariantCulture));
             ImageResourceLocal elevation = (ImageResourceLocal)dataSource.CreateResource("Samples/Elevation", "Elevation");
             elevation.Initialize();
-            ImageResult raster = elevation.ImageServerProxy.ExportImage(new EnvelopeN { XMin = 0, YMin = 0, XMax = 80, YMax = 80 }, 80, 80);
+            string[] imageBounds = (Request.QueryString["imageextent"] ?? "0 0 80 80").Split(' ');
+            EnvelopeN imageExtent = new EnvelopeN { XMin = Number(imageBounds[0]), YMin = Number(imageBounds[1]), XMax = Number(imageBounds[2]), YMax = Number(imageBounds[3]) };
+            ImageResult raster = elevation.ImageServerProxy.ExportImage(imageExtent, Int32.Parse(Request.QueryString["imagewidth"] ?? "80"), Int32.Parse(Request.QueryString["imageheight"] ?? "80"));
             Image("Elevation image", raster.ImageData);
 
             Section("release", "Release of the session's non-pooled contexts");
@@ -115,9 +121,10 @@ namespace Examples
             map.DisplaySettings.ImageDescriptor.Height = height;
             ESRI.ArcGIS.ADF.Web.MapImage image = map.DrawExtent(extent);
             Envelope drawn = image.ImageExtent;
-            Item(resource.Service + " pooled", resource.ServerContextInfo.IsServerContextPooled.ToString());
-            Item(resource.Service + " extent", Text(new EnvelopeN { XMin = drawn.XMin, YMin = drawn.YMin, XMax = drawn.XMax, YMax = drawn.YMax }));
-            Image(resource.Service + " image", image.MimeData.Bytes);
+            string label = definition.Replace("(default)@", String.Empty);
+            Item(label + " pooled", resource.ServerContextInfo.IsServerContextPooled.ToString());
+            Item(label + " extent", Text(new EnvelopeN { XMin = drawn.XMin, YMin = drawn.YMin, XMax = drawn.XMax, YMax = drawn.YMax }));
+            Image(label + " image", image.MimeData.Bytes);
             return resource;
         }
 
