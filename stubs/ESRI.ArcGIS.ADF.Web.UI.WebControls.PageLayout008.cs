@@ -1,7 +1,7 @@
 // Stand-in for the vendor web framework's web-control pieces that the page-layout control (008)
 // builds on (namespace ESRI.ArcGIS.ADF.Web.UI.WebControls and its Design namespace): its utility
 // methods, page tool items and their event arguments, toolbar item information, callback text,
-// image formats, XML reading, the table of contents' value types, and design-time placeholders.
+// image formats, XML reading, the table of contents' value types, and the designer placeholder.
 // Only the members that the control calls.
 using System;
 using System.Collections;
@@ -488,11 +488,6 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls.Design
 {
     /// <summary>The designer of a page-layout control (design time only).</summary>
     public class PageLayoutDesigner
-    {
-    }
-
-    /// <summary>The property editor of a page-layout resource (design time only).</summary>
-    public class GISPageLayoutResourceItemDefinitionEditor : System.Drawing.Design.UITypeEditor
     {
     }
 }

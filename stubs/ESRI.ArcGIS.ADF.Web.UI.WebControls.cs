@@ -18,6 +18,25 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
     [TypeConverter(typeof(GISResourceItemDefinitionConverter))]
     public class GISResourceItemDefinition
     {
+        public GISResourceItemDefinition()
+        {
+        }
+
+        /// <summary>
+        /// A definition read from its markup form (see ToString); empty for null or empty text.
+        /// </summary>
+        public GISResourceItemDefinition(string definition)
+        {
+            if (string.IsNullOrEmpty(definition))
+                return;
+            GISResourceItemDefinition parsed = Parse(definition);
+            DataSourceType = parsed.DataSourceType;
+            DataSourceDefinition = parsed.DataSourceDefinition;
+            ResourceDefinition = parsed.ResourceDefinition;
+            Identity = parsed.Identity;
+            DataSourceShared = parsed.DataSourceShared;
+        }
+
         public string DataSourceType { get; set; }
 
         public string DataSourceDefinition { get; set; }
