@@ -1,6 +1,6 @@
 // Stand-in for the vendor web framework's connection to the GIS server
 // (namespace ESRI.ArcGIS.ADF.Connection.AGS): it connects to the in-process server stand-in
-// (stubs/Server) whatever the host name. Only the members that are used.
+// (stubs/Server), which answers for this machine's names only. Only the members that are used.
 using System;
 using ESRI.ArcGIS.Server;
 using Stubs.Server;
@@ -26,10 +26,13 @@ namespace ESRI.ArcGIS.ADF.Connection.AGS
 
         public bool IsConnected { get; private set; }
 
-        /// <summary>Connects; the server checks the account when it has one.</summary>
+        /// <summary>
+        /// Connects; throws WebException for a host other than this machine, and the server checks
+        /// the account when it has one.
+        /// </summary>
         public void Connect()
         {
-            GisServer.Current.Authenticate(Identity);
+            GisServer.Connect(Host, Identity);
             IsConnected = true;
         }
 

@@ -39,9 +39,9 @@ namespace Tests
         {
             using (HttpClient client = site.CreateClient())
             {
-                SiteHost.SignIn(client, "GISLAB\\publisher", "publisher-pass");
-                Assert.Contains("login action GISLAB\\publisher", site.ProbeLog);
-                Assert.Contains("module login action publisher", site.ProbeLog);
+                SiteHost.SignIn(client, "GISLAB\\gisadmin", "Admin#2010");
+                Assert.Contains("login action GISLAB\\gisadmin", site.ProbeLog);
+                Assert.Contains("module login action gisadmin", site.ProbeLog);
             }
         }
 

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Net;
 using System.Net.Http;
 using Xunit;
@@ -25,9 +26,9 @@ namespace Tests
                 Assert.Equal(HttpStatusCode.Found, client.GetAsync("Default.aspx").Result.StatusCode);
 
                 string wrong = SiteHost.SignIn(client, "GISLAB\\admin", "wrong").Content.ReadAsStringAsync().Result;
-                Assert.Contains("The user name or password is not correct.", wrong);
+                Assert.Contains("Only members of the GIS server administrators group can sign in.", wrong);
                 string otherDomain = SiteHost.SignIn(client, "OTHER\\admin", "admin-pass").Content.ReadAsStringAsync().Result;
-                Assert.Contains("The user name or password is not correct.", otherDomain);
+                Assert.Contains("Only members of the GIS server administrators group can sign in.", otherDomain);
                 HttpResponseMessage empty = SiteHost.SignIn(client, "", "admin-pass");
                 Assert.Equal(HttpStatusCode.OK, empty.StatusCode);
                 Assert.DoesNotContain("The user name or password is not correct.", empty.Content.ReadAsStringAsync().Result);
@@ -45,7 +46,7 @@ namespace Tests
         {
             using (HttpClient client = site.CreateClient())
             {
-                SiteHost.SignIn(client, "GISLAB\\publisher", "publisher-pass");
+                SiteHost.SignIn(client, "GISLAB\\admin", "admin-pass");
                 string shell = client.GetStringAsync("Default.aspx").Result;
                 Assert.Matches("<title>\\s*GIS server manager\\s*</title>", shell);
                 Assert.Matches("AjaxControlToolkit_Accordion_select\\(&#39;MenuAccordion&#39;, 1\\);\">\\s*Applications", shell);
@@ -55,7 +56,25 @@ namespace Tests
                 Assert.Contains("<a id=\"ContactLink\" href=\"about:blank\" target=\"_blank\">Contact us</a>", shell);
                 Assert.Matches("<span id=\"lblDateTime\" class=\"date\">\\w+day, ", shell);
                 Assert.Contains("\"PathFromRoot\":\"/Modules/Applications\"", shell);
-                Assert.DoesNotContain("SOMServerStatus", shell);
+            }
+        }
+
+        [Fact]
+        public void StatusBoxAndItsPollShowTheServerOnline()
+        {
+            using (HttpClient client = site.CreateClient())
+            {
+                SiteHost.SignIn(client, "GISLAB\\admin", "admin-pass");
+                string shell = client.GetStringAsync("Default.aspx").Result;
+                Assert.Contains("<span id=\"lblServer\">localhost</span>", shell);
+                Assert.Contains("ManagerApplication.SetSOMServerStatus('Online');", shell);
+                Assert.Matches("ManagerApplication.SetSOMStartTime\\('\\d+/\\d+/\\d{4} \\d+:\\d\\d", shell);
+
+                List<KeyValuePair<string, string>> fields = SiteHost.FormFields(shell);
+                fields.Add(new KeyValuePair<string, string>("__CALLBACKID", "btnPollSOMStatus"));
+                fields.Add(new KeyValuePair<string, string>("__CALLBACKPARAM", ""));
+                string poll = client.PostAsync("Default.aspx", new FormUrlEncodedContent(fields)).Result.Content.ReadAsStringAsync().Result;
+                Assert.Matches("On_SOMStatusMessageRecieved\\(true,\\\\u0027Online\\\\u0027,\\\\u0027\\d+/\\d+/\\d{4} ", poll);
             }
         }
 

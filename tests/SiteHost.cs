@@ -85,24 +85,28 @@ namespace Tests
         }
 
         /// <summary>
-        /// Posts the sign-in form of Login.aspx with the user and password, as a browser does.
+        /// Posts the sign-in form of Login.aspx with the user, password and GIS server, as a
+        /// browser does.
         /// </summary>
-        public static HttpResponseMessage SignIn(HttpClient client, string user, string password)
+        public static HttpResponseMessage SignIn(HttpClient client, string user, string password, string server = "localhost")
         {
             List<KeyValuePair<string, string>> fields = FormFields(client.GetStringAsync("Login.aspx").Result);
             fields.Add(new KeyValuePair<string, string>("Login1$UserName", user));
             fields.Add(new KeyValuePair<string, string>("Login1$Password", password));
-            fields.Add(new KeyValuePair<string, string>("Login1$txtAGS", ""));
+            fields.Add(new KeyValuePair<string, string>("Login1$txtAGS", server));
             fields.Add(new KeyValuePair<string, string>("Login1$LoginButton", "Sign in"));
             return client.PostAsync("Login.aspx", new FormUrlEncodedContent(fields)).Result;
         }
 
         /// <summary>
-        /// Copies the Manager's web root and lays the files of tests/data/NAME over it.
+        /// Copies the Manager's web root, with the services configuration beside it, and lays the
+        /// files of tests/data/NAME over it.
         /// </summary>
         public static string CopyWebRoot(string name)
         {
-            string target = Path.Combine(Path.GetTempPath(), "site-" + name + "-" + Guid.NewGuid().ToString("N"));
+            string parent = Path.Combine(Path.GetTempPath(), "site-" + name + "-" + Guid.NewGuid().ToString("N"));
+            string target = Path.Combine(parent, "web");
+            CopyTree(Path.Combine(RepoRoot, "services"), Path.Combine(parent, "services"));
             CopyTree(Path.Combine(RepoRoot, "web"), target);
             CopyTree(Path.Combine(RepoRoot, "tests", "data", name), target);
             return target;
@@ -180,9 +184,23 @@ namespace Tests
     /// <summary>
     /// The Manager's own web root.
     /// </summary>
-    public class ManagerSite : SiteHost
+    public class ManagerSite : SiteHost, IDisposable
     {
+        private static readonly string ServicesConfig = Path.Combine(RepoRoot, "services", "ServicesConfig.xml");
+
+        private readonly string shippedServicesConfig = File.ReadAllText(ServicesConfig);
+
         public ManagerSite() : base(Path.Combine(RepoRoot, "web")) { }
+
+        /// <summary>
+        /// Stops the site and puts back the services configuration, in which signing in saved the
+        /// server and the account.
+        /// </summary>
+        public new void Dispose()
+        {
+            base.Dispose();
+            File.WriteAllText(ServicesConfig, shippedServicesConfig);
+        }
     }
 
     /// <summary>

@@ -1,4 +1,5 @@
-// Part of the GIS server stand-in: its administration and who may connect. Accounts are checked
+// Part of the GIS server stand-in: its administration (the catalog's machines and the time the
+// server started: when it was loaded) and who may connect. Accounts are checked
 // against the made-up accounts of the sign-in stand-in (stubs/Users.xml, with their roles); an
 // identity without a user name is the host's own account and is let in.
 using System;
@@ -12,6 +13,8 @@ namespace Stubs.Server
 {
     public partial class GisServer
     {
+        internal readonly DateTime startTime = DateTime.Now;
+
         /// <summary>The server's administration.</summary>
         public IServerObjectAdmin4 Admin
         {
@@ -61,6 +64,36 @@ namespace Stubs.Server
         public bool IsSecurityEnabled
         {
             get { return (bool?)server.Catalog.Attribute("securityEnabled") ?? false; }
+        }
+
+        public DateTime StartTime
+        {
+            get { return server.startTime; }
+        }
+
+        public IEnumServerMachine GetMachines()
+        {
+            return new Machines(server.Catalog.Elements("machine").Select(e => new Machine { Name = (string)e.Attribute("name") }).GetEnumerator());
+        }
+
+        private class Machine : IServerMachine
+        {
+            public string Name { get; set; }
+        }
+
+        private class Machines : IEnumServerMachine
+        {
+            private readonly System.Collections.Generic.IEnumerator<Machine> machines;
+
+            public Machines(System.Collections.Generic.IEnumerator<Machine> machines)
+            {
+                this.machines = machines;
+            }
+
+            public IServerMachine Next()
+            {
+                return machines.MoveNext() ? machines.Current : null;
+            }
         }
     }
 }
