@@ -42,6 +42,8 @@ http {
         location / {
             fastcgi_pass 127.0.0.1:$FCGI_PORT;
             include /etc/nginx/fastcgi_params;
+            # The Host header as the client sent it, with its port, for the redirects the sites write.
+            fastcgi_param HTTP_HOST \$http_host;
             fastcgi_param PATH_INFO "";
             fastcgi_param SCRIPT_FILENAME \$document_root\$fastcgi_script_name;
         }

@@ -163,6 +163,11 @@ namespace Tests
             Assert.Equal(HttpStatusCode.Found, ok.StatusCode);
             Assert.Equal("/rest/services", ok.Headers.Location.OriginalString);
             Assert.Contains(ok.Headers.GetValues("Set-Cookie"), c => c.StartsWith("agstoken=") && c.Contains("HttpOnly"));
+            Assert.Equal(new Uri(site.BaseUri, "rest/services"), Send(site, "login", new Dictionary<string, string> { { "username", "viewer" }, { "password", "View#2010" } }).Headers.Location);
+            Assert.Equal("/rest/services/World/MapServer", Send(site, "login?ReturnUrl=/rest/services/World/MapServer", new Dictionary<string, string>
+            {
+                { "username", "viewer" }, { "password", "View#2010" }
+            }).Headers.Location.OriginalString);
             string failed = Body(Send(site, "login?redirect=/rest/services/World/MapServer", new Dictionary<string, string>
             {
                 { "username", "viewer" }, { "password", "wrong" }

@@ -219,7 +219,7 @@ namespace ESRI.ArcGIS.REST.Security
                     // redirect back to http or https (overriden by providing specific protocol it)
                     bool isRedirSSL;
                     Uri redirectUri;
-                    if (Uri.TryCreate(_redirectUrl, UriKind.Absolute, out redirectUri))
+                    if (Uri.TryCreate(Context.Request.Url, _redirectUrl, out redirectUri))
                     {
                         isRedirSSL = redirectUri.Scheme == "https";
                         if (redirectUri.Host != Context.Request.Url.Host)
