@@ -67,6 +67,8 @@ namespace Tests
             Assert.Equal("image/tiff", file.Content.Headers.ContentType.MediaType);
             Assert.Contains("attachment; filename=\"north.tif\"", string.Join(",", file.Content.Headers.GetValues("Content-Disposition")));
             Assert.Equal((byte)'I', file.Content.ReadAsByteArrayAsync().Result[0]);
+            Assert.Contains("Parameter &#39;rasterId&#39; is required.", Get(Service + "/download", HttpStatusCode.BadRequest));
+            Assert.Contains("\"message\":\"Invalid value of parameter \\u0027rasterId\\u0027.\"", Get(Service + "/download?rasterId=9&f=json", HttpStatusCode.BadRequest));
         }
 
         [Fact]

@@ -260,6 +260,8 @@ namespace ESRI.ArcGIS.REST.ImageServer
 
         protected override ResponseFormatter GetFormatter()
         {
+            if (fileURL == null && Errors.Count == 0)
+                Errors.Add(string.Format(GetString("Rest_NullParameter"), "rasterId"));
             return new RasterFileHtmlFormatter(this);
         }
     }

@@ -80,6 +80,9 @@ namespace ESRI.ArcGIS.REST.ImageServer
                     }
                 }
             }
+            // Errors go to the client as those of other jobs: status and message in the asked format.
+            if (Errors.Count > 0)
+                throw new RestException(Errors[0], Errors, HttpStatusCode.BadRequest);
         }
 
 
