@@ -191,7 +191,7 @@ namespace ESRI.ArcGIS.ADF.ArcGISServer
         /// <summary>
         /// The rows of the related table that belong to each object through the relationship, that
         /// meet the where clause, with the fields asked for ("*" for all) and shapes in the output
-        /// coordinate system; as objects ("Native") or as JSON bytes ("JSON").
+        /// coordinate system; as objects ("Native"), as JSON bytes ("JSON") or as AMF3 bytes ("AMF").
         /// </summary>
         public ServiceData QueryRelatedObjects(int tableId, int[] objectIds, int relationshipId, string where, string outFields,
             bool returnGeometry, SpatialReference outSR, TimeReference timeReference, ServiceDataOptions options)
@@ -227,6 +227,7 @@ namespace ESRI.ArcGIS.ADF.ArcGISServer
                         }
                     };
                 case "JSON":
+                case "AMF":
                     Dictionary<string, object> json = new Dictionary<string, object>();
                     json["fields"] = fields.Where(f => f.Type != "Geometry").Select(f => new Dictionary<string, object>
                     {
@@ -237,7 +238,7 @@ namespace ESRI.ArcGIS.ADF.ArcGISServer
                         { "objectId", g.oid },
                         { "relatedRecords", g.rows.Select(r => RecordJson(r, fields, map.Wkid, wkid)).ToArray() }
                     }).ToArray();
-                    return new ServiceData { EmbeddedData = Encoding.UTF8.GetBytes(new JavaScriptSerializer().Serialize(json)) };
+                    return new ServiceData { EmbeddedData = options.Format == "AMF" ? Amf3.Encode(json) : Encoding.UTF8.GetBytes(new JavaScriptSerializer().Serialize(json)) };
                 default:
                     throw new NotSupportedException("Unsupported result format: " + options.Format);
             }

@@ -1,7 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace Tests
@@ -105,6 +111,56 @@ namespace Tests
             Assert.Contains("<b>Related record groups:</b> 2", html);
             Assert.Contains("<li><b>NOTE:</b> Summer</li>", html);
             Assert.Contains("Invalid value of parameter &#39;relationshipId&#39;.", Get("services/World/FeatureServer/2/queryRelatedRecords?objectIds=1&relationshipId=7"));
+            Assert.DoesNotContain("geometry", Get("services/World/FeatureServer/0/queryRelatedRecords?objectIds=1&relationshipId=0&outFields=*&returnGeometry=false&f=json"));
+        }
+
+        [Fact]
+        public void QueryRelatedRecordsAsAmfHoldTheRecords()
+        {
+            string query = "services/World/FeatureServer/0/queryRelatedRecords?objectIds=1,2&relationshipId=0&outFields=*";
+            HttpResponseMessage amf = Send(site, query + "&f=amf");
+            Assert.Equal("application/x-amf", amf.Content.Headers.ContentType.MediaType);
+            using (BinaryReader reader = new BinaryReader(amf.Content.ReadAsStreamAsync().Result))
+                Assert.Equal(Get(query + "&f=json"), AmfAsJson(reader));
+        }
+
+        /// <summary>An AMF3 value (null, booleans, numbers, strings, dense arrays, anonymous objects) as JSON text.</summary>
+        private static string AmfAsJson(BinaryReader reader)
+        {
+            Func<string> text = () => Encoding.UTF8.GetString(reader.ReadBytes(U29(reader) >> 1));
+            switch (reader.ReadByte())
+            {
+                case 1: return "null";
+                case 2: return "false";
+                case 3: return "true";
+                case 4: return (U29(reader) << 3 >> 3).ToString(CultureInfo.InvariantCulture);
+                case 5: return BitConverter.ToDouble(reader.ReadBytes(8).Reverse().ToArray(), 0).ToString("R", CultureInfo.InvariantCulture);
+                case 6: return "\"" + text() + "\"";
+                case 9:
+                    int count = U29(reader) >> 1;
+                    reader.ReadByte();
+                    return "[" + string.Join(",", Enumerable.Range(0, count).Select(i => AmfAsJson(reader)).ToArray()) + "]";
+                case 10:
+                    reader.ReadBytes(2);
+                    List<string> members = new List<string>();
+                    for (string name = text(); name != ""; name = text())
+                        members.Add("\"" + name + "\":" + AmfAsJson(reader));
+                    return "{" + string.Join(",", members) + "}";
+            }
+            throw new InvalidDataException();
+        }
+
+        private static int U29(BinaryReader reader)
+        {
+            int value = 0;
+            for (int i = 0; i < 3; i++)
+            {
+                byte b = reader.ReadByte();
+                value = value << 7 | b & 0x7F;
+                if (b < 0x80)
+                    return value;
+            }
+            return value << 8 | reader.ReadByte();
         }
 
         [Fact]

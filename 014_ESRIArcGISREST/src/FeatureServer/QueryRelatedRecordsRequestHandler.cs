@@ -239,7 +239,7 @@ namespace ESRI.ArcGIS.REST.FeatureServer
                     ServiceData serviceData = proxy.QueryRelatedObjects(
                         tableID, objectIds, (int)relationshipId, 
                         inDefinitionExpressionStr, returnFields, 
-                                true, outSR, timeRef, options);
+                                returnGeometry, outSR, timeRef, options);
 
                     // Must match the earlier switch: encoded formats fill responseData and the
                     // rest fill relatedGroups.
