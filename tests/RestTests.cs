@@ -198,6 +198,23 @@ namespace Tests
             Assert.Equal("{\"error\":{\"code\":400,\"message\":\"Invalid format.\",\"details\":[]}}", Get("services/World/FeatureServer?f=xml", HttpStatusCode.BadRequest));
             Assert.StartsWith("{\"feature\":", Get("services/World/MapServer/2/2?f=json"));
         }
+
+        [Fact]
+        public void ConcurrentRequestsKeepTheirOwnVersionPrefix()
+        {
+            string[] paths = { "services/World/FeatureServer?f=json", "services/Samples/Elevation/ImageServer?f=json", "services/World/MapServer/2/2?f=json" };
+            ServicePointManager.FindServicePoint(site.BaseUri).ConnectionLimit = 16;
+            int wrong = 0;
+            using (HttpClient client = site.CreateClient())
+            {
+                Parallel.For(0, 1000, new ParallelOptions { MaxDegreeOfParallelism = 16 }, i =>
+                {
+                    if (client.GetStringAsync("rest/" + paths[i % 3]).Result.StartsWith("{\"currentVersion\"") != (i % 3 < 2))
+                        Interlocked.Increment(ref wrong);
+                });
+            }
+            Assert.Equal(0, wrong);
+        }
     
         [Fact]
         public void GeoprocessingTaskPage()

@@ -21,7 +21,9 @@ namespace ESRI.ArcGIS.REST
         /// <summary>
         /// Text written right after the first "{" of the next writer created, such as the current
         /// version property; the writer takes it and clears it, so it goes into one response only.
+        /// Each thread has its own: a request sets it and creates the writer on the same thread.
         /// </summary>
+        [ThreadStatic]
         public static string PrependString;
 
         private static readonly JavaScriptSerializer serializer = new JavaScriptSerializer { MaxJsonLength = int.MaxValue };

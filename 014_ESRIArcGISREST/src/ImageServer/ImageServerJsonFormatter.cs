@@ -19,8 +19,8 @@ namespace ESRI.ArcGIS.REST.ImageServer
             : base(handler)
         {
             this.handler = handler;
-            // The version string is set on the shared JsonWriter here, so it applies to every
-            // writer obtained afterwards, not just this response.
+            // The version string is set for this request's thread; the next writer obtained on it
+            // starts with it.
             JsonWriter.PrependString = CurrentVersionString;
         }
 
