@@ -368,19 +368,17 @@ namespace ESRI.ArcGIS.ADF.ArcGISServer
         {
         }
 
-        /// <summary>How the service runs its tasks: asynchronously when any of its tasks does.</summary>
-        public esriExecutionType GetExecutionType()
+        /// <summary>How the task runs, as the catalog declares it; throws ArgumentException for an unknown task.</summary>
+        public esriExecutionType GetExecutionType(string toolName)
         {
-            return Tasks.Any(t => (string)t.Attribute("execution") == "Asynchronous")
+            return (string)Task(toolName).Attribute("execution") == "Asynchronous"
                 ? esriExecutionType.esriExecutionTypeAsynchronous : esriExecutionType.esriExecutionTypeSynchronous;
         }
 
         /// <summary>The task's tool; throws ArgumentException for an unknown task.</summary>
         public GPToolInfo GetToolInfo(string toolName)
         {
-            System.Xml.Linq.XElement task = Tasks.FirstOrDefault(t => (string)t.Attribute("name") == toolName);
-            if (task == null)
-                throw new ArgumentException("No task " + toolName);
+            System.Xml.Linq.XElement task = Task(toolName);
             return new GPToolInfo
             {
                 Name = toolName,
@@ -399,6 +397,14 @@ namespace ESRI.ArcGIS.ADF.ArcGISServer
                     ChoiceList = p.Attribute("choices") == null ? null : ((string)p.Attribute("choices")).Split(',')
                 }).ToArray()
             };
+        }
+
+        private System.Xml.Linq.XElement Task(string toolName)
+        {
+            System.Xml.Linq.XElement task = Tasks.FirstOrDefault(t => (string)t.Attribute("name") == toolName);
+            if (task == null)
+                throw new ArgumentException("No task " + toolName);
+            return task;
         }
 
         private IEnumerable<System.Xml.Linq.XElement> Tasks

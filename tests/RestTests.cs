@@ -220,7 +220,8 @@ namespace Tests
         public void GeoprocessingTaskPage()
         {
             string html = Get("services/Tools/GPServer/BufferPoints");
-            Assert.Contains("<b>Execution Type:</b> esriExecutionTypeAsynchronous", html);
+            Assert.Contains("<b>Execution Type:</b> esriExecutionTypeSynchronous", html);
+            Assert.Contains("<b>Execution Type:</b> esriExecutionTypeAsynchronous", Get("services/Tools/GPServer/CountCities"));
             Assert.Contains("<a target=\"_blank\" href=\"http://localhost/help/BufferPoints.htm\">http://localhost/help/BufferPoints.htm</a>", html);
             Assert.Contains("<li>Flat</li>", html);
             Assert.Contains("Task &#39;Nope&#39; is not available.", Get("services/Tools/GPServer/Nope", HttpStatusCode.NotFound));

@@ -24,7 +24,7 @@ namespace ESRI.ArcGIS.REST.GPServer
             {
                 using (GPServerProxy proxy = new GPServerProxy(ServiceUrl(this.gpServiceName, "GPServer")))
                 {
-                    executionType = proxy.GetExecutionType();
+                    executionType = proxy.GetExecutionType(taskName);
                     toolInfo = proxy.GetToolInfo(taskName);
                 }
             }
