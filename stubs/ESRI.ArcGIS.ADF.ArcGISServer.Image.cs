@@ -8,6 +8,7 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using Stubs.Server;
+using Coordinate = NetTopologySuite.Geometries.Coordinate;
 using NtsEnvelope = NetTopologySuite.Geometries.Envelope;
 
 namespace ESRI.ArcGIS.ADF.ArcGISServer
@@ -111,6 +112,9 @@ namespace ESRI.ArcGIS.ADF.ArcGISServer
         public rstPixelType PixelType { get; set; }
 
         public int CompressionQuality { get; set; }
+
+        /// <summary>The coordinate system of the image; that of the extent when null.</summary>
+        public SpatialReference SpatialReference { get; set; }
     }
 
     /// <summary>Proxy of an image service.</summary>
@@ -161,28 +165,35 @@ namespace ESRI.ArcGIS.ADF.ArcGISServer
 
         /// <summary>
         /// Exports the raster at the description's extent and size in a format (png, jpg, gif, bmp,
-        /// tiff); the extent grows to the image's proportions and is set back on the description.
-        /// The image is in the result's data and at its URL on the server's file server.
+        /// tiff); the extent (in the raster's coordinate system or web mercator) goes into the
+        /// image's coordinate system, grows to the image's proportions and is set back on the
+        /// description. The image is in the result's data and at its URL on the server's file server.
         /// </summary>
         public ImageResult ExportImage(GeoImageDescription description, string format)
         {
             GisRaster raster = Raster;
-            EnvelopeN e = (EnvelopeN)description.Extent;
-            double width = e.XMax - e.XMin, height = e.YMax - e.YMin;
+            EnvelopeN box = (EnvelopeN)description.Extent;
+            int boxWkid = box.SpatialReference == null ? raster.Wkid : box.SpatialReference.WKID;
+            int wkid = description.SpatialReference == null ? boxWkid : description.SpatialReference.WKID;
+            // Between these systems a rectangle stays one, so its corners are enough.
+            Coordinate min = Shapes.Project(new Coordinate(box.XMin, box.YMin), boxWkid, wkid);
+            Coordinate max = Shapes.Project(new Coordinate(box.XMax, box.YMax), boxWkid, wkid);
+            NtsEnvelope e = new NtsEnvelope(min.X, max.X, min.Y, max.Y);
+            double width = e.Width, height = e.Height;
             double ratio = (double)description.Width / description.Height;
             if (width / height < ratio)
                 width = height * ratio;
             else
                 height = width / ratio;
-            double cx = (e.XMin + e.XMax) / 2, cy = (e.YMin + e.YMax) / 2;
+            double cx = e.Centre.X, cy = e.Centre.Y;
             NtsEnvelope extent = new NtsEnvelope(cx - width / 2, cx + width / 2, cy - height / 2, cy + height / 2);
-            description.Extent = Extent(extent, e.SpatialReference == null ? raster.Wkid : e.SpatialReference.WKID);
+            description.Extent = Extent(extent, wkid);
             double noData;
             byte[] data;
             using (Bitmap bitmap = raster.Render(extent, description.Width, description.Height,
                 description.BandIDs ?? Enumerable.Range(0, Math.Min(3, raster.Bands.Count)).ToArray(),
                 description.Interpolation != rstResamplingTypes.RSP_NearestNeighbor,
-                double.TryParse(description.NoData, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out noData) ? noData : (double?)null))
+                double.TryParse(description.NoData, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out noData) ? noData : (double?)null, wkid))
             using (MemoryStream stream = new MemoryStream())
             {
                 ImageFormat imageFormat = format == "jpg" ? ImageFormat.Jpeg : format == "gif" ? ImageFormat.Gif

@@ -1,3 +1,4 @@
+using System.Drawing;
 using System.Net;
 using System.Net.Http;
 using Xunit;
@@ -47,6 +48,18 @@ namespace Tests
             Assert.Contains("<img src=\"http://", Get(Service + "/exportImage?bbox=0,0,80,80"));
             Assert.Contains("Invalid value of parameter &#39;bbox&#39;.", Get(Service + "/exportImage?bbox=5,a,3"));
             Assert.Contains("\"code\":400", Get(Service + "/exportImage?bbox=80,0,0,80&f=json", HttpStatusCode.BadRequest));
+        }
+
+        [Fact]
+        public void ExportImageTakesBboxSRAndImageSRInAnyOrder()
+        {
+            // The raster's extent, 0,0,80,80 in degrees, in web mercator.
+            const string Mercator = "0,0,8905559.263,15538711.096";
+            using (Bitmap image = new Bitmap(RestTests.Send(site, Service + "/exportImage?bboxSR=102100&bbox=" + Mercator + "&size=20,20&format=png&f=image").Content.ReadAsStreamAsync().Result))
+                Assert.Equal(255, image.GetPixel(10, 10).A);
+            string json = Get(Service + "/exportImage?imageSR=102100&bbox=0,0,80,80&size=20,20&f=json");
+            Assert.Contains("\"ymax\":15538711.09", json);
+            Assert.Contains("\"spatialReference\":{\"wkid\":102100}", json);
         }
 
         [Fact]

@@ -120,8 +120,10 @@ namespace Stubs.Server
         /// <summary>
         /// Draws the bands (one: grey, three: red, green, blue) at the extent on an image of the size;
         /// values are clamped to 0-255 and pixels without data (or equal to noData) are transparent.
+        /// The extent is in the coordinate system wkid (0: the raster's); each pixel is sampled at its
+        /// centre moved into the raster's.
         /// </summary>
-        public Bitmap Render(Envelope extent, int width, int height, int[] bandIds, bool bilinear, double? noData)
+        public Bitmap Render(Envelope extent, int width, int height, int[] bandIds, bool bilinear, double? noData, int wkid = 0)
         {
             Bitmap bitmap = new Bitmap(width, height, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
             double dx = extent.Width / width, dy = extent.Height / height;
@@ -129,8 +131,8 @@ namespace Stubs.Server
             {
                 for (int i = 0; i < width; i++)
                 {
-                    double x = extent.MinX + (i + 0.5) * dx, y = extent.MaxY - (j + 0.5) * dy;
-                    double?[] v = bandIds.Select(b => Sample(b, x, y, bilinear)).ToArray();
+                    Coordinate at = Shapes.Project(new Coordinate(extent.MinX + (i + 0.5) * dx, extent.MaxY - (j + 0.5) * dy), wkid, Wkid);
+                    double?[] v = bandIds.Select(b => Sample(b, at.X, at.Y, bilinear)).ToArray();
                     if (v.Any(p => p == null) || (noData != null && v.All(p => p == noData)))
                         continue;
                     int[] c = v.Select(p => (int)Math.Max(0, Math.Min(255, Math.Round(p.Value)))).ToArray();

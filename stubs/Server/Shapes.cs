@@ -114,26 +114,38 @@ namespace Stubs.Server
         {
             if (fromWkid == 0 || toWkid == 0 || fromWkid == toWkid)
                 return g;
-            const double R = 6378137.0;
             NtsGeometry copy = g.Copy();
             foreach (Coordinate c in copy.Coordinates)
-            {
-                if (fromWkid == 4326 && toWkid == 3857)
-                {
-                    c.X = R * c.X * Math.PI / 180;
-                    c.Y = R * Math.Log(Math.Tan(Math.PI / 4 + c.Y * Math.PI / 360));
-                }
-                else if (fromWkid == 3857 && toWkid == 4326)
-                {
-                    c.X = c.X / R * 180 / Math.PI;
-                    c.Y = (2 * Math.Atan(Math.Exp(c.Y / R)) - Math.PI / 2) * 180 / Math.PI;
-                }
-                else
-                    throw new NotSupportedException(string.Format("No transformation from {0} to {1}", fromWkid, toWkid));
-            }
+                Project(c, fromWkid, toWkid);
             copy.GeometryChanged();
             copy.SRID = toWkid;
             return copy;
+        }
+
+        /// <summary>
+        /// Moves a coordinate into another coordinate system, as <see cref="Project(NtsGeometry, int, int)"/>
+        /// (web mercator also by its older ID 102100); returns it.
+        /// </summary>
+        public static Coordinate Project(Coordinate c, int fromWkid, int toWkid)
+        {
+            const double R = 6378137.0;
+            fromWkid = fromWkid == 102100 ? 3857 : fromWkid;
+            toWkid = toWkid == 102100 ? 3857 : toWkid;
+            if (fromWkid == 0 || toWkid == 0 || fromWkid == toWkid)
+                return c;
+            if (fromWkid == 4326 && toWkid == 3857)
+            {
+                c.X = R * c.X * Math.PI / 180;
+                c.Y = R * Math.Log(Math.Tan(Math.PI / 4 + c.Y * Math.PI / 360));
+            }
+            else if (fromWkid == 3857 && toWkid == 4326)
+            {
+                c.X = c.X / R * 180 / Math.PI;
+                c.Y = (2 * Math.Atan(Math.Exp(c.Y / R)) - Math.PI / 2) * 180 / Math.PI;
+            }
+            else
+                throw new NotSupportedException(string.Format("No transformation from {0} to {1}", fromWkid, toWkid));
+            return c;
         }
 
         /// <summary>The JSON form of a shape: {x,y}, {points}, {paths} or {rings}, with its wkid.</summary>

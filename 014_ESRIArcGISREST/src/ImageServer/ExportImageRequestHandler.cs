@@ -28,6 +28,7 @@ namespace ESRI.ArcGIS.REST.ImageServer
 
         private readonly GeoImageDescription geoImageDescription = new GeoImageDescription { Width = 400, Height = 400, CompressionQuality = 75, Interpolation = rstResamplingTypes.RSP_BilinearInterpolation };
         private rstPixelType? pixelType;
+        private SpatialReference bboxSR;
         private ImageResult imageResult;
 
         public ExportImageRequestHandler(HttpContext context, string folder, string imageServiceName)
@@ -147,13 +148,13 @@ namespace ESRI.ArcGIS.REST.ImageServer
                     if (box == null || box.Length != 4 || box[0] >= box[2] || box[1] >= box[3])
                         Errors.Add(string.Format(GetString("Rest_InvalidParameterValue"), name));
                     else
-                        geoImageDescription.Extent = new EnvelopeN { XMin = box[0], YMin = box[1], XMax = box[2], YMax = box[3], SpatialReference = Extent.SpatialReference };
+                        geoImageDescription.Extent = new EnvelopeN { XMin = box[0], YMin = box[1], XMax = box[2], YMax = box[3], SpatialReference = bboxSR ?? Extent.SpatialReference };
                     break;
                 case "bboxsr":
                     InBboxSRStr = value;
-                    SpatialReference sr = RequestHandlerUtils.GetSpatialReference(name, value, this, false);
-                    if (sr != null && geoImageDescription.Extent != null)
-                        geoImageDescription.Extent.SpatialReference = sr;
+                    bboxSR = RequestHandlerUtils.GetSpatialReference(name, value, this, false);
+                    if (bboxSR != null && geoImageDescription.Extent != null)
+                        geoImageDescription.Extent.SpatialReference = bboxSR;
                     break;
                 case "size":
                     InSize = value;
@@ -168,6 +169,7 @@ namespace ESRI.ArcGIS.REST.ImageServer
                     break;
                 case "imagesr":
                     InImageSR = value;
+                    geoImageDescription.SpatialReference = RequestHandlerUtils.GetSpatialReference(name, value, this, false);
                     break;
                 case "time":
                     InTime = value;
