@@ -191,7 +191,7 @@ namespace ESRI.ArcGIS.ADF.ArcGISServer
         /// <summary>
         /// The rows of the related table that belong to each object through the relationship, that
         /// meet the where clause, with the fields asked for ("*" for all) and shapes in the output
-        /// coordinate system; as objects ("Native") or as JSON bytes ("JSON").
+        /// coordinate system; as objects ("Native"), as JSON bytes ("JSON") or as AMF3 bytes ("AMF").
         /// </summary>
         public ServiceData QueryRelatedObjects(int tableId, int[] objectIds, int relationshipId, string where, string outFields,
             bool returnGeometry, SpatialReference outSR, TimeReference timeReference, ServiceDataOptions options)
@@ -227,6 +227,7 @@ namespace ESRI.ArcGIS.ADF.ArcGISServer
                         }
                     };
                 case "JSON":
+                case "AMF":
                     Dictionary<string, object> json = new Dictionary<string, object>();
                     json["fields"] = fields.Where(f => f.Type != "Geometry").Select(f => new Dictionary<string, object>
                     {
@@ -237,7 +238,7 @@ namespace ESRI.ArcGIS.ADF.ArcGISServer
                         { "objectId", g.oid },
                         { "relatedRecords", g.rows.Select(r => RecordJson(r, fields, map.Wkid, wkid)).ToArray() }
                     }).ToArray();
-                    return new ServiceData { EmbeddedData = Encoding.UTF8.GetBytes(new JavaScriptSerializer().Serialize(json)) };
+                    return new ServiceData { EmbeddedData = options.Format == "AMF" ? Amf3.Encode(json) : Encoding.UTF8.GetBytes(new JavaScriptSerializer().Serialize(json)) };
                 default:
                     throw new NotSupportedException("Unsupported result format: " + options.Format);
             }
@@ -367,19 +368,17 @@ namespace ESRI.ArcGIS.ADF.ArcGISServer
         {
         }
 
-        /// <summary>How the service runs its tasks: asynchronously when any of its tasks does.</summary>
-        public esriExecutionType GetExecutionType()
+        /// <summary>How the task runs, as the catalog declares it; throws ArgumentException for an unknown task.</summary>
+        public esriExecutionType GetExecutionType(string toolName)
         {
-            return Tasks.Any(t => (string)t.Attribute("execution") == "Asynchronous")
+            return (string)Task(toolName).Attribute("execution") == "Asynchronous"
                 ? esriExecutionType.esriExecutionTypeAsynchronous : esriExecutionType.esriExecutionTypeSynchronous;
         }
 
         /// <summary>The task's tool; throws ArgumentException for an unknown task.</summary>
         public GPToolInfo GetToolInfo(string toolName)
         {
-            System.Xml.Linq.XElement task = Tasks.FirstOrDefault(t => (string)t.Attribute("name") == toolName);
-            if (task == null)
-                throw new ArgumentException("No task " + toolName);
+            System.Xml.Linq.XElement task = Task(toolName);
             return new GPToolInfo
             {
                 Name = toolName,
@@ -398,6 +397,14 @@ namespace ESRI.ArcGIS.ADF.ArcGISServer
                     ChoiceList = p.Attribute("choices") == null ? null : ((string)p.Attribute("choices")).Split(',')
                 }).ToArray()
             };
+        }
+
+        private System.Xml.Linq.XElement Task(string toolName)
+        {
+            System.Xml.Linq.XElement task = Tasks.FirstOrDefault(t => (string)t.Attribute("name") == toolName);
+            if (task == null)
+                throw new ArgumentException("No task " + toolName);
+            return task;
         }
 
         private IEnumerable<System.Xml.Linq.XElement> Tasks

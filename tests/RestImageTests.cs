@@ -1,3 +1,4 @@
+using System.Drawing;
 using System.Net;
 using System.Net.Http;
 using Xunit;
@@ -50,6 +51,18 @@ namespace Tests
         }
 
         [Fact]
+        public void ExportImageTakesBboxSRAndImageSRInAnyOrder()
+        {
+            // The raster's extent, 0,0,80,80 in degrees, in web mercator.
+            const string Mercator = "0,0,8905559.263,15538711.096";
+            using (Bitmap image = new Bitmap(RestTests.Send(site, Service + "/exportImage?bboxSR=102100&bbox=" + Mercator + "&size=20,20&format=png&f=image").Content.ReadAsStreamAsync().Result))
+                Assert.Equal(255, image.GetPixel(10, 10).A);
+            string json = Get(Service + "/exportImage?imageSR=102100&bbox=0,0,80,80&size=20,20&f=json");
+            Assert.Contains("\"ymax\":15538711.09", json);
+            Assert.Contains("\"spatialReference\":{\"wkid\":102100}", json);
+        }
+
+        [Fact]
         public void PixelTypeIsTakenByNameOrCode()
         {
             Assert.Contains("<option value=\"F32\" selected='true'>", Get(Service + "/exportImage?bbox=0,0,80,80&pixelType=PT_FLOAT"));
@@ -67,6 +80,8 @@ namespace Tests
             Assert.Equal("image/tiff", file.Content.Headers.ContentType.MediaType);
             Assert.Contains("attachment; filename=\"north.tif\"", string.Join(",", file.Content.Headers.GetValues("Content-Disposition")));
             Assert.Equal((byte)'I', file.Content.ReadAsByteArrayAsync().Result[0]);
+            Assert.Contains("Parameter &#39;rasterId&#39; is required.", Get(Service + "/download", HttpStatusCode.BadRequest));
+            Assert.Contains("\"message\":\"Invalid value of parameter \\u0027rasterId\\u0027.\"", Get(Service + "/download?rasterId=9&f=json", HttpStatusCode.BadRequest));
         }
 
         [Fact]
