@@ -115,7 +115,7 @@ namespace Tests
                 string done = Finish(client, shell, json, template);
                 Assert.Contains("ApplicationBuilderWizard.OnSuccessfulPublish();window.open(\\u0027http://localhost:8080/Wz1/default.aspx\\u0027);", done);
                 string list = "Modules/Applications/ManageWebApplications.aspx";
-                Assert.Contains("Wz1", Callback(client, list, client.GetStringAsync(list).Result, "btnSwitchPageNumber", "pagenumber=0&sortexpression=Name,DESC"));
+                Assert.Contains("images/localhost_8080_Wz1.png", Callback(client, list, client.GetStringAsync(list).Result, "btnSwitchPageNumber", "pagenumber=0&sortexpression=Name,DESC"));
             }
             string page = File.ReadAllText(Path.Combine(site.AppsRoot, "Wz1", "Default.aspx"));
             Assert.Contains("<title>Wizard Title</title>", page);
@@ -124,6 +124,7 @@ namespace Tests
             Assert.Contains("theme=\"Blue_Bridge\"", File.ReadAllText(Path.Combine(site.AppsRoot, "Wz1", "web.config")));
             Assert.Contains("<Name>Wz1</Name>", site.SitesXml);
             Assert.Contains("<Description>First</Description>", site.SitesXml);
+            Assert.DoesNotContain("<LastModified>0001-01-01", site.SitesXml);
         }
 
         [Fact]
@@ -140,8 +141,19 @@ namespace Tests
                 Func<string, string, string> node = (text, answer) => Regex.Match(answer, "id=\"(tvn\\d+)_textCell\"[^>]*>\\s*" + text + "\\s*<").Groups[1].Value;
                 string connections = pick(browser + "$localDefiner", "EventArg=ok&definition=localhost") + html;
                 string tree = pick(browser + "$tree", "EventArg=expanded&Value=true&nodeID=" + node("localhost - ArcGIS Server Local", connections));
-                pick(browser + "$tree", "EventArg=nodeClicked&nodeID=" + node("Towns", tree));
-                Assert.Contains("onMapResourceAdded", pick(browser, "EventArg=pick"));
+                pick("SelectedMapServicesTree", "EventArg=nodeClicked&nodeID=" + node("World", html));
+                Assert.Contains("onMapResourceRemoved", pick("btnDelete", ""));
+                foreach (string service in new[] { "Towns", "World", "Sketch" })
+                {
+                    pick(browser + "$tree", "EventArg=nodeClicked&nodeID=" + node(service, tree));
+                    Assert.Contains("onMapResourceAdded", pick(browser, "EventArg=pick"));
+                }
+
+                string local = Steps + "LocalServersStep.aspx";
+                client.GetStringAsync(local).Wait();
+                PageMethod(client, local, "ChangeApplicationIdentity", "{\"usernameText\":\"GISLAB\\\\publisher\",\"password\":\"pub-pass\",\"randomNumber\":\"1\"}");
+                client.GetStringAsync(local).Wait();
+                Assert.Contains("GISLAB\\\\publisher", PageMethod(client, local, "GetWebApplicationUserIdentityUserName", "{\"randomNumber\":\"1\"}").Content.ReadAsStringAsync().Result);
 
                 string tasks = Steps + "SelectTasksStep.aspx";
                 html = client.GetStringAsync(tasks).Result;
@@ -159,7 +171,8 @@ namespace Tests
                 File.ReadAllText(Path.Combine(site.AppsRoot, "Wz2", "Default.aspx")));
             Assert.True(File.Exists(Path.Combine(site.AppsRoot, "Wz2", "UserControlTasks", "FindPlace", "FindPlace.ascx")));
             string page = File.ReadAllText(Path.Combine(site.AppsRoot, "Wz2", "Default.aspx"));
-            Assert.InRange(page.IndexOf("Name=\"World\""), 0, page.IndexOf("Name=\"Towns\""));
+            Assert.Matches(new Regex("Name=\"Towns\".*Name=\"World\".*Name=\"Sketch\"", RegexOptions.Singleline), page);
+            Assert.Contains("userName=\"GISLAB\\publisher\" password=\"pub-pass\"", File.ReadAllText(Path.Combine(site.AppsRoot, "Wz2", "web.config")));
         }
 
         [Fact]

@@ -296,7 +296,7 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager
 
                         // clean up site.Name
                         string siteName = site.Name.Replace("/", "_");
-                        string destFile = string.Format("{0}\\{1}_{2}_{3}.png", AppSettings.AppImagesPhyPath, site.Host, site.Port, siteName);
+                        string destFile = System.IO.Path.Combine(AppSettings.AppImagesPhyPath, string.Format("{0}_{1}_{2}.png", site.Host, site.Port, siteName));
                         perm = new FileIOPermission(FileIOPermissionAccess.Write, destFile);
                         perm.Demand();
                         // If neither drawing path produced an image, imgA is null here and the

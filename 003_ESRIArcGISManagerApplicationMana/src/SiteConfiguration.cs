@@ -36,18 +36,20 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager
 		}
 
 		/// <summary>
-		/// Adds an application.
+		/// Adds an application, stamped with the time it is added.
 		/// </summary>
 		public static void AddSite(Site site)
 		{
+			site.LastModified = DateTime.Now;
 			Change(delegate(List<Site> sites) { sites.Add(site); });
 		}
 
 		/// <summary>
-		/// Replaces the application of the same ID.
+		/// Replaces the application of the same ID, stamped with the time it is saved.
 		/// </summary>
 		public static void UpdateSiteInfo(Site site)
 		{
+			site.LastModified = DateTime.Now;
 			Change(delegate(List<Site> sites)
 			{
 				int index = sites.FindIndex(delegate(Site s) { return s.ID == site.ID; });

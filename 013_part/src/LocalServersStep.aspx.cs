@@ -52,7 +52,9 @@ public partial class Modules_Applications_Wizard_LocalServersStep : ApplicationB
         try
         {
             imp.Impersonate();
-            model.LoadIdentityForWebApp();
+            // An identity already chosen on this step is kept when the step is opened again.
+            if (model.WebApplicationIdentity == null)
+                model.LoadIdentityForWebApp();
         }
         catch (UnauthorizedAccessException) { }
         finally
