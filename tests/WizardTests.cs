@@ -186,7 +186,13 @@ namespace Tests
                 Assert.Contains("disabled=\"disabled\"", client.GetStringAsync(Steps + "NewWebSiteStep.aspx").Result);
                 client.GetStringAsync(Steps + "SelectPagePropertiesStep.aspx").Wait();
                 PageMethod(client, Steps + "SelectPagePropertiesStep.aspx", "SetWebApplicationPageTitle", "{\"titleText\":\"Edited Title\",\"randomNumber\":\"1\"}");
-                Assert.Contains("OnSuccessfulPublish", Finish(client, shell, Regex.Replace(json, "\"Description\":(null|\"\")", "\"Description\":\"Edited\""), ""));
+                client.GetStringAsync(Steps + "SelectMapElementsStep.aspx").Wait();
+                PageMethod(client, Steps + "SelectMapElementsStep.aspx", "ToggleMapElementVisibility", "{\"mapElementName\":\"Toolbar\",\"isVisible\":false,\"randomNumber\":\"1\"}");
+                json = Regex.Replace(json, "\"Description\":(null|\"\")", "\"Description\":\"Edited\"");
+                Assert.Contains("OnSuccessfulPublish", Finish(client, shell, json, ""));
+                shell = client.GetStringAsync(Wizard + "?siteID=p1").Result;
+                Assert.Contains("ApplicationBuilderWizard.IsEditMode = true;", shell);
+                Assert.Contains("OnSuccessfulPublish", Finish(client, shell, json, ""));
 
                 string upload = Steps + "MapPageElements/ImageUpload.aspx";
                 string folder = Path.Combine(site.AppsRoot, "Parcels");
@@ -196,6 +202,7 @@ namespace Tests
                 Assert.False(File.Exists(Path.Combine(folder, "images", "notes.txt")));
             }
             Assert.Contains("<title>Edited Title</title>", File.ReadAllText(Path.Combine(site.AppsRoot, "Parcels", "Default.aspx")));
+            Assert.Contains("<%--MAP_ELEMENT_COMMENT<esri:Toolbar", File.ReadAllText(Path.Combine(site.AppsRoot, "Parcels", "Default.aspx")));
             Assert.Contains("<Description>Edited</Description>", site.SitesXml);
         }
 

@@ -475,13 +475,12 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager
 		private static Toolbar GetToolbarFromXmlDocument(XmlDocument xDoc,
 			XmlNamespaceManager nmsmgr, string esriTagPrefix, TagPrefixCollection tagPrefixes, ControlPropertiesCollection setProperties)
 		{
-			// The toolbar control may be null when it is commented out. The node lookup below does
-			// not check comments.
+			// The toolbar control is null when it is commented out; its items are then not read.
 			Toolbar toolBar = GetControlFromXmlDocument("Toolbar", xDoc, nmsmgr,
 				esriTagPrefix, tagPrefixes, 0, setProperties) as Toolbar;
 
 			XmlNode toolbarControlNode = xDoc.SelectSingleNode(string.Format("//{0}:Toolbar", esriTagPrefix), nmsmgr);
-			if (toolbarControlNode == null)
+			if (toolbarControlNode == null || toolBar == null)
 				return toolBar;
 
 			XmlNode toolbarItemsNode = null;
