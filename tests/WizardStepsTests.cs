@@ -162,6 +162,21 @@ namespace Tests
         }
 
         [Fact]
+        public void ARenamedPrimaryServiceKeepsLaterChanges()
+        {
+            using (Visit visit = new Visit(site))
+            {
+                visit.Click("btnSetPrimaryMapResource", "primarymapresource=World");
+                visit.Select("World");
+                visit.Callback("MapServicesPropertiesPanel", "EventArg=propertyChange&id=Name&value=Globe");
+                visit.Callback("MapServicesPropertiesPanel", "EventArg=propertyChange&id=Transparency&value=40");
+                string saved = visit.Save("renamed");
+                Assert.Contains("PrimaryMapResource=\"Globe\"", saved);
+                Assert.Matches("Transparency=40[^>]*Name=\"Globe\"|Name=\"Globe\"[^>]*Transparency=40", saved);
+            }
+        }
+
+        [Fact]
         public void SetsClearsAndResetsExtentsOnThePreviewMap()
         {
             using (Visit visit = new Visit(site))

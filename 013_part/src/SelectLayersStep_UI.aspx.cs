@@ -86,7 +86,7 @@ public partial class Modules_Applications_Wizard_SelectLayersStep : ApplicationB
                     else
                     {
                         resourceName = args.NewValue;
-                        // The tree node's text changes before ApplyMapResourceItemNameChange,
+                        // The tree node's text and value change before ApplyMapResourceItemNameChange,
                         // which looks up the model item by the old name.
                         pp.CallbackResults.CopyFrom(RefreshMapResourceItemName(SelectedMapServicesTree.SelectedNode, args.NewValue));
 
@@ -1270,6 +1270,7 @@ public partial class Modules_Applications_Wizard_SelectLayersStep : ApplicationB
         if (!string.IsNullOrEmpty(newName))
         {
             selectedNode.Text = newName;
+            selectedNode.Value = newName;
 
             selectedNode.Refresh();
             callbackResults.CopyFrom(this.SelectedMapServicesTree.CallbackResults);
@@ -1343,6 +1344,7 @@ public partial class Modules_Applications_Wizard_SelectLayersStep : ApplicationB
 
     private void ApplyMapResourceItemNameChange(string oldName, string newName)
     {
+        MapResourceItem mri = FindMapResourceItemByName(oldName);
         int index = FindIndexOfMapResourceByName(oldName);
         if (index > -1 && index < this.MapResourceManager.ResourceItems.Count)
         {
@@ -1351,7 +1353,14 @@ public partial class Modules_Applications_Wizard_SelectLayersStep : ApplicationB
             IMapResource mapRS = mri1.Resource as IMapResource;
             if (mapRS != null) mapRS.Name = newName;
         }
-
+        if (mri != null)
+        {
+            mri.Name = newName;
+            IMapResource mapRS = mri.Resource as IMapResource;
+            if (mapRS != null) mapRS.Name = newName;
+        }
+        if (WebSiteModel.WebPage.PrimaryMapResource == oldName)
+            WebSiteModel.WebPage.PrimaryMapResource = Map2.PrimaryMapResource = newName;
     }
 
     private void ApplyLayerDefinitionChange(string name, LayerDefinitionCollection layerDefColl)
