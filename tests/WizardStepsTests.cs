@@ -188,7 +188,7 @@ namespace Tests
                 Assert.Contains("DisplayPreviewMap();", visit.Click("btnDisplayPreviewMap", "extentType=initial"));
                 string saved = visit.Save("extents");
                 Assert.Contains("Extent=\"10,20,60,70\"", saved);
-                Assert.Contains("Configuration=\"0,0,100,0\"", saved);
+                Assert.DoesNotContain("Configuration=", saved);
                 visit.Click("btnClearMapExtent");
                 visit.Click("btnClearMapFullExtent");
                 Assert.DoesNotContain("Extent=", visit.Save("cleared"));

@@ -157,8 +157,8 @@ public partial class Modules_Applications_Wizard_SelectLayersStep : ApplicationB
     }
 
     /// <summary>
-    /// Every coordinate must parse; TryParse writes 0 on failure, so the NaN checks only catch
-    /// input that parses as "NaN" itself, and an unparsable string becomes 0.
+    /// Every coordinate must parse; one that does not is taken as NaN, and the extent is then
+    /// left as it was.
     /// </summary>
     protected void SetMapCustomExtent(object sender, EventArgs e)
     {
@@ -169,13 +169,13 @@ public partial class Modules_Applications_Wizard_SelectLayersStep : ApplicationB
         string yMaxValue = sourceButton.CallbackArguments["maxYString"];
         string extentType = sourceButton.CallbackArguments["extentType"];
         double xMax = Double.NaN;
-        Double.TryParse(xMaxValue, out xMax);
+        if (!Double.TryParse(xMaxValue, out xMax)) xMax = Double.NaN;
         double yMax = Double.NaN;
-        Double.TryParse(yMaxValue, out yMax);
+        if (!Double.TryParse(yMaxValue, out yMax)) yMax = Double.NaN;
         double xMin = Double.NaN;
-        Double.TryParse(xMinValue, out xMin);
+        if (!Double.TryParse(xMinValue, out xMin)) xMin = Double.NaN;
         double yMin = Double.NaN;
-        Double.TryParse(yMinValue, out yMin);
+        if (!Double.TryParse(yMinValue, out yMin)) yMin = Double.NaN;
         if (Double.IsNaN(xMin) || Double.IsNaN(yMin) || Double.IsNaN(xMax) || Double.IsNaN(yMax)) return;
         ESRI.ArcGIS.ADF.Web.Geometry.Envelope env = new ESRI.ArcGIS.ADF.Web.Geometry.Envelope(xMin, yMin, xMax, yMax);
         // Any extentType other than "full" is treated as the initial extent, which is also the
