@@ -162,6 +162,21 @@ namespace Tests
         }
 
         [Fact]
+        public void ARenamedPrimaryServiceKeepsLaterChanges()
+        {
+            using (Visit visit = new Visit(site))
+            {
+                visit.Click("btnSetPrimaryMapResource", "primarymapresource=World");
+                visit.Select("World");
+                visit.Callback("MapServicesPropertiesPanel", "EventArg=propertyChange&id=Name&value=Globe");
+                visit.Callback("MapServicesPropertiesPanel", "EventArg=propertyChange&id=Transparency&value=40");
+                string saved = visit.Save("renamed");
+                Assert.Contains("PrimaryMapResource=\"Globe\"", saved);
+                Assert.Matches("Transparency=40[^>]*Name=\"Globe\"|Name=\"Globe\"[^>]*Transparency=40", saved);
+            }
+        }
+
+        [Fact]
         public void SetsClearsAndResetsExtentsOnThePreviewMap()
         {
             using (Visit visit = new Visit(site))
@@ -173,7 +188,7 @@ namespace Tests
                 Assert.Contains("DisplayPreviewMap();", visit.Click("btnDisplayPreviewMap", "extentType=initial"));
                 string saved = visit.Save("extents");
                 Assert.Contains("Extent=\"10,20,60,70\"", saved);
-                Assert.Contains("Configuration=\"0,0,100,0\"", saved);
+                Assert.DoesNotContain("Configuration=", saved);
                 visit.Click("btnClearMapExtent");
                 visit.Click("btnClearMapFullExtent");
                 Assert.DoesNotContain("Extent=", visit.Save("cleared"));
