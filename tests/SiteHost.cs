@@ -41,6 +41,9 @@ namespace Tests
             info.EnvironmentVariables["FCGI_PORT"] = fcgiPort.ToString();
             info.EnvironmentVariables["WEB_ROOT"] = webRoot;
             info.EnvironmentVariables["SKIP_BUILD"] = "1";
+            // Several sites run at once; Mono's own file watcher polls instead of taking inotify
+            // instances, of which a user has 128.
+            info.EnvironmentVariables["MONO_MANAGED_WATCHER"] = "enabled";
             process = Process.Start(info);
             process.BeginOutputReadLine();
             process.BeginErrorReadLine();
@@ -100,7 +103,7 @@ namespace Tests
 
         /// <summary>
         /// Copies the Manager's web root, with the services configuration beside it, and lays the
-        /// files of tests/data/NAME over it.
+        /// files of tests/data/NAME, if any, over it.
         /// </summary>
         public static string CopyWebRoot(string name)
         {
@@ -108,7 +111,8 @@ namespace Tests
             string target = Path.Combine(parent, "web");
             CopyTree(Path.Combine(RepoRoot, "services"), Path.Combine(parent, "services"));
             CopyTree(Path.Combine(RepoRoot, "web"), target);
-            CopyTree(Path.Combine(RepoRoot, "tests", "data", name), target);
+            if (Directory.Exists(Path.Combine(RepoRoot, "tests", "data", name)))
+                CopyTree(Path.Combine(RepoRoot, "tests", "data", name), target);
             return target;
         }
 
@@ -182,25 +186,11 @@ namespace Tests
     public class ProbeSiteCollection : Xunit.ICollectionFixture<ProbeSite> { }
 
     /// <summary>
-    /// The Manager's own web root.
+    /// A copy of the Manager's web root (signing in writes the services configuration beside it).
     /// </summary>
-    public class ManagerSite : SiteHost, IDisposable
+    public class ManagerSite : SiteHost
     {
-        private static readonly string ServicesConfig = Path.Combine(RepoRoot, "services", "ServicesConfig.xml");
-
-        private readonly string shippedServicesConfig = File.ReadAllText(ServicesConfig);
-
-        public ManagerSite() : base(Path.Combine(RepoRoot, "web")) { }
-
-        /// <summary>
-        /// Stops the site and puts back the services configuration, in which signing in saved the
-        /// server and the account.
-        /// </summary>
-        public new void Dispose()
-        {
-            base.Dispose();
-            File.WriteAllText(ServicesConfig, shippedServicesConfig);
-        }
+        public ManagerSite() : base(CopyWebRoot("manager")) { }
     }
 
     /// <summary>
