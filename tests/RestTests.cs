@@ -200,20 +200,22 @@ namespace Tests
         }
 
         [Fact]
-        public void ConcurrentRequestsKeepTheirOwnVersionPrefix()
+        public async Task ConcurrentRequestsKeepTheirOwnVersionPrefix()
         {
             string[] paths = { "services/World/FeatureServer?f=json", "services/Samples/Elevation/ImageServer?f=json", "services/World/MapServer/2/2?f=json" };
-            ServicePointManager.FindServicePoint(site.BaseUri).ConnectionLimit = 16;
-            int wrong = 0;
+            SemaphoreSlim clients = new SemaphoreSlim(16);
             using (HttpClient client = site.CreateClient())
             {
-                Parallel.For(0, 1000, new ParallelOptions { MaxDegreeOfParallelism = 16 }, i =>
+                // 16 clients at a time, awaited rather than waited on from pool threads, which
+                // starved Mono's thread pool.
+                string[] answers = await Task.WhenAll(Enumerable.Range(0, 1000).Select(async i =>
                 {
-                    if (client.GetStringAsync("rest/" + paths[i % 3]).Result.StartsWith("{\"currentVersion\"") != (i % 3 < 2))
-                        Interlocked.Increment(ref wrong);
-                });
+                    await clients.WaitAsync();
+                    try { return await client.GetStringAsync("rest/" + paths[i % 3]); }
+                    finally { clients.Release(); }
+                }));
+                Assert.Empty(answers.Where((answer, i) => answer.StartsWith("{\"currentVersion\"") != (i % 3 < 2)));
             }
-            Assert.Equal(0, wrong);
         }
     
         [Fact]
