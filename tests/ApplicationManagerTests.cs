@@ -12,6 +12,7 @@ namespace Tests
     /// The application model and builder of 003, called as the wizard and the list page call
     /// them, on web applications made from the shipped template under a scratch root.
     /// </summary>
+    [Collection("In process")]
     public class ApplicationManagerTests
     {
         static readonly string Template = Path.Combine(SiteHost.RepoRoot, "web", "App_Data", "Templates", "MapViewer");

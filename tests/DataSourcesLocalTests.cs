@@ -152,6 +152,7 @@ namespace Tests
     /// Rules the jobs rest on: shared contexts are counted per resource and a pooled one is
     /// given back with the last resource, a non-pooled one is kept; conversions of formats and units.
     /// </summary>
+    [Collection("In process")]
     public class LocalRuleTests
     {
         [Fact]

@@ -14,6 +14,7 @@ namespace Tests
     /// Step 19: the design-time editors of 008 and 006 shown by the example designer, whose
     /// dialogs are driven here as a user does (needs a display: the tests run under xvfb-run).
     /// </summary>
+    [Collection("In process")]
     public class DesignerTests
     {
         /// <summary>The example's editor service; once a dialog is shown, acts on it.</summary>

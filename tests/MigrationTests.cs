@@ -10,6 +10,7 @@ namespace Tests
     /// <summary>
     /// Migration of an application made with an older framework, as the list page runs it.
     /// </summary>
+    [Collection("In process")]
     public class MigrationTests
     {
         static string MakeOldApplication(string version)

@@ -186,6 +186,13 @@ namespace Tests
     public class ProbeSiteCollection : Xunit.ICollectionFixture<ProbeSite> { }
 
     /// <summary>
+    /// The test classes that run the libraries in the test process. One at a time: Mono's first
+    /// initialization of System.Web and its configuration can deadlock on two threads at once.
+    /// </summary>
+    [CollectionDefinition("In process")]
+    public class InProcessCollection { }
+
+    /// <summary>
     /// A copy of the Manager's web root (signing in writes the services configuration beside it).
     /// </summary>
     public class ManagerSite : SiteHost

@@ -101,6 +101,7 @@ namespace Tests
     /// <summary>
     /// The rules under those jobs: culture lists, definitions, credentials, tiles and matching.
     /// </summary>
+    [Collection("In process")]
     public class Web006RuleTests
     {
         private static readonly ResourceInfo Road = new ResourceInfo("{\"MapStyle\":\"Road\"}", ResourceType.MapResource, true, true);
