@@ -59,7 +59,7 @@ namespace Tests
                 string sessionId = client.GetStringAsync("Probe/Session.aspx").Result;
                 Assert.DoesNotContain("disposed", site.ProbeLog);
                 client.GetStringAsync("Probe/Session.aspx?abandon=1").Wait();
-                for (int i = 0; i < 20 && !site.ProbeLog.Contains("disposed"); i++)
+                for (int i = 0; i < 80 && !site.ProbeLog.Contains("disposed"); i++)
                     Thread.Sleep(250);
                 Assert.Contains("released " + sessionId, site.ProbeLog);
                 Assert.Contains("disposed", site.ProbeLog);

@@ -10,7 +10,9 @@ namespace Probe
     {
         public static void Write(string line)
         {
-            File.AppendAllText(HostingEnvironment.MapPath("~/App_Data/probe.log"), line + Environment.NewLine);
+            // Two sessions can end at once; Mono refuses a second writer of the file meanwhile.
+            lock (typeof(ProbeLog))
+                File.AppendAllText(HostingEnvironment.MapPath("~/App_Data/probe.log"), line + Environment.NewLine);
         }
     }
 
