@@ -29,8 +29,8 @@ namespace Examples
 
         protected override void Render(HtmlTextWriter writer)
         {
-            string[] bounds = (Request.QueryString["extent"] ?? "0 0 50 50").Split(' ');
-            Envelope extent = new Envelope(Number(bounds[0]), Number(bounds[1]), Number(bounds[2]), Number(bounds[3]));
+            double[] bounds = Bounds("extent", "0 0 50 50");
+            Envelope extent = new Envelope(bounds[0], bounds[1], bounds[2], bounds[3]);
             int width = Int32.Parse(Request.QueryString["width"] ?? "200"), height = Int32.Parse(Request.QueryString["height"] ?? "200");
 
             GISDataSourceLocal dataSource = new GISDataSourceLocal("Local", String.Empty, "localhost");
@@ -91,8 +91,8 @@ namespace Examples
             Item("Cities in " + country, Convert.ToString(outputs.PropertyArray[0].Value, CultureInfo.InvariantCulture));
             ImageResourceLocal elevation = (ImageResourceLocal)dataSource.CreateResource("Samples/Elevation", "Elevation");
             elevation.Initialize();
-            string[] imageBounds = (Request.QueryString["imageextent"] ?? "0 0 80 80").Split(' ');
-            EnvelopeN imageExtent = new EnvelopeN { XMin = Number(imageBounds[0]), YMin = Number(imageBounds[1]), XMax = Number(imageBounds[2]), YMax = Number(imageBounds[3]) };
+            double[] imageBounds = Bounds("imageextent", "0 0 80 80");
+            EnvelopeN imageExtent = new EnvelopeN { XMin = imageBounds[0], YMin = imageBounds[1], XMax = imageBounds[2], YMax = imageBounds[3] };
             ImageResult raster = elevation.ImageServerProxy.ExportImage(imageExtent, Int32.Parse(Request.QueryString["imagewidth"] ?? "80"), Int32.Parse(Request.QueryString["imageheight"] ?? "80"));
             Image("Elevation image", raster.ImageData);
 
@@ -147,6 +147,12 @@ namespace Examples
         private static double Number(string text)
         {
             return Double.Parse(text, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>The numbers "xmin ymin xmax ymax" of the query's value, or of the default.</summary>
+        private double[] Bounds(string name, string fallback)
+        {
+            return Array.ConvertAll((Request.QueryString[name] ?? fallback).Split(' '), Number);
         }
 
         private static string Text(ESRI.ArcGIS.ADF.ArcGISServer.MapDescription description)

@@ -29,12 +29,14 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
         {
             if (string.IsNullOrEmpty(definition))
                 return;
-            GISResourceItemDefinition parsed = Parse(definition);
-            DataSourceType = parsed.DataSourceType;
-            DataSourceDefinition = parsed.DataSourceDefinition;
-            ResourceDefinition = parsed.ResourceDefinition;
-            Identity = parsed.Identity;
-            DataSourceShared = parsed.DataSourceShared;
+            System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
+            doc.LoadXml(definition);
+            System.Xml.XmlElement e = doc.DocumentElement;
+            DataSourceDefinition = e.GetAttribute("DataSourceDefinition");
+            DataSourceType = e.GetAttribute("DataSourceType");
+            Identity = e.GetAttribute("Identity");
+            ResourceDefinition = e.GetAttribute("ResourceDefinition");
+            DataSourceShared = string.Equals(e.GetAttribute("DataSourceShared"), "true", StringComparison.OrdinalIgnoreCase);
         }
 
         public string DataSourceType { get; set; }
@@ -67,18 +69,7 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
         /// </summary>
         public static GISResourceItemDefinition Parse(string text)
         {
-            GISResourceItemDefinition definition = new GISResourceItemDefinition();
-            if (string.IsNullOrEmpty(text))
-                return definition;
-            System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
-            doc.LoadXml(text);
-            System.Xml.XmlElement e = doc.DocumentElement;
-            definition.DataSourceDefinition = e.GetAttribute("DataSourceDefinition");
-            definition.DataSourceType = e.GetAttribute("DataSourceType");
-            definition.Identity = e.GetAttribute("Identity");
-            definition.ResourceDefinition = e.GetAttribute("ResourceDefinition");
-            definition.DataSourceShared = string.Equals(e.GetAttribute("DataSourceShared"), "true", StringComparison.OrdinalIgnoreCase);
-            return definition;
+            return new GISResourceItemDefinition(text);
         }
     }
 

@@ -1349,18 +1349,22 @@ public partial class Modules_Applications_Wizard_SelectLayersStep : ApplicationB
         if (index > -1 && index < this.MapResourceManager.ResourceItems.Count)
         {
             MapResourceItem mri1 = (MapResourceManager.ResourceItems[index]) as MapResourceItem;
-            mri1.Name = newName;
-            IMapResource mapRS = mri1.Resource as IMapResource;
-            if (mapRS != null) mapRS.Name = newName;
+            RenameMapResourceItem(mri1, newName);
         }
         if (mri != null)
-        {
-            mri.Name = newName;
-            IMapResource mapRS = mri.Resource as IMapResource;
-            if (mapRS != null) mapRS.Name = newName;
-        }
+            RenameMapResourceItem(mri, newName);
         if (WebSiteModel.WebPage.PrimaryMapResource == oldName)
             WebSiteModel.WebPage.PrimaryMapResource = Map2.PrimaryMapResource = newName;
+    }
+
+    /// <summary>
+    /// Gives the item and its map resource the new name.
+    /// </summary>
+    private static void RenameMapResourceItem(MapResourceItem mri, string newName)
+    {
+        mri.Name = newName;
+        IMapResource mapRS = mri.Resource as IMapResource;
+        if (mapRS != null) mapRS.Name = newName;
     }
 
     private void ApplyLayerDefinitionChange(string name, LayerDefinitionCollection layerDefColl)
