@@ -27,10 +27,7 @@ namespace Tests
         /// </summary>
         private static string Callback(HttpClient client, string button, string arguments)
         {
-            List<KeyValuePair<string, string>> fields = SiteHost.FormFields(client.GetStringAsync(ListPage).Result);
-            fields.Add(new KeyValuePair<string, string>("__CALLBACKID", button));
-            fields.Add(new KeyValuePair<string, string>("__CALLBACKPARAM", arguments));
-            return client.PostAsync(ListPage, new FormUrlEncodedContent(fields)).Result.Content.ReadAsStringAsync().Result;
+            return SiteHost.Callback(client, ListPage, client.GetStringAsync(ListPage).Result, button, arguments);
         }
 
         [Fact]

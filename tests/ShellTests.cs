@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Net;
 using System.Net.Http;
 using Xunit;
@@ -92,10 +91,7 @@ namespace Tests
                 Assert.Contains("ManagerApplication.SetSOMServerStatus('Online');", shell);
                 Assert.Matches("ManagerApplication.SetSOMStartTime\\('\\d+/\\d+/\\d{4} \\d+:\\d\\d", shell);
 
-                List<KeyValuePair<string, string>> fields = SiteHost.FormFields(shell);
-                fields.Add(new KeyValuePair<string, string>("__CALLBACKID", "btnPollSOMStatus"));
-                fields.Add(new KeyValuePair<string, string>("__CALLBACKPARAM", ""));
-                string poll = client.PostAsync("Default.aspx", new FormUrlEncodedContent(fields)).Result.Content.ReadAsStringAsync().Result;
+                string poll = SiteHost.Callback(client, "Default.aspx", shell, "btnPollSOMStatus", "");
                 Assert.Matches("On_SOMStatusMessageRecieved\\(true,\\\\u0027Online\\\\u0027,\\\\u0027\\d+/\\d+/\\d{4} ", poll);
             }
         }

@@ -88,6 +88,18 @@ namespace Tests
         }
 
         /// <summary>
+        /// Posts a client callback of the control to the page, with the fields of its form (html),
+        /// as the page's script does; returns the answer.
+        /// </summary>
+        public static string Callback(HttpClient client, string page, string html, string control, string arguments)
+        {
+            List<KeyValuePair<string, string>> fields = FormFields(html);
+            fields.Add(new KeyValuePair<string, string>("__CALLBACKID", control));
+            fields.Add(new KeyValuePair<string, string>("__CALLBACKPARAM", arguments));
+            return client.PostAsync(page, new FormUrlEncodedContent(fields)).Result.Content.ReadAsStringAsync().Result;
+        }
+
+        /// <summary>
         /// Posts the sign-in form of Login.aspx with the user, password and GIS server, as a
         /// browser does.
         /// </summary>

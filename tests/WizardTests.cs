@@ -35,14 +35,6 @@ namespace Tests
         /// Posts the callback of a button of the page with the hidden fields of its HTML (a new
         /// GET of the wizard page would start the wizard again).
         /// </summary>
-        private static string Callback(HttpClient client, string page, string html, string button, string arguments)
-        {
-            List<KeyValuePair<string, string>> fields = SiteHost.FormFields(html);
-            fields.Add(new KeyValuePair<string, string>("__CALLBACKID", button));
-            fields.Add(new KeyValuePair<string, string>("__CALLBACKPARAM", arguments));
-            return client.PostAsync(page, new FormUrlEncodedContent(fields)).Result.Content.ReadAsStringAsync().Result;
-        }
-
         private static HttpResponseMessage PageMethod(HttpClient client, string page, string method, string json)
         {
             return client.PostAsync(page + "/" + method, new StringContent(json, Encoding.UTF8, "application/json")).Result;
@@ -52,12 +44,12 @@ namespace Tests
         {
             string args = string.Format("hostName={0}&portNum={1}&virtualDir={2}&templateLanguage=MapViewer&templateLoaded=false", host, port, Uri.EscapeDataString(name));
             string page = Steps + "NewWebSiteStep.aspx";
-            return Callback(client, page, client.GetStringAsync(page).Result, "btnValidate", args);
+            return SiteHost.Callback(client, page, client.GetStringAsync(page).Result, "btnValidate", args);
         }
 
         private static string Finish(HttpClient client, string shell, string siteJson, string templateDir)
         {
-            return Callback(client, Wizard, shell, "btnFinishWizard", "website=" + Uri.EscapeDataString(siteJson) + "&templateDir=" + Uri.EscapeDataString(templateDir) + "&opensite=true");
+            return SiteHost.Callback(client, Wizard, shell, "btnFinishWizard", "website=" + Uri.EscapeDataString(siteJson) + "&templateDir=" + Uri.EscapeDataString(templateDir) + "&opensite=true");
         }
 
         [Fact]
@@ -77,7 +69,7 @@ namespace Tests
                 Assert.Contains("ValidationOnReturn(\\u0027success::", Validate(client, "localhost", "8080", "Wz0"));
                 Assert.Equal(HttpStatusCode.OK, PageMethod(client, Wizard, "IsWebApplicationInValidState", "{\"randomNumber\":\"1\"}").StatusCode);
 
-                Assert.Contains("ApplicationBuilderWizard.CancelWizard_OnReturn();", Callback(client, Wizard, shell, "btnCancelWizard", ""));
+                Assert.Contains("ApplicationBuilderWizard.CancelWizard_OnReturn();", SiteHost.Callback(client, Wizard, shell, "btnCancelWizard", ""));
                 Assert.NotEqual(HttpStatusCode.OK, PageMethod(client, Wizard, "IsWebApplicationInValidState", "{\"randomNumber\":\"1\"}").StatusCode);
             }
         }
@@ -115,7 +107,7 @@ namespace Tests
                 string done = Finish(client, shell, json, template);
                 Assert.Contains("ApplicationBuilderWizard.OnSuccessfulPublish();window.open(\\u0027http://localhost:8080/Wz1/default.aspx\\u0027);", done);
                 string list = "Modules/Applications/ManageWebApplications.aspx";
-                Assert.Contains("images/localhost_8080_Wz1.png", Callback(client, list, client.GetStringAsync(list).Result, "btnSwitchPageNumber", "pagenumber=0&sortexpression=Name,DESC"));
+                Assert.Contains("images/localhost_8080_Wz1.png", SiteHost.Callback(client, list, client.GetStringAsync(list).Result, "btnSwitchPageNumber", "pagenumber=0&sortexpression=Name,DESC"));
             }
             string page = File.ReadAllText(Path.Combine(site.AppsRoot, "Wz1", "Default.aspx"));
             Assert.Contains("<title>Wizard Title</title>", page);
@@ -137,7 +129,7 @@ namespace Tests
                 string physical = ok.Groups[1].Value.Replace("\\\\", "\\"), template = ok.Groups[2].Value.Replace("\\\\", "\\");
                 string layers = Steps + "SelectLayersStep.aspx", browser = "dataSourceDiscovery$ServicesBrowser";
                 string html = client.GetStringAsync(layers).Result;
-                Func<string, string, string> pick = (target, arguments) => Regex.Unescape(Callback(client, layers, html, target, arguments));
+                Func<string, string, string> pick = (target, arguments) => Regex.Unescape(SiteHost.Callback(client, layers, html, target, arguments));
                 Func<string, string, string> node = (text, answer) => Regex.Match(answer, "id=\"(tvn\\d+)_textCell\"[^>]*>\\s*" + text + "\\s*<").Groups[1].Value;
                 string connections = pick(browser + "$localDefiner", "EventArg=ok&definition=localhost") + html;
                 string tree = pick(browser + "$tree", "EventArg=expanded&Value=true&nodeID=" + node("localhost - ArcGIS Server Local", connections));
@@ -157,12 +149,12 @@ namespace Tests
 
                 string tasks = Steps + "SelectTasksStep.aspx";
                 html = client.GetStringAsync(tasks).Result;
-                Callback(client, tasks, html, "AvailableTasks", "EventArg=nodeClicked&nodeID=" + Regex.Match(html, "id=\"(tvn\\d+)_textCell\"[^>]*>\\s*Find Place\\s*<").Groups[1].Value);
-                Callback(client, tasks, html, "btnAddTask", "");
+                SiteHost.Callback(client, tasks, html, "AvailableTasks", "EventArg=nodeClicked&nodeID=" + Regex.Match(html, "id=\"(tvn\\d+)_textCell\"[^>]*>\\s*Find Place\\s*<").Groups[1].Value);
+                SiteHost.Callback(client, tasks, html, "btnAddTask", "");
                 List<KeyValuePair<string, string>> fields = SiteHost.FormFields(html);
                 fields.Add(new KeyValuePair<string, string>("btnConfigure", "Configure"));
                 html = client.PostAsync(tasks, new FormUrlEncodedContent(fields)).Result.Content.ReadAsStringAsync().Result;
-                Assert.Contains("Where is", Callback(client, tasks, html, "taskConfigurator$ok", "title=Where+is"));
+                Assert.Contains("Where is", SiteHost.Callback(client, tasks, html, "taskConfigurator$ok", "title=Where+is"));
 
                 string json = "{\"Name\":\"Wz2\",\"HttpScheme\":\"http://\",\"Host\":\"localhost\",\"Port\":8080,\"Path\":\"Wz2\",\"PhysicalPath\":" + Json(physical) + ",\"Description\":\"\",\"InternetHost\":\"localhost\"}";
                 Assert.Contains("OnSuccessfulPublish", Finish(client, shell, json, template));
