@@ -29,10 +29,13 @@ namespace ESRI.ArcGIS.ADF.Connection.AGS
             }
         }
 
-        /// <summary>The services of the server, as "name" or "folder/name" with their type.</summary>
+        /// <summary>
+        /// The server objects of the server, as "name" or "folder/name" with their type. A feature
+        /// service is a capability of its map service's server object, not a server object of its own.
+        /// </summary>
         public ServerObjectName[] GetServerObjectNames()
         {
-            return GisServer.Current.Services.Select(s => new ServerObjectName { Name = s.Folder == null ? s.Name : s.Folder + "/" + s.Name, Type = s.Type }).ToArray();
+            return GisServer.Current.Services.Where(s => s.Type != "FeatureServer").Select(s => new ServerObjectName { Name = s.Folder == null ? s.Name : s.Folder + "/" + s.Name, Type = s.Type }).ToArray();
         }
 
         /// <summary>Whether the service ("name" or "folder/name") of the type is pooled.</summary>

@@ -245,20 +245,41 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
     [Serializable]
     public class ResourceItemCollection<TItem> : List<TItem>
     {
-        /// <summary>Whether a manager on a page holds the items, whose maps are drawn together.</summary>
-        internal bool OnPage;
+        /// <summary>The manager on a page that holds the items; the maps that name it draw them.</summary>
+        [NonSerialized]
+        internal Control Owner;
 
         /// <summary>
         /// Appends the item; on a page, a map resource in another spatial reference than the
-        /// resources already here is refused after it was appended. Insert does not check.
+        /// primary resource of a map that draws the items is refused after it was appended.
+        /// Insert does not check.
         /// </summary>
         public new void Add(TItem item)
         {
             int? wkid = WkidOf(item);
-            bool conflict = OnPage && wkid != null && Exists(delegate(TItem other) { int? w = WkidOf(other); return w != null && w != wkid; });
             base.Add(item);
-            if (conflict)
-                throw new SpatialReferenceNotSupportedException(((GISResourceItem)(object)item).Name);
+            if (wkid != null && Owner != null && Owner.NamingContainer != null)
+            {
+                foreach (Map map in MapsIn(Owner.NamingContainer))
+                {
+                    int? primary = WkidOf(Find(delegate(TItem other) { return ((GISResourceItem)(object)other).Name == map.PrimaryMapResource; }));
+                    if (primary != null && primary != wkid)
+                        throw new SpatialReferenceNotSupportedException(((GISResourceItem)(object)item).Name);
+                }
+            }
+        }
+
+        /// <summary>The maps under the control that name the owner as their resource manager.</summary>
+        private IEnumerable<Map> MapsIn(Control control)
+        {
+            foreach (Control child in control.Controls)
+            {
+                Map map = child as Map;
+                if (map != null && map.MapResourceManager == Owner.ID)
+                    yield return map;
+                foreach (Map inner in MapsIn(child))
+                    yield return inner;
+            }
         }
 
         /// <summary>The spatial reference of the item's initialized map resource, read from the server; else null.</summary>
@@ -353,7 +374,7 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
         {
             base.OnInit(e);
             resourceItems = StateManager.Restore(resourceItems);
-            resourceItems.OnPage = true;
+            resourceItems.Owner = this;
         }
 
         /// <summary>

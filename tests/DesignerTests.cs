@@ -52,7 +52,7 @@ namespace Tests
                 ((Button) form.Controls["btnOK"]).PerformClick();
             } };
             GISResourceItemDefinition picked = (GISResourceItemDefinition) Program.EditPageLayoutResource(layout, user);
-            Assert.Contains("World", listed);
+            Assert.Equal(new[] { "World", "Samples/Towns", "Sketch" }, listed);
             Assert.Equal("localhost", picked.DataSourceDefinition);
             Assert.Equal("(default)@Samples/Towns", picked.ResourceDefinition);
 

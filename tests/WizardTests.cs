@@ -140,6 +140,7 @@ namespace Tests
                     pick(browser + "$tree", "EventArg=nodeClicked&nodeID=" + node(service, tree));
                     Assert.Contains("onMapResourceAdded", pick(browser, "EventArg=pick"));
                 }
+                pick("btnSetPrimaryMapResource", "primarymapresource=Towns");
 
                 string local = Steps + "LocalServersStep.aspx";
                 client.GetStringAsync(local).Wait();
@@ -165,6 +166,18 @@ namespace Tests
             string page = File.ReadAllText(Path.Combine(site.AppsRoot, "Wz2", "Default.aspx"));
             Assert.Matches(new Regex("Name=\"Towns\".*Name=\"World\".*Name=\"Sketch\"", RegexOptions.Singleline), page);
             Assert.Contains("userName=\"GISLAB\\publisher\" password=\"pub-pass\"", File.ReadAllText(Path.Combine(site.AppsRoot, "Wz2", "web.config")));
+
+            // Edit: the Tasks tab first, then the Map services tab lists the saved services as available.
+            using (HttpClient client = SignedIn())
+            {
+                string shell = client.GetStringAsync(Wizard + "?siteID=" + Regex.Match(site.SitesXml, "<ID>([^<]*)</ID>\\s*<Name>Wz2<").Groups[1].Value).Result;
+                client.GetStringAsync(Steps + "SelectTasksStep.aspx").Wait();
+                string layers = client.GetStringAsync(Steps + "SelectLayersStep.aspx").Result;
+                foreach (string service in new[] { "Towns", "World", "Sketch" })
+                    Assert.Matches("<option [^>]*value=\"" + service + "\">", layers);
+                Assert.Contains("OnSuccessfulPublish", Finish(client, shell, Regex.Match(shell, "ApplicationBuilderWizard.WebSite = (\\{.*?\\});").Groups[1].Value, ""));
+            }
+            Assert.Matches(new Regex("Name=\"Towns\".*Name=\"World\".*Name=\"Sketch\"", RegexOptions.Singleline), File.ReadAllText(Path.Combine(site.AppsRoot, "Wz2", "Default.aspx")));
         }
 
         [Fact]
