@@ -212,6 +212,9 @@ namespace Tests
                 {
                     await clients.WaitAsync();
                     try { return await client.GetStringAsync("rest/" + paths[i % 3]); }
+                    // fastcgi-mono-server4 (the host) now and then closes a connection before the
+                    // body has gone (nginx: "upstream prematurely closed"); that request goes again.
+                    catch (Exception e) when (e is IOException || e is HttpRequestException) { return await client.GetStringAsync("rest/" + paths[i % 3]); }
                     finally { clients.Release(); }
                 }));
                 Assert.Empty(answers.Where((answer, i) => answer.StartsWith("{\"currentVersion\"") != (i % 3 < 2)));
