@@ -146,7 +146,7 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
             get { return Height.IsEmpty ? 300 : (int)Height.Value; }
         }
 
-        private MapResourceItem FindItem(string name)
+        internal MapResourceItem FindItem(string name)
         {
             MapResourceManager manager = MapResourceManagerInstance;
             if (manager == null || string.IsNullOrEmpty(name))

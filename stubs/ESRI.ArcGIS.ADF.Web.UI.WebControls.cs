@@ -262,7 +262,7 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
             {
                 foreach (Map map in MapsIn(Owner.NamingContainer))
                 {
-                    int? primary = WkidOf(Find(delegate(TItem other) { return ((GISResourceItem)(object)other).Name == map.PrimaryMapResource; }));
+                    int? primary = WkidOf(map.FindItem(map.PrimaryMapResource));
                     if (primary != null && primary != wkid)
                         throw new SpatialReferenceNotSupportedException(((GISResourceItem)(object)item).Name);
                 }
@@ -283,7 +283,7 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
         }
 
         /// <summary>The spatial reference of the item's initialized map resource, read from the server; else null.</summary>
-        private static int? WkidOf(TItem item)
+        private static int? WkidOf(object item)
         {
             MapResourceItem mapItem = item as MapResourceItem;
             ESRI.ArcGIS.ADF.Web.DataSources.ArcGISServer.MapResourceBase map = mapItem == null ? null : mapItem.Resource as ESRI.ArcGIS.ADF.Web.DataSources.ArcGISServer.MapResourceBase;

@@ -210,11 +210,12 @@ namespace Tests
                 // starved Mono's thread pool.
                 string[] answers = await Task.WhenAll(Enumerable.Range(0, 1000).Select(async i =>
                 {
+                    string path = "rest/" + paths[i % 3];
                     await clients.WaitAsync();
-                    try { return await client.GetStringAsync("rest/" + paths[i % 3]); }
+                    try { return await client.GetStringAsync(path); }
                     // fastcgi-mono-server4 (the host) now and then closes a connection before the
                     // body has gone (nginx: "upstream prematurely closed"); that request goes again.
-                    catch (Exception e) when (e is IOException || e is HttpRequestException) { return await client.GetStringAsync("rest/" + paths[i % 3]); }
+                    catch (Exception e) when (e is IOException || e is HttpRequestException) { return await client.GetStringAsync(path); }
                     finally { clients.Release(); }
                 }));
                 Assert.Empty(answers.Where((answer, i) => answer.StartsWith("{\"currentVersion\"") != (i % 3 < 2)));

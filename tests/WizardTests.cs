@@ -47,6 +47,12 @@ namespace Tests
             return SiteHost.Callback(client, page, client.GetStringAsync(page).Result, "btnValidate", args);
         }
 
+        /// <summary>The application that the wizard's shell edits, as the JSON its script holds.</summary>
+        private static string WebSite(string shell)
+        {
+            return Regex.Match(shell, "ApplicationBuilderWizard.WebSite = (\\{.*?\\});").Groups[1].Value;
+        }
+
         private static string Finish(HttpClient client, string shell, string siteJson, string templateDir)
         {
             return SiteHost.Callback(client, Wizard, shell, "btnFinishWizard", "website=" + Uri.EscapeDataString(siteJson) + "&templateDir=" + Uri.EscapeDataString(templateDir) + "&opensite=true");
@@ -175,7 +181,7 @@ namespace Tests
                 string layers = client.GetStringAsync(Steps + "SelectLayersStep.aspx").Result;
                 foreach (string service in new[] { "Towns", "World", "Sketch" })
                     Assert.Matches("<option [^>]*value=\"" + service + "\">", layers);
-                Assert.Contains("OnSuccessfulPublish", Finish(client, shell, Regex.Match(shell, "ApplicationBuilderWizard.WebSite = (\\{.*?\\});").Groups[1].Value, ""));
+                Assert.Contains("OnSuccessfulPublish", Finish(client, shell, WebSite(shell), ""));
             }
             Assert.Matches(new Regex("Name=\"Towns\".*Name=\"World\".*Name=\"Sketch\"", RegexOptions.Singleline), File.ReadAllText(Path.Combine(site.AppsRoot, "Wz2", "Default.aspx")));
         }
@@ -187,7 +193,7 @@ namespace Tests
             {
                 string shell = client.GetStringAsync(Wizard + "?siteID=p1").Result;
                 Assert.Contains("ApplicationBuilderWizard.IsEditMode = true;", shell);
-                string json = Regex.Match(shell, "ApplicationBuilderWizard.WebSite = (\\{.*?\\});").Groups[1].Value;
+                string json = WebSite(shell);
                 Assert.Contains("disabled=\"disabled\"", client.GetStringAsync(Steps + "NewWebSiteStep.aspx").Result);
                 client.GetStringAsync(Steps + "SelectPagePropertiesStep.aspx").Wait();
                 PageMethod(client, Steps + "SelectPagePropertiesStep.aspx", "SetWebApplicationPageTitle", "{\"titleText\":\"Edited Title\",\"randomNumber\":\"1\"}");
