@@ -23,27 +23,41 @@ namespace Tests
             this.site = site;
         }
 
-        [Fact]
-        public void ElementsAndTheirSettingsReachTheSavedPage()
+        /// <summary>
+        /// Signs in, starts a new application's wizard state and opens the step: its HTML, and its
+        /// callbacks posted with the page's hidden fields.
+        /// </summary>
+        private static System.Func<string, string, string> Open(HttpClient client, out string page)
         {
-            HttpClient client = site.CreateClient();
             SiteHost.SignIn(client, "GISLAB\\admin", "admin-pass");
             client.GetStringAsync("Probe/Wizard.aspx").Wait();
-            string page = client.GetStringAsync(Step).Result;
-            Assert.Contains("$create(ESRI.ADF.UI.ScaleBarConfigurator", page);
+            page = client.GetStringAsync(Step).Result;
             List<KeyValuePair<string, string>> fields = SiteHost.FormFields(page);
-            System.Func<string, string, string> callback = (target, argument) =>
+            return (target, argument) =>
             {
                 List<KeyValuePair<string, string>> form = new List<KeyValuePair<string, string>>(fields);
                 form.Add(new KeyValuePair<string, string>("__CALLBACKID", target));
                 form.Add(new KeyValuePair<string, string>("__CALLBACKPARAM", argument));
                 return Regex.Unescape(client.PostAsync(Step, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result);
             };
-            System.Action<string, bool> toggle = (name, visible) => Assert.Contains("true", client.PostAsync(Step + "/ToggleMapElementVisibility",
-                new StringContent("{\"mapElementName\":\"" + name + "\",\"isVisible\":" + (visible ? "true" : "false") + ",\"randomNumber\":\"1\"}", Encoding.UTF8, "application/json")).Result.Content.ReadAsStringAsync().Result);
+        }
 
-            toggle("ZoomLevel", true);
-            toggle("Toolbar", false);
+        private static void Toggle(HttpClient client, string name, bool visible)
+        {
+            Assert.Contains("true", client.PostAsync(Step + "/ToggleMapElementVisibility",
+                new StringContent("{\"mapElementName\":\"" + name + "\",\"isVisible\":" + (visible ? "true" : "false") + ",\"randomNumber\":\"1\"}", Encoding.UTF8, "application/json")).Result.Content.ReadAsStringAsync().Result);
+        }
+
+        [Fact]
+        public void ElementsAndTheirSettingsReachTheSavedPage()
+        {
+            HttpClient client = site.CreateClient();
+            string page;
+            System.Func<string, string, string> callback = Open(client, out page);
+            Assert.Contains("$create(ESRI.ADF.UI.ScaleBarConfigurator", page);
+
+            Toggle(client, "ZoomLevel", true);
+            Toggle(client, "Toolbar", false);
             callback("TocConfigurator", "EventArg=tocTypeChanged&value=Legend");
             callback("TocConfigurator", "EventArg=showLayerCheckboxesChanged&value=true");
             callback("ScaleBarConfigurator", "EventArg=unitConversionGroupChanged&value=British");
@@ -57,6 +71,34 @@ namespace Tests
             Assert.Contains("CopyrightText=\"Data by the town\"", saved);
             Assert.Matches("<esri:ZoomLevel[^>]*Map=\"Map1\"", saved);
             Assert.DoesNotMatch("<esri:Toolbar[^>]*Visible=\"True\"", saved);
+        }
+
+        [Fact]
+        public void ASeparateOverviewServiceGetsAManagerOfItsOwn()
+        {
+            HttpClient client = site.CreateClient();
+            string page;
+            System.Func<string, string, string> callback = Open(client, out page);
+            Toggle(client, "OverviewMap", true);
+            string browser = "dataSourceDiscovery$ServicesBrowser";
+            string tree = callback(browser + "$tree", "EventArg=expanded&Value=true&nodeID=" + Node(page, "http://localhost/arcgis/services/ - ArcGIS Server Internet (GISLAB\\viewer)"));
+            System.Func<string, string> pick = service =>
+            {
+                callback(browser + "$tree", "EventArg=nodeClicked&nodeID=" + Node(tree, service));
+                callback(browser, "EventArg=pick");
+                return callback("OverviewMapConfigurator", "EventArg=getOverviewMapResources");
+            };
+            Assert.Contains("([\"World\"],'World',true", pick("World"));
+            Assert.Contains("([\"World\"],'Sketch',false", pick("Sketch"));
+            string saved = client.GetStringAsync("Probe/Wizard.aspx?save=overview").Result;
+            Assert.Matches("<esri:MapResourceManager ID=\"MapResourceManager1\"[^>]*>\\s*<ResourceItems>\\s*<esri:MapResourceItem Name=\"World\"[^>]*/>\\s*</ResourceItems>", saved);
+            Assert.Matches("<esri:MapResourceManager ID=\"MapResourceManager2\"[^>]*>\\s*<ResourceItems>\\s*<esri:MapResourceItem Name=\"Sketch\"[^>]*/>\\s*</ResourceItems>", saved);
+            Assert.Matches("<esri:OverviewMap[^>]*MapResourceManager=\"MapResourceManager2\"", saved);
+        }
+
+        private static string Node(string html, string text)
+        {
+            return Regex.Match(html, "id=\"(tvn\\d+)_textCell\"[^>]*>\\s*" + Regex.Escape(text) + "\\s*<").Groups[1].Value;
         }
     }
 }

@@ -120,6 +120,7 @@ namespace Tests
             Assert.Contains("Text=\"Home\" NavigateUrl=\"http://example.org/\"", page);
             Assert.DoesNotContain("Gone", page);
             Assert.Contains("theme=\"Blue_Bridge\"", File.ReadAllText(Path.Combine(site.AppsRoot, "Wz1", "web.config")));
+            Assert.StartsWith("GIF89a", File.ReadAllText(Path.Combine(site.AppsRoot, "Wz1", "images", "NorthArrow.gif")));
             Assert.Contains("<Name>Wz1</Name>", site.SitesXml);
             Assert.Contains("<Description>First</Description>", site.SitesXml);
             Assert.DoesNotContain("<LastModified>0001-01-01", site.SitesXml);

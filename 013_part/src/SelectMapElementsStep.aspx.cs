@@ -223,9 +223,13 @@ public partial class Modules_Applications_Wizard_SelectMapElementsStep : Applica
                         // item used for initialization in MapResourceManager1. Clearing first
                         // means a separate overview manager holds exactly one resource.
                         MapResourceItem clonedMapResourceItem = newMapResourceItem.Clone() as MapResourceItem;
-                        // If the main map's manager is the overview manager
-                        // (usingResourceFromMap), this clears that manager and leaves only the new
-                        // item in it.
+                        // The main map's manager keeps its items: while the overview map shares
+                        // it, the overview map is first given its own manager.
+                        if (usingResourceFromMap)
+                        {
+                            ChangeMapResourceForOverviewMap(false, resourceName);
+                            mapResourceManagerForOvMap = FindMapResourceManagerForOverviewMap(out usingResourceFromMap);
+                        }
                         mapResourceManagerForOvMap.ResourceItems.Clear();
                         mapResourceManagerForOvMap.ResourceItems.Add(clonedMapResourceItem);
                         newResourceInit = true;
@@ -414,9 +418,7 @@ public partial class Modules_Applications_Wizard_SelectMapElementsStep : Applica
 
     /// <summary>
     /// Returns the manager the overview map draws from and reports whether it is the main map's
-    /// manager (index 0). Worked example: with managers [MapResourceManager1, MapResourceManager1]
-    /// and an overview ID of "MapResourceManager1", it returns the second entry and
-    /// usingResourceFromMap is false.
+    /// manager (index 0).
     /// </summary>
     private MapResourceManager FindMapResourceManagerForOverviewMap(out bool usingResourceFromMap)
     {
@@ -719,16 +721,16 @@ public partial class Modules_Applications_Wizard_SelectMapElementsStep : Applica
         }
         else
         {
-            // With one manager the count is 1, so the new manager gets the ID
-            // "MapResourceManager1" and index 1. With two or more, the last entry is reused, and
-            // no further managers are ever added here.
+            // With one manager the new manager gets the ID "MapResourceManager2" and index 1.
+            // With two or more, the last entry is reused, and no further managers are ever added
+            // here.
             int mapResourceManagerCount = CurrentWebPage.MapResourceManagers.Count;
             if (mapResourceManagerCount > 1)
                 CurrentWebPage.OverviewMap.MapResourceManager = CurrentWebPage.MapResourceManagers[mapResourceManagerCount - 1].ID;
             else
             {
                 MapResourceManager mapResourceManager = new MapResourceManager();
-                mapResourceManager.ID = string.Format("MapResourceManager{0}", mapResourceManagerCount);
+                mapResourceManager.ID = string.Format("MapResourceManager{0}", mapResourceManagerCount + 1);
                 CurrentWebPage.MapResourceManagers.Add(mapResourceManager);
                 CurrentWebPage.OverviewMap.MapResourceManager = mapResourceManager.ID;
             }
