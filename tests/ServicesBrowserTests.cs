@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Http;
@@ -32,32 +31,18 @@ namespace Tests
         private class Visit : IDisposable
         {
             private readonly HttpClient client;
-            private readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
 
             public Visit(ProbeSite site)
             {
                 client = site.CreateClient();
                 Page = client.GetStringAsync("Probe/Browser.aspx").Result;
-                fields.AddRange(SiteHost.FormFields(Page));
             }
 
             public string Page { get; private set; }
 
             public string Callback(string target, string argument)
             {
-                List<KeyValuePair<string, string>> form = new List<KeyValuePair<string, string>>(fields);
-                form.Add(new KeyValuePair<string, string>("__CALLBACKID", target));
-                form.Add(new KeyValuePair<string, string>("__CALLBACKPARAM", argument));
-                string result = client.PostAsync("Probe/Browser.aspx", new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result;
-                return Regex.Unescape(result);
-            }
-
-            /// <summary>The id of the tree node with the text in the HTML.</summary>
-            public static string NodeId(string html, string text)
-            {
-                Match m = Regex.Match(html, "id=\"(tvn\\d+)_textCell\"[^>]*>\\s*" + Regex.Escape(text) + "\\s*<");
-                Assert.True(m.Success, text + " not listed");
-                return m.Groups[1].Value;
+                return Regex.Unescape(SiteHost.Callback(client, "Probe/Browser.aspx", Page, target, argument));
             }
 
             public void Dispose()
@@ -77,7 +62,7 @@ namespace Tests
             using (Visit visit = new Visit(site))
             {
                 string added = Add(visit, "internetDefiner", "definition=http%3A%2F%2Flocalhost%2Farcgis%2Fservices&username=GISLAB%5Cadmin&password=admin-pass");
-                Visit.NodeId(added, "http://localhost/arcgis/services - ArcGIS Server Internet (GISLAB\\admin)");
+                SiteHost.NodeId(added, "http://localhost/arcgis/services - ArcGIS Server Internet (GISLAB\\admin)");
                 Assert.Contains("definition=\"http://localhost/arcgis/services\" type=\"ArcGIS Server Internet\" userName=\"admin\"", Connections);
                 Assert.Contains("alert(\"A connection to http://localhost/arcgis/services is already listed.\")",
                     Add(visit, "internetDefiner", "definition=http%3A%2F%2Flocalhost%2Farcgis%2Fservices&username=GISLAB%5Cadmin&password=admin-pass"));
@@ -93,7 +78,7 @@ namespace Tests
         {
             using (Visit visit = new Visit(site))
             {
-                string node = Visit.NodeId(visit.Page, "http://localhost/arcgis/services/ - ArcGIS Server Internet (GISLAB\\viewer)");
+                string node = SiteHost.NodeId(visit.Page, "http://localhost/arcgis/services/ - ArcGIS Server Internet (GISLAB\\viewer)");
                 Assert.Contains("Sketch", visit.Callback(Browser + "$tree", "EventArg=expanded&Value=true&nodeID=" + node));
             }
         }
@@ -106,7 +91,7 @@ namespace Tests
             Assert.Contains("definition=\"127.0.0.1\"", Connections);
             using (Visit visit = new Visit(site))
             {
-                string removed = visit.Callback(Browser + "$tree", "EventArg=clearNode&nodeID=" + Visit.NodeId(visit.Page, "127.0.0.1 - ArcGIS Server Local"));
+                string removed = visit.Callback(Browser + "$tree", "EventArg=clearNode&nodeID=" + SiteHost.NodeId(visit.Page, "127.0.0.1 - ArcGIS Server Local"));
                 Assert.Contains(".removeNode(true);", removed);
             }
             Assert.DoesNotContain("definition=\"127.0.0.1\"", Connections);
@@ -119,12 +104,12 @@ namespace Tests
                 Add(visit, "localDefiner", "definition=localhost");
             using (Visit visit = new Visit(site))
             {
-                string tree = visit.Callback(Browser + "$tree", "EventArg=expanded&Value=true&nodeID=" + Visit.NodeId(visit.Page, "localhost - ArcGIS Server Local"));
+                string tree = visit.Callback(Browser + "$tree", "EventArg=expanded&Value=true&nodeID=" + SiteHost.NodeId(visit.Page, "localhost - ArcGIS Server Local"));
                 Assert.Matches("Samples.*Towns.*World.*Sketch", Regex.Replace(tree, "\\s+", " "));
                 Assert.DoesNotContain("Tools", tree);
 
                 // The details HTML is a JavaScript string in the callback's JSON.
-                string details = Regex.Unescape(visit.Callback(Browser + "$tree", "EventArg=nodeClicked&nodeID=" + Visit.NodeId(tree, "Towns")));
+                string details = Regex.Unescape(visit.Callback(Browser + "$tree", "EventArg=nodeClicked&nodeID=" + SiteHost.NodeId(tree, "Towns")));
                 Assert.Contains("<option >Towns</option><option >World</option>", details);
                 Assert.Contains("<img src='data:image/png;base64,", details);
                 Assert.Contains("<div id='sr' style='display:none; font-weight:normal; padding-left:20px;'>WKID=3857</div>", details);
@@ -133,7 +118,7 @@ namespace Tests
                 Assert.Contains("if (selectedIndex == 2)contents.innerHTML = \"<img src='data:image/png;base64,", details);
                 Assert.Contains("onclick=\\\"expandCollapseElement('srImg'", details);
 
-                string sketch = Regex.Unescape(visit.Callback(Browser + "$tree", "EventArg=nodeClicked&nodeID=" + Visit.NodeId(tree, "Sketch")));
+                string sketch = Regex.Unescape(visit.Callback(Browser + "$tree", "EventArg=nodeClicked&nodeID=" + SiteHost.NodeId(tree, "Sketch")));
                 Assert.Contains("id='feImg'", sketch);
                 Assert.DoesNotContain("id='srImg'", sketch);
 

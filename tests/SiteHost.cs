@@ -99,6 +99,14 @@ namespace Tests
             return client.PostAsync(page, new FormUrlEncodedContent(fields)).Result.Content.ReadAsStringAsync().Result;
         }
 
+        /// <summary>The id of the tree node with the text in the HTML.</summary>
+        public static string NodeId(string html, string text)
+        {
+            Match m = Regex.Match(html, "id=\"(tvn\\d+)_textCell\"[^>]*>\\s*" + Regex.Escape(text) + "\\s*<");
+            Assert.True(m.Success, text + " not listed");
+            return m.Groups[1].Value;
+        }
+
         /// <summary>
         /// Posts the sign-in form of Login.aspx with the user, password and GIS server, as a
         /// browser does.

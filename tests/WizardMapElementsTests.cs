@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Net;
 using System.Net.Http;
 using System.Text;
@@ -31,15 +30,8 @@ namespace Tests
         {
             SiteHost.SignIn(client, "GISLAB\\admin", "admin-pass");
             client.GetStringAsync("Probe/Wizard.aspx").Wait();
-            page = client.GetStringAsync(Step).Result;
-            List<KeyValuePair<string, string>> fields = SiteHost.FormFields(page);
-            return (target, argument) =>
-            {
-                List<KeyValuePair<string, string>> form = new List<KeyValuePair<string, string>>(fields);
-                form.Add(new KeyValuePair<string, string>("__CALLBACKID", target));
-                form.Add(new KeyValuePair<string, string>("__CALLBACKPARAM", argument));
-                return Regex.Unescape(client.PostAsync(Step, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result);
-            };
+            string html = page = client.GetStringAsync(Step).Result;
+            return (target, argument) => Regex.Unescape(SiteHost.Callback(client, Step, html, target, argument));
         }
 
         private static void Toggle(HttpClient client, string name, bool visible)
@@ -81,10 +73,10 @@ namespace Tests
             System.Func<string, string, string> callback = Open(client, out page);
             Toggle(client, "OverviewMap", true);
             string browser = "dataSourceDiscovery$ServicesBrowser";
-            string tree = callback(browser + "$tree", "EventArg=expanded&Value=true&nodeID=" + Node(page, "http://localhost/arcgis/services/ - ArcGIS Server Internet (GISLAB\\viewer)"));
+            string tree = callback(browser + "$tree", "EventArg=expanded&Value=true&nodeID=" + SiteHost.NodeId(page, "http://localhost/arcgis/services/ - ArcGIS Server Internet (GISLAB\\viewer)"));
             System.Func<string, string> pick = service =>
             {
-                callback(browser + "$tree", "EventArg=nodeClicked&nodeID=" + Node(tree, service));
+                callback(browser + "$tree", "EventArg=nodeClicked&nodeID=" + SiteHost.NodeId(tree, service));
                 callback(browser, "EventArg=pick");
                 return callback("OverviewMapConfigurator", "EventArg=getOverviewMapResources");
             };
@@ -94,11 +86,6 @@ namespace Tests
             Assert.Matches("<esri:MapResourceManager ID=\"MapResourceManager1\"[^>]*>\\s*<ResourceItems>\\s*<esri:MapResourceItem Name=\"World\"[^>]*/>\\s*</ResourceItems>", saved);
             Assert.Matches("<esri:MapResourceManager ID=\"MapResourceManager2\"[^>]*>\\s*<ResourceItems>\\s*<esri:MapResourceItem Name=\"Sketch\"[^>]*/>\\s*</ResourceItems>", saved);
             Assert.Matches("<esri:OverviewMap[^>]*MapResourceManager=\"MapResourceManager2\"", saved);
-        }
-
-        private static string Node(string html, string text)
-        {
-            return Regex.Match(html, "id=\"(tvn\\d+)_textCell\"[^>]*>\\s*" + Regex.Escape(text) + "\\s*<").Groups[1].Value;
         }
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Net;
 using System.Net.Http;
 using System.Text.RegularExpressions;
@@ -27,7 +26,6 @@ namespace Tests
         private class Visit : IDisposable
         {
             private readonly HttpClient client;
-            private readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
 
             public Visit(ProbeSite site)
             {
@@ -35,18 +33,14 @@ namespace Tests
                 SiteHost.SignIn(client, "GISLAB\\admin", "admin-pass");
                 client.GetStringAsync("Probe/Wizard.aspx").Wait();
                 Page = client.GetStringAsync(Step).Result;
-                // The client posts the form with each callback, the checked radio buttons too.
-                fields.AddRange(SiteHost.FormFields(Page));
             }
 
             public string Page { get; private set; }
 
+            /// <summary>A callback, posted with the page's form as the client does, the checked radio buttons too.</summary>
             public string Callback(string target, string argument)
             {
-                List<KeyValuePair<string, string>> form = new List<KeyValuePair<string, string>>(fields);
-                form.Add(new KeyValuePair<string, string>("__CALLBACKID", target));
-                form.Add(new KeyValuePair<string, string>("__CALLBACKPARAM", argument));
-                return Regex.Unescape(client.PostAsync(Step, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result);
+                return Regex.Unescape(SiteHost.Callback(client, Step, Page, target, argument));
             }
 
             /// <summary>The callback of a callback button with its arguments.</summary>
@@ -58,15 +52,15 @@ namespace Tests
             /// <summary>Selects the node of the selected services tree with the text.</summary>
             public string Select(string text, string html = null)
             {
-                return Callback("SelectedMapServicesTree", "EventArg=nodeClicked&nodeID=" + NodeId(html ?? Page, text));
+                return Callback("SelectedMapServicesTree", "EventArg=nodeClicked&nodeID=" + SiteHost.NodeId(html ?? Page, text));
             }
 
             /// <summary>Picks a service of the local server in the services browser.</summary>
             public string Add(string service)
             {
                 string connections = Callback(Browser + "$localDefiner", "EventArg=ok&definition=localhost") + Page;
-                string tree = Callback(Browser + "$tree", "EventArg=expanded&Value=true&nodeID=" + NodeId(connections, "localhost - ArcGIS Server Local"));
-                Callback(Browser + "$tree", "EventArg=nodeClicked&nodeID=" + NodeId(tree, service));
+                string tree = Callback(Browser + "$tree", "EventArg=expanded&Value=true&nodeID=" + SiteHost.NodeId(connections, "localhost - ArcGIS Server Local"));
+                Callback(Browser + "$tree", "EventArg=nodeClicked&nodeID=" + SiteHost.NodeId(tree, service));
                 return Callback(Browser, "EventArg=pick");
             }
 
@@ -79,13 +73,6 @@ namespace Tests
             public string Save(string name)
             {
                 return client.GetStringAsync("Probe/Wizard.aspx?save=" + name).Result;
-            }
-
-            public static string NodeId(string html, string text)
-            {
-                Match m = Regex.Match(html, "id=\"(tvn\\d+)_textCell\"[^>]*>\\s*" + Regex.Escape(text) + "\\s*<");
-                Assert.True(m.Success, text + " not listed");
-                return m.Groups[1].Value;
             }
 
             public void Dispose()
@@ -102,7 +89,7 @@ namespace Tests
                 Assert.Contains("World", visit.Page);
                 string added = visit.Add("Towns");
                 Assert.Contains("onMapResourceAdded(\"Towns\")", added);
-                string expanded = visit.Callback("SelectedMapServicesTree", "EventArg=expanded&Value=true&nodeID=" + Visit.NodeId(added, "Towns"));
+                string expanded = visit.Callback("SelectedMapServicesTree", "EventArg=expanded&Value=true&nodeID=" + SiteHost.NodeId(added, "Towns"));
                 Assert.Contains("Parcels", expanded);
                 Assert.DoesNotContain("Towns (", visit.Reopen());
             }
@@ -150,7 +137,7 @@ namespace Tests
                 visit.Callback("MapServicesPropertiesPanel", "EventArg=propertyChange&id=ImageFormat&value=JPG");
                 visit.Callback("MapServicesPropertiesPanel", "EventArg=propertyChange&id=DynamicTiling&value=True");
                 Assert.Contains("RenameMapResource(\"Towns\", \"Parcels map\")", visit.Callback("MapServicesPropertiesPanel", "EventArg=propertyChange&id=Name&value=Parcels+map"));
-                string layers = visit.Callback("SelectedMapServicesTree", "EventArg=expanded&Value=true&nodeID=" + Visit.NodeId(added, "Towns"));
+                string layers = visit.Callback("SelectedMapServicesTree", "EventArg=expanded&Value=true&nodeID=" + SiteHost.NodeId(added, "Towns"));
                 Assert.Contains("g_isSubLayerSelected = true", visit.Select("Parcels", layers));
                 Assert.Contains("FinishWizardAfterLayerFormatSave", visit.Click("btnSaveLayerFormatBeforeFinish",
                     "layerFormatAsJSON=" + Uri.EscapeDataString("{\"title\":\"Parcel\",\"contents\":\"Owner {OWNER} __amp__ area\"}")));

@@ -31,10 +31,6 @@ namespace Tests
             return client;
         }
 
-        /// <summary>
-        /// Posts the callback of a button of the page with the hidden fields of its HTML (a new
-        /// GET of the wizard page would start the wizard again).
-        /// </summary>
         private static HttpResponseMessage PageMethod(HttpClient client, string page, string method, string json)
         {
             return client.PostAsync(page + "/" + method, new StringContent(json, Encoding.UTF8, "application/json")).Result;
@@ -137,14 +133,13 @@ namespace Tests
                 string layers = Steps + "SelectLayersStep.aspx", browser = "dataSourceDiscovery$ServicesBrowser";
                 string html = client.GetStringAsync(layers).Result;
                 Func<string, string, string> pick = (target, arguments) => Regex.Unescape(SiteHost.Callback(client, layers, html, target, arguments));
-                Func<string, string, string> node = (text, answer) => Regex.Match(answer, "id=\"(tvn\\d+)_textCell\"[^>]*>\\s*" + text + "\\s*<").Groups[1].Value;
                 string connections = pick(browser + "$localDefiner", "EventArg=ok&definition=localhost") + html;
-                string tree = pick(browser + "$tree", "EventArg=expanded&Value=true&nodeID=" + node("localhost - ArcGIS Server Local", connections));
-                pick("SelectedMapServicesTree", "EventArg=nodeClicked&nodeID=" + node("World", html));
+                string tree = pick(browser + "$tree", "EventArg=expanded&Value=true&nodeID=" + SiteHost.NodeId(connections, "localhost - ArcGIS Server Local"));
+                pick("SelectedMapServicesTree", "EventArg=nodeClicked&nodeID=" + SiteHost.NodeId(html, "World"));
                 Assert.Contains("onMapResourceRemoved", pick("btnDelete", ""));
                 foreach (string service in new[] { "Towns", "World", "Sketch" })
                 {
-                    pick(browser + "$tree", "EventArg=nodeClicked&nodeID=" + node(service, tree));
+                    pick(browser + "$tree", "EventArg=nodeClicked&nodeID=" + SiteHost.NodeId(tree, service));
                     Assert.Contains("onMapResourceAdded", pick(browser, "EventArg=pick"));
                 }
                 pick("btnSetPrimaryMapResource", "primarymapresource=Towns");
