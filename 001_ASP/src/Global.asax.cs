@@ -54,6 +54,7 @@ namespace ASP
             {
                 // Redirect with endResponse true aborts the thread, so nothing after this point
                 // runs for expired sessions.
+                Server.ClearError();
                 Response.Redirect("~/Login.aspx", true);
                 return;
             }
