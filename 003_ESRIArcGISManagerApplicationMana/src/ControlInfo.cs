@@ -103,10 +103,12 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager
         {
             // Types are resolved by the node's local name inside the namespace and assembly of the
             // top-level control type, so every nested element must name a type living there; a
-            // different namespace makes Type.GetType return null and the next line throws.
+            // different namespace makes Type.GetType return null and no object is created.
             string returnValue = namespaceOfControl + "." + node.LocalName + "," + controlAssemblyFullName;
             
             Type pt = Type.GetType(returnValue);
+            if (pt == null)
+                return null;
             object parent = pt.Assembly.CreateInstance(pt.FullName);
             if (parent != null)
             {
@@ -324,8 +326,8 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager
         {
             // The base type is checked too, so a class deriving from List<T> counts as a
             // collection; a non-generic ArrayList or an array does not, despite the summary, and
-            // an interface property type has a null BaseType, which throws here.
-            return pi != null && pi.PropertyType != null && (pi.PropertyType.IsGenericType || pi.PropertyType.BaseType.IsGenericType);
+            // an interface property type has a null BaseType, so only its own type is checked.
+            return pi != null && pi.PropertyType != null && (pi.PropertyType.IsGenericType || (pi.PropertyType.BaseType != null && pi.PropertyType.BaseType.IsGenericType));
         }
 
         /// <summary>
