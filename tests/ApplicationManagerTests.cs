@@ -145,6 +145,8 @@ namespace Tests
             string source = Path.Combine(Root, "taskcontrol");
             Directory.CreateDirectory(source);
             File.WriteAllText(Path.Combine(source, "Find.ascx"), "<%@ Control %>");
+            Directory.CreateDirectory(Path.Combine(source, "images"));
+            File.WriteAllText(Path.Combine(source, "images", "Find.gif"), "GIF89a");
             TaskControlDirectoryCopyDelete copy = new TaskControlDirectoryCopyDelete();
             copy.SetDirectoryCopy(source, "TaskControls/Find");
             ADFWebApplication app = new ADFWebApplication(site.PhysicalPath);
@@ -155,6 +157,8 @@ namespace Tests
 
             app.PerformWebsiteHousekeeping();
             Assert.True(File.Exists(Path.Combine(site.PhysicalPath, "TaskControls", "Find", "Find.ascx")));
+            // A task added again copies over the earlier copy, its subfolders included.
+            Assert.True(copy.Execute(site.PhysicalPath, out error), error);
             TaskControlDirectoryCopyDelete missing = new TaskControlDirectoryCopyDelete();
             missing.SetDirectoryCopy(Path.Combine(Root, "none"), "x");
             app.Actions.Add(missing, ActionCategory.USER_CONTROL_TASKS_SYNC);

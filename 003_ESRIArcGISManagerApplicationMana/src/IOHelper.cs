@@ -39,9 +39,8 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager
             // backslash or the names run together.
             string dirname = Path.GetFileName(dir) + "\\";
             Directory.CreateDirectory(destDir + dirname);
-            // Nested copies always pass overwriteFiles as false, even when the top-level call
-            // overwrites.
-            CopyDirectoryContents(dir, destDir + dirname, true);
+            // Nested copies pass on the same overwriteFiles value as the top-level call.
+            CopyDirectoryContents(dir, destDir + dirname, true, overwriteFiles);
 
           }
 
