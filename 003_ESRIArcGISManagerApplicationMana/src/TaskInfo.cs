@@ -59,7 +59,17 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager
             set { _id = value; }
         }
 
-        [System.Xml.Serialization.XmlAttribute]
+        /// <summary>
+        /// The stored display name, written as the DisplayName attribute without resource lookup.
+        /// </summary>
+        [System.Xml.Serialization.XmlAttribute("DisplayName")]
+        public string DisplayNameKey
+        {
+            get { return _displayName; }
+            set { _displayName = value; }
+        }
+
+        [System.Xml.Serialization.XmlIgnore]
         public string DisplayName
         {
             get
