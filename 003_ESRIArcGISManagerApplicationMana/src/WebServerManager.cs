@@ -261,14 +261,6 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager
             if (!IISHelper.CreateVirtualDirectory(IISLocation + "/Root", newSiteName, null, site.Host, defaultApplication, true,true,out status))
                 return false;
 
-            // we only delete when renaming, not on copy
-            if (deleteOldSite)
-            {
-                // delete old site
-                if (!IISHelper.DeleteVirtualDirectory(IISLocation + "/Root", oldSiteName, out status))
-                    return false;
-            }
-
             // Copy all site contents to new site folder.
             if (!oldUncPath.EndsWith("\\"))
                 oldUncPath += "\\";
@@ -289,8 +281,13 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager
             }
 
             // clean up old site
+            // we only delete when renaming, not on copy
             if(deleteOldSite)
             {
+                // delete old site
+                if (!IISHelper.DeleteVirtualDirectory(IISLocation + "/Root", oldSiteName, out status))
+                    return false;
+
                 try
                 {
                     // Cleanup failure is only logged; the rename still reports success because the
