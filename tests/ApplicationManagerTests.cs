@@ -178,6 +178,9 @@ namespace Tests
             Assert.NotNull(doc.SelectSingleNode("//esri:Map", nsmgr));
             Assert.True(AspxXmlHelper.IsManagerSpecialNode(doc.SelectSingleNode("//esriComment")));
             Assert.Equal(text, leading + AspxXmlHelper.GetWebFormTextFromXmlDocument(doc));
+            // A code block, whose delimiters go, does not hide the expression on the next line.
+            doc.LoadXml(AspxXmlHelper.GetValidXmlStringForWebFormText("<div><% Init(); %>\r\n<%= Title %></div>", null, "Page", null, true));
+            Assert.Equal(" Title ", doc.SelectSingleNode("//esriDataEvalExpression").InnerText);
         }
 
         [Fact]

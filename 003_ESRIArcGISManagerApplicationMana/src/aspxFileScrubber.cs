@@ -82,9 +82,9 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager
 
                 scrubbedText = before + startStr + meat + endStr + after;
 
-                // Advances past the body only, so the next search starts inside the inserted
-                // wrapper text; "<%" cannot appear there.
-                iChar += length + 0;
+                // Advances past the inserted block, so the next search starts at the text that
+                // followed the original "%>".
+                iChar = before.Length + startStr.Length + meat.Length + endStr.Length - 1;
             }
 
             return scrubbedText;
