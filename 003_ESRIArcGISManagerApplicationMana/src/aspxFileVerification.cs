@@ -111,7 +111,7 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager
         //Now for a quick pretty simple comparison of the 2 byte[]
 
         //The file was modified
-        if (hashedBytes.Length != hash1.Length) 
+        if (hash1 == null || hashedBytes.Length != hash1.Length) 
             return true;
 
         //now our loop to check each byte
