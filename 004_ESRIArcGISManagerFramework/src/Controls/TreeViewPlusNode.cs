@@ -716,7 +716,7 @@ namespace ESRI.ArcGIS.Manager.Framework.Controls
 						onclick = string.Format("$find('{0}')._nodeLegendClicked('{1}');", TreeViewPlus.ClientID, NodeID);
 					writer.AddAttribute("onclick", onclick);
 				}
-				writer.AddAttribute(HtmlTextWriterAttribute.Src, Expanded ? LegendExpandedImage : legendCollapsedImage);
+				writer.AddAttribute(HtmlTextWriterAttribute.Src, Expanded ? LegendExpandedImage : LegendCollapsedImage);
 				writer.AddAttribute(HtmlTextWriterAttribute.Alt, Text == "" ? Resources.ManagerResources.AltLegend : Text);
 				writer.RenderBeginTag(HtmlTextWriterTag.Img);
 				writer.RenderEndTag();
@@ -792,7 +792,7 @@ namespace ESRI.ArcGIS.Manager.Framework.Controls
 				string onclick = CustomOnClick;
 				if (string.IsNullOrEmpty(onclick))
 				{
-					onclick = string.Format("$find('{0}')._nodeClicked('{1}');return false;", TreeViewPlus.ClientID, NodeID);
+					onclick = string.Format("javascript:$find('{0}')._nodeClicked('{1}');", TreeViewPlus.ClientID, NodeID);
 				}
 				writer.RenderBeginTag(HtmlTextWriterTag.Td);
 				// In Link mode the custom script, or the default _nodeClicked call, is placed in
