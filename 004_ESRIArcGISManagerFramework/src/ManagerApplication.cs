@@ -19,9 +19,38 @@ namespace ESRI.ArcGIS.Manager.Framework
         /// <returns></returns>
         public static List<IManagerModule> GetModulesForUser()
         {
-           // Every module from the configuration file is returned; the roles attribute is read but
-           // nothing here filters on the current user.
-           return GetAllManagerModules();
+           // Modules from the configuration file are returned when their roles attribute is empty
+           // or names a role of the current user.
+           List<IManagerModule> modules = new List<IManagerModule>();
+           XmlDocument doc = new XmlDocument();
+           doc.Load(HttpContext.Current.Server.MapPath(ModulesXmlFile));
+           foreach (IManagerModule module in GetAllManagerModules())
+           {
+               if (IsUserInModuleRoles(doc, module.ID))
+                   modules.Add(module);
+           }
+           return modules;
+        }
+
+        private static bool IsUserInModuleRoles(XmlDocument doc, string moduleId)
+        {
+            foreach (XmlNode node in doc.SelectNodes("/Modules/Module"))
+            {
+                if (string.Compare(Utility.GetXmlAttribute(node, "id"), moduleId, true) != 0)
+                    continue;
+                string roles = Utility.GetXmlAttribute(node, "roles");
+                if (string.IsNullOrEmpty(roles))
+                    return true;
+                System.Security.Principal.IPrincipal user = HttpContext.Current.User;
+                foreach (string role in roles.Split(','))
+                {
+                    string r = role.Trim();
+                    if (r == "*" || (user != null && r.Length > 0 && user.IsInRole(r)))
+                        return true;
+                }
+                return false;
+            }
+            return true;
         }
 
         public static IManagerMenuItem FindMenuItem(string moduleId, string menuItemId)
