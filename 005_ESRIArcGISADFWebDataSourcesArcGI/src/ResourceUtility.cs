@@ -8,8 +8,8 @@ namespace ESRI.ArcGIS.ADF.Web.DataSources.ArcGISServer
   internal class ResourceUtility
   {
     /// <summary>
-    /// Caches one ResourceManager per base name; the dictionary is shared by all threads without
-    /// locking.
+    /// Caches one ResourceManager per base name; the dictionary is shared by all threads and
+    /// accessed under a lock.
     /// </summary>
     private static Dictionary<String, ResourceManager> resourceMgrs = new Dictionary<String, ResourceManager>();
 
@@ -21,12 +21,15 @@ namespace ESRI.ArcGIS.ADF.Web.DataSources.ArcGISServer
     private static String GetString(String baseName, String name, Type type)
     {
       ResourceManager rsrcMgr = null;
-      if (resourceMgrs.ContainsKey(baseName))
-        rsrcMgr = resourceMgrs[baseName];
-      else
+      lock (resourceMgrs)
       {
-        rsrcMgr = new ResourceManager(baseName, type.Assembly);
-        resourceMgrs[baseName] = rsrcMgr;
+        if (resourceMgrs.ContainsKey(baseName))
+          rsrcMgr = resourceMgrs[baseName];
+        else
+        {
+          rsrcMgr = new ResourceManager(baseName, type.Assembly);
+          resourceMgrs[baseName] = rsrcMgr;
+        }
       }
       // Returns null when the name is absent from the resources.
       return rsrcMgr.GetString(name);
