@@ -188,8 +188,8 @@ namespace ESRI.ArcGIS.ADF.Web.DataSources.VirtualEarthService.Design
         {
             // With no ValueMember set, SelectedValue is the bound CultureInfo itself.
             CultureInfo culture = this.comboBoxCulture.SelectedValue as CultureInfo;
-            // The definition is rebuilt with staging off, whatever Initialize read.
-            return GeocodeResource.ToResourceDefinition(false, culture);
+            // The definition is rebuilt with the staging flag that Initialize read.
+            return GeocodeResource.ToResourceDefinition(useStaging, culture);
         }
     }
 
