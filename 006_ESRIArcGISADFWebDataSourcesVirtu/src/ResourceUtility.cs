@@ -12,7 +12,7 @@ namespace ESRI.ArcGIS.ADF.Web.DataSources.VirtualEarthService
 	{
 		/// <summary>
 		/// One ResourceManager per base name, shared by all callers for the life of the AppDomain.
-		/// A plain Dictionary, so concurrent first lookups of the same name race.
+		/// A plain Dictionary, so every access is made under a lock on it.
 		/// </summary>
 		private static Dictionary<string, ResourceManager> resourceMgrs = new Dictionary<string, ResourceManager>();
 		
@@ -51,12 +51,15 @@ namespace ESRI.ArcGIS.ADF.Web.DataSources.VirtualEarthService
 		private static string GetString(string baseName, string name, Type type)
 		{
 			ResourceManager rm = null;
-			if (resourceMgrs.ContainsKey(baseName))
-				rm = resourceMgrs[baseName];
-			else
+			lock (resourceMgrs)
 			{
-                rm = new ResourceManager(baseName, type.Assembly);
-				resourceMgrs[baseName] = rm;
+				if (resourceMgrs.ContainsKey(baseName))
+					rm = resourceMgrs[baseName];
+				else
+				{
+	                rm = new ResourceManager(baseName, type.Assembly);
+					resourceMgrs[baseName] = rm;
+				}
 			}
             // The current UI culture picks the localized text. An unknown name returns null rather
             // than throwing.
