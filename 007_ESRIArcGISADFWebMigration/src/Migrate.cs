@@ -231,7 +231,8 @@ namespace ESRI.ArcGIS.ADF.Web.Migration
                     // update Converter to Local.Converter
                     WriteLogMessage("update ESRI.ArcGIS.ADF and ArcGISServer Converter to Local.Converter in .cs and .vb files.");
                     // The search goes only one level deep: files in the root and in its direct
-                    // subfolders are scanned, and deeper folders are not.
+                    // subfolders, other than the backup folder, are scanned, and deeper folders
+                    // are not.
                     foreach (var cs in new IO.DirectoryInfo(m_WebPath).GetFiles("*.cs"))
                     {
                         UpdateConverterToConverterLocal(cs.FullName);
@@ -239,6 +240,11 @@ namespace ESRI.ArcGIS.ADF.Web.Migration
 
                     foreach (var cs in new IO.DirectoryInfo(m_WebPath).GetDirectories())
                     {
+                        if (string.Equals(cs.Name, backupDir.TrimStart('\\'), StringComparison.OrdinalIgnoreCase))
+                        {
+                            continue;
+                        }
+
                         foreach (var csFile in cs.GetFiles("*.cs"))
                         {
                             UpdateConverterToConverterLocal(csFile.FullName);
@@ -252,6 +258,11 @@ namespace ESRI.ArcGIS.ADF.Web.Migration
 
                     foreach (var vb in new IO.DirectoryInfo(m_WebPath).GetDirectories())
                     {
+                        if (string.Equals(vb.Name, backupDir.TrimStart('\\'), StringComparison.OrdinalIgnoreCase))
+                        {
+                            continue;
+                        }
+
                         foreach (var vbFile in vb.GetFiles("*.vb"))
                         {
                             UpdateConverterToConverterLocal(vbFile.FullName);
