@@ -87,7 +87,11 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
                                 dr[fieldCtr] = DBNull.Value;
                             break;
                         case "System.Single":
-                            dr[fieldCtr] = Convert.ToSingle(xh.GetElementValue(fieldValueNode));
+                            strDateValue = xh.GetElementValue(fieldValueNode);
+                            if (!String.IsNullOrEmpty(strDateValue))
+                                dr[fieldCtr] = Convert.ToSingle(strDateValue);
+                            else
+                                dr[fieldCtr] = DBNull.Value;
                             break;
                         case "System.Int32":
                             dr[fieldCtr] = xh.GetElementInt32Value(fieldValueNode);
