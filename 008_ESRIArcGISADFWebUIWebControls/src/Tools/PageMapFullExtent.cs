@@ -36,7 +36,7 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls.Tools
                     for (int j = 0; j < info.BuddyControls.Length; j++)
                     {
                         PageLayout layout = info.BuddyControls[j] as PageLayout;
-                        if ((layout != null) && (layout.LayoutImage.Maps.Count > 0))
+                        if ((layout != null) && (zoom >= 0) && (zoom < layout.LayoutImage.Maps.Count))
                             layout.ZoomMapToFullExtent(layout.LayoutImage.Maps[zoom]);
                     }
                 }
