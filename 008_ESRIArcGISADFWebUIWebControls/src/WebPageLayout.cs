@@ -495,7 +495,7 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
 					return mapDescription;
 				}
 			}
-			return mapDescription;
+			return null;
 		}
 
 		/// <summary>
@@ -876,9 +876,10 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
 			}
 			else
 			{
-				// When MIME data is on, it stays on only if session state is enabled, because
-				// refresh keeps MIME images in session. This requires m_stateManager to be set.
-				m_useMIMEData = m_stateManager.IsSessionStateEnabled;
+				// When MIME data is on and a state manager is set, it stays on only if session
+				// state is enabled, because refresh keeps MIME images in session.
+				if (this.StateManager != null)
+					m_useMIMEData = this.StateManager.IsSessionStateEnabled;
 			}
 		}
 
@@ -2025,7 +2026,7 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
 				// Rotating the vector about the center by the negated map rotation turns a screen
 				// direction into a map direction. The rotated end point becomes the new center,
 				// and the extent keeps its size.
-				transformer.Rotate(drawingCenter, -rotation);
+				transformer.Rotate(drawingCenter, -rotation * System.Math.PI / 180.0);
 				comReleaser.ManageLifetime(transformer);
 				
 				extent.CenterAt(line.ToPoint);				
@@ -2346,7 +2347,7 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
 				IImageDisplay imageDisplay = null;
 
 				// per DataFrame - MXD
-				for (int i = 0; i < image.Maps.Count; i++)
+				for (int i = 0; image.Maps != null && i < image.Maps.Count; i++)
 				{
 					frameInfo = image.Maps[i];
 					imageDisplay = getImageDisplay(frameInfo);
@@ -2744,6 +2745,8 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
 				pageDescription.Extent = m_pageFullExtent.QueryEnvelope(m_context);
 
 				ILayoutImage lyrImage  = m_mapserverLayout.ExportLayout(pageDescription, imgDescription);
+				comReleaser.ManageLifetime(lyrImage);
+				src = lyrImage.URL;
 				// Like refresh, the export releases the context when it is done. For a non-pooled
 				// object this sets m_context to null.
 				if (m_context!= null && m_isPooled)
@@ -2757,9 +2760,6 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
 				{
 					ReleaseServerContext();
 				}
-
-				comReleaser.ManageLifetime(lyrImage);
-				src = lyrImage.URL;
 			}
 			return src;
 		}
@@ -2823,7 +2823,7 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
 					layoutImage = new LayoutImage(urlString, mimeData, tempKey);
 					layoutImage.Extent = toWebGeometryEnvelope(lyrImage.Extent);
 				}
-				else if(this.StateManager.IsSessionStateEnabled)
+				else if(this.StateManager != null && this.StateManager.IsSessionStateEnabled)
 				{
 					if(string.IsNullOrEmpty(this.PageLayoutControl.VirtualDirectory))
 					{
