@@ -378,7 +378,7 @@ public partial class Modules_Applications_Wizard_SelectLayersStep : ApplicationB
                 {
                     // Undoes the append by dropping the last item; after a spatial-reference
                     // rebuild the last item is still the new one.
-                    if (this.MapResourceManager1.ResourceItems.Count > 0)
+                    if (mrItem != null && this.MapResourceManager1.ResourceItems.Count > 0 && this.MapResourceManager1.ResourceItems[this.MapResourceManager1.ResourceItems.Count - 1] == mrItem)
                         this.MapResourceManager1.ResourceItems.RemoveAt(this.MapResourceManager1.ResourceItems.Count - 1);
                 } 
             }
