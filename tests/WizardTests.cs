@@ -103,6 +103,7 @@ namespace Tests
                 PageMethod(client, props, "UpdateWebSiteLink", "{\"index\":1,\"newText\":\"Home\",\"newUrl\":\"http://example.org/\",\"randomNumber\":\"1\"}");
                 PageMethod(client, props, "UpdateWebSiteLink", "{\"index\":-1,\"newText\":\"Gone\",\"newUrl\":\"http://gone.example/\",\"randomNumber\":\"1\"}");
                 PageMethod(client, props, "DeleteWebSiteLinkRow", "{\"index\":2,\"randomNumber\":\"1\"}");
+                PageMethod(client, props, "MoveWebSiteLinkUp", "{\"index\":1,\"randomNumber\":\"1\"}");
                 Assert.Contains("value=\"Home\"", client.GetStringAsync(props).Result);
 
                 string json = "{\"Name\":\"Wz1\",\"HttpScheme\":\"http://\",\"Host\":\"localhost\",\"Port\":8080,\"Path\":\"Wz1\",\"PhysicalPath\":" + Json(physical) + ",\"Description\":\"First\",\"InternetHost\":\"localhost\"}";
@@ -114,6 +115,8 @@ namespace Tests
             string page = File.ReadAllText(Path.Combine(site.AppsRoot, "Wz1", "Default.aspx"));
             Assert.Contains("<title>Wizard Title</title>", page);
             Assert.Contains("Text=\"Home\" NavigateUrl=\"http://example.org/\"", page);
+            Assert.Contains("Text=\"Help\" NavigateUrl=\"~/Help.htm\"", page);
+            Assert.True(page.IndexOf("Text=\"Home\"") < page.IndexOf("Text=\"Help\""));
             Assert.DoesNotContain("Gone", page);
             Assert.Contains("theme=\"Blue_Bridge\"", File.ReadAllText(Path.Combine(site.AppsRoot, "Wz1", "web.config")));
             Assert.StartsWith("GIF89a", File.ReadAllText(Path.Combine(site.AppsRoot, "Wz1", "images", "NorthArrow.gif")));

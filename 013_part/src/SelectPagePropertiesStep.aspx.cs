@@ -330,7 +330,7 @@ public class Modules_Applications_Wizard_SelectPagePropertiesStep : ApplicationB
         // The copy holds link1's text and URL before they are overwritten. Only Text and
         // NavigateUrl are exchanged; the items stay in place, so Target and other properties stay
         // with their positions.
-        MenuItem temp = new MenuItem(link1.Text, link1.NavigateUrl);
+        MenuItem temp = new MenuItem(link1.Text, link1.Value, link1.ImageUrl, link1.NavigateUrl);
 
         link1.Text = link2.Text;
         link1.NavigateUrl = link2.NavigateUrl;
