@@ -103,6 +103,14 @@ namespace Tests
             Select("SelectedTasks", tree, "Find parcels");
             Assert.Contains("g_tasksNodeCnt = 0", Post("btnDeleteTask", ""));
             Assert.DoesNotContain("SearchAttributesTask", Save("removed"));
+
+            // A task deleted inside a folder leaves the tree too.
+            Select("AvailableTasks", page, "Search Attributes");
+            Post("btnAddTask", "");
+            Select("SelectedTasks", Post("btnReArrangeSelectedTasks", "reArrangeSelectedTaskType=addFolder"), "Search Attributes");
+            Post("btnReArrangeSelectedTasks", "reArrangeSelectedTaskType=moveUp");
+            Assert.Contains("EnableDisableReArrangeSelectedTaskButtons(false,false,true,false,false)", Post("btnReArrangeSelectedTasks", "reArrangeSelectedTaskType=moveRight"));
+            Assert.DoesNotContain("Search Attributes", Post("btnDeleteTask", ""));
         }
 
         [Fact]

@@ -780,7 +780,7 @@ public partial class Modules_Applications_Wizard_SelectTasksStep : ApplicationBu
         TreeViewPlusNode t = SelectedTasks.SelectedNode;
         if (t != null && !isFolderNode(t))
         {
-            SelectedTasks.Nodes.Remove(t);
+            GetParentNodeCollection(t).Remove(t);
 
             // Load up the selected task in the client side array and tasks node count
             bool reArrangeButtonsEnableDisableJavascript = false;
@@ -931,8 +931,8 @@ public partial class Modules_Applications_Wizard_SelectTasksStep : ApplicationBu
             // passed back to client side to add/delete option to selected data source array
 
             sender.CallbackResults.CopyFrom(SelectedServicesTree.CallbackResults);
-            // errMsg is inserted into a single-quoted JavaScript string without escaping.
-            string callbackResult = string.Format("OnServicePicked('{0}','{1}');", error ? "true" : "false", errMsg);
+            // errMsg is escaped before being placed in a single-quoted JavaScript string.
+            string callbackResult = string.Format("OnServicePicked('{0}','{1}');", error ? "true" : "false", ESRI.ArcGIS.Manager.Framework.Utility.MakeStringJavascriptSafe(errMsg));
             sender.CallbackResults.Add(
                 CallbackResult.CreateJavaScript(callbackResult));
         }
@@ -995,17 +995,10 @@ public partial class Modules_Applications_Wizard_SelectTasksStep : ApplicationBu
                     if (taskHasDependencyOnServiceToDelete)
                         ti.Tag = null;
                 }
-                //count the number of geocodeservices up to (and excluding) the geocode service to be removed
-                int geocodeResourceItemIdx = 0;
-                // Services tree nodes mix geocode and geoprocessing items, but each resource
-                // manager holds only one kind. The tree index is converted to a per-kind index by
-                // counting same-kind nodes before it. Tree [GP, Geo, GP, Geo] with idx 3 gives
-                // geocode index 1.
-                for (int i = 0; i < idx; i++)
-                {
-                    if (SelectedServicesTree.Nodes[i].Data is GeocodeResourceItem)
-                        geocodeResourceItemIdx++;
-                }
+                //find the position of the geocode service to be removed in the resource manager
+                // Services tree nodes omit items that failed to load, so the item's position in
+                // the model's geocode list is used rather than its tree index.
+                int geocodeResourceItemIdx = WebSiteModel.WebPage.GeocodeResourceManager.ResourceItems.IndexOf((GeocodeResourceItem)t.Data);
                 RemoveGeocodeResourceFromModel(geocodeResourceItemIdx);                
             }
             else if (t.Data is GeoprocessingResourceItem)
@@ -1028,16 +1021,9 @@ public partial class Modules_Applications_Wizard_SelectTasksStep : ApplicationBu
                     if (taskHasDependencyOnServiceToDelete)
                         ti.Tag = null;
                 }
-                //count the number of geoprocessing services up to (and excluding) the geoprocessing service to be removed
-                int geoprocessingResourceItemIdx = 0;
-                // Same per-kind index conversion as for geocode: only geoprocessing nodes before
-                // the removed one are counted. Tree [Geo, GP, Geo, GP] with idx 3 gives
-                // geoprocessing index 1.
-                for (int i = 0; i < idx; i++)
-                {
-                    if (SelectedServicesTree.Nodes[i].Data is GeoprocessingResourceItem)
-                        geoprocessingResourceItemIdx++;
-                }
+                //find the position of the geoprocessing service to be removed in the resource manager
+                // As for geocode, the item's position in the model's geoprocessing list is used.
+                int geoprocessingResourceItemIdx = WebSiteModel.WebPage.GeoprocessingResourceManager.ResourceItems.IndexOf((GeoprocessingResourceItem)t.Data);
                 RemoveGeoprocessingResourceFromModel(geoprocessingResourceItemIdx);
             }
         }
@@ -1545,9 +1531,9 @@ public partial class Modules_Applications_Wizard_SelectTasksStep : ApplicationBu
             {
                 SelectedTasks.SelectedNode = nodes[0];
             }
-            else if (SelectedTasks.Nodes.Count == 0)
+            else
             {
-                SelectedTasks.SelectedNode = null;
+                SelectedTasks.SelectedNode = SelectedTasks.Nodes.Count > 0 ? SelectedTasks.Nodes[0] : null;
             }
         }
     }
