@@ -181,7 +181,11 @@ namespace ESRI.ArcGIS.REST.SOE
                                             resourceSchema.IsCollection;
 
                         if (isCollection)
+                        {
                             requestedResourceInfo[resourceName] = currentResourceName;
+                            if (currentResourceName != resourceName)
+                                resourceName = string.Empty;
+                        }
                         else
                         {
                             // Empty segments are skipped; a repeated non-collection name makes Add
@@ -346,9 +350,9 @@ namespace ESRI.ArcGIS.REST.SOE
                 }
             }
 
-            // Values with a leading zero stay strings, so "007" and "0.5" are not converted to
-            // numbers.
-            if (jsonValue.StartsWith("0"))
+            // Values with a leading zero followed by more digits stay strings, so "007" is not
+            // converted to a number.
+            if (jsonValue.Length > 1 && jsonValue.StartsWith("0") && !jsonValue.StartsWith("0."))
             {
                 return jsonValue;
             }
