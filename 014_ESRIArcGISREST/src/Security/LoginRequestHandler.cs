@@ -256,6 +256,7 @@ namespace ESRI.ArcGIS.REST.Security
                     agsToken = new ESRI.ArcGIS.TokenService.Token(_username, _password, TokenClientIDSSL, null);
                     HttpCookie sslCookie = new HttpCookie(SSLCookieName, agsToken.ToString());
                     sslCookie.HttpOnly = true;
+                    sslCookie.Secure = true;
                     Context.Response.Cookies.Add(sslCookie);
 
                     base.RedirectUrl = _redirectUrl;
