@@ -60,8 +60,8 @@ namespace Tests
     }
 
     /// <summary>
-    /// Step 4's jobs on the list page's callbacks: edit checks, copy, rename, delete, restart,
-    /// upgrade and migration of applications.
+    /// The jobs of the list page's callbacks: edit checks, copy, rename, delete, restart, upgrade
+    /// and migration of applications.
     /// </summary>
     public class ApplicationsManageTests : IClassFixture<AppsSite>
     {

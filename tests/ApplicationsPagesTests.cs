@@ -8,7 +8,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Step 4: the Applications module's list and settings pages, with the callbacks their
+    /// The Applications module's list and settings pages, with the callbacks their
     /// buttons post.
     /// </summary>
     [Collection("Manager site")]

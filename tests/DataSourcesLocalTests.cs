@@ -16,7 +16,7 @@ namespace Tests
     public class ExamplesSiteCollection : ICollectionFixture<DataSourcesWebExample> { }
 
     /// <summary>
-    /// Step 9: the local data source (005) as its example page drives it over the GIS server
+    /// The local data source (005) as its example page drives it over the GIS server
     /// stand-in.
     /// </summary>
     [Collection("Examples site")]

@@ -11,7 +11,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Step 19: the design-time editors of 008 and 006 shown by the example designer, whose
+    /// The design-time editors of 008 and 006 shown by the example designer, whose
     /// dialogs are driven here as a user does (needs a display: the tests run under xvfb-run).
     /// </summary>
     [Collection("In process")]

@@ -5,7 +5,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Step 2's rules, through the probe copy of the web root: module loading, help topic
+    /// The shell's rules, through the probe copy of the web root: module loading, help topic
     /// mapping, login actions, resuming the remembered page and the module page base.
     /// </summary>
     [Collection("Probe site")]

@@ -9,7 +9,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Step 11: the page-layout control (008) on its example page, driven as a browser does: its
+    /// The page-layout control (008) on its example page, driven as a browser does: its
     /// tools' gestures as client callbacks, the toolbar's commands and the export as postbacks.
     /// </summary>
     [Collection("Examples site")]

@@ -22,7 +22,7 @@ namespace Tests
     }
 
     /// <summary>
-    /// Step 15: signing in through the GIS server helpers, with no server configured yet.
+    /// Signing in through the GIS server helpers, with no server configured yet.
     /// </summary>
     public class ServerManagerTests : IClassFixture<StandaloneSite>
     {

@@ -5,7 +5,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Step 2: signing in, the shell and the home page of the Manager as shipped.
+    /// Signing in, the shell and the home page of the Manager as shipped.
     /// </summary>
     [Collection("Manager site")]
     public class ShellTests

@@ -8,7 +8,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Step 1: the site starts, routes its errors and shows the messages of its error pages.
+    /// The site starts, routes its errors and shows the messages of its error pages.
     /// </summary>
     [Collection("Manager site")]
     public class StartAndErrorTests

@@ -26,7 +26,7 @@ namespace Tests
     }
 
     /// <summary>
-    /// Step 10: the web-service data source (006) as its example page drives it.
+    /// The web-service data source (006) as its example page drives it.
     /// </summary>
     [Collection("Examples site")]
     public class Web006ExampleTests
