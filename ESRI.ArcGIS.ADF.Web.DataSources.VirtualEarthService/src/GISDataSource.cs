@@ -45,7 +45,7 @@ namespace ESRI.ArcGIS.ADF.Web.DataSources.VirtualEarthService
 	public class GISDataSource : IGISDataSource, IDataSourceDiscovery
 	{
 
-        internal static readonly string dataSourceType = "Microsoft Virtual Earth";
+        internal static readonly string dataSourceType = VirtualEarthDataSourceType;
 
         internal const string VirtualEarthDataSourceName = "Bing Maps";
 

@@ -64,8 +64,8 @@ namespace ESRI.ArcGIS.ADF.Web.DataSources.VirtualEarthService
                 {
                     // The extent is the square ±20037508.34 m, which is half the equatorial
                     // circumference (π × 6378137) on each side of the origin.
-                    this.extent = new Envelope(-20037508.342789201, -20037508.342789201, 20037508.342789201, 20037508.342789201);
-                    this.extent.SpatialReference = new SpatialReference.SpatialReference(102100, "PROJCS[\"WGS_1984_Web_Mercator_Auxiliary_Sphere\",GEOGCS[\"GCS_WGS_1984\",DATUM[\"D_WGS_1984\",SPHEROID[\"WGS_1984\",6378137.0,298.257223563]],PRIMEM[\"Greenwich\",0.0],UNIT[\"Degree\",0.0174532925199433]],PROJECTION[\"Mercator_Auxiliary_Sphere\"],PARAMETER[\"False_Easting\",0.0],PARAMETER[\"False_Northing\",0.0],PARAMETER[\"Central_Meridian\",0.0],PARAMETER[\"Standard_Parallel_1\",0.0],PARAMETER[\"Auxiliary_Sphere_Type\",0.0],UNIT[\"Meter\",1.0],AUTHORITY[\"ESRI\",102100]]");
+                    this.extent = new Envelope(VirtualEarthEnvelopeXMin, VirtualEarthEnvelopeYMin, VirtualEarthEnvelopeXMax, VirtualEarthEnvelopeYMax);
+                    this.extent.SpatialReference = new SpatialReference.SpatialReference(VirtualEarthSrefID, VirtualEarthProjection);
                 }
                 return this.extent;
             }
@@ -189,7 +189,7 @@ namespace ESRI.ArcGIS.ADF.Web.DataSources.VirtualEarthService
             {
                 if (this.spatialReference == null)
                 {
-                    this.spatialReference = new SpatialReference.SpatialReference(102100, "PROJCS[\"WGS_1984_Web_Mercator_Auxiliary_Sphere\",GEOGCS[\"GCS_WGS_1984\",DATUM[\"D_WGS_1984\",SPHEROID[\"WGS_1984\",6378137.0,298.257223563]],PRIMEM[\"Greenwich\",0.0],UNIT[\"Degree\",0.0174532925199433]],PROJECTION[\"Mercator_Auxiliary_Sphere\"],PARAMETER[\"False_Easting\",0.0],PARAMETER[\"False_Northing\",0.0],PARAMETER[\"Central_Meridian\",0.0],PARAMETER[\"Standard_Parallel_1\",0.0],PARAMETER[\"Auxiliary_Sphere_Type\",0.0],UNIT[\"Meter\",1.0],AUTHORITY[\"ESRI\",102100]]");
+                    this.spatialReference = new SpatialReference.SpatialReference(VirtualEarthSrefID, VirtualEarthProjection);
                 }
                 return this.spatialReference;
             }
@@ -514,7 +514,7 @@ namespace ESRI.ArcGIS.ADF.Web.DataSources.VirtualEarthService
                         result = response.Results[0];
                         int dpi = mr.DisplaySettings.ImageDescriptor.Dpi;
                         // Tiles are counted from the top-left corner of the square world extent.
-                        Point origin = new Point(-20037508.342789201, 20037508.342789201);
+                        Point origin = new Point(VirtualEarthEnvelopeXMin, VirtualEarthEnvelopeYMax);
                         this.MapInformation = new MapInformation(mr.SpatialReference, mr.FullExtent, mr.FullExtent);
                         int scaleDenominator = 2;
                         double resolution = 0.0;
@@ -523,8 +523,8 @@ namespace ESRI.ArcGIS.ADF.Web.DataSources.VirtualEarthService
                         // meter, where 512 px is the two 256 px tiles spanning the world. At 96
                         // dpi: 96 × 40075016.686 / 512 × 39.37 ≈ 295,828,764.
                         double scale = (mr.DisplaySettings.ImageDescriptor.Dpi * circumference) / 512.0 * 39.370000000000001;
-                        double scaleX = 20037508.342789201;
-                        double scaleY = 20037508.342789201;
+                        double scaleX = VirtualEarthEnvelopeXMax;
+                        double scaleY = VirtualEarthEnvelopeYMax;
                         // There is one slot per level in the inclusive range From..To; level i is
                         // stored at index i − From.
                         LodInfo[] lods = new LodInfo[(result.ZoomRange.To - result.ZoomRange.From) + 1];
