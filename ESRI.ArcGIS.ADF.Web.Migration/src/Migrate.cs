@@ -82,7 +82,7 @@ namespace ESRI.ArcGIS.ADF.Web.Migration
             // The log lives inside the backup directory, so that directory must exist before this
             // line. WriteLogMessage writes to this writer, so it must not be called outside this
             // using block.
-            using (logfile = new IO.StreamWriter(m_WebPath + @"\_93upgradebackup\log.txt"))
+            using (logfile = new IO.StreamWriter(m_WebPath + backupDir + @"\log.txt"))
             {
                 // Any exception stops the remaining steps and is only logged. Files already
                 // changed stay changed, and the existing backup directory blocks a later rerun.
@@ -177,7 +177,7 @@ namespace ESRI.ArcGIS.ADF.Web.Migration
                                 // Each theme's skin is backed up under a folder with the same
                                 // theme name inside the backup directory, so skins with the same
                                 // file name do not overwrite each other.
-                                CopyFile(IO.Path.Combine(themeDir.FullName, "Default.skin"), IO.Path.Combine(m_WebPath + @"\_93upgradebackup\App_Themes\" + themeDir.Name, "Default.skin"));
+                                CopyFile(IO.Path.Combine(themeDir.FullName, "Default.skin"), IO.Path.Combine(m_WebPath + backupDir + @"\App_Themes\" + themeDir.Name, "Default.skin"));
                                 ReplaceVersionNumber(IO.Path.Combine(themeDir.FullName, "Default.skin"), "ESRI.ArcGIS.ADF", adfVersion);
                                 // The id "server" limits removal to FindPlaceTask tags whose text
                                 // contains "server" between the tag start and its end.
@@ -478,7 +478,7 @@ namespace ESRI.ArcGIS.ADF.Web.Migration
             if (found == true)
             {
                 WriteLogMessage(@"Backing up 'web.config' to '\_93upgradebackup'\web.config.bak");
-                CopyFile(m_WebPath + @"\web.config", m_WebPath + @"\_93upgradebackup\web.config.bak");
+                CopyFile(m_WebPath + @"\web.config", m_WebPath + backupDir + @"\web.config.bak");
 
                 // add assemblies           
                 WriteLogMessage("Adding System.Web.Extensions assembly to web.config.");
@@ -632,7 +632,7 @@ namespace ESRI.ArcGIS.ADF.Web.Migration
             if (IO.File.Exists(m_WebPath + @"\" + output))
             {
                 WriteLogMessage(@"Backing up file '" + output + @"' to '\_93upgradebackup'.");
-                CopyFile(m_WebPath + @"\" + output, m_WebPath + @"\_93upgradebackup\" + output);
+                CopyFile(m_WebPath + @"\" + output, m_WebPath + backupDir + @"\" + output);
                 WriteLogMessage(@"Replacing file '" + output + @"'.");
             }
             else
