@@ -113,18 +113,18 @@ public partial class Modules_Applications_Wizard_SelectLayersStep : ApplicationB
 
                 //visibility change
                 case "Visibility":
-                    bool flag = true;
+                    bool visible = true;
                     // An unparsable value yields false from TryParse, not the initial true.
-                    Boolean.TryParse(args.NewValue, out flag);
-                    ApplyMapResourceVisibilityChange(resourceName, flag);
+                    Boolean.TryParse(args.NewValue, out visible);
+                    ApplyMapResourceVisibilityChange(resourceName, visible);
                     hideAndRefreshMapServiceNode = false;
                     break;
                 //dynamic tiling change
                 case "DynamicTiling":
-                    bool flag2 = false;
-                    Boolean.TryParse(args.NewValue, out flag2);
+                    bool dynamicTiling = false;
+                    Boolean.TryParse(args.NewValue, out dynamicTiling);
                     hideAndRefreshMapServiceNode = false;
-                    ApplyDynamicTilingChange(resourceName, flag2);
+                    ApplyDynamicTilingChange(resourceName, dynamicTiling);
                     break;
             }
             if (hideAndRefreshMapServiceNode)
@@ -285,7 +285,7 @@ public partial class Modules_Applications_Wizard_SelectLayersStep : ApplicationB
     /// </summary>
     protected bool AddServiceToSelectedList(CompositeControl sender, ResourceInfo rsInfo, string resourceName, DataSourceInfo dsInfo)
     {
-        bool flag = false;
+        bool added = false;
        
         if (dsInfo != null)
         {
@@ -371,7 +371,7 @@ public partial class Modules_Applications_Wizard_SelectLayersStep : ApplicationB
                         AddMapResourceItemToSelectedMapServicesTree(mrItem.Name, rsInfo, dsInfo);
                         sender.CallbackResults.CopyFrom(RefreshSelectedMapResources());
                         sender.CallbackResults.Add(CallbackResult.CreateJavaScript(string.Format("onMapResourceAdded({0});showHideNoLayersSelectedMessage(true);", ToJavaScriptString(mrItem.Name))));
-                        flag = true;
+                        added = true;
                     }
                 }
                 if (!success)
@@ -383,7 +383,7 @@ public partial class Modules_Applications_Wizard_SelectLayersStep : ApplicationB
                 } 
             }
         }
-        return flag;
+        return added;
     }
 
     /// <summary>
@@ -392,7 +392,7 @@ public partial class Modules_Applications_Wizard_SelectLayersStep : ApplicationB
     /// </summary>
     private bool handleSpatialReferenceConflictOnAdd(MapResourceItem mri)
     {
-        bool flag = false;
+        bool rebuilt = false;
         if (mri != null)
         {
             if (string.IsNullOrEmpty(WebSiteModel.WebPage.PrimaryMapResource))
@@ -416,7 +416,7 @@ public partial class Modules_Applications_Wizard_SelectLayersStep : ApplicationB
                         this.MapResourceManager1.ResourceItems.Insert(this.MapResourceManager1.ResourceItems.Count - 1, mrItemModel);
                     }
 
-                    flag = true;
+                    rebuilt = true;
                 }
                 catch
                 {
@@ -436,7 +436,7 @@ public partial class Modules_Applications_Wizard_SelectLayersStep : ApplicationB
                 }
             }
         }
-        return flag;
+        return rebuilt;
     }
 
     protected void RemoveSelectedServiceNode(object sender, EventArgs e)
