@@ -205,13 +205,13 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager
                         }
                         else // otherwise the object is some sort of collection
                         {
-                            string fullnameClassOfPropertyTyoe = pi.PropertyType.FullName;
+                            string fullnameClassOfPropertyType = pi.PropertyType.FullName;
                             // The existing collection is reused when the getter returns one, so
                             // items are appended to whatever the control already holds; a newly
                             // created collection is never assigned back to the property.
                             object propertyTypeClass = pi.GetValue(parent, null);
                             if (propertyTypeClass == null)
-                                    propertyTypeClass = pt.Assembly.CreateInstance(fullnameClassOfPropertyTyoe);
+                                    propertyTypeClass = pt.Assembly.CreateInstance(fullnameClassOfPropertyType);
                             if (propertyTypeClass != null)
                             {
                                 // call the add method on the collection if it has one

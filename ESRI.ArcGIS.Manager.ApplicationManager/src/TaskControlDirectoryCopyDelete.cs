@@ -50,7 +50,7 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager
 		/// <summary>
 		/// Makes this a delete of the given folder of the web application.
 		/// </summary>
-		public void SerDirectoryDelete(string siteRelativeDirectory, bool recursive)
+		public void SetDirectoryDelete(string siteRelativeDirectory, bool recursive)
 		{
 			_siteRelativeDirectory = siteRelativeDirectory;
 			_recursive = recursive;

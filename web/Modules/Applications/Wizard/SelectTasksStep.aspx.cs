@@ -837,7 +837,7 @@ public partial class Modules_Applications_Wizard_SelectTasksStep : ApplicationBu
                     if (!string.IsNullOrEmpty(taskControlSiteRelativePath) && !WebSiteModel.WebPage.IsTaskControlInUse(taskControlSiteRelativePath))
                     {
                         TaskControlDirectoryCopyDelete deleteControl = new TaskControlDirectoryCopyDelete();
-                        deleteControl.SerDirectoryDelete(taskControlSiteRelativePath, true);
+                        deleteControl.SetDirectoryDelete(taskControlSiteRelativePath, true);
                         WebSiteModel.Actions.Add(deleteControl, ActionCategory.OnConfigureFinish);
                     }
                 }
