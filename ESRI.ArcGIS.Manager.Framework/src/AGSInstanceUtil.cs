@@ -269,7 +269,7 @@ namespace ESRI.ArcGIS.Manager.Framework
             //thread safe singleton.
             if (_securityWebApp == null)
             {
-                lock (lockObj2)
+                lock (securityWebAppLock)
                 {
                     if (_securityWebApp == null)
                     {
@@ -294,11 +294,11 @@ namespace ESRI.ArcGIS.Manager.Framework
         private static string GetArcGISInstanceName()
         {
             Uri uri = System.Web.HttpContext.Current.Request.Url;
-            string uriAbsPath = uri.AbsoluteUri;
-            int indexOfManager = uriAbsPath.IndexOf(AppSettings.ManagerRoot, StringComparison.InvariantCultureIgnoreCase);
+            string absoluteUri = uri.AbsoluteUri;
+            int indexOfManager = absoluteUri.IndexOf(AppSettings.ManagerRoot, StringComparison.InvariantCultureIgnoreCase);
             if (indexOfManager > -1)
             {
-                string firstPart = uriAbsPath.Substring(0, indexOfManager - 1);
+                string firstPart = absoluteUri.Substring(0, indexOfManager - 1);
                 int lastRightSlash = firstPart.LastIndexOf("/");
                 if (lastRightSlash > -1)
                 {
@@ -331,11 +331,11 @@ namespace ESRI.ArcGIS.Manager.Framework
         private static string GetArcGISInstanceUrlPath()
         {
             Uri uri = System.Web.HttpContext.Current.Request.Url;
-            string uriAbsPath = uri.AbsoluteUri;
-            int indexOfManager = uriAbsPath.IndexOf(AppSettings.ManagerRoot, StringComparison.InvariantCultureIgnoreCase);
+            string absoluteUri = uri.AbsoluteUri;
+            int indexOfManager = absoluteUri.IndexOf(AppSettings.ManagerRoot, StringComparison.InvariantCultureIgnoreCase);
             if (indexOfManager > -1)
             {
-                string protocolHostPort = uriAbsPath.Substring(0, indexOfManager);
+                string protocolHostPort = absoluteUri.Substring(0, indexOfManager);
                 if (!protocolHostPort.EndsWith("/"))
                     protocolHostPort += "/";
                 if (uri.IsLoopback)
@@ -465,7 +465,7 @@ namespace ESRI.ArcGIS.Manager.Framework
 
         private static ISite _securityWebApp = null;
 
-        private static object lockObj2 = new object();
+        private static object securityWebAppLock = new object();
 
         #endregion Thread Safe Web Application Instances
 

@@ -295,7 +295,7 @@ namespace ESRI.ArcGIS.Manager.Framework
                     serviceDescriptions = null;
                     try
                     {
-                        Boolean aboveV90SP4 = false; 
+                        Boolean useFlatServiceList = false; 
 
                         if (!populateFolders)
                         {
@@ -307,13 +307,13 @@ namespace ESRI.ArcGIS.Manager.Framework
                                 messageVersion == "esriArcGISVersion90" ||
                                 messageVersion == "esriArcGISVersion91" )
                             {
-                                aboveV90SP4 = true;
+                                useFlatServiceList = true;
                             }
                         }
                         else
-                            aboveV90SP4 = true;
+                            useFlatServiceList = true;
 
-                        if (populateFolders || aboveV90SP4)
+                        if (populateFolders || useFlatServiceList)
                         {
                             serviceDescriptions = catalog.GetServiceDescriptions();
                         }
@@ -361,8 +361,7 @@ namespace ESRI.ArcGIS.Manager.Framework
 
         private static Catalog GetCatalog(string dataSourceDefinition, Identity identity)
         {
-            Catalog catalog = Catalog.Create(dataSourceDefinition, identity);
-            return catalog;
+            return Catalog.Create(dataSourceDefinition, identity);
         }
 
         private static FolderNode<ResourceInfo> addFolderNode(DataSourceInfoTree tree, string folderName, WebResourceLocation webResourceLocation, Boolean populated, Page page)
@@ -606,11 +605,11 @@ namespace ESRI.ArcGIS.Manager.Framework
 
                     if (mapImage != null)
                     {
-                        string imageData = null;
+                        string imageUrl = null;
                         if (!String.IsNullOrEmpty(mapImage.ImageURL))
-                            imageData = mapImage.ImageURL;
-                        if (!string.IsNullOrEmpty(imageData))
-                            resultDetails.AppendFormat("<img src='{0}'/><br/>", htmlEncode(imageData));
+                            imageUrl = mapImage.ImageURL;
+                        if (!string.IsNullOrEmpty(imageUrl))
+                            resultDetails.AppendFormat("<img src='{0}'/><br/>", htmlEncode(imageUrl));
                     }
                     string minusImage = page.ResolveClientUrl("~/Framework/images/ServicesBrowser/minus.gif");
                     string plusImage = page.ResolveClientUrl("~/Framework/images/ServicesBrowser/plus.gif");

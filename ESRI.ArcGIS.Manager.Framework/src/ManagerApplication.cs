@@ -359,16 +359,16 @@ namespace ESRI.ArcGIS.Manager.Framework
             if (objectTypes != null && objectTypes.Count > 0)
             {
                 List<T> actions = new List<T>();
-                foreach (string l in objectTypes)
+                foreach (string typeName in objectTypes)
                 {
                     // In the case of optional login actions, the type instantiated may not be available at compile time
                     // Hence, use the BuildManager which loads all "App_SubCode_*" assemblies before creating the type
-                    Type typeInstance = BuildManager.GetType(l, false, true);
-                    if (typeInstance != null)
+                    Type type = BuildManager.GetType(typeName, false, true);
+                    if (type != null)
                     {
                         // A type that loads but does not implement T also comes back as null from
                         // the "as" cast and is dropped without an error.
-                        T action = Activator.CreateInstance(typeInstance) as T;
+                        T action = Activator.CreateInstance(type) as T;
                         if (action != null)
                             actions.Add(action);
                     }

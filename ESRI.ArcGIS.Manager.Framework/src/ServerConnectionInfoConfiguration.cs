@@ -57,21 +57,21 @@ namespace ESRI.ArcGIS.Manager.Framework
 
         public static bool CheckDataSourceExsitst(DataSourceInfo dsinfo, bool ignoreIdentity)
         {
-            bool bFlag = false;
+            bool exists = false;
             try
             {
                 if (dsinfo == null)
                     return false;
                 string dsinfoIdentity = (dsinfo.Identity == null) ? "" : dsinfo.Identity.ToString(); 
-                string cnIdentiry = string.Empty;
+                string cnIdentity = string.Empty;
                 foreach (DataSourceInfo cn in DataSources)
                 {
-                    cnIdentiry = (cn.Identity == null) ? "" : cn.Identity.ToString();
+                    cnIdentity = (cn.Identity == null) ? "" : cn.Identity.ToString();
                     if (string.Compare(dsinfo.DataSourceType, cn.DataSourceType, true) == 0 &&
                         string.Compare(dsinfo.DataSourceDefinition, cn.DataSourceDefinition, true) == 0 &&
-                        (ignoreIdentity || dsinfoIdentity.Equals(cnIdentiry)))
+                        (ignoreIdentity || dsinfoIdentity.Equals(cnIdentity)))
                     {
-                        bFlag = true;
+                        exists = true;
                         break;
                     }
                 }
@@ -79,7 +79,7 @@ namespace ESRI.ArcGIS.Manager.Framework
             catch
             {
             }
-            return bFlag;
+            return exists;
         }
 
         public static void RemoveDataSource(DataSourceInfo dataSource)
@@ -113,8 +113,7 @@ namespace ESRI.ArcGIS.Manager.Framework
 
         private static string GetConfigFilePhysicalPath()
         {
-            string configfile = AppSettings.MapPath(AppSettings.ConnectionsConfigFile);
-            return configfile;
+            return AppSettings.MapPath(AppSettings.ConnectionsConfigFile);
         }
     }
 }

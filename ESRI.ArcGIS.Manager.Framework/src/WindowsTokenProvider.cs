@@ -28,10 +28,10 @@ namespace ESRI.ArcGIS.Manager.Framework
                 logonType = LOGON32_LOGON_NETWORK;
             }
 
-            int err = LogonUser(username, domain, password, logonType, LOGON32_PROVIDER_DEFAULT, out userToken);
+            int logonResult = LogonUser(username, domain, password, logonType, LOGON32_PROVIDER_DEFAULT, out userToken);
 
             // LogonUser returns non-zero on success
-            isValid = err != 0;
+            isValid = logonResult != 0;
             return userToken;
         }
 

@@ -617,8 +617,7 @@ namespace ESRI.ArcGIS.Manager.Framework.Controls
                 // The loop works over an array copy because removing from Nodes while walking it
                 // would shift the indexes. Each NodeCleared handler runs while its node is still
                 // in the tree.
-                TreeViewPlusNode[] genericList = Nodes.ToArray();
-                TreeViewPlusNode[] nodesToClear = genericList;
+                TreeViewPlusNode[] nodesToClear = Nodes.ToArray();
                 for (int nodeIndex = 0; nodeIndex < nodesToClear.Length; nodeIndex++)
                 {
                     TreeViewPlusNode nodeToClear = nodesToClear[nodeIndex];

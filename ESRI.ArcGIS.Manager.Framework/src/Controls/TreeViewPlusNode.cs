@@ -686,8 +686,8 @@ namespace ESRI.ArcGIS.Manager.Framework.Controls
 					clearImage.ImageUrl = TreeViewPlus.ClearImage;
 					clearImage.AlternateText = Resources.ManagerResources.AltClearButton;
 					writer.AddStyleAttribute(HtmlTextWriterStyle.Cursor, "pointer");
-					string stateOnMouseDown = string.Format("$find('{1}')._clearNode('{0}');", NodeID, TreeViewPlus.ClientID);
-					writer.AddAttribute("onmousedown", stateOnMouseDown);
+					string clearOnMouseDown = string.Format("$find('{1}')._clearNode('{0}');", NodeID, TreeViewPlus.ClientID);
+					writer.AddAttribute("onmousedown", clearOnMouseDown);
 					clearImage.RenderControl(writer);
 					writer.RenderEndTag();
 				}
