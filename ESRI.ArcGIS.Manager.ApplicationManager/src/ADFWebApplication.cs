@@ -488,10 +488,10 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager
 		/// </summary>
 		public void LoadIdentityForWebApp()
 		{
-			string dbConnString = String.Empty;
-			string domain = String.Empty;
+			string identityStatus = String.Empty;
+			string webConfigPassword = String.Empty;
 			string username = String.Empty;
-			bool usingIntegratedSecurity = false;
+			bool isImpersonate = false;
 			string password = string.Empty;
 
 			// Step 1: Get identity from web.config only if DB values are defined
@@ -501,7 +501,7 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager
 			bool webconfigResult = false;
 			try
 			{
-				webconfigResult = configManager.GetIdentity(Website, out usingIntegratedSecurity, out username, out domain, out dbConnString);
+				webconfigResult = configManager.GetIdentity(Website, out isImpersonate, out username, out webConfigPassword, out identityStatus);
 			} 
 			catch (Exception)
 			{}
@@ -519,9 +519,9 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager
                         parsedDomain = username.Substring(0, domainIndex);
                         username = username.Substring(domainIndex + 1);
                     }
-                    // Both domain values are passed on; the out parameter domain from GetIdentity
-                    // and the domain parsed from the user name may differ.
-                    WebApplicationIdentity = new FIPSCompliantIdentity(username, domain, parsedDomain);
+                    // The password read from web.config and the domain parsed from the user
+                    // name are passed on.
+                    WebApplicationIdentity = new FIPSCompliantIdentity(username, webConfigPassword, parsedDomain);
                 }
                 else
                 {

@@ -96,13 +96,13 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager
 			if (writer != null)
 			{
 				writer.WriteStartElement("Actions");
-				foreach (ActionBase xsaveTableEntry in this)
+				foreach (ActionBase action in this)
 				{
 					writer.WriteStartElement("Action");
                     // The assembly-qualified name is stored so ReadXml can recreate the exact
                     // derived action type.
-                    writer.WriteAttributeString("Type", xsaveTableEntry.GetType().AssemblyQualifiedName);
-					xsaveTableEntry.WriteXml(writer);
+                    writer.WriteAttributeString("Type", action.GetType().AssemblyQualifiedName);
+					action.WriteXml(writer);
 					writer.WriteEndElement();
 				}
 				writer.WriteEndElement();

@@ -394,18 +394,18 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager
         {
             // name of the subdir to backup the existing application
             string directory92upgradeName = "92ManagerBackupUpgrade";
-            string directoryPathSource = string.Format(@"{0}\{1}", directoryPath, directory92upgradeName);
+            string backupDirectoryPath = string.Format(@"{0}\{1}", directoryPath, directory92upgradeName);
 
             // if the physical path and the copy path exist
             if (Directory.Exists(directoryPath))
             {
                 // Running this again reuses the same backup folder, and File.Move throws if a
                 // ".bak" file with that name already exists.
-                if (!Directory.Exists(directoryPathSource))
-                    Directory.CreateDirectory(directoryPathSource);
+                if (!Directory.Exists(backupDirectoryPath))
+                    Directory.CreateDirectory(backupDirectoryPath);
 
                 // backup the root
-                CopyDirectoryContents(directoryPath, directoryPathSource + @"\", false);
+                CopyDirectoryContents(directoryPath, backupDirectoryPath + @"\", false);
 
                 // copy all subdirectories except for the one we just created, which would cause a recursive loop.
                 string[] directories = Directory.GetDirectories(directoryPath);
@@ -421,8 +421,8 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager
                         continue;
 
                     // else copy the directory contents to the backup path
-                    Directory.CreateDirectory(directoryPathSource + directoryName);
-                    CopyDirectoryContents(directoryPath + directoryName, directoryPathSource + directoryName, true);
+                    Directory.CreateDirectory(backupDirectoryPath + directoryName);
+                    CopyDirectoryContents(directoryPath + directoryName, backupDirectoryPath + directoryName, true);
 
                     // A failed delete is only logged, so the upgrade goes on even with the emptied
                     // folder left behind.
@@ -625,12 +625,12 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager
         /// Only a file named Default.skin directly inside each theme folder is updated; any other
         /// skin files are skipped.
         /// </summary>
-        private static void UpgradeAssemblyVersionInSkinFiles(string m_WebPath, string adfVersion)
+        private static void UpgradeAssemblyVersionInSkinFiles(string webPath, string adfVersion)
         {
-            string cssFilePath = m_WebPath + @"\App_Themes";
-            if (System.IO.Directory.Exists(cssFilePath))
+            string themesFolderPath = webPath + @"\App_Themes";
+            if (System.IO.Directory.Exists(themesFolderPath))
             {
-                string[] themeDirectories = System.IO.Directory.GetDirectories(cssFilePath);
+                string[] themeDirectories = System.IO.Directory.GetDirectories(themesFolderPath);
                 foreach (string themeDir in themeDirectories)
                 {
                     string fileLocation = themeDir + @"\Default.skin";

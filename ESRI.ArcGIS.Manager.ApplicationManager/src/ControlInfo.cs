@@ -104,9 +104,9 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager
             // Types are resolved by the node's local name inside the namespace and assembly of the
             // top-level control type, so every nested element must name a type living there; a
             // different namespace makes Type.GetType return null and no object is created.
-            string returnValue = namespaceOfControl + "." + node.LocalName + "," + controlAssemblyFullName;
+            string typeName = namespaceOfControl + "." + node.LocalName + "," + controlAssemblyFullName;
             
-            Type pt = Type.GetType(returnValue);
+            Type pt = Type.GetType(typeName);
             if (pt == null)
                 return null;
             object parent = pt.Assembly.CreateInstance(pt.FullName);

@@ -123,7 +123,7 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager
                 int mapServiceMinCol = (int)Math.Floor((mapInformation.FullExtent.XMin - mapInformation.TileCacheInfo.Origin.X) / dBlockWidth);
                 int mapServiceMinRow = (int)Math.Floor((mapInformation.TileCacheInfo.Origin.Y - mapInformation.FullExtent.YMax) / dBlockHeight);
                 int mapServiceMaxCol = (int)Math.Ceiling((mapInformation.FullExtent.XMax - mapInformation.TileCacheInfo.Origin.X) / dBlockWidth) - 1;
-                int maxMinRow = (int)Math.Ceiling((mapInformation.TileCacheInfo.Origin.Y - mapInformation.FullExtent.YMin) / dBlockHeight) - 1;
+                int mapServiceMaxRow = (int)Math.Ceiling((mapInformation.TileCacheInfo.Origin.Y - mapInformation.FullExtent.YMin) / dBlockHeight) - 1;
                 // adjust the dimension of result image
                 if (mapServiceMinCol < 0)
                     mapServiceMinCol = 0;
@@ -135,8 +135,8 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager
                     lTopRow = mapServiceMinRow;
                 if (lLeftCol < mapServiceMinCol)
                     lLeftCol = mapServiceMinCol;
-                if (lBottomRow > maxMinRow)
-                    lBottomRow = maxMinRow;
+                if (lBottomRow > mapServiceMaxRow)
+                    lBottomRow = mapServiceMaxRow;
                 if (lRightCol > mapServiceMaxCol)
                     lRightCol = mapServiceMaxCol;
                 // locate the drawing position , lx, ly    

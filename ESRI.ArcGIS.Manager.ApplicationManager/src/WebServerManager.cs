@@ -53,15 +53,15 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager
         public bool DeleteSite(ISite site, out string status)
         {
             string IISLocation = "";
-            string aimsPhyPath = "";
+            string iisStatus = "";
             try
             {
-                IISLocation = IISHelper.GetIISLocation(site.Host, string.Format(":{0}:", site.Port), out aimsPhyPath);
+                IISLocation = IISHelper.GetIISLocation(site.Host, string.Format(":{0}:", site.Port), out iisStatus);
 
                 if (!string.IsNullOrEmpty(IISLocation))
                 {
                     string name = site.Path;
-                    if (IISHelper.DeleteVirtualDirectory(IISLocation + "/Root", name, out aimsPhyPath))
+                    if (IISHelper.DeleteVirtualDirectory(IISLocation + "/Root", name, out iisStatus))
                     {
                         string physicalPath = "";
                         string uncPath = "";
@@ -70,7 +70,7 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager
                         // "maps/city" becomes "maps\city" before it is joined to the root folder.
                         name = name.Replace("/", "\\");
 
-                        if (IISHelper.GetPhysicalPath(IISLocation + "/Root", out physicalPath, out aimsPhyPath))
+                        if (IISHelper.GetPhysicalPath(IISLocation + "/Root", out physicalPath, out iisStatus))
                         {
                             uncPath = physicalPath + "\\" + name;
                             uncPath = ConvertToUNCPath(site.Host, uncPath);
@@ -102,14 +102,14 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager
                     }
                     else
                     {
-                        // Here aimsPhyPath holds the status text from IISHelper, not a path.
-                        status = aimsPhyPath;
+                        // Here iisStatus holds the status text from IISHelper, not a path.
+                        status = iisStatus;
                         return false;
                     }
                 }
                 else
                 {
-                    status = aimsPhyPath;
+                    status = iisStatus;
                     return false;
                 }
             }
@@ -129,10 +129,10 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager
         public bool RestartSite(ISite site, out string status)
         {
             string IISLocation = "";
-            string aimsPhyPath = "";
+            string iisStatus = "";
             try
             {
-                IISLocation = IISHelper.GetIISLocation(site.Host, string.Format(":{0}:", site.Port), out aimsPhyPath);
+                IISLocation = IISHelper.GetIISLocation(site.Host, string.Format(":{0}:", site.Port), out iisStatus);
 
                 if (!string.IsNullOrEmpty(IISLocation))
                 {
@@ -142,7 +142,7 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager
 
                     name = name.Replace("/", "\\");
 
-                    if (IISHelper.GetPhysicalPath(IISLocation + "/Root", out physicalPath, out aimsPhyPath))
+                    if (IISHelper.GetPhysicalPath(IISLocation + "/Root", out physicalPath, out iisStatus))
                     {
                         uncPath = physicalPath + "\\" + name;
                         uncPath = ConvertToUNCPath(site.Host, uncPath);
@@ -163,7 +163,7 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager
                 }
                 else
                 {
-                    status = aimsPhyPath;
+                    status = iisStatus;
                     return false;
                 }
             }
@@ -256,9 +256,9 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager
                 return false;
             }
 
-            string defaultApplication = GetManagerApplicationPoolName();
+            string defaultAppPool = GetManagerApplicationPoolName();
             // create new site
-            if (!IISHelper.CreateVirtualDirectory(IISLocation + "/Root", newSiteName, null, site.Host, defaultApplication, true,true,out status))
+            if (!IISHelper.CreateVirtualDirectory(IISLocation + "/Root", newSiteName, null, site.Host, defaultAppPool, true,true,out status))
                 return false;
 
             // Copy all site contents to new site folder.
@@ -472,7 +472,7 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager
                 {
                     if (System.Web.HttpContext.Current.Request.Url != null)
                     {
-                        string location;
+                        string iisStatus;
 
                         string serverRoot = string.Format("IIS://{0}/W3SVC", Environment.MachineName);
 
@@ -481,7 +481,7 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager
                         permission.Demand();
 
                         // need to get path to manager for current manager, so IIS can find its app pool
-                        string IISLocation = ESRI.ArcGIS.ADF.IISHelper.GetIISLocation(Environment.MachineName, string.Format(":{0}:", System.Web.HttpContext.Current.Request.Url.Port), out location);
+                        string IISLocation = ESRI.ArcGIS.ADF.IISHelper.GetIISLocation(Environment.MachineName, string.Format(":{0}:", System.Web.HttpContext.Current.Request.Url.Port), out iisStatus);
 
                         if (!string.IsNullOrEmpty(IISLocation))
                         {

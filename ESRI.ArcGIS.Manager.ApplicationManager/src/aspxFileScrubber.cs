@@ -57,14 +57,14 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager
 
                 //// find the '%>' at the end of the tag
                 iChar += 3;
-                int meat2 = scrubbedText.IndexOf("%>", iChar);
-                if (meat2 == -1)
+                int closeIndex = scrubbedText.IndexOf("%>", iChar);
+                if (closeIndex == -1)
                 {
                     // An unclosed "<%" ends scrubbing and leaves the rest of the text unchanged.
                     break;
                 }
 
-                int length = meat2 - iChar;
+                int length = closeIndex - iChar;
 
                 string meat = scrubbedText.Substring(iChar, length);
                 if (comment && meat.IndexOf("MAP_ELEMENT_COMMENT") > -1)
@@ -78,7 +78,7 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager
 
                 // Subtracting 3 moves back to the "<" of "<%".
                 string before = scrubbedText.Substring(0, iChar - 3);
-                string after = scrubbedText.Substring(meat2 + 2);
+                string after = scrubbedText.Substring(closeIndex + 2);
 
                 scrubbedText = before + startStr + meat + endStr + after;
 

@@ -50,15 +50,15 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager
         static private void SaveHashToFile(byte[] hashValue, string savedHashFile)
         {
             // Demand permission.
-            System.Security.Permissions.FileIOPermission iPerm2 = new System.Security.Permissions.FileIOPermission(System.Security.Permissions.FileIOPermissionAccess.Write, savedHashFile);
-            iPerm2.Demand();
+            System.Security.Permissions.FileIOPermission writePermission = new System.Security.Permissions.FileIOPermission(System.Security.Permissions.FileIOPermissionAccess.Write, savedHashFile);
+            writePermission.Demand();
             //Write the contents to the file
-            System.IO.StreamWriter sr2 = new System.IO.StreamWriter(savedHashFile, false);
+            System.IO.StreamWriter writer = new System.IO.StreamWriter(savedHashFile, false);
             // Base64 turns the bytes into text so they can be written through a text writer.
-            string hasShedString = Convert.ToBase64String(hashValue);
-            sr2.Write(hasShedString);
-            sr2.Close();
-            sr2.Dispose();
+            string hashString = Convert.ToBase64String(hashValue);
+            writer.Write(hashString);
+            writer.Close();
+            writer.Dispose();
         }
 
         /// <summary>

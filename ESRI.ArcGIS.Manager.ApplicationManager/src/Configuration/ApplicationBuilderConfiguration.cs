@@ -75,7 +75,7 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager.Configuration
             {
                 string sConfigPath = AppSettings.ApplicationBuilderConfigFile;
                 string sPhyPath = AppSettings.MapPath(sConfigPath);
-                ApplicationBuilderSettings LogSettings = null;
+                ApplicationBuilderSettings settings = null;
                 // Reading and writing share this lock so a read never sees a half-written file
                 // within this process.
                 lock (m_LockObject)
@@ -85,11 +85,11 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager.Configuration
                     // fallback to defaults.
                     using (FileStream oStream = new FileStream(sPhyPath, FileMode.Open))
                     {
-                        LogSettings = (ApplicationBuilderSettings)serializer.Deserialize(oStream);
+                        settings = (ApplicationBuilderSettings)serializer.Deserialize(oStream);
                         oStream.Close();
                     }
                 }
-                return LogSettings;
+                return settings;
             }
 
             /// <summary>
