@@ -238,14 +238,14 @@ namespace ESRI.ArcGIS.ADF.Web.Migration
                         UpdateConverterToConverterLocal(cs.FullName);
                     }
 
-                    foreach (var cs in new IO.DirectoryInfo(m_WebPath).GetDirectories())
+                    foreach (var subDirectory in new IO.DirectoryInfo(m_WebPath).GetDirectories())
                     {
-                        if (string.Equals(cs.Name, backupDir.TrimStart('\\'), StringComparison.OrdinalIgnoreCase))
+                        if (string.Equals(subDirectory.Name, backupDir.TrimStart('\\'), StringComparison.OrdinalIgnoreCase))
                         {
                             continue;
                         }
 
-                        foreach (var csFile in cs.GetFiles("*.cs"))
+                        foreach (var csFile in subDirectory.GetFiles("*.cs"))
                         {
                             UpdateConverterToConverterLocal(csFile.FullName);
                         }
@@ -256,14 +256,14 @@ namespace ESRI.ArcGIS.ADF.Web.Migration
                         UpdateConverterToConverterLocal(vb.FullName);
                     }
 
-                    foreach (var vb in new IO.DirectoryInfo(m_WebPath).GetDirectories())
+                    foreach (var subDirectory in new IO.DirectoryInfo(m_WebPath).GetDirectories())
                     {
-                        if (string.Equals(vb.Name, backupDir.TrimStart('\\'), StringComparison.OrdinalIgnoreCase))
+                        if (string.Equals(subDirectory.Name, backupDir.TrimStart('\\'), StringComparison.OrdinalIgnoreCase))
                         {
                             continue;
                         }
 
-                        foreach (var vbFile in vb.GetFiles("*.vb"))
+                        foreach (var vbFile in subDirectory.GetFiles("*.vb"))
                         {
                             UpdateConverterToConverterLocal(vbFile.FullName);
                         }
@@ -460,34 +460,35 @@ namespace ESRI.ArcGIS.ADF.Web.Migration
             ensureWebControlTagPrefix(doc);
 
             XmlNodeList webConfigNodes = root.SelectNodes("add");
-            bool found = true;
+            bool webExtensionsMissing = true;
             foreach (XmlNode node in webConfigNodes)
             {
                 if (node.Attributes["assembly"] != null)
                 {
                     if (node.Attributes["assembly"].Value.ToLower().StartsWith("system.web.extensions"))
                     {
-                        found = false;
+                        webExtensionsMissing = false;
                         break;
                     }
                 }
             }
 
-            // found is true only when no assembly starting with "system.web.extensions" is listed.
-            // In that case the referenced assembly's full name is appended.
-            if (found == true)
+            // webExtensionsMissing is true only when no assembly starting with
+            // "system.web.extensions" is listed. In that case the referenced assembly's full name is
+            // appended.
+            if (webExtensionsMissing == true)
             {
                 WriteLogMessage(@"Backing up 'web.config' to '\_93upgradebackup'\web.config.bak");
                 CopyFile(m_WebPath + @"\web.config", m_WebPath + backupDir + @"\web.config.bak");
 
                 // add assemblies           
                 WriteLogMessage("Adding System.Web.Extensions assembly to web.config.");
-                System.Xml.XmlNode node_add = doc.CreateNode(System.Xml.XmlNodeType.Element, "add", null);
-                XmlAttribute node_atted = doc.CreateAttribute("assembly");
-                Assembly mscorlibAssembly = System.Reflection.Assembly.GetAssembly(typeof(System.Web.UI.ScriptComponentDescriptor));
-                node_atted.Value = mscorlibAssembly.FullName;
-                node_add.Attributes.Append(node_atted);
-                root.AppendChild(node_add);
+                System.Xml.XmlNode addNode = doc.CreateNode(System.Xml.XmlNodeType.Element, "add", null);
+                XmlAttribute assemblyAttribute = doc.CreateAttribute("assembly");
+                Assembly webExtensionsAssembly = System.Reflection.Assembly.GetAssembly(typeof(System.Web.UI.ScriptComponentDescriptor));
+                assemblyAttribute.Value = webExtensionsAssembly.FullName;
+                addNode.Attributes.Append(assemblyAttribute);
+                root.AppendChild(addNode);
             }
 
             // webConfigNodes was selected before the append above, so the newly added
@@ -509,8 +510,8 @@ namespace ESRI.ArcGIS.ADF.Web.Migration
                             // The reference is rewritten to whatever version of that name loads on
                             // this machine. If the load fails or returns null, the exception is
                             // swallowed and the entry keeps its old value.
-                            Assembly assemblyVersion9_2 = Assembly.LoadWithPartialName(partialName);
-                            node.Attributes["assembly"].Value = assemblyVersion9_2.FullName;
+                            Assembly installedAssembly = Assembly.LoadWithPartialName(partialName);
+                            node.Attributes["assembly"].Value = installedAssembly.FullName;
                             WriteLogMessage(String.Format("Updating assembly reference '{0}' in 'web.config'", partialName));
                         }
                         catch
@@ -585,10 +586,10 @@ namespace ESRI.ArcGIS.ADF.Web.Migration
                     esriTagPrefix.Attributes.Append(namespaceValue);
 
                     // add assembly="<adf web version>"
-                    XmlAttribute nodeAtted = doc.CreateAttribute("assembly");
+                    XmlAttribute assemblyAttribute = doc.CreateAttribute("assembly");
                     Assembly webAssembly = System.Reflection.Assembly.GetAssembly(typeof(ESRI.ArcGIS.ADF.Web.UI.WebControls.Map));
-                    nodeAtted.Value = webAssembly.FullName;
-                    esriTagPrefix.Attributes.Append(nodeAtted);
+                    assemblyAttribute.Value = webAssembly.FullName;
+                    esriTagPrefix.Attributes.Append(assemblyAttribute);
 
                     controls.AppendChild(esriTagPrefix);
 
