@@ -46,7 +46,7 @@ namespace ESRI.ArcGIS.ADF.Web.DataSources.ArcGISServer
                 // Create a new ServerContextInfo if it doesn't exist.
                 if (ServerContext == null)
                     ServerContext = new ServerContextInfo(datasource, mr.ResourceDefinition,
-                        contextName, "GeocodeServer");
+                        contextName, Constants.AGS_GEOCODE_TYPE);
 
                 // The count is raised before Initialize, because Initialize creates a context only
                 // while the count is positive.

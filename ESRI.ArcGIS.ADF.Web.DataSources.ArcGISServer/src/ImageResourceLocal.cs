@@ -133,7 +133,7 @@ namespace ESRI.ArcGIS.ADF.Web.DataSources.ArcGISServer
         string contextName = mr.getContextName();
         ServerContext = dataSource.serverContexts[contextName] as ServerContextInfo;
         if (ServerContext == null)
-          ServerContext = new ServerContextInfo(dataSource, mr.ImageResourceDefinition.Service, contextName, "ImageServer");
+          ServerContext = new ServerContextInfo(dataSource, mr.ImageResourceDefinition.Service, contextName, Constants.AGS_IMAGESERVER_TYPE);
  
         ServerContext.AddToResourceCount();
         ServerContext.Initialize(); // if not already done

@@ -164,7 +164,7 @@ namespace ESRI.ArcGIS.ADF.Web.DataSources.ArcGISServer
         string contextName = mr.getContextName();
         ServerContext = dataSource.serverContexts[contextName] as ServerContextInfo;
         if (ServerContext == null)
-          ServerContext = new ServerContextInfo(dataSource, mr.Service, contextName, "MapServer");
+          ServerContext = new ServerContextInfo(dataSource, mr.Service, contextName, Constants.AGS_MAPSERVER_TYPE);
  
         ServerContext.AddToResourceCount();
         ServerContext.Initialize(); // if not already done

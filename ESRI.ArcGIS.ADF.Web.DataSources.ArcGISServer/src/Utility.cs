@@ -30,9 +30,9 @@ namespace ESRI.ArcGIS.ADF.Web.DataSources.ArcGISServer
     {
       String sot = null;
       if (connection.IsMapServer(serverObject))
-        sot = "MapServer";
+        sot = Constants.AGS_MAPSERVER_TYPE;
       else if (connection.IsGeocodeServer(serverObject))
-        sot = "GeocodeServer";
+        sot = Constants.AGS_GEOCODE_TYPE;
 
       return sot;
     }

@@ -395,7 +395,7 @@ namespace ESRI.ArcGIS.ADF.Web.DataSources.VirtualEarthService
 
                 StringBuilder html = new StringBuilder();
                 html.AppendFormat("<p><b>{0}</b>&nbsp;{1}</p>", ResourceUtility.GetResourceString("MapStyle"), MapResource.MapStyles[mapStyle]);
-                html.AppendFormat("<p><b>{0}:</b><br/>{1}</p>", ResourceUtility.GetResourceString("SpatialReference"), "PROJCS[\"WGS_1984_Web_Mercator_Auxiliary_Sphere\",GEOGCS[\"GCS_WGS_1984\",DATUM[\"D_WGS_1984\",SPHEROID[\"WGS_1984\",6378137.0,298.257223563]],PRIMEM[\"Greenwich\",0.0],UNIT[\"Degree\",0.0174532925199433]],PROJECTION[\"Mercator_Auxiliary_Sphere\"],PARAMETER[\"False_Easting\",0.0],PARAMETER[\"False_Northing\",0.0],PARAMETER[\"Central_Meridian\",0.0],PARAMETER[\"Standard_Parallel_1\",0.0],PARAMETER[\"Auxiliary_Sphere_Type\",0.0],UNIT[\"Meter\",1.0],AUTHORITY[\"ESRI\",102100]]");
+                html.AppendFormat("<p><b>{0}:</b><br/>{1}</p>", ResourceUtility.GetResourceString("SpatialReference"), MapResource.VirtualEarthProjection);
                 // 20037508.3427892 is half the equator's length on the WGS 1984 sphere: pi times
                 // 6378137 is about 20037508.34 m. The full extent is therefore a square of about
                 // 40075016.69 m per side, centred on 0,0. AppendFormat uses the current culture,

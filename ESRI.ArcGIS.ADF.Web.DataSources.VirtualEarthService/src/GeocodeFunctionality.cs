@@ -67,11 +67,11 @@ namespace ESRI.ArcGIS.ADF.Web.DataSources.VirtualEarthService
                 return null;
             }
             string queryString = null;
-            foreach (AddressValue value2 in address)
+            foreach (AddressValue addressValue in address)
             {
-                if (value2.FieldID == "Location")
+                if (addressValue.FieldID == "Location")
                 {
-                    queryString = value2.Value;
+                    queryString = addressValue.Value;
                 }
             }
             if (string.IsNullOrEmpty(queryString))
@@ -112,9 +112,8 @@ namespace ESRI.ArcGIS.ADF.Web.DataSources.VirtualEarthService
                 // is set.
                 filterArray[0].MinimumConfidenceSpecified = true;
             }
-            GeocodeOptions options1 = new GeocodeOptions();
-            options1.Filters = filterArray;
-            GeocodeOptions options = options1;
+            GeocodeOptions options = new GeocodeOptions();
+            options.Filters = filterArray;
             // The public overloads pass -1 and GeocodeAddress passes 1.
             if (maxCandidates > 0)
             {
@@ -275,12 +274,12 @@ namespace ESRI.ArcGIS.ADF.Web.DataSources.VirtualEarthService
             Credentials credentials = new Credentials();
             credentials.Token = this.GeocodeResource.Token;
             request.Credentials = credentials;
-            ESRI.ArcGIS.ADF.Web.DataSources.VirtualEarthService.Services.Location location1 = new ESRI.ArcGIS.ADF.Web.DataSources.VirtualEarthService.Services.Location();
-            location1.Longitude = point.X;
-            location1.Latitude = point.Y;
-            location1.LongitudeSpecified = true;
-            location1.LatitudeSpecified = true;
-            request.Location = location1;
+            ESRI.ArcGIS.ADF.Web.DataSources.VirtualEarthService.Services.Location serviceLocation = new ESRI.ArcGIS.ADF.Web.DataSources.VirtualEarthService.Services.Location();
+            serviceLocation.Longitude = point.X;
+            serviceLocation.Latitude = point.Y;
+            serviceLocation.LongitudeSpecified = true;
+            serviceLocation.LatitudeSpecified = true;
+            request.Location = serviceLocation;
             BasicHttpBinding_IGeocodeServiceProxy proxy = new BasicHttpBinding_IGeocodeServiceProxy();
             if (this.GeocodeResource.UseStagingServer)
             {

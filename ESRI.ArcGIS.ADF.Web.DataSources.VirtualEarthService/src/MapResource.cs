@@ -223,18 +223,15 @@ namespace ESRI.ArcGIS.ADF.Web.DataSources.VirtualEarthService
         {
             if (functionalityType == typeof(IMapFunctionality))
             {
-                MapFunctionality functionality = new MapFunctionality(functionalityName, this);
-                return functionality;
+                return new MapFunctionality(functionalityName, this);
             }
             if (functionalityType == typeof(IMapTocFunctionality))
             {
-                MapTocFunctionality tocFunctionality = new MapTocFunctionality(functionalityName, this);
-                return tocFunctionality;
+                return new MapTocFunctionality(functionalityName, this);
             }
             if (functionalityType == typeof(ITileFunctionality))
             {
-                TileFunctionality tileFunctionality = new TileFunctionality(functionalityName, this);
-                return tileFunctionality;
+                return new TileFunctionality(functionalityName, this);
             }
             return null;
         }

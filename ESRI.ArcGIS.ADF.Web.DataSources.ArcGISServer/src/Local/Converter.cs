@@ -37,7 +37,7 @@ namespace ESRI.ArcGIS.ADF.Web.DataSources.ArcGISServer.Local
                 int buildnum;
                 // The GUID string is the same one FromISpatialReference matches to detect an
                 // unknown system, so both directions must stay in step.
-                pSRFactory.CreateESRISpatialReference("{B286C06B-0879-11D2-AACA-00C04FA33C20}", out spatialRef, out buildnum);
+                pSRFactory.CreateESRISpatialReference(Constants.UNKNOWN_COORD_SYS, out spatialRef, out buildnum);
             }
             else if (spatialReference.CoordinateSystem is IDSpatialReferenceInfo)
             {
@@ -83,7 +83,7 @@ namespace ESRI.ArcGIS.ADF.Web.DataSources.ArcGISServer.Local
                 string wkt;
                 int buildnum;
                 esriSpatialRef.ExportToESRISpatialReference(out wkt, out buildnum);
-                if (wkt == "{B286C06B-0879-11D2-AACA-00C04FA33C20}")
+                if (wkt == Constants.UNKNOWN_COORD_SYS)
                     spatialRef.CoordinateSystem = new UnknownSpatialReferenceInfo();
                 else
                     spatialRef.CoordinateSystem = new ESRI.ArcGIS.ADF.Web.SpatialReference.DefinitionSpatialReferenceInfo(wkt);
@@ -233,7 +233,7 @@ namespace ESRI.ArcGIS.ADF.Web.DataSources.ArcGISServer.Local
         public static System.Drawing.Point FromMapPoint(IServerContext context, IMapServer mapServer,
             IMapDescription mapDescription, IImageDisplay imageDisplay, IPoint pt)
         {
-            System.Drawing.Point runExpr1;
+            System.Drawing.Point screenPoint;
             using (ComReleaser comReleaser = new ComReleaser())
             {
                 // These two arrays are created only to have their lifetime managed. They are never
@@ -247,9 +247,9 @@ namespace ESRI.ArcGIS.ADF.Web.DataSources.ArcGISServer.Local
                 comReleaser.ManageLifetime(points);
                 System.Drawing.Point[] screenPoints = FromMapPoints(context, mapServer,
                     mapDescription, imageDisplay, points);
-                runExpr1 = screenPoints[0];
+                screenPoint = screenPoints[0];
             }
-            return runExpr1;
+            return screenPoint;
         }
 
         /// <summary>
