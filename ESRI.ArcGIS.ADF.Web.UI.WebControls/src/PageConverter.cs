@@ -66,7 +66,7 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
                 ArrayList xmlFieldValueList = xh.GetRecursiveChildNodesFromParent(recordNode, "Value");
                 fields = xmlFieldValueList.Count;
 
-                string strDateValue = "";
+                string valueText = "";
                 for (int fieldCtr = 0; fieldCtr < fields; fieldCtr++)
                 {
                     XmlNode fieldValueNode = xmlFieldValueList[fieldCtr] as XmlNode;
@@ -80,16 +80,16 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
                             dr[fieldCtr] = xh.GetElementDoubleValue(fieldValueNode);
                             break;
                         case "System.DateTime":
-                            strDateValue = xh.GetElementValue(fieldValueNode);
-                            if (strDateValue.Length > 0)
+                            valueText = xh.GetElementValue(fieldValueNode);
+                            if (valueText.Length > 0)
                                 dr[fieldCtr] = Convert.ToDateTime(xh.GetElementValue(fieldValueNode));
                             else
                                 dr[fieldCtr] = DBNull.Value;
                             break;
                         case "System.Single":
-                            strDateValue = xh.GetElementValue(fieldValueNode);
-                            if (!String.IsNullOrEmpty(strDateValue))
-                                dr[fieldCtr] = Convert.ToSingle(strDateValue);
+                            valueText = xh.GetElementValue(fieldValueNode);
+                            if (!String.IsNullOrEmpty(valueText))
+                                dr[fieldCtr] = Convert.ToSingle(valueText);
                             else
                                 dr[fieldCtr] = DBNull.Value;
                             break;
@@ -220,19 +220,19 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
 
             string st = "";
             double x = 0.0, y = 0.0;
-            XmlNodeList points = node.ChildNodes;
+            XmlNodeList childNodes = node.ChildNodes;
 
-            for (int i = 0; i < points.Count; i++)
+            for (int i = 0; i < childNodes.Count; i++)
             {
-                XmlNode minutes = points[i];
-                if (minutes.Name == "X")
+                XmlNode childNode = childNodes[i];
+                if (childNode.Name == "X")
                 {
-                    st = minutes.InnerXml;
+                    st = childNode.InnerXml;
                     x = Convert.ToDouble(st);
                 }
-                if (minutes.Name == "Y")
+                if (childNode.Name == "Y")
                 {
-                    st = minutes.InnerXml;
+                    st = childNode.InnerXml;
                     y = Convert.ToDouble(st);
                 }
                 if (x > 0.0 && y > 0.0)
@@ -282,9 +282,9 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
                 return null;
 
             object copy = null;
-            string sb = null;
-            sb = from.SaveObject(o);
-            copy = to.LoadObject(sb);
+            string serializedObject = null;
+            serializedObject = from.SaveObject(o);
+            copy = to.LoadObject(serializedObject);
             return copy; 
         }
 

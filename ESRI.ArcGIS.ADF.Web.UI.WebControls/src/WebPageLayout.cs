@@ -2115,14 +2115,14 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
 					legendImageType.ReturnType = esriImageReturnType.esriImageReturnMimeData;
 					IMapServerLegendInfos mapSVRLegendInfos = 
 						m_mapserver.GetLegendInfo(mapName, null, legendPatch, legendImageType);
-					IMapServerLegendInfo mapSVLRLegendInfo = null;
+					IMapServerLegendInfo mapSVRLegendInfo = null;
 					// Legend infos are keyed by layer ID. Hashtable.Add throws if an ID occurs
 					// twice.
 					Hashtable hashLegendInfos = new Hashtable(mapSVRLegendInfos.Count);
 					for (int j = 0; j < mapSVRLegendInfos.Count; j++)
 					{
-						mapSVLRLegendInfo = mapSVRLegendInfos.get_Element(j);
-						hashLegendInfos.Add(mapSVLRLegendInfo.LayerID, mapSVLRLegendInfo);
+						mapSVRLegendInfo = mapSVRLegendInfos.get_Element(j);
+						hashLegendInfos.Add(mapSVRLegendInfo.LayerID, mapSVRLegendInfo);
 					}
 
 					IMapLayerInfos infos = m_mapserver.GetServerInfo(mapName).MapLayerInfos;
@@ -2161,7 +2161,7 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
 					comReleaser.ManageLifetime(layerInfo);
 					comReleaser.ManageLifetime(infos);
 					comReleaser.ManageLifetime(mapSVRLegendInfos);
-					comReleaser.ManageLifetime(mapSVLRLegendInfo);
+					comReleaser.ManageLifetime(mapSVRLegendInfo);
 					comReleaser.ManageLifetime(map);
 					comReleaser.ManageLifetime(mapServerObjects);
 					tocDataFrame[0].Add(tocLayer);
@@ -2739,7 +2739,7 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
 				// A SaveObject/LoadObject round trip gives an independent copy, so setting the
 				// full extent here leaves the current page extent untouched.
 				string description = this.m_context.SaveObject((object)m_pageDescription);
-				IPageDescription pageDescription= m_context.LoadObject((string)description) as IPageDescription;
+				IPageDescription pageDescription= m_context.LoadObject(description) as IPageDescription;
 				comReleaser.ManageLifetime(pageDescription);
 
 				pageDescription.Extent = m_pageFullExtent.QueryEnvelope(m_context);
@@ -2808,7 +2808,7 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
 					m_cacheCount++;
 
 					//generate the URL so the client can pull back the MIME stream
-					string localHostUrl = ((System.Web.UI.Page)PageLayoutControl.Page).Request.Url.AbsoluteUri;
+					string localHostUrl = PageLayoutControl.Page.Request.Url.AbsoluteUri;
 					// Keeps everything up to and including the last "/" of the request URL, which
 					// drops the page name so the MIME URL is relative to the page's folder.
 					lastEndIndex = localHostUrl.LastIndexOf("/") + 1;
@@ -2817,7 +2817,7 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
 					// A fresh key for every draw gives each image its own session entry.
 					tempKey = Guid.NewGuid().ToString();
 					string urlString = localHostUrl + MimeData.GetMimeUrl(tempKey, WebPageLayout.MIME_CACHE_TIME_LIMIT, false, false);
-					((System.Web.UI.Page)PageLayoutControl.Page).Session.Add(tempKey,mimeData);
+					PageLayoutControl.Page.Session.Add(tempKey,mimeData);
 
 					//create a layout image for this object which can then be applied to server objects for fast rendering of maps
 					layoutImage = new LayoutImage(urlString, mimeData, tempKey);
@@ -2858,7 +2858,7 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
 					}
 
 					string fileOnlyName = System.IO.Path.GetFileName(fileName);
-					string url = ((System.Web.UI.Page)PageLayoutControl.Page).ResolveUrl(this.PageLayoutControl.VirtualDirectory);
+					string url = PageLayoutControl.Page.ResolveUrl(this.PageLayoutControl.VirtualDirectory);
 					if(!url.EndsWith("/"))
 						url += "/";
 					url += fileOnlyName;

@@ -527,7 +527,7 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls.Layout
         /// <summary>
         /// Initializes the WebControl.
         /// </summary>
-        private void InitalizePageLayout()
+        private void InitializePageLayout()
         {
             // Verifies the PageLayout definition resource is not null
             //
@@ -539,10 +539,10 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls.Layout
 
                 // The service name is the text after the first '@', so "Layers@World" gives
                 // "World". Without '@' the whole definition is used.
-                int poundSignPos = this.PageLayoutResource.ResourceDefinition.IndexOf('@');
-                if (poundSignPos >= 0)
+                int atSignPos = this.PageLayoutResource.ResourceDefinition.IndexOf('@');
+                if (atSignPos >= 0)
                 {
-                    this.m_Service = PageLayoutResource.ResourceDefinition.Substring(poundSignPos + 1);
+                    this.m_Service = PageLayoutResource.ResourceDefinition.Substring(atSignPos + 1);
                 }
                 else
                     this.m_Service = PageLayoutResource.ResourceDefinition;
@@ -819,7 +819,7 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls.Layout
             base.OnInit(e);
             // Host and ServerObject must be filled from PageLayoutResource before initialize,
             // which checks them before drawing.
-            this.InitalizePageLayout();
+            this.InitializePageLayout();
             this.initialize();
             if (!Page.IsPostBack)
             {
@@ -1712,9 +1712,9 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls.Layout
 				double.NaN, TransformationDirection.ScreenToMap, null);
 			// Screen y grows downward, so pairing Left with Bottom and Right with Top gives the
 			// lower-left and upper-right corners in map units.
-			ESRI.ArcGIS.ADF.Web.Geometry.Point topLeft = ESRI.ArcGIS.ADF.Web.Geometry.Point.ToMapPoint(screenExtent.Left, screenExtent.Bottom, transParam);
-			ESRI.ArcGIS.ADF.Web.Geometry.Point bottomRight = ESRI.ArcGIS.ADF.Web.Geometry.Point.ToMapPoint(screenExtent.Right, screenExtent.Top, transParam);
-			Envelope newExtent = new Envelope(topLeft, bottomRight);
+			ESRI.ArcGIS.ADF.Web.Geometry.Point lowerLeft = ESRI.ArcGIS.ADF.Web.Geometry.Point.ToMapPoint(screenExtent.Left, screenExtent.Bottom, transParam);
+			ESRI.ArcGIS.ADF.Web.Geometry.Point upperRight = ESRI.ArcGIS.ADF.Web.Geometry.Point.ToMapPoint(screenExtent.Right, screenExtent.Top, transParam);
+			Envelope newExtent = new Envelope(lowerLeft, upperRight);
 			if (zoomIn)
 			{
 				this.Extent = newExtent;
@@ -1900,8 +1900,8 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls.Layout
                 }
                 // PageClick is raised after every synchronous postback, whichever tool event ran
                 // before it.
-                PointEventArgs args2 = new PointEventArgs(self, mode, minX, minY);
-                this.OnPageClick(args2, info);
+                PointEventArgs pageClickArgs = new PointEventArgs(self, mode, minX, minY);
+                this.OnPageClick(pageClickArgs, info);
                 this.Trace("PageLayout", "End RaisePostBackEvent.");
             }
             else

@@ -18,7 +18,7 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls.Tools
         {
             // The map index defaults to 0, so with no dropdown the first map of each layout is
             // reset.
-            int zoom = 0;
+            int mapIndex = 0;
             bool bHasDropdown = false;
             for (int i = 0; i < info.Toolbar.ToolbarItems.Count; i++)
             {
@@ -31,13 +31,13 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls.Tools
                     // An empty dropdown keeps the previous index rather than reading
                     // SelectedIndex.
                     if (dbox.Items.Count > 0)
-                        zoom = dbox.SelectedIndex;                   
+                        mapIndex = dbox.SelectedIndex;                   
                     // Every buddy layout is zoomed once for each dropdown found, not once overall.
                     for (int j = 0; j < info.BuddyControls.Length; j++)
                     {
                         PageLayout layout = info.BuddyControls[j] as PageLayout;
-                        if ((layout != null) && (zoom >= 0) && (zoom < layout.LayoutImage.Maps.Count))
-                            layout.ZoomMapToFullExtent(layout.LayoutImage.Maps[zoom]);
+                        if ((layout != null) && (mapIndex >= 0) && (mapIndex < layout.LayoutImage.Maps.Count))
+                            layout.ZoomMapToFullExtent(layout.LayoutImage.Maps[mapIndex]);
                     }
                 }
             }
@@ -49,7 +49,7 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls.Tools
                 {
                     PageLayout layout = info.BuddyControls[j] as PageLayout;
                     if ((layout != null) && (layout.LayoutImage.Maps.Count > 0))
-                        layout.ZoomMapToFullExtent(layout.LayoutImage.Maps[zoom]);
+                        layout.ZoomMapToFullExtent(layout.LayoutImage.Maps[mapIndex]);
                 }
             }
         }

@@ -14,10 +14,10 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls.Tools
             PageLayout layout = args.Control as PageLayout;
             // Only rectangle arguments carry a screen extent, so a click of any other kind is
             // silently ignored.
-            RectangleEventArgs pointArgs = args as RectangleEventArgs;
+            RectangleEventArgs rectangleArgs = args as RectangleEventArgs;
             // Zoom receives the dragged screen rectangle with false as its second argument.
-            if ((layout != null) && (pointArgs != null))
-                layout.Zoom(pointArgs.ScreenExtent, false);
+            if ((layout != null) && (rectangleArgs != null))
+                layout.Zoom(rectangleArgs.ScreenExtent, false);
         }
 
         #endregion

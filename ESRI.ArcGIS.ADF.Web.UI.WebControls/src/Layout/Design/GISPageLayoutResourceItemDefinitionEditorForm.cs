@@ -63,7 +63,7 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls.Layout.Design
             base.Close();
         }
 
-        private void button1_Click(object sender, EventArgs e)
+        private void btnHelp_Click(object sender, EventArgs e)
         {
             VSUtility.DisplayMSHelp2(null, @"ms-help://ESRI.EDNv10.0/NET_Server/8d377eb7-fbed-42e3-a65b-46e63a69ad8b.htm");
         }
@@ -205,7 +205,7 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls.Layout.Design
             manager.ApplyResources(this.btnHelp, "btnHelp");
             this.btnHelp.Name = "btnHelp";
             this.btnHelp.UseVisualStyleBackColor = true;
-            this.btnHelp.Click += new EventHandler(this.button1_Click);
+            this.btnHelp.Click += new EventHandler(this.btnHelp_Click);
             this.cmbSO.FormattingEnabled = true;
             manager.ApplyResources(this.cmbSO, "cmbSO");
             this.cmbSO.Name = "cmbSO";
@@ -246,7 +246,7 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls.Layout.Design
                 // Only services that open as a MapServer context and expose IMapServerObjects are
                 // listed. Any failure excludes the service, and the finally block releases the
                 // context on every path.
-                context = cxn.ServerObjectManager.CreateServerContext(son.Name, "MapServer");
+                context = cxn.ServerObjectManager.CreateServerContext(son.Name, PageLayout.AGS_MAPSERVER_TYPE);
                 ESRI.ArcGIS.Carto.IMapServer mapServer = (ESRI.ArcGIS.Carto.IMapServer) context.ServerObject;
                 ESRI.ArcGIS.Carto.IMapServerObjects objects = (ESRI.ArcGIS.Carto.IMapServerObjects) mapServer;
                 if (objects != null)
