@@ -35,16 +35,16 @@ namespace ESRI.ArcGIS.REST
                 Logger.Error(String.Format("{0} :: {1}", e.Message, e.StackTrace));
                 // Any unhandled error is rendered by the error handler instead of reaching
                 // ASP.NET.
-                ServerErrorHandler handler2 = new ServerErrorHandler(context, e);
-                handler2.ProcessRequest();
+                ServerErrorHandler errorHandler = new ServerErrorHandler(context, e);
+                errorHandler.ProcessRequest();
             }
             finally
             {
                 // Dispose of connection if instantiated
-                var con = context.Items["connection_key"] as AGSServerConnection;
-                if (null != con)
+                var connection = context.Items["connection_key"] as AGSServerConnection;
+                if (null != connection)
                 {
-                    con.Dispose();
+                    connection.Dispose();
                 }
             }
 

@@ -157,11 +157,11 @@ namespace ESRI.ArcGIS.REST.ImageServer
 
             if (!string.IsNullOrEmpty(handler.RestConfig.JsApi.ArcGIS))
             {
-                string[] ss = handler.RestConfig.JsApi.ArcGIS.Split(new char[] { '=', '/' });
+                string[] versionParts = handler.RestConfig.JsApi.ArcGIS.Split(new char[] { '=', '/' });
                 double version;
                 // Parsing uses the invariant culture so "1.4" reads as 1.4 on servers whose locale
                 // uses a decimal comma; a non-numeric tail suppresses the link silently.
-                if (double.TryParse(ss[ss.Length - 1], NumberStyles.Float, CultureInfo.InvariantCulture, out version))
+                if (double.TryParse(versionParts[versionParts.Length - 1], NumberStyles.Float, CultureInfo.InvariantCulture, out version))
                 {
                     // The viewer link appears only for version 1.2 or later and only when the
                     // service does not export TIFF pixels.
@@ -215,11 +215,11 @@ namespace ESRI.ArcGIS.REST.ImageServer
 
             // The cast assumes the service extent is an EnvelopeN; any other Envelope subtype
             // throws InvalidCastException here.
-            EnvelopeN ex = (EnvelopeN)handler.ImageServiceInfo.Extent;
+            EnvelopeN extent = (EnvelopeN)handler.ImageServiceInfo.Extent;
             // The sample export link uses the full service extent, formatted with the invariant
             // culture so coordinates keep '.' decimals and ',' stays the separator.
             string exportLink = string.Format(CultureInfo.InvariantCulture, "{0}?bbox={1},{2},{3},{4}", 
-                "exportImage", ex.XMin, ex.YMin, ex.XMax, ex.YMax);
+                "exportImage", extent.XMin, extent.YMin, extent.XMax, extent.YMax);
             // With four or more bands the sample request picks the first three bands, e.g.
             // "&bandIds=0,1,2", so the preview renders as a three-band image.
             if (handler.ImageServiceInfo.BandCount >= 4)

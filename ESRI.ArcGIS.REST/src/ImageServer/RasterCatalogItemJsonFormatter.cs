@@ -42,11 +42,11 @@ namespace ESRI.ArcGIS.REST.ImageServer
         private void WriteRasterCatalogItem(RasterCatalogItem item)
         {
             // -1 means the fields have no geometry; then only attributes are written.
-            int geomtryIndex=RequestHandlerUtils.GetGeometryFieldIndex(item.fields);
+            int geometryIndex=RequestHandlerUtils.GetGeometryFieldIndex(item.fields);
             Record record = item.record;
             Fields fields = item.fields;
 
-            if (geomtryIndex != -1)
+            if (geometryIndex != -1)
             {
                 json.StartPropertyIndented("attributes");//start attributes object
             }
@@ -56,45 +56,45 @@ namespace ESRI.ArcGIS.REST.ImageServer
             }                
             json.StartObject();
 
-            bool addedFirstGisFeature = true;
+            bool isFirstAttribute = true;
             for (int ctr = 0; ctr < fields.FieldArray.Length; ctr++)
             {
                 string fieldName = fields.FieldArray[ctr].Name;
                 
                 // The geometry field is left out of the attributes.
-                if(ctr != geomtryIndex)
+                if(ctr != geometryIndex)
                 {
-                    if (addedFirstGisFeature)
+                    if (isFirstAttribute)
                     {
                         // The first written attribute has no leading comma; the flag tracks that
                         // rather than ctr, since the geometry field may come first.
-                        json.WritePropertyIndented(fieldName, ((object[])record.Values)[ctr]);
+                        json.WritePropertyIndented(fieldName, record.Values[ctr]);
                     }
                     else
                     {
-                        json.AppendPropertyIndented(fieldName, ((object[])record.Values)[ctr]);
+                        json.AppendPropertyIndented(fieldName, record.Values[ctr]);
                     }
-                    addedFirstGisFeature = false;
+                    isFirstAttribute = false;
                 }
             }
             json.EndObjectIndented();//end attributes object
-            object geometry = geomtryIndex == -1 ? null : ((object[])record.Values)[geomtryIndex];
+            object geometry = geometryIndex == -1 ? null : record.Values[geometryIndex];
             if (geometry is PointN || geometry is PolylineN || geometry is PolygonN)
             {
                 json.AddSeparator();
                 // Only point, polyline and polygon geometries are written; other types produce no
                 // geometry property.
-                if (((object[])record.Values)[geomtryIndex] is PointN)
+                if (record.Values[geometryIndex] is PointN)
                 {
-                    json.WritePointPropertyIndented("geometry", (PointN)((object[])record.Values)[geomtryIndex]);
+                    json.WritePointPropertyIndented("geometry", (PointN)record.Values[geometryIndex]);
                 }
-                else if (((object[])record.Values)[geomtryIndex] is PolylineN)
+                else if (record.Values[geometryIndex] is PolylineN)
                 {
-                    json.WritePolylinePropertyIndented("geometry", (PolylineN)((object[])record.Values)[geomtryIndex]);
+                    json.WritePolylinePropertyIndented("geometry", (PolylineN)record.Values[geometryIndex]);
                 }
-                else if (((object[])record.Values)[geomtryIndex] is PolygonN)
+                else if (record.Values[geometryIndex] is PolygonN)
                 {
-                    json.WritePolygonPropertyIndented("geometry", (PolygonN)((object[])record.Values)[geomtryIndex]);
+                    json.WritePolygonPropertyIndented("geometry", (PolygonN)record.Values[geometryIndex]);
                 }
             }
         }

@@ -23,36 +23,36 @@ namespace ESRI.ArcGIS.REST.ImageServer
 
         protected override void WriteResponse()
         {
-            System.IO.Stream outputStream = null;
+            System.IO.Stream fileStream = null;
             if (Errors.Count == 0 && handler.FileURL != null)
             {
                 try
                 {
                     HttpWebRequest req = (HttpWebRequest)HttpWebRequest.Create(handler.FileURL);
                     HttpWebResponse res = (HttpWebResponse)req.GetResponse();
-                    outputStream = res.GetResponseStream();
+                    fileStream = res.GetResponseStream();
 
                     string contentType = res.ContentType == null ? "application/octet-stream" : res.ContentType;
                     // The file name is everything after the last '/' of the URL; "a/b/c.tif" gives
                     // "c.tif".
                     string filename = handler.FileURL.Substring(handler.FileURL.LastIndexOf('/') + 1);
-                    string headerFilename = "attachment; filename=\"" + filename + "\"; ";
+                    string contentDisposition = "attachment; filename=\"" + filename + "\"; ";
 
                     Hashtable headers = new Hashtable();
                     headers.Add("Content-Type", contentType);
-                    headers.Add("Content-Disposition", headerFilename);
+                    headers.Add("Content-Disposition", contentDisposition);
                     headers.Add("Cache-Control", "max-age=86400");
 
                     // Headers are passed through the context items instead of being set on the
                     // response here.
                     handler.Context.Items["rest_headers"] = headers;
 
-                    byte[] readBytes = new byte[1024];
-                    int totalBytes = 0;
+                    byte[] buffer = new byte[1024];
+                    int bytesRead = 0;
                     // Copies in 1024-byte blocks until Read returns 0 at end of stream.
-                    while ((totalBytes = outputStream.Read(readBytes, 0, 1024)) > 0)
+                    while ((bytesRead = fileStream.Read(buffer, 0, 1024)) > 0)
                     {
-                        handler.Context.Response.OutputStream.Write(readBytes, 0, totalBytes);
+                        handler.Context.Response.OutputStream.Write(buffer, 0, bytesRead);
                     }
 
                     handler.Context.Response.OutputStream.Flush();
@@ -74,9 +74,9 @@ namespace ESRI.ArcGIS.REST.ImageServer
                 }
                 finally
                 {
-                    if (outputStream != null)
+                    if (fileStream != null)
                     {
-                        outputStream.Close();
+                        fileStream.Close();
                     }
                 }
             }

@@ -40,11 +40,11 @@ namespace ESRI.ArcGIS.REST.MapServer
                 Field[] fields = rs.Fields.FieldArray;
                 int geometryFieldIndex = RequestHandlerUtils.GetGeometryFieldIndex(rs.Fields);
                 // Attribute indices exclude the geometry field, which is written separately.
-                List<int> attributeIndicies = RestUtils.GetAttributeIndices(fields, geometryFieldIndex);
+                List<int> attributeIndices = RestUtils.GetAttributeIndices(fields, geometryFieldIndex);
 
                 json.StartObject();
                 json.StartPropertyIndented("feature");
-                json.WriteRecord(record, fields, attributeIndicies, geometryFieldIndex);
+                json.WriteRecord(record, fields, attributeIndices, geometryFieldIndex);
                 json.EndObjectIndented();
             }
         }

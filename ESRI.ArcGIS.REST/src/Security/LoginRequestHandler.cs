@@ -313,17 +313,17 @@ namespace ESRI.ArcGIS.REST.Security
                     }
 
                     IntPtr token;
-                    // LogonUser returns true on success despite the variable name.
-                    bool badAttempt = Impersonation.LogonUser(userName, _password, domain, LogOnUserType.LOGON32_LOGON_INTERACTIVE, out token);
+                    // LogonUser returns true on success.
+                    bool loggedOn = Impersonation.LogonUser(userName, _password, domain, LogOnUserType.LOGON32_LOGON_INTERACTIVE, out token);
 
                     // if no domain is provided use the current machine.
-                    if (badAttempt && pathSeparatorIndex == -1)
+                    if (loggedOn && pathSeparatorIndex == -1)
                     {
                         // A user name without a domain is qualified with the machine name once
                         // login succeeds.
                         _username = string.Format("{0}\\{1}", Environment.MachineName, _username);
                     }
-                    return badAttempt;
+                    return loggedOn;
                 }
                 catch (Exception e)
                 {
