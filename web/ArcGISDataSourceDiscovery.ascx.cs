@@ -48,7 +48,7 @@ public class ArcGISDataSourceDiscovery : System.Web.UI.UserControl
         }
     }
 
-    ArcGISServerServicesBrowser sb = null;
+    ArcGISServerServicesBrowser servicesBrowser = null;
 
     protected override void CreateChildControls()
     {
@@ -59,21 +59,21 @@ public class ArcGISDataSourceDiscovery : System.Web.UI.UserControl
         // The browser is rebuilt on every request and the dialog cleared first, so only one
         // instance with this fixed ID exists; the stable ID keeps view state and postback events
         // matched to it.
-        sb = new ArcGISServerServicesBrowser();
+        servicesBrowser = new ArcGISServerServicesBrowser();
 
         // get the data sources and populate the browser
-        sb.DataSources = ServerConnectionInfoConfiguration.GetDataSources();
+        servicesBrowser.DataSources = ServerConnectionInfoConfiguration.GetDataSources();
         // TitleText is read here, so a value set after child controls are created does not reach
         // the browser.
-        sb.TitleText = TitleText;
-        sb.ID = "ArcGISServerServicesBrowser";
-        sb.DataSourceAdd += new ArcGISServerServicesBrowser.OnDataSourceAdd(OnControlDataSourceAdd);
-        sb.DataSourceRemove += new ArcGISServerServicesBrowser.OnDataSourceRemove(OnControlDataSourceRemove);
-        sb.ServicePickCancelled += new ArcGISServerServicesBrowser.OnServicePickCancelled(OnControlServicePickCancelled);
-        sb.ServicePicked += new ArcGISServerServicesBrowser.OnServicePicked(OnControlServicePicked);
-        sb.FilterServices += new ArcGISServerServicesBrowser.OnFilterServices(OnFilterServices);
-        sb.DataSourceListReset += new ArcGISServerServicesBrowser.OnDataSourceListReset(OnDataSourceListReset);
-        DataSourceDiscoveryDialog.Controls.Add(sb);
+        servicesBrowser.TitleText = TitleText;
+        servicesBrowser.ID = "ArcGISServerServicesBrowser";
+        servicesBrowser.DataSourceAdd += new ArcGISServerServicesBrowser.OnDataSourceAdd(OnControlDataSourceAdd);
+        servicesBrowser.DataSourceRemove += new ArcGISServerServicesBrowser.OnDataSourceRemove(OnControlDataSourceRemove);
+        servicesBrowser.ServicePickCancelled += new ArcGISServerServicesBrowser.OnServicePickCancelled(OnControlServicePickCancelled);
+        servicesBrowser.ServicePicked += new ArcGISServerServicesBrowser.OnServicePicked(OnControlServicePicked);
+        servicesBrowser.FilterServices += new ArcGISServerServicesBrowser.OnFilterServices(OnFilterServices);
+        servicesBrowser.DataSourceListReset += new ArcGISServerServicesBrowser.OnDataSourceListReset(OnDataSourceListReset);
+        DataSourceDiscoveryDialog.Controls.Add(servicesBrowser);
     }
 
     private string _titleText = Resources.ManagerResources.AvailableServicesPrompt;
@@ -92,9 +92,9 @@ public class ArcGISDataSourceDiscovery : System.Web.UI.UserControl
             // Registered only on the first full render; partial postbacks keep the page's existing
             // script state, so re-registering would be redundant. The client IDs let client script
             // show or hide the popup and reach the browser control.
-            string start_script = string.Format(@"ModalExtenderID = '{0}';
-                                        ServicesBrowserID = '{1}';", LaunchDatasourceModalPopupExtender.ClientID, sb.ClientID);
-            ScriptManager.RegisterStartupScript(this, this.GetType(), "_startup", start_script, true);
+            string startupScript = string.Format(@"ModalExtenderID = '{0}';
+                                        ServicesBrowserID = '{1}';", LaunchDatasourceModalPopupExtender.ClientID, servicesBrowser.ClientID);
+            ScriptManager.RegisterStartupScript(this, this.GetType(), "_startup", startupScript, true);
         }
 
         

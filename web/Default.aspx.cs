@@ -168,15 +168,15 @@ public partial class Default : System.Web.UI.Page
         int somStatusPollInterval = AppSettings.SOMStatusPollInterval;
        
         //draw som status initial state
-        string somStatusPollIntervalString = somStatusPollInterval >= 0 ? "true" : "false";
-        string registerPoatedBackSOMStatusScripts = String.Format(@"            
+        string somStatusPollingEnabled = somStatusPollInterval >= 0 ? "true" : "false";
+        string somStatusPollerScript = String.Format(@"            
                             ManagerApplication.IsSOMStatusPollingEnabled = {0};                            
                             ManagerApplication.SOMStatusPollInterval = {1};"
-                ,somStatusPollIntervalString
+                ,somStatusPollingEnabled
                 , somStatusPollInterval
                     );
 
-        System.Web.UI.ScriptManager.RegisterStartupScript(this, this.GetType(), "SOMStatusPollerScript", registerPoatedBackSOMStatusScripts, true); 
+        System.Web.UI.ScriptManager.RegisterStartupScript(this, this.GetType(), "SOMStatusPollerScript", somStatusPollerScript, true); 
 
         string somStatusStart = String.Format(@"
                             ManagerApplication.SetSOMServerStatus('{0}');
@@ -265,7 +265,7 @@ public partial class Default : System.Web.UI.Page
 
                 //'nothing' is zero
                 //'modules' are based at 1.
-                SelectedAcordionIndex = 1;
+                SelectedAccordionIndex = 1;
                 foreach (var module in userModules)
                 {
                     if (String.Compare(module.ID, moduleId) == 0)
@@ -273,18 +273,18 @@ public partial class Default : System.Web.UI.Page
                         break;
                     }
 
-                    SelectedAcordionIndex++;
+                    SelectedAccordionIndex++;
                 }
             }
         }
 
-        MenuAccordion.SelectedIndex = SelectedAcordionIndex;
+        MenuAccordion.SelectedIndex = SelectedAccordionIndex;
     }
 
     /// <summary>
     /// Selected accordion index
     /// </summary>
-    private int SelectedAcordionIndex
+    private int SelectedAccordionIndex
     {
         set { _accordionIndex = value; }
         get { return _accordionIndex; }

@@ -10,7 +10,7 @@ public partial class ManagerHome : System.Web.UI.Page
 {
     protected void Page_Load(object sender, EventArgs e)
     {
-        bool sOM = true;
+        bool somConnected = true;
         bool hasSOCMachines = true;
         try
         {
@@ -28,30 +28,30 @@ public partial class ManagerHome : System.Web.UI.Page
         {
             if (ex is NoSOMConnectionException)
             {
-                sOM = false;
+                somConnected = false;
             }
             else if (ex is SOMVersionMismatchException)
             {
-                sOM = false;
+                somConnected = false;
             }
         }
 
         List<IManagerModule> modulesForUser = ManagerApplication.GetModulesForUser();
-        List<IHomePageLink> linkLayers = new List<IHomePageLink>();
+        List<IHomePageLink> homePageLinks = new List<IHomePageLink>();
         foreach (IManagerModule mod in modulesForUser)
         {
             foreach (IHomePageLink link in mod.HomePageLinks)
             {
-                if (!sOM && link.SOMDependent)
+                if (!somConnected && link.SOMDependent)
                     continue;
                 if (hasSOCMachines)
                 {
-                    linkLayers.Add(link);
+                    homePageLinks.Add(link);
                 }
             }
         }
-        linkLayers.Sort();
-        HomePageLinksRepeater.DataSource = linkLayers;
+        homePageLinks.Sort();
+        HomePageLinksRepeater.DataSource = homePageLinks;
         HomePageLinksRepeater.DataBind();
 
         if (hasSOCMachines)
@@ -76,7 +76,7 @@ public partial class ManagerHome : System.Web.UI.Page
                 int colon = frameName.IndexOf(':');
                 string moduleName = frameName.Substring(0, colon);
                 string menuItemName = frameName.Substring(colon + 1);
-                string loank = null;
+                string pageUrl = null;
 
                 List<IManagerModule> modules = ManagerApplication.GetModulesForUser();
                 bool foundMenuItem = false;
@@ -84,12 +84,12 @@ public partial class ManagerHome : System.Web.UI.Page
                 {
                     if (string.Compare(mod.ID, moduleName) == 0)
                     {
-                        loank = "~" + mod.PathFromRoot + "/";
+                        pageUrl = "~" + mod.PathFromRoot + "/";
                         foreach (IManagerMenuItem menuItem in mod.MenuItems)
                         {
                             if (string.Compare(menuItemName, menuItem.ID) == 0)
                             {
-                                loank += menuItem.PageToLoad;
+                                pageUrl += menuItem.PageToLoad;
                                 foundMenuItem = true;
                                 break;
                             }
@@ -99,9 +99,9 @@ public partial class ManagerHome : System.Web.UI.Page
                             break;
                     }
                 }
-                if (!String.IsNullOrEmpty(loank))
+                if (!String.IsNullOrEmpty(pageUrl))
                 {
-                    Response.Redirect(loank);
+                    Response.Redirect(pageUrl);
                 }
             }
         }
@@ -110,7 +110,7 @@ public partial class ManagerHome : System.Web.UI.Page
             Session["CurrentPageBeingViewed"] = "Home";
         }
 
-        if (!sOM && !isUserClick)
+        if (!somConnected && !isUserClick)
         {
             string script = @"Sys.Application.add_load(function(){{top.ManagerApplication.StartModalPopUp();$find('LaunchNotConnectedToSOMDialog').show();}});";
             ScriptManager.RegisterStartupScript(this, GetType(), "warningDialog", script, true);

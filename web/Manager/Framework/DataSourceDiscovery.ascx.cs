@@ -61,7 +61,7 @@ public class Manager_Framework_DataSourceDiscovery : UserControl
     /// </summary>
     public event DataSource_OnFilterServices FilterServices;
 
-    ServicesBrowser sb = null;
+    ServicesBrowser servicesBrowser = null;
 
     #region Public Properties
     /// <summary>
@@ -161,22 +161,22 @@ public class Manager_Framework_DataSourceDiscovery : UserControl
         // controls with the same "ServicesBrowser" ID.
         DataSourceDiscoveryDialog.Controls.Clear();
 
-        sb = new ServicesBrowser();
-        sb.DataSources = ServerConnectionInfoConfiguration.GetDataSources();
-        sb.ArcGISServerOnly = this.ArcGISServerOnly;
-        sb.ArcGISServerInternetOnly = this.ArcGISServerInternetOnly;
-        sb.Include_OGC_WMS_DataSources = this.Include_OGC_WMS_DataSources;
-        sb.ResourceTypes = this.ResourceTypes;
-        sb.TitleText = this.TitleText;
+        servicesBrowser = new ServicesBrowser();
+        servicesBrowser.DataSources = ServerConnectionInfoConfiguration.GetDataSources();
+        servicesBrowser.ArcGISServerOnly = this.ArcGISServerOnly;
+        servicesBrowser.ArcGISServerInternetOnly = this.ArcGISServerInternetOnly;
+        servicesBrowser.Include_OGC_WMS_DataSources = this.Include_OGC_WMS_DataSources;
+        servicesBrowser.ResourceTypes = this.ResourceTypes;
+        servicesBrowser.TitleText = this.TitleText;
         // The fixed ID keeps the browser's client ID and postback state stable across requests.
-        sb.ID = "ServicesBrowser";
-        sb.DataSourceAdd += new ServicesBrowser.OnDataSourceAdd(OnControlDataSourceAdd);
-        sb.DataSourceRemove += new ServicesBrowser.OnDataSourceRemove(OnControlDataSourceRemove);
-        sb.ServicePickCancelled += new ServicesBrowser.OnServicePickCancelled(OnControlServicePickCancelled);
-        sb.ServicePicked += new ServicesBrowser.OnServicePicked(OnControlServicePicked);
-        sb.FilterServices += new ServicesBrowser.OnFilterServices(OnFilterServices);
-        sb.DataSourceListReset += new ServicesBrowser.OnDataSourceListReset(OnDataSourceListReset);
-        DataSourceDiscoveryDialog.Controls.Add(sb);
+        servicesBrowser.ID = "ServicesBrowser";
+        servicesBrowser.DataSourceAdd += new ServicesBrowser.OnDataSourceAdd(OnControlDataSourceAdd);
+        servicesBrowser.DataSourceRemove += new ServicesBrowser.OnDataSourceRemove(OnControlDataSourceRemove);
+        servicesBrowser.ServicePickCancelled += new ServicesBrowser.OnServicePickCancelled(OnControlServicePickCancelled);
+        servicesBrowser.ServicePicked += new ServicesBrowser.OnServicePicked(OnControlServicePicked);
+        servicesBrowser.FilterServices += new ServicesBrowser.OnFilterServices(OnFilterServices);
+        servicesBrowser.DataSourceListReset += new ServicesBrowser.OnDataSourceListReset(OnDataSourceListReset);
+        DataSourceDiscoveryDialog.Controls.Add(servicesBrowser);
     }
 
     /// <summary>
@@ -188,10 +188,10 @@ public class Manager_Framework_DataSourceDiscovery : UserControl
     {
         if (!ScriptManager.GetCurrent(this.Page).IsInAsyncPostBack)
         {
-            string elemScript = string.Format
+            string startupScript = string.Format
                         ( @"ModalExtenderID = '{0}';
-                                        ServicesBrowserID = '{1}';", this.LaunchDatasourceModalPopupExtender.ClientID, sb.ClientID);
-            ScriptManager.RegisterStartupScript(this, this.GetType(), "_startup", elemScript, true);
+                                        ServicesBrowserID = '{1}';", this.LaunchDatasourceModalPopupExtender.ClientID, servicesBrowser.ClientID);
+            ScriptManager.RegisterStartupScript(this, this.GetType(), "_startup", startupScript, true);
         }
     }
 
@@ -227,15 +227,15 @@ public class Manager_Framework_DataSourceDiscovery : UserControl
     /// </summary>
     void OnControlDataSourceRemove(CompositeControl sender, DataSourceInfo dsi)
     {
-        WindowsVistaImpersonation Impersonate = new WindowsVistaImpersonation();
-        Impersonate.Impersonate();
+        WindowsVistaImpersonation impersonation = new WindowsVistaImpersonation();
+        impersonation.Impersonate();
         try
         {
             ServerConnectionInfoConfiguration.RemoveDataSource(dsi);
         }
         finally
         {
-            Impersonate.UndoImpersonation();
+            impersonation.UndoImpersonation();
         }
         if (DataSourceRemove != null)
             DataSourceRemove(sender, dsi);
@@ -248,15 +248,15 @@ public class Manager_Framework_DataSourceDiscovery : UserControl
     /// </summary>
     void OnControlDataSourceAdd(CompositeControl sender, DataSourceInfo dsi)
     {
-        WindowsVistaImpersonation Impersonate = new WindowsVistaImpersonation();
-        Impersonate.Impersonate();
+        WindowsVistaImpersonation impersonation = new WindowsVistaImpersonation();
+        impersonation.Impersonate();
         try
         {
             ServerConnectionInfoConfiguration.AddNewDataSource(dsi);
         }
         finally
         {
-            Impersonate.UndoImpersonation();
+            impersonation.UndoImpersonation();
         }
 
         if (DataSourceAdd != null)

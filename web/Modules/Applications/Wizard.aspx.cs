@@ -109,7 +109,7 @@ public partial class Applications_WebApplicationWizard : ManagerWebPageBase
                         WebApplicationModel.Website.InternetHost = appBuildSettings.DefaultInternetHost;
                     }
                 }
-                string script1 =
+                string wizardInitScript =
                     String.Format(@"                                              
                                 ApplicationBuilderWizard.IsEditMode = {0};                                                                  
                                 ApplicationBuilderWizard.WebSite = {1}; 
@@ -130,7 +130,7 @@ public partial class Applications_WebApplicationWizard : ManagerWebPageBase
                     Resources.ManagerResources.WizardStepLocalServersCaption, Resources.ManagerResources.WizardStepPagePropertiesCaption,
                     Resources.ManagerResources.WizardStepMapElementsCaption, Resources.ManagerResources.WizardStepSummaryCaption);
 
-                ClientScript.RegisterStartupScript(GetType(), "SiteDetails_init", script1, true);
+                ClientScript.RegisterStartupScript(GetType(), "SiteDetails_init", wizardInitScript, true);
             }
             catch (System.UnauthorizedAccessException)
             {
@@ -320,10 +320,10 @@ public partial class Applications_WebApplicationWizard : ManagerWebPageBase
             while (i < Session.Keys.Count)
             {
                 string keyName = Session.Keys[i];
-                object o = Session[i];
-                if (o is IDisposable)
+                object sessionEntry = Session[i];
+                if (sessionEntry is IDisposable)
                 {
-                    ((IDisposable)o).Dispose();
+                    ((IDisposable)sessionEntry).Dispose();
                     i++;
                 }
                 else

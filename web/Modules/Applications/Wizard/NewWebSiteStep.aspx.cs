@@ -70,12 +70,12 @@ public partial class Modules_Applications_Wizard_NewWebSiteStep : ApplicationBui
         }
         string templatePhysicalDir = string.Empty;
         bool isHostRemote = (String.Compare(hostName, Environment.MachineName, true) != 0);
-        WindowsVistaImpersonation imp1 = new WindowsVistaImpersonation(isHostRemote);
+        WindowsVistaImpersonation hostImpersonation = new WindowsVistaImpersonation(isHostRemote);
         IWebServerManager wsMgr;
         string siteValidationResult;
         try
         {
-            imp1.Impersonate();
+            hostImpersonation.Impersonate();
             if (!AdminPrivilegeHelper.CanUserQueryIISServerViaActiveDirectory(hostName))
             {
                 return String.Format("webServerError::{0}", Resources.ManagerResources.CannotQueryIIS);
@@ -90,7 +90,7 @@ public partial class Modules_Applications_Wizard_NewWebSiteStep : ApplicationBui
         }
         finally
         {
-            imp1.UndoImpersonation();
+            hostImpersonation.UndoImpersonation();
         }
 
         //do all the things that involve access to the template directory with app pool credentials
@@ -152,8 +152,8 @@ public partial class Modules_Applications_Wizard_NewWebSiteStep : ApplicationBui
         site.Path = virtualdir;
         site.Name = virtualdir;
         string returnMessage = string.Empty;
-        IWebSiteValidator valid = ApplicationBuilderFactory.GetWebSiteValidator();
-        if (!valid.ValidateSiteName(site, out returnMessage))
+        IWebSiteValidator validator = ApplicationBuilderFactory.GetWebSiteValidator();
+        if (!validator.ValidateSiteName(site, out returnMessage))
         {
             if (returnMessage == "Virtual Dir Exists")
                 returnMessage = Resources.ManagerResources.VDirExists;

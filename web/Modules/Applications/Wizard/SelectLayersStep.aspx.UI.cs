@@ -163,7 +163,7 @@ public partial class Modules_Applications_Wizard_SelectLayersStep : ApplicationB
         }
         if (index > -1 && index < this.MapResourceManager.ResourceItems.Count)
         {
-            MapResourceItem mri1 = (MapResourceManager.ResourceItems[index]) as MapResourceItem;
+            MapResourceItem mri1 = MapResourceManager.ResourceItems[index];
             mri1.DisplaySettings.EnableDynamicTiling = enable;
             IMapResource mapRS = mri1.Resource as IMapResource;
             if (mapRS != null) mapRS.DisplaySettings.EnableDynamicTiling = enable;
@@ -516,7 +516,7 @@ public partial class Modules_Applications_Wizard_SelectLayersStep : ApplicationB
                 {
                     foreach (string k in propsColl.Keys)
                     {
-                        string key = k as string;
+                        string key = k;
                         mapResourceProperties.Add(new ReadOnlyProperty(key, key, string.Empty, propsColl[key]));
                     }
                 }
@@ -569,15 +569,15 @@ public partial class Modules_Applications_Wizard_SelectLayersStep : ApplicationB
                     prop = new MultipleChoiceProperty(key, parm.Label, parm.Help, parm.ChoiceSelectedIndex);
                     int index = 0;
                     List<ADFWeb.Choice> choiceOptions = new List<ADFWeb.Choice>();
-                    bool bFlag = true;
+                    bool allChoicesAreStrings = true;
                     foreach (string c in parm.Choices)
                     {
                         ADFWeb.Choice choice = ADFWeb.Choice.Parse(c);
                         if (choice is ADFWeb.UIParameterChoice)
-                            bFlag = false;
+                            allChoicesAreStrings = false;
                         choiceOptions.Add(choice);
                     }
-                    if (bFlag)
+                    if (allChoicesAreStrings)
                     {
                         prop = new DropDownProperty(key, parm.Label, parm.Choices,parm.DefaultValue,parm.Help,parm.Width,-1);
                     }
@@ -685,7 +685,7 @@ public partial class Modules_Applications_Wizard_SelectLayersStep : ApplicationB
                             
                             foreach (Property cp2 in pg.Properties)
                             {
-                                Property prop = cp2 as Property;
+                                Property prop = cp2;
                                 ADFWeb.UIParameter parm2 = new ADFWeb.UIParameter(true, prop.LabelText, prop.HelpText, prop.TextBoxValue);
                                 if (prop is DropDownProperty)
                                 {
@@ -708,7 +708,7 @@ public partial class Modules_Applications_Wizard_SelectLayersStep : ApplicationB
                                     List<ADFWeb.UIParameter> subParameter = new List<ADFWeb.UIParameter>();
                                     foreach (Property subProp in pg2.Properties)
                                     {
-                                        Property prop = subProp as Property;
+                                        Property prop = subProp;
                                         ADFWeb.UIParameter parm2 = new ADFWeb.UIParameter(true, prop.LabelText, prop.HelpText, prop.TextBoxValue);
                                         if (prop is DropDownProperty)
                                         {
@@ -1280,23 +1280,23 @@ public partial class Modules_Applications_Wizard_SelectLayersStep : ApplicationB
 
     private void ApplyMapResourceTransparencyChange(string mapResourceName, string transparency)
     {
-        float dVal = 0f;
-        if (float.TryParse(transparency, out dVal))
+        float transparencyValue = 0f;
+        if (float.TryParse(transparency, out transparencyValue))
         {
             MapResourceItem mri = FindMapResourceItemByName(mapResourceName);
             int index = FindIndexOfMapResourceByName(mapResourceName);
             if (mri != null)
             {
-                mri.DisplaySettings.Transparency = dVal;
+                mri.DisplaySettings.Transparency = transparencyValue;
                 IMapResource mapRS = mri.Resource as IMapResource;
-                if (mapRS != null) mapRS.DisplaySettings.Transparency = dVal;
+                if (mapRS != null) mapRS.DisplaySettings.Transparency = transparencyValue;
             }
             if (index > -1 && index < this.MapResourceManager.ResourceItems.Count)
             {
-                MapResourceItem mri1 = (MapResourceManager.ResourceItems[index]) as MapResourceItem;
-                mri1.DisplaySettings.Transparency = dVal;
+                MapResourceItem mri1 = MapResourceManager.ResourceItems[index];
+                mri1.DisplaySettings.Transparency = transparencyValue;
                 IMapResource mapRS = mri1.Resource as IMapResource;
-                if (mapRS != null) mapRS.DisplaySettings.Transparency = dVal;
+                if (mapRS != null) mapRS.DisplaySettings.Transparency = transparencyValue;
             }
         }
     }
@@ -1313,7 +1313,7 @@ public partial class Modules_Applications_Wizard_SelectLayersStep : ApplicationB
         }
         if (index > -1 && index < this.MapResourceManager.ResourceItems.Count)
         {
-            MapResourceItem mri1 = (MapResourceManager.ResourceItems[index]) as MapResourceItem;
+            MapResourceItem mri1 = MapResourceManager.ResourceItems[index];
             mri1.DisplaySettings.Visible = visible;
             IMapResource mapRS = mri1.Resource as IMapResource;
             if (mapRS != null) mapRS.DisplaySettings.Visible = visible;
@@ -1335,7 +1335,7 @@ public partial class Modules_Applications_Wizard_SelectLayersStep : ApplicationB
         }
         if (index > -1 && index < this.MapResourceManager.ResourceItems.Count)
         {
-            MapResourceItem mri1 = (MapResourceManager.ResourceItems[index]) as MapResourceItem;
+            MapResourceItem mri1 = MapResourceManager.ResourceItems[index];
             mri1.DisplaySettings.ImageDescriptor.ImageFormat = imgFormat;
             IMapResource mapRS = mri1.Resource as IMapResource;
             if (mapRS != null) mapRS.DisplaySettings.ImageDescriptor.ImageFormat = imgFormat;
@@ -1348,7 +1348,7 @@ public partial class Modules_Applications_Wizard_SelectLayersStep : ApplicationB
         int index = FindIndexOfMapResourceByName(oldName);
         if (index > -1 && index < this.MapResourceManager.ResourceItems.Count)
         {
-            MapResourceItem mri1 = (MapResourceManager.ResourceItems[index]) as MapResourceItem;
+            MapResourceItem mri1 = MapResourceManager.ResourceItems[index];
             RenameMapResourceItem(mri1, newName);
         }
         if (mri != null)
@@ -1377,7 +1377,7 @@ public partial class Modules_Applications_Wizard_SelectLayersStep : ApplicationB
         }
         if (index > -1 && index < this.MapResourceManager.ResourceItems.Count)
         {
-            MapResourceItem mri1 = (MapResourceManager.ResourceItems[index]) as MapResourceItem;
+            MapResourceItem mri1 = MapResourceManager.ResourceItems[index];
             mri1.LayerDefinitions = layerDefColl;
         }
 
@@ -1394,7 +1394,7 @@ public partial class Modules_Applications_Wizard_SelectLayersStep : ApplicationB
         }
         if (index > -1 && index < this.MapResourceManager.ResourceItems.Count)
         {
-            MapResourceItem mri1 = (MapResourceManager.ResourceItems[index]) as MapResourceItem;
+            MapResourceItem mri1 = MapResourceManager.ResourceItems[index];
             mri1.Definition = definition;
             IMapResource resource = mri1.Resource as IMapResource;
             if (resource != null)
@@ -1463,10 +1463,10 @@ public partial class Modules_Applications_Wizard_SelectLayersStep : ApplicationB
     private void AdjustTransparentBackgroundOnMapResources()
     {
         int index = 0;
-        int count1 = this.MapResourceManager1.ResourceItems.Count;
+        int designTimeCount = this.MapResourceManager1.ResourceItems.Count;
         foreach (MapResourceItem mri in this.MapResourceManager1.ResourceItems)
         {
-            if (index == count1 - 1)
+            if (index == designTimeCount - 1)
             {
                 //make ms style transparency to be false always for last layer. 
                 mri.DisplaySettings.ImageDescriptor.TransparentBackground = false;

@@ -54,7 +54,7 @@ public partial class Modules_Applications_Wizard_SelectLayersStep : ApplicationB
             foreach (MapResourceItem mri in MapResourceManager.ResourceItems)
             {
                 string resourceName = mri.Name;
-                bool initRS = false;
+                bool resourceInitialized = false;
                 try
                 {
                     // The model item itself is added to MapResourceManager1 here, so both managers
@@ -64,13 +64,13 @@ public partial class Modules_Applications_Wizard_SelectLayersStep : ApplicationB
                     mri.InitializeResource();
                     // A resource that throws or reports FailedToInitialize is still listed, but as
                     // an unavailable node with no data and no primary-list entry.
-                    initRS = !mri.FailedToInitialize;
+                    resourceInitialized = !mri.FailedToInitialize;
                 }
                 catch(Exception ex)
                 {
                     LogManager.LogMessage("Failed to init resource" + ex.Message + "\r\n" + ex.StackTrace, LogType.Warning);
                 }
-                if (initRS)
+                if (resourceInitialized)
                 {
                     ADFWeb.DataSources.IGISDataSource ds = mri.Resource.DataSource;
                     FIPSCompliantIdentity fid = FIPSCompliantIdentity.FromString(ds.Identity);

@@ -702,8 +702,8 @@ public partial class Modules_Applications_Wizard_SelectMapElementsStep : Applica
         pageElements.Add(new MapPageElement("ZoomToScale", Resources.ManagerResources.ZoomToScale,
            Resources.ManagerResources.ZoomToScaleTooltip,
            isAdded, isVersion10_1));
-        string startupStrip = string.Format("MapPageElementsPanelController.MapPageElements = {0};", ser.Serialize(pageElements));
-        ScriptManager.RegisterStartupScript(this, this.GetType(), "MapPageElements", startupStrip, true);
+        string startupScript = string.Format("MapPageElementsPanelController.MapPageElements = {0};", ser.Serialize(pageElements));
+        ScriptManager.RegisterStartupScript(this, this.GetType(), "MapPageElements", startupScript, true);
     }
 
     /// <summary>

@@ -121,15 +121,14 @@ public class Modules_Applications_Wizard_SelectPagePropertiesStep : ApplicationB
 
             if (File.Exists(bannerImage))
             {
-                MimeData MD = new MimeData(bannerImage);
-                Guid g = Guid.NewGuid();
-                string k = g.ToString();
+                MimeData bannerData = new MimeData(bannerImage);
+                string sessionKey = Guid.NewGuid().ToString();
 
                 // The banner bytes are stored in session under a fresh GUID key. The image URL
                 // refers to that key, not to the file on disk, so the site folder is never exposed
                 // as a URL.
-                MD.StoreMimeInSession(k);
-                string url = MimeData.GetMimeUrl(k, 1, false, true);
+                bannerData.StoreMimeInSession(sessionKey);
+                string url = MimeData.GetMimeUrl(sessionKey, 1, false, true);
                 image.ImageUrl = url;
                 image.Attributes["style"] = "cursor:pointer";
                 // The theme name is put inside a single-quoted script string, so it must not
@@ -172,12 +171,11 @@ public class Modules_Applications_Wizard_SelectPagePropertiesStep : ApplicationB
 
             if (File.Exists(bannerImage))
             {
-                MimeData MD = new MimeData(bannerImage);
-                Guid g = Guid.NewGuid();
-                string k = g.ToString();
+                MimeData bannerData = new MimeData(bannerImage);
+                string sessionKey = Guid.NewGuid().ToString();
 
-                MD.StoreMimeInSession(k);
-                string url = MimeData.GetMimeUrl(k, 1, false, true);
+                bannerData.StoreMimeInSession(sessionKey);
+                string url = MimeData.GetMimeUrl(sessionKey, 1, false, true);
 
                 string script = string.Format(@"SetThemeBackgroundImage('{0}');", url);
                 ScriptManager.RegisterStartupScript(this, GetType(), "setbk", script, true);

@@ -15,7 +15,6 @@ using ESRI.ArcGIS.ADF.Web;
 using ESRI.ArcGIS.ADF.Web.UI.WebControls;
 using ESRI.ArcGIS.ADF.Web.DataSources;
 using CompositeControl = ESRI.ArcGIS.Manager.Framework.Controls.CompositeControl;
-using WebControl = ESRI.ArcGIS.ADF.Web.UI.WebControls.CallbackButton;
 using ESRI.ArcGIS.Manager.Framework.Controls;
 using CallbackButton = ESRI.ArcGIS.ADF.Web.UI.WebControls.CallbackButton;
 using CallbackResult = ESRI.ArcGIS.ADF.Web.UI.WebControls.CallbackResult;
@@ -205,18 +204,18 @@ public partial class Modules_Applications_Wizard_SelectTasksStep : ApplicationBu
 
         // Load up the client side selected tasks array and tasks node count
         string nodeName = "";
-        string tasksNodeCntString = "true";
-        bool reArrangeButtonsEnableDisableJavascript = false;
+        string hasTasksText = "true";
+        bool reArrangeButtonsEnabled = false;
         if (SelectedTasks.Nodes.Count == 0)
         {
-            tasksNodeCntString = "false";
+            hasTasksText = "false";
             SelectedTasks.SelectedNode = null;
         }
         else
         {
             SelectedTasks.SelectedNode = SelectedTasks.Nodes[0];
             nodeName = SelectedTasks.SelectedNode.Text;
-            reArrangeButtonsEnableDisableJavascript = !isFolderNode(SelectedTasks.SelectedNode);
+            reArrangeButtonsEnabled = !isFolderNode(SelectedTasks.SelectedNode);
         }
 
         // Startup script initialises the client's selected-node name, folder ID list, empty-tree
@@ -224,8 +223,8 @@ public partial class Modules_Applications_Wizard_SelectTasksStep : ApplicationBu
         Page.ClientScript.RegisterStartupScript(GetType(), "TasksMsg", String.Format("g_selectedNodeName = {0};{1};showHideNoTasksSelectedMessage({2}, {3});{4};",
                                                                                         ToJavaScriptString(nodeName), 
                                                                                         getJavaScriptToInitializeFolderIds(), 
-                                                                                        tasksNodeCntString, 
-                                                                                        reArrangeButtonsEnableDisableJavascript.ToString().ToLower(),
+                                                                                        hasTasksText, 
+                                                                                        reArrangeButtonsEnabled.ToString().ToLower(),
                                                                                         GetEnableDisableReArrangeSelectedTaskButtonsJavascript()),
                                                                                         true);
     }
@@ -433,7 +432,7 @@ public partial class Modules_Applications_Wizard_SelectTasksStep : ApplicationBu
         //make sure this is a partial page post back, the event was raised by a callback
         if (ScriptManager1.IsInAsyncPostBack || Page.IsCallback)
         {
-            WebControl web_sender = sender as WebControl;
+            CallbackButton web_sender = sender as CallbackButton;
             if (web_sender != null)
             {
                 web_sender.CallbackResults.Add(CallbackResult.CreateJavaScript("HideTaskConfigurator();"));
@@ -783,11 +782,11 @@ public partial class Modules_Applications_Wizard_SelectTasksStep : ApplicationBu
             GetParentNodeCollection(t).Remove(t);
 
             // Load up the selected task in the client side array and tasks node count
-            bool reArrangeButtonsEnableDisableJavascript = false;
+            bool reArrangeButtonsEnabled = false;
             if (SelectedTasks.Nodes.Count > 0)
             {
                 SelectedTasks.SelectedNode = SelectedTasks.Nodes[0];
-                reArrangeButtonsEnableDisableJavascript = !isFolderNode(SelectedTasks.SelectedNode);
+                reArrangeButtonsEnabled = !isFolderNode(SelectedTasks.SelectedNode);
             }
             SelectedTasks.Refresh();
             // Remove the selected task from the existing tasks collection
@@ -853,14 +852,14 @@ public partial class Modules_Applications_Wizard_SelectTasksStep : ApplicationBu
             if (SelectedTasks.Nodes.Count == 0)
             {
                 btnDeleteTask.CallbackResults.Add(
-                CallbackResult.CreateJavaScript(String.Format("showHideNoTasksSelectedMessage(false,{0});{1}", reArrangeButtonsEnableDisableJavascript.ToString().ToLower(),
+                CallbackResult.CreateJavaScript(String.Format("showHideNoTasksSelectedMessage(false,{0});{1}", reArrangeButtonsEnabled.ToString().ToLower(),
                                                                    GetEnableDisableReArrangeSelectedTaskButtonsJavascript())));
             }
             else
             {
                 btnDeleteTask.CallbackResults.Add(
                 CallbackResult.CreateJavaScript(string.Format("showHideNoTasksSelectedMessage(true,{0});{1}",
-                                        reArrangeButtonsEnableDisableJavascript.ToString().ToLower(),
+                                        reArrangeButtonsEnabled.ToString().ToLower(),
                                         GetEnableDisableReArrangeSelectedTaskButtonsJavascript())));
             }
 
@@ -1051,12 +1050,12 @@ public partial class Modules_Applications_Wizard_SelectTasksStep : ApplicationBu
 
 
         }
-        string tasksNodeCntString = "true";
+        string hasTasksText = "true";
         if (SelectedTasks.Nodes.Count == 0)
         {
-            tasksNodeCntString = "false";
+            hasTasksText = "false";
         }
-        Page.ClientScript.RegisterStartupScript(GetType(), "TasksMsg", String.Format("showHideNoTasksSelectedMessage({0}, true);", tasksNodeCntString), true);
+        Page.ClientScript.RegisterStartupScript(GetType(), "TasksMsg", String.Format("showHideNoTasksSelectedMessage({0}, true);", hasTasksText), true);
     }
 
     protected void FinishEditNode(object sender, EventArgs args)
@@ -1125,14 +1124,14 @@ public partial class Modules_Applications_Wizard_SelectTasksStep : ApplicationBu
         return node != null && node.Value.CompareTo(_folder) == 0;
     }
 
-    private TreeViewPlusNode CreateNewNode(string text, object data, string dataSourceInfo, string iconUrl)
+    private TreeViewPlusNode CreateNewNode(string text, object data, string value, string iconUrl)
     {
         TreeViewPlusNode newNode = new TreeViewPlusNode(text);
         newNode.ClickBehavior = TreeViewPlusNodeClickBehavior.SelectNode;
         newNode.ShowCheckBox = false;
         newNode.Data = data;
         newNode.ToolTip = text;
-        newNode.Value = dataSourceInfo;
+        newNode.Value = value;
         newNode.LegendCollapsedImage = newNode.LegendExpandedImage = iconUrl;
         return newNode;
     }
@@ -1580,17 +1579,17 @@ public partial class Modules_Applications_Wizard_SelectTasksStep : ApplicationBu
             SaveTaskChangesToModel();
             callbackBtn.CallbackResults.CopyFrom(SelectedTasks.CallbackResults);
 
-            string tasksNodeCntString = "true";
+            string hasTasksText = "true";
             if (SelectedTasks.Nodes.Count == 0)
             {
-                tasksNodeCntString = "false";
+                hasTasksText = "false";
             }
             bool reArrangeButtonsEnabled = SelectedTasks.SelectedNode != null && !isFolderNode(SelectedTasks.SelectedNode);
             string nodeName = SelectedTasks.SelectedNode == null ? "" : SelectedTasks.SelectedNode.Text;
             callbackBtn.CallbackResults.Add(CallbackResult.CreateJavaScript(
                 String.Format("g_selectedNodeName = {0};showHideNoTasksSelectedMessage({1}, {2});{3};",
                                 ToJavaScriptString(nodeName),
-                                tasksNodeCntString,
+                                hasTasksText,
                                 reArrangeButtonsEnabled.ToString().ToLower(),
                                 GetEnableDisableReArrangeSelectedTaskButtonsJavascript())));
         }
