@@ -22,35 +22,31 @@ namespace ESRI.ArcGIS.Manager.Framework
            // Modules from the configuration file are returned when their roles attribute is empty
            // or names a role of the current user.
            List<IManagerModule> modules = new List<IManagerModule>();
-           XmlDocument doc = new XmlDocument();
-           doc.Load(HttpContext.Current.Server.MapPath(ModulesXmlFile));
            foreach (IManagerModule module in GetAllManagerModules())
            {
-               if (IsUserInModuleRoles(doc, module.ID))
+               if (IsUserInModuleRoles(module.ID))
                    modules.Add(module);
            }
            return modules;
         }
 
-        private static bool IsUserInModuleRoles(XmlDocument doc, string moduleId)
+        /// <summary>
+        /// Whether the roles attribute of the first module with the id is empty or names a role of
+        /// the current user; true for an id the file does not list.
+        /// </summary>
+        private static bool IsUserInModuleRoles(string moduleId)
         {
-            foreach (XmlNode node in doc.SelectNodes("/Modules/Module"))
+            string roles;
+            if (moduleId == null || !_moduleRoles.TryGetValue(moduleId, out roles) || string.IsNullOrEmpty(roles))
+                return true;
+            System.Security.Principal.IPrincipal user = HttpContext.Current.User;
+            foreach (string role in roles.Split(','))
             {
-                if (string.Compare(Utility.GetXmlAttribute(node, "id"), moduleId, true) != 0)
-                    continue;
-                string roles = Utility.GetXmlAttribute(node, "roles");
-                if (string.IsNullOrEmpty(roles))
+                string r = role.Trim();
+                if (r == "*" || (user != null && r.Length > 0 && user.IsInRole(r)))
                     return true;
-                System.Security.Principal.IPrincipal user = HttpContext.Current.User;
-                foreach (string role in roles.Split(','))
-                {
-                    string r = role.Trim();
-                    if (r == "*" || (user != null && r.Length > 0 && user.IsInRole(r)))
-                        return true;
-                }
-                return false;
             }
-            return true;
+            return false;
         }
 
         public static IManagerMenuItem FindMenuItem(string moduleId, string menuItemId)
@@ -121,6 +117,7 @@ namespace ESRI.ArcGIS.Manager.Framework
             if (_managerModules == null)
             {
                 List<IManagerModule> managerModules = new List<IManagerModule>();
+                Dictionary<string, string> moduleRoles = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 
                 string mxFile = HttpContext.Current.Server.MapPath(ModulesXmlFile);
                 // Assert since we really rely on the content of the file and this one needs to be there.
@@ -135,6 +132,9 @@ namespace ESRI.ArcGIS.Manager.Framework
                     string id = Utility.GetXmlAttribute(managerXmlModule, "id");
                     string roles = Utility.GetXmlAttribute(managerXmlModule, "roles");
                     string path = Utility.GetXmlAttribute(managerXmlModule, "path");
+                    // The first module with an id gives the roles, also when its folder is missing.
+                    if (!moduleRoles.ContainsKey(id))
+                        moduleRoles[id] = roles;
 
                     // The path attribute is appended to "~", so it is expected to start with a
                     // slash, for example "/Services" maps to "~/Services". A module whose folder
@@ -186,6 +186,7 @@ namespace ESRI.ArcGIS.Manager.Framework
                     }
                 }
 
+                _moduleRoles = moduleRoles;
                 _managerModules = managerModules;
             }
 
@@ -193,6 +194,7 @@ namespace ESRI.ArcGIS.Manager.Framework
         }
 
         private static List<IManagerModule> _managerModules = null;
+        private static Dictionary<string, string> _moduleRoles = null;
 
         /// <summary>
         /// This method will parse the ModulesXMLFile and instantiate all the help topics for this application
