@@ -198,18 +198,17 @@ namespace Tests
                 PageMethod(client, Steps + "SelectPagePropertiesStep.aspx", "SetWebApplicationPageTitle", "{\"titleText\":\"Edited Title\",\"randomNumber\":\"1\"}");
                 client.GetStringAsync(Steps + "SelectMapElementsStep.aspx").Wait();
                 PageMethod(client, Steps + "SelectMapElementsStep.aspx", "ToggleMapElementVisibility", "{\"mapElementName\":\"Toolbar\",\"isVisible\":false,\"randomNumber\":\"1\"}");
-                json = Regex.Replace(json, "\"Description\":(null|\"\")", "\"Description\":\"Edited\"");
-                Assert.Contains("OnSuccessfulPublish", Finish(client, shell, json, ""));
-                shell = client.GetStringAsync(Wizard + "?siteID=p1").Result;
-                Assert.Contains("ApplicationBuilderWizard.IsEditMode = true;", shell);
-                Assert.Contains("OnSuccessfulPublish", Finish(client, shell, json, ""));
-
                 string upload = Steps + "MapPageElements/ImageUpload.aspx";
                 string folder = Path.Combine(site.AppsRoot, "Parcels");
                 Assert.Contains("UploadSuccess(\\u0027arrow.png\\u0027);".Replace("\\u0027", "'"), Upload(client, upload, folder, "arrow.png", Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADElEQVR4nGNgYGAAAAAEAAH2FzhVAAAAAElFTkSuQmCC")));
                 Assert.True(File.Exists(Path.Combine(folder, "images", "arrow.png")));
                 Assert.Contains("UploadFailure(", Upload(client, upload, folder, "notes.txt", Encoding.ASCII.GetBytes("text")));
                 Assert.False(File.Exists(Path.Combine(folder, "images", "notes.txt")));
+                json = Regex.Replace(json, "\"Description\":(null|\"\")", "\"Description\":\"Edited\"");
+                Assert.Contains("OnSuccessfulPublish", Finish(client, shell, json, ""));
+                shell = client.GetStringAsync(Wizard + "?siteID=p1").Result;
+                Assert.Contains("ApplicationBuilderWizard.IsEditMode = true;", shell);
+                Assert.Contains("OnSuccessfulPublish", Finish(client, shell, json, ""));
             }
             Assert.Contains("<title>Edited Title</title>", File.ReadAllText(Path.Combine(site.AppsRoot, "Parcels", "Default.aspx")));
             Assert.Contains("<%--MAP_ELEMENT_COMMENT<esri:Toolbar", File.ReadAllText(Path.Combine(site.AppsRoot, "Parcels", "Default.aspx")));

@@ -6,6 +6,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using ESRI.ArcGIS.Manager.Framework;
+using ESRI.ArcGIS.Manager.ApplicationManager;
 
 public partial class Modules_Applications_Wizard_MapPageElements_ImageUpload : Page
 {
@@ -30,7 +31,8 @@ public partial class Modules_Applications_Wizard_MapPageElements_ImageUpload : P
                 string templatePath = directoryPhysicalPath.Value;
                 string imagesFolder = imagesSubFolder.Value;
                 
-                if (!String.IsNullOrEmpty(templatePath) && !String.IsNullOrEmpty(imagesFolder))
+                if (!String.IsNullOrEmpty(templatePath) && !String.IsNullOrEmpty(imagesFolder)
+                    && IsInApplicationFolder(String.Format("{0}\\{1}\\{2}", templatePath, imagesFolder, fileName)))
                 {
                    string saveFolderPath = String.Format("{0}\\{1}", templatePath, imagesFolder);
                    //if the images folder within the virtual directory does not exist, make it.
@@ -68,6 +70,21 @@ public partial class Modules_Applications_Wizard_MapPageElements_ImageUpload : P
             retScript = String.Format("UploadFailure('{0}');", Resources.ManagerResources.EnterValidImageFile);
         }
         this.Page.ClientScript.RegisterStartupScript(this.GetType(), "UploadStatus", retScript, true);
+    }
+
+    //Checks that the file goes into the folder of the application that the wizard is working on
+    private static bool IsInApplicationFolder(string filePath)
+    {
+        ADFWebApplication model = WizardState.Current.ApplicationModel;
+        if (model == null || String.IsNullOrEmpty(model.WebsitePhysicalPath))
+            return false;
+        string folder = FullPath(model.WebsitePhysicalPath).TrimEnd(System.IO.Path.DirectorySeparatorChar) + System.IO.Path.DirectorySeparatorChar;
+        return FullPath(filePath).StartsWith(folder, StringComparison.OrdinalIgnoreCase);
+    }
+
+    private static string FullPath(string path)
+    {
+        return System.IO.Path.GetFullPath(path.Replace('\\', System.IO.Path.DirectorySeparatorChar));
     }
 
     //Checks for valid image file extensions
