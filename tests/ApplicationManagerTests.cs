@@ -92,6 +92,10 @@ namespace Tests
             File.AppendAllText(aspx, "<!-- edited -->");
             File.SetLastWriteTimeUtc(aspx, DateTime.UtcNow.AddMinutes(1));
             Assert.True(validator.HasSiteBeenModifiedExternally(aspx, site.PhysicalPath));
+
+            // A page whose map is commented out loads without a map.
+            File.WriteAllText(aspx, System.Text.RegularExpressions.Regex.Replace(first, "<esri:Map [^>]*/>", "<%--$0--%>"));
+            Assert.Null(Load(site.PhysicalPath).WebPage.Map);
         }
 
         [Fact]

@@ -111,9 +111,11 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager
 			remoteSiteModel.MapResourceManagers = GetMapResourceManagerControlsFromXmlDocument(
 				xDoc, nmsmgr, esriTagPrefix, tagPrefixes, remoteSiteModel.SetProperties);
 
-			// Assign the first instance of a MapResourceManager that comes back from our call above
+			// Assign the first instance of a MapResourceManager that comes back from our call above,
+			// when the page has a map and a manager
 
-			remoteSiteModel.Map.MapResourceManagerInstance = remoteSiteModel.MapResourceManagers[0];
+			if (remoteSiteModel.Map != null && remoteSiteModel.MapResourceManagers.Count > 0)
+				remoteSiteModel.Map.MapResourceManagerInstance = remoteSiteModel.MapResourceManagers[0];
 
 			// GeocodeResourceManager
 			remoteSiteModel.GeocodeResourceManager = GetGeocodeResourceManagerControlFromXmlDocument(
