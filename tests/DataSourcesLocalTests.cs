@@ -188,6 +188,7 @@ namespace Tests
             Assert.Equal("esriImagePNG24", call("ToEsriImageFormat", new object[] { ESRI.ArcGIS.ADF.Web.ImageFormat.PNG32 }));
             Assert.Equal("esriImageGIF", call("ToEsriImageFormat", new object[] { ESRI.ArcGIS.ADF.Web.ImageFormat.IMAGE }));
             Assert.Equal("esriImagePNG", call("ToEsriImageFormat", new object[] { ESRI.ArcGIS.ADF.Web.ImageFormat.PNG8 }));
+            Assert.Equal("esriImageSVGZ", call("ToEsriImageFormat", new object[] { ESRI.ArcGIS.ADF.Web.ImageFormat.SVGZ }));
             Assert.Equal("esriKilometers", call("ToESRIUnits", new object[] { ESRI.ArcGIS.ADF.Web.ScaleBarUnits.Kilometers }));
         }
     }

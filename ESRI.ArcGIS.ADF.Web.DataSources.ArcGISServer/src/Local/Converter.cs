@@ -351,7 +351,7 @@ namespace ESRI.ArcGIS.ADF.Web.DataSources.ArcGISServer.Local
         }
 
         /// <summary>
-        /// SVGZ maps to esriImageNone. PNG32 maps to the 24-bit PNG format. IMAGE shares GIF, and
+        /// PNG32 maps to the 24-bit PNG format. IMAGE shares GIF, and
         /// any unlisted format falls back to PNG.
         /// </summary>
         internal static esriImageFormat ToEsriImageFormat(ImageFormat format)
@@ -369,7 +369,7 @@ namespace ESRI.ArcGIS.ADF.Web.DataSources.ArcGISServer.Local
                 case ImageFormat.PDF:
                     return esriImageFormat.esriImagePDF;
                 case ImageFormat.SVGZ:
-                    return esriImageFormat.esriImageNone;
+                    return esriImageFormat.esriImageSVGZ;
                 case ImageFormat.BMP:
                     return esriImageFormat.esriImageBMP;
                 case ImageFormat.AI:
