@@ -4,6 +4,10 @@ using System.IO;
 using System.Net;
 using System.Net.Http;
 using System.Text.RegularExpressions;
+using ESRI.ArcGIS.ADF.Connection.AGS;
+using ESRI.ArcGIS.ADF.Web;
+using ESRI.ArcGIS.ADF.Web.UI.WebControls;
+using ESRI.ArcGIS.Geometry;
 using Xunit;
 
 namespace Tests
@@ -125,6 +129,10 @@ namespace Tests
             Assert.Equal(city, FrameMiddle());
             Postback("MapFullExtent");
             Assert.Equal(full, MapPoint());
+            // The same centring sent as a plain postback, as a tool that posts back sends it.
+            page = Send(HttpMethod.Post, Url, new Dictionary<string, string> { { "__EVENTTARGET", "PageLayout1" }, { "__EVENTARGUMENT", "MapDragImage" },
+                { "minx", "67" }, { "miny", "239" }, { "mapIndex", "0" }, { "PageLayout1_mode", "PageMapPan" } });
+            Assert.Equal(city, FrameMiddle());
         }
 
         [Fact]
@@ -149,6 +157,20 @@ namespace Tests
         {
             // The frame is at (30,68) and shows the map from x 0 at 3.4 pixels a unit.
             Assert.Contains("page (100,200) -&gt; 2.05 6.6 -&gt; (100,200); map (50,98) -&gt; 5.882 91.324 -&gt; (50,98)", page);
+        }
+
+        [Fact]
+        public void TheConverterTurnsImagePointsToPagePointsAndBack()
+        {
+            AGSServerConnection connection = new AGSServerConnection("localhost", null, true);
+            using (WebPageLayout layout = new WebPageLayout(connection.ServerObjectManager.CreateServerContext("World", "MapServer"), "localhost", null))
+            {
+                layout.ImageDescriptor = new ImageDescriptor { Width = 400, Height = 500 };
+                System.Type converter = typeof(WebPageLayout).Assembly.GetType("ESRI.ArcGIS.ADF.Web.UI.WebControls.PageConverter");
+                IPoint page = (IPoint)converter.GetMethod("ToMapPoint", new[] { typeof(WebPageLayout), typeof(int), typeof(int) }).Invoke(null, new object[] { layout, 100, 200 });
+                Assert.Equal(layout.ToPagePoint(100, 200).X, page.X);
+                Assert.Equal(new System.Drawing.Point(100, 200), converter.GetMethod("FromMapPoint").Invoke(null, new object[] { layout, page }));
+            }
         }
 
         [Fact]

@@ -315,6 +315,7 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
         {
             ILongArray xArray = webMap.ServerContext.CreateObject("esriSystem.LongArray") as ILongArray;
             ILongArray yArray = webMap.ServerContext.CreateObject("esriSystem.LongArray") as ILongArray;
+            ((IMapServerLayout)webMap.MapServer).FromPagePoints(webMap.PageDescription.Extent, webMap.ToIImageDisplay(webMap.ImageDescriptor, webMap.ServerContext), points, ref xArray, ref yArray);
 
             int xLength = xArray.Count;
 
@@ -343,7 +344,7 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls
                 yArray.Add(screenPoints[i].Y);
             }
 
-            IPointCollection points = ToMapPoints(webMap,screenPoints);
+            IPointCollection points = ((IMapServerLayout)webMap.MapServer).ToPagePoints(webMap.PageDescription.Extent, webMap.ToIImageDisplay(webMap.ImageDescriptor, webMap.ServerContext), xArray, yArray);
 
             ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(xArray);
             ESRI.ArcGIS.ADF.ComReleaser.ReleaseCOMObject(yArray);

@@ -762,13 +762,13 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls.Layout
 		/// </summary>
 		public void Reset()
 		{
+            resetServerContext(null);
             m_Host = "";
             m_Service = "";
 
             this.PageDescription = string.Empty;
                         
             this.LayoutImage = null;
-            resetServerContext(null);
         }
 
         /// <summary>
@@ -983,9 +983,9 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls.Layout
 
                         writer.Write(clientScriptString);
 
-                        // On the first render the extent is taken from the layout image. Setting
-                        // Extent here also raises ExtentChanged.
-                        if (this.Extent == null)
+                        // On the first render the extent is taken from the layout image, when one
+                        // was drawn. Setting Extent here also raises ExtentChanged.
+                        if (this.Extent == null && this.LayoutImage != null)
                         {
                             this.Extent = this.LayoutImage.Extent;
                         }
@@ -1839,9 +1839,9 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls.Layout
                 int mapIndex = -1;
                 LayoutImage image = LayoutImage;
                 LayoutImageDataFrameInfo info = null;
-                if (eventArgument == "MapDragImage" || eventArgument == "MapDragRectangle" || eventArgument == "MapPoint" ||
-                           eventArgument == "Line" || eventArgument == "Polyline" || eventArgument == "Polygon" ||
-                           eventArgument == "Circle" || eventArgument == "Oval")
+                if (eventArgument == "mapdragimage" || eventArgument == "mapdragrectangle" || eventArgument == "mappoint" ||
+                           eventArgument == "line" || eventArgument == "polyline" || eventArgument == "polygon" ||
+                           eventArgument == "circle" || eventArgument == "oval")
                 {
                     mapIndex = Convert.ToInt32(Page.Request.Params["mapIndex"]);
                     if (mapIndex >= 0)
@@ -1873,27 +1873,27 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls.Layout
 
                 switch (eventArgument)
                 {
-                    case "MapPoint":
+                    case "mappoint":
                         if (performServerAction) { serverAction.ServerAction(pointArgs, info); }
                         this.OnMapPoint(pointArgs, info);
                         break;
-                    case "Point":
+                    case "point":
                         if (performServerAction) { serverAction.ServerAction(pointArgs, info); }
                         this.OnPoint(pointArgs, info);
                         break;
-                    case "MapDragImage":
+                    case "mapdragimage":
                         if (performServerAction) { serverAction.ServerAction(pointArgs, info); }
                         this.OnMapDragImage(pointArgs, info);
                         break;
-                    case "DragImage":
+                    case "dragimage":
                         if (performServerAction) { serverAction.ServerAction(pointArgs, info); }
                         this.OnDragImage(pointArgs, info);
                         break;
-                    case "MapDragRectangle":
+                    case "mapdragrectangle":
                         if (performServerAction) { serverAction.ServerAction(rectangleArgs, info); }
                         this.OnMapDragRectangle(rectangleArgs, info);
                         break;
-                    case "DragRectangle":
+                    case "dragrectangle":
                         if (performServerAction) { serverAction.ServerAction(rectangleArgs, info); }
                         this.OnDragRectangle(rectangleArgs, info);
                         break;
@@ -2333,6 +2333,7 @@ namespace ESRI.ArcGIS.ADF.Web.UI.WebControls.Layout
 
             if (this.StateManager.IsOnPage)
                 this.OnPageClick(pointArgs, info);
+            this.m_webPageLayout.Dispose();
         }
 
 		#endregion
