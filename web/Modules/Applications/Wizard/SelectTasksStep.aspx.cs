@@ -1142,15 +1142,14 @@ public partial class Modules_Applications_Wizard_SelectTasksStep : ApplicationBu
     {
         foreach (TreeViewPlusNode node in SelectedServicesTree.Nodes)
         {
-            ESRI.ArcGIS.ADF.Web.DataSources.ResourceInfo currentInfo = node.Data as ESRI.ArcGIS.ADF.Web.DataSources.ResourceInfo;
-            if (currentInfo != null)
+            GISResourceItem currentItem = node.Data as GISResourceItem;
+            if (currentItem != null)
             {
-                if (newNodeInfo.Type == currentInfo.Type)
+                if (newNodeInfo.Type == (currentItem is GeocodeResourceItem ? ResourceType.GeocodeResource : ResourceType.GeoprocessingResource))
                 {
                     // Services are considered duplicates when both type and resource definition
-                    // match. This compares the node's Data, which holds a resource item rather
-                    // than a ResourceInfo.
-                    if (newNodeInfo.ResourceDefinition == currentInfo.ResourceDefinition)
+                    // match. The node's Data holds the service's resource item.
+                    if (newNodeInfo.ResourceDefinition == currentItem.Definition.ResourceDefinition)
                     {
                         return true;
                     }
