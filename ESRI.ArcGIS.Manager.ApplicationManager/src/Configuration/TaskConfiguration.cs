@@ -164,12 +164,14 @@ namespace ESRI.ArcGIS.Manager.ApplicationManager.Configuration
 
         public static TaskInfo FindTaskInfoByName(string taskName)
         {
-            // Reads the cached list without the lock or ensureTasks, so it throws if the list has
-            // not been loaded or was just invalidated.
-            foreach (TaskInfo task in _tasks)
+            lock (_lockobject)
             {
-                if (string.Compare(task.Name, taskName, true) == 0)
-                    return task;
+                ensureTasks();
+                foreach (TaskInfo task in _tasks)
+                {
+                    if (string.Compare(task.Name, taskName, true) == 0)
+                        return task;
+                }
             }
             return null;
         }
