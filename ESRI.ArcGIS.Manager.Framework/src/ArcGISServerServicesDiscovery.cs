@@ -208,7 +208,7 @@ namespace ESRI.ArcGIS.Manager.Framework
                             // A double quote is escaped for the double-quoted JavaScript string
                             // literal. The fragments use single quotes for attributes, except the
                             // onclick handlers on the spatial reference and full extent images.
-                            string newCode = code[i].Replace("\"", "\\\"");
+                            string newCode = (code[i] ?? string.Empty).Replace("\"", "\\\"");
                             codeBuilder.Append(newCode);
 
                             codeBuilder.Append("\";");
