@@ -30,17 +30,16 @@ public partial class Modules_Applications_Wizard_MapPageElements_ImageUpload : P
             {
                 string templatePath = directoryPhysicalPath.Value;
                 string imagesFolder = imagesSubFolder.Value;
+                string saveFilePath = String.Format("{0}\\{1}\\{2}",templatePath, imagesFolder, fileName);
                 
                 if (!String.IsNullOrEmpty(templatePath) && !String.IsNullOrEmpty(imagesFolder)
-                    && IsInApplicationFolder(String.Format("{0}\\{1}\\{2}", templatePath, imagesFolder, fileName)))
+                    && IsInApplicationFolder(saveFilePath))
                 {
                    string saveFolderPath = String.Format("{0}\\{1}", templatePath, imagesFolder);
                    //if the images folder within the virtual directory does not exist, make it.
                    if (!System.IO.Directory.Exists(saveFolderPath))
                        System.IO.Directory.CreateDirectory(saveFolderPath);
 
-                   string saveFilePath = String.Format("{0}\\{1}\\{2}",templatePath, imagesFolder, fileName);
-                   
                    WindowsVistaImpersonation imp = new WindowsVistaImpersonation();
                    imp.Impersonate();
                    try
